@@ -1,0 +1,51 @@
+using System;
+using System.Windows.Forms;
+using Zalsatix.StrategyWizard.Interfaces.Model;
+using Zalsatix.StrategyWizard.Interfaces;
+using Zalsatix.StrategyWizard.Views;
+using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
+
+namespace Zalsatix.StrategyWizard.Dialogs
+{
+    /// <summary>
+    /// Maps each action to the item view that edits it, so the action list can show mixed action
+    /// kinds in one list.
+    /// </summary>
+    class ActionItemViewProvider : IItemViewProvider<IAction, IEditableListItemView>
+    {
+        private IStrategyProject mProject;
+
+        public ActionItemViewProvider(IStrategyProject project)
+        {
+            mProject = project;
+        }
+
+        #region IItemViewProvider<IAction,IEditableListItemView> Members
+
+        public IEditableListItemView CreateItemView(IAction item)
+        {
+            // Three action types share one view and must all be IOpenPositionAction, or the cast
+            // throws InvalidCastException. Any unlisted type gets null, so callers must handle a
+            // missing view.
+            switch( item.Type )
+            {
+                case ActionTypes.OpenLongPosition:
+                case ActionTypes.OpenShortPosition:
+                case ActionTypes.Trade:
+                    return new CreateOrderActionItemView(mProject, (IOpenPositionAction)item);
+                case ActionTypes.ClosePosition:
+                    return new ClosePositionActionItemView(mProject, (IClosePositionAction)item);
+                case ActionTypes.ShowAlert:
+                    return new ShowAlertActionItemView(mProject, (IShowAlertAction)item);
+                case ActionTypes.PlaySound:
+                    return new PlaySoundActionItemView(mProject, (IPlaySoundAction)item);
+                case ActionTypes.SendEmail:
+                    return new SendEmailActionItemView(mProject, (ISendEmailAction)item);
+                default:
+                    return null;
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,111 @@
+using Zalsatix.StrategyWizard.FXSWCore.Services;
+using Zalsatix.StrategyWizard.Interfaces;
+using Zalsatix.StrategyWizard.Interfaces.Model;
+using Zalsatix.StrategyWizard.FXSWCore.Collections;
+using System;
+
+
+namespace Zalsatix.StrategyWizard.FXSWCore.Model
+{
+	internal class CancelableEventEventArgs : EventArgs
+	{
+		private bool mCancel;
+		
+		public CancelableEventEventArgs()
+		{
+			mCancel = false;
+		}
+		
+		public bool Cancel
+		{
+			get { return mCancel; }
+			set { mCancel = value; }
+		}
+	}
+	
+	/// <summary>
+	/// entity that fires a strategy's actions when its logical condition holds within the event
+	/// period timeframe; changes are reported to the project only while this entity is in a project
+	/// </summary>
+	internal class ActivationPointDefinition : ModelEntity, IActivationPointDefinition
+	{
+		private ITimeframeDefinition mEventPeriodTimeframe;
+		private ILogicalFormula mCondition;
+		private IActionDefinitions mActions;
+
+		/// <summary>
+		/// used when the id is already known; name events are subscribed again here on top of the
+		/// ones added by the chained constructor, so each handler runs twice per name change
+		/// </summary>
+		internal ActivationPointDefinition(EntityDefinitions parent, string sId)
+			: this(parent)
+		{
+			mID = sId;
+			OnNameChanging += new EventHandler<CancelableEventEventArgs>(ActivationPointDefinition_OnNameChanging);
+			OnNameChanged += new EventHandler(ActivationPointDefinition_OnNameChanged);
+		}
+
+		public ActivationPointDefinition(EntityDefinitions parent)
+			: base (parent)
+		{
+			mEventPeriodTimeframe = null;
+			// the condition formula is created for the parent's project and watched so condition
+			// edits reach the project as ChangeCondition
+			mCondition = FormulasConstructor.Instance.CreateLogicalFormula(parent.Project);
+			(mCondition as Formula).OnFormulaChanged += new EventHandler(ActivationPointDefinition_OnFormulaChanged);
+			mActions = new ActionDefinitions(this);
+			OnNameChanging += new EventHandler<CancelableEventEventArgs>(ActivationPointDefinition_OnNameChanging);
+			OnNameChanged += new EventHandler(ActivationPointDefinition_OnNameChanged);
+		}
+
+		private void ActivationPointDefinition_OnNameChanged(object sender, EventArgs e)
+		{
+			mParent.Project.ActivationPointsChanged(this, ProjectDataChangeKinds.ChangeName);
+		}
+
+		private void ActivationPointDefinition_OnFormulaChanged(object sender, EventArgs e)
+		{
+			// edits made before the entity joins a project are not reported
+			if (IsInProject())
+				mParent.Project.ActivationPointsChanged(this, ProjectDataChangeKinds.ChangeCondition);
+		}
+
+		private void ActivationPointDefinition_OnNameChanging(object sender, CancelableEventEventArgs e)
+		{
+			if (IsInProject())
+				e.Cancel = !Parent.Project.ActivationPointsChanging(this, ProjectDataChangeKinds.ChangeName);
+		}
+
+		public ITimeframeDefinition EventPeriodTimeframe
+		{
+			get
+			{
+				return mEventPeriodTimeframe;
+			}
+			set
+			{
+				// assigning the same timeframe is a no-op and fires no change events
+				if (value == mEventPeriodTimeframe)
+					return;
+				// outside a project the value is taken without asking; inside, the project must
+				// approve first, and a refusal leaves the old value
+				if (!IsInProject() || mParent.Project.ActivationPointsChanging(this, ProjectDataChangeKinds.ChangeCondition))
+				{
+					mEventPeriodTimeframe = value;
+					if (IsInProject())
+						mParent.Project.ActivationPointsChanged(this, ProjectDataChangeKinds.ChangeCondition);
+				}
+			}
+		}
+
+		public ILogicalFormula Condition
+		{
+			get { return mCondition; }
+		}
+
+		public IActionDefinitions Actions
+		{
+			get { return mActions; }
+		}
+	}
+}

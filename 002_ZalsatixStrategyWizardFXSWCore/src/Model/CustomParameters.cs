@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using NUnit.Framework;
+
+using Zalsatix.StrategyWizard.Interfaces;
+using Zalsatix.StrategyWizard.Interfaces.Model;
+using Zalsatix.StrategyWizard.FXSWCore.Properties;
+
+namespace Zalsatix.StrategyWizard.FXSWCore.Model
+{
+    /// <summary>
+    /// The project's collection of user-defined strategy parameters; every add and remove passes
+    /// through the project's changing/changed notifications.
+    /// </summary>
+    internal class CustomParameters : EntityDefinitions, ICustomParameters
+    {
+        public CustomParameters(Project project)
+            : base(project)
+        {
+
+        }
+
+        public ICustomParameter Create()
+        {
+            return new CustomParameter(this);
+        }
+
+        public new bool Add(ICustomParameter entity)
+        {
+            if (mProject.CustomParametersChanging(entity, ProjectDataChangeKinds.EntityAdded))
+            {
+                // The cast assumes every ICustomParameter given here derives from ModelEntity.
+                base.Add((ModelEntity)entity);
+                mProject.CustomParametersChanged(entity, ProjectDataChangeKinds.EntityAdded);
+                return true;
+            }
+            return false;
+        }
+
+        public new bool Remove(ICustomParameter entity)
+        {
+            if (mProject.CustomParametersChanging(entity, ProjectDataChangeKinds.EntityDeleted))
+            {
+                // The parameter leaves the collection before references to it are cleared, and
+                // listeners hear of the deletion only once both are done.
+                base.Remove((ModelEntity)entity);
+                RemoveDependendEntities((CustomParameter)entity);
+                mProject.CustomParametersChanged(entity, ProjectDataChangeKinds.EntityDeleted);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Clears every reference to the removed parameter from open-position volume, limit and
+        /// stop values and from indicator parameters, so nothing still points at a deleted
+        /// parameter.
+        /// </summary>
+        private void RemoveDependendEntities(CustomParameter entity)
+        {
+            foreach (ActivationPointDefinition point in mProject.ActivationPoints)
+            {
+                foreach (IAction action in point.Actions)
+                {
+                    if (action.Type == ActionTypes.OpenPosition)
+                    {
+                        OpenPositionActionDefinition ap = (OpenPositionActionDefinition)action;
+                        // Only references still in parameter mode are reset; a field showing a
+                        // fixed value keeps its dormant reference.
+                        if (!ap.Volume.IsValue && entity.Equals(ap.Volume.Entity))
+                            ap.Volume.Entity = null;
+                        if (!ap.Limit.IsValue && entity.Equals(ap.Limit.Entity))
+                            ap.Limit.Entity = null;
+                        if (!ap.Stop.IsValue && entity.Equals(ap.Stop.Entity))
+                            ap.Stop.Entity = null;
+                    }
+                }
+            }
+
+            foreach (IIndicatorDefinition indicator in mProject.Indicators)
+            {
+                // Indicators with no platform configuration or indicator hold no parameter values
+                // to clear.
+                if (indicator.PlatformIndicatorConfiguration != null && 
+                    indicator.PlatformIndicatorConfiguration.Indicator != null)
+                {
+                    foreach (IPlatformIndicatorParameter parameter in indicator.PlatformIndicatorConfiguration.Indicator.Parameters)
+                    {
+                        ICustomParameterOrValue value = indicator.PlatformIndicatorConfiguration.GetByID(parameter.ID);
+                        // The value is assumed non-null for every parameter ID the indicator
+                        // lists.
+                        if (!value.IsValue && value.Entity == entity)
+                            value.SetupAsCustomParameter(null);
+                    }
+                }
+            }
+        }
+    }
+}

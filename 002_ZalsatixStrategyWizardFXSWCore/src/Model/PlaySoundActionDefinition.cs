@@ -1,0 +1,100 @@
+using Zalsatix.StrategyWizard.FXSWCore.Services;
+using Zalsatix.StrategyWizard.Interfaces;
+using Zalsatix.StrategyWizard.Interfaces.Model;
+using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
+using System;
+
+namespace Zalsatix.StrategyWizard.FXSWCore.Model
+{
+    /// <summary>
+    /// The sound option starts at the enum default, which is zero. Changes go through the project's
+    /// approval.
+    /// </summary>
+    internal class PlaySoundActionDefinition: ModelEntity, IPlaySoundAction, IModelEntity
+    {
+        SoundFileOptions mSoundFileOption;
+
+        /// <summary>
+        /// The chained constructor already attaches both handlers, so here they are attached a
+        /// second time.
+        /// </summary>
+        internal PlaySoundActionDefinition(EntityDefinitions parent, string sId)
+            : this(parent)
+        {
+            mID = sId;
+
+            OnNameChanging += new EventHandler<CancelableEventEventArgs>(CreateOrderActionDefinition_OnNameChanging);
+            OnNameChanged += new EventHandler(CreateOrderActionDefinition_OnNameChanged);
+        }
+
+        public PlaySoundActionDefinition(EntityDefinitions parent): base(parent)
+        {
+            OnNameChanging += new EventHandler<CancelableEventEventArgs>(CreateOrderActionDefinition_OnNameChanging);
+            OnNameChanged += new EventHandler(CreateOrderActionDefinition_OnNameChanged);
+        }
+
+        private void CreateOrderActionDefinition_OnNameChanged(object sender, EventArgs e)
+        {
+            Parent.Project.ActivationPointsChanged
+                (
+                    GetActivationPointDefinition(),
+                    ProjectDataChangeKinds.Modify
+                );
+        }
+
+        private void CreateOrderActionDefinition_OnNameChanging(object sender, CancelableEventEventArgs e)
+        {
+            e.Cancel = !Parent.Project.ActivationPointsChanging
+                (
+                    GetActivationPointDefinition(),
+                    ProjectDataChangeKinds.Modify
+                );
+        }
+
+
+        #region IPlaySoundAction interface
+
+        public SoundFileOptions SoundFileOption
+        {
+            get { return mSoundFileOption; }
+            set
+            {
+                // An unchanged value leaves before the project is consulted.
+                if (mSoundFileOption == value)
+                    return;
+
+                // If the project refuses, the old option is kept and nothing is reported.
+                if (Parent.Project.ActivationPointsChanging
+                    (
+                        GetActivationPointDefinition(),
+                        ProjectDataChangeKinds.Modify
+                    ))
+                {
+                    mSoundFileOption = value;
+
+                    Parent.Project.ActivationPointsChanged
+                        (
+                            GetActivationPointDefinition(),
+                            ProjectDataChangeKinds.Modify
+                        );
+                }
+            }
+        }
+        #endregion
+
+        #region IAction members
+
+        public ActionTypes Type => ActionTypes.PlaySound;
+        #endregion
+
+        /// <summary>
+        /// Requires the parent to be an ActionDefinitions, whose parent is the activation point
+        /// reported on each change.
+        /// </summary>
+        private ActivationPointDefinition GetActivationPointDefinition()
+        {
+            return ((ActionDefinitions)Parent).Parent;
+        }
+    }
+
+}

@@ -1,0 +1,166 @@
+using Zalsatix.StrategyWizard.FXSWCore.Services;
+using Zalsatix.StrategyWizard.Interfaces;
+using Zalsatix.StrategyWizard.Interfaces.Model;
+using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
+using System;
+
+namespace Zalsatix.StrategyWizard.FXSWCore.Model
+{
+    /// <summary>
+    /// Unlike the position actions, every setter here assumes the action already sits in a project,
+    /// with a parent of type ActionDefinitions.
+    /// </summary>
+    internal class ShowAlertActionDefinition: ModelEntity, IShowAlertAction, IModelEntity
+    {
+        string mMessage;
+        bool mAllowUserToStop;
+        IInstrumentDefinition mInstrument;
+
+        /// <summary>
+        /// The handlers are attached in this constructor and again in the chained one, so each
+        /// rename asks and notifies the project twice.
+        /// </summary>
+        internal ShowAlertActionDefinition(EntityDefinitions parent, string sId)
+            : this(parent)
+        {
+            mID = sId;
+
+            OnNameChanging += new EventHandler<CancelableEventEventArgs>(CreateOrderActionDefinition_OnNameChanging);
+            OnNameChanged += new EventHandler(CreateOrderActionDefinition_OnNameChanged);
+        }
+
+        public ShowAlertActionDefinition(EntityDefinitions parent): base(parent)
+        {
+            mMessage = string.Empty;
+            mAllowUserToStop = false;
+            mInstrument = null;
+
+            OnNameChanging += new EventHandler<CancelableEventEventArgs>(CreateOrderActionDefinition_OnNameChanging);
+            OnNameChanged += new EventHandler(CreateOrderActionDefinition_OnNameChanged);
+        }
+
+        /// <summary>
+        /// Runs after a rename the project has already accepted, so the change is reported to it.
+        /// </summary>
+        private void CreateOrderActionDefinition_OnNameChanged(object sender, EventArgs e)
+        {
+            Parent.Project.ActivationPointsChanged
+                (
+                    GetActivationPointDefinition(),
+                    ProjectDataChangeKinds.Modify
+                );
+        }
+
+        /// <summary>
+        /// Cancels the rename when the project refuses it. The project is always consulted, because
+        /// this type has no IsInProject check.
+        /// </summary>
+        private void CreateOrderActionDefinition_OnNameChanging(object sender, CancelableEventEventArgs e)
+        {
+            e.Cancel = !Parent.Project.ActivationPointsChanging
+                (
+                    GetActivationPointDefinition(),
+                    ProjectDataChangeKinds.Modify
+                );
+        }
+
+        #region ShowAlertActionDefinition interface
+
+        public string Message
+        {
+            get { return mMessage; }
+            set
+            {
+                // Returns early on an unchanged value, so the project is neither asked nor told
+                // about a change that is not one.
+                if (mMessage == value)
+                    return;
+
+                // The project may refuse the change; if it does, the old message stays and nothing
+                // is reported.
+                if (Parent.Project.ActivationPointsChanging
+                    (
+                        GetActivationPointDefinition(),
+                        ProjectDataChangeKinds.Modify
+                    ))
+                {
+                    mMessage = value;
+
+                    Parent.Project.ActivationPointsChanged
+                        (
+                            GetActivationPointDefinition(),
+                            ProjectDataChangeKinds.Modify
+                        );
+                }
+            }
+        }
+
+        public bool AllowUserToStop
+        {
+            get { return mAllowUserToStop; }
+            set
+            {
+                if (mAllowUserToStop == value)
+                    return;
+
+                if (Parent.Project.ActivationPointsChanging
+                    (
+                        GetActivationPointDefinition(),
+                        ProjectDataChangeKinds.Modify
+                    ))
+                {
+                    mAllowUserToStop = value;
+
+                    Parent.Project.ActivationPointsChanged
+                        (
+                            GetActivationPointDefinition(),
+                            ProjectDataChangeKinds.Modify
+                        );
+                }
+            }
+        }
+
+        public IInstrumentDefinition Instrument
+        {
+            get { return mInstrument; }
+            set
+            {
+                // Compared by reference, so only a different instrument object counts as a change.
+                if (mInstrument == value)
+                    return;
+
+                if (Parent.Project.ActivationPointsChanging
+                    (
+                        GetActivationPointDefinition(),
+                        ProjectDataChangeKinds.Modify
+                    ))
+                {
+                    mInstrument = value;
+
+                    Parent.Project.ActivationPointsChanged
+                        (
+                            GetActivationPointDefinition(),
+                            ProjectDataChangeKinds.Modify
+                        );
+                }
+            }
+        }
+
+        #endregion
+
+        #region IAction members
+
+        public ActionTypes Type => ActionTypes.ShowAlert;
+        #endregion
+
+        /// <summary>
+        /// The cast throws if the parent is any other kind of collection; the owning activation
+        /// point is what the project is told about.
+        /// </summary>
+        private ActivationPointDefinition GetActivationPointDefinition()
+        {
+            return ((ActionDefinitions)Parent).Parent;
+        }
+    }
+
+}

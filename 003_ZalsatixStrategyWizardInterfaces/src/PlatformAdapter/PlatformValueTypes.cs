@@ -1,0 +1,23 @@
+using System;
+
+namespace Zalsatix.StrategyWizard.Interfaces.PlatformAdapter
+{
+    //represents IPlatformValue types
+    public enum PlatformValueTypes
+    {
+        /// <summary>
+        /// Explicit values keep stored types stable; Object, Stream and Period have no getter on
+        /// IPlatformValue.
+        /// </summary>
+        Boolean = 0,
+        Color = 1,
+        Date = 2,
+        Double = 3,
+        File = 4,
+        Integer = 5,
+        String = 6,
+        Object = 7,
+        Stream = 8,
+        Period = 9
+    }
+}

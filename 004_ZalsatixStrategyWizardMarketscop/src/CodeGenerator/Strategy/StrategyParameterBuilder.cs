@@ -1,0 +1,63 @@
+using Zalsatix.StrategyWizard.Interfaces.Model;
+using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
+using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.CodeSnippets;
+
+namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
+{
+    class StrategyParameterBuilder : ABuilder
+    {
+        private AddParameterCodeSnippet mAddParameterSnippet;
+        private AddVariableSetupCodeSnippet mSetupVarSnippet;
+        private AddLocalsDefinitionCodeSnippet mLocalSnippet;
+
+        public StrategyParameterBuilder(ICodeDocument document, ICodeBuildErrorNotificator notificator)
+            : base(document, notificator)
+        {
+            mAddParameterSnippet = new AddParameterCodeSnippet(document, notificator);
+            mSetupVarSnippet = new AddVariableSetupCodeSnippet(document, notificator);
+            mLocalSnippet = new AddLocalsDefinitionCodeSnippet(document, notificator);
+        }
+
+        public void AddCustomParameter(ICustomParameter data)
+        {
+            mNotificator.OnInfo(new GeneratorEventArgs(
+                string.Format(Properties.Resources.INF_CUSTOMPARAM_CODEGEN, data.Name)
+                ));
+            var oParam = data;
+
+            // File, instrument and timeframe parameters get no parameter declaration here, yet
+            // they still get the local and its setup below.
+            if (oParam.ValueType != PlatformValueTypes.File &&
+                oParam.ValueType != PlatformValueTypes.InstrumentID &&
+                oParam.ValueType != PlatformValueTypes.TimeframeID)
+            {
+                // Range limits are emitted only when both bounds exist; a single bound is dropped
+                // and the parameter is added without restrictions.
+                if (oParam.HasMinValueRestriction && oParam.HasMaxValueRestriction)
+                {
+                    mAddParameterSnippet.AddParameterWithRestrictions(
+                        oParam.ValueType, 
+                        oParam.Name, 
+                        Utils.MakeReadableName(oParam.Name), 
+                        string.Empty,
+                        oParam.DefaultValue,
+                        oParam.MinValue,
+                        oParam.MaxValue);
+                }
+                else
+                {
+                    mAddParameterSnippet.AddParameter(
+                        oParam.ValueType,
+                        oParam.Name,
+                        Utils.MakeReadableName(oParam.Name),
+                        string.Empty,
+                        oParam.DefaultValue);
+                }
+            }
+            // The parameter name also names the generated local variable and the setup that copies
+            // the parameter value into it.
+            mLocalSnippet.AddLocal(oParam.Name);
+            mSetupVarSnippet.SetupVariableWithParameterValue(oParam.Name, oParam.Name);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zalsatix.StrategyWizard.Interfaces.AST
+{
+    /// <summary>
+    /// Binary operator node; its leaves are the left and right operands
+    /// </summary>
+    public interface IASTBinaryOperatorNode : IASTNodeWithLeaves
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zalsatix.StrategyWizard.Interfaces.AST
+{
+    /// <summary>
+    /// Brackets node; its leaf is the enclosed expression
+    /// </summary>
+    public interface IASTBracketsNode : IASTNodeWithLeaves
+    {
+    }
+}

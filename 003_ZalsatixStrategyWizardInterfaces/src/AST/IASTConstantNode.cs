@@ -1,0 +1,9 @@
+namespace Zalsatix.StrategyWizard.Interfaces.AST
+{
+    /// <summary>
+    /// Node of a named constant
+    /// </summary>
+    public interface IASTConstantNode : IASTNode
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zalsatix.StrategyWizard.Interfaces.AST
+{
+    /// <summary>
+    /// Empty node
+    /// </summary>
+    public interface IASTNoneNode : IASTNode
+    {
+    }
+}

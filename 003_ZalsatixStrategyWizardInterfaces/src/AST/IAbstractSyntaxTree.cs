@@ -1,0 +1,9 @@
+namespace Zalsatix.StrategyWizard.Interfaces.AST
+{
+    /// <summary>
+    /// Root container of a parsed formula's nodes
+    /// </summary>
+    public interface IAbstractSyntaxTree : IASTNodesContainer
+    {
+    }
+}

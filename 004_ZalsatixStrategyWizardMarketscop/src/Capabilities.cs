@@ -58,19 +58,19 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         // Each ID may appear only once, since the map below uses Dictionary.Add, which throws on a
         // duplicate key.
         mCapabilities.Add( new Capability(
-           PlatformCapabilities.CURRENT_INSTRUMENT_CONTEXT_SUPPORTED,
+           PlatformCapabilities.HasCurrentInstrumentContext,
            Resources.STR_HasCurrentInstrumentContext,
            true ) );
 
         // Timeframes reads this flag to decide whether the current-timeframe entry exists, so
         // flipping it changes the timeframe list.
         mCapabilities.Add( new Capability(
-           PlatformCapabilities.CURRENT_TIMEFRAME_CONTEXT_SUPPORTED,
+           PlatformCapabilities.HasCurrentTimeframeContext,
             Resources.STR_HasCurrentTimeframeContext,
            false ) );
 
         mCapabilities.Add( new Capability(
-           PlatformCapabilities.INSTALL_STRATEGY_TO_PLATFORM_SUPPORTED,
+           PlatformCapabilities.CanInstallStrategyToPlatform,
            Resources.STR_CanInstallStrategyToPlatform,
            false ) );
 

@@ -1,5 +1,6 @@
 using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
+using Zalsatix.StrategyWizard.Interfaces.AST;
 using System.Collections.Generic;
 
 namespace Zalsatix.StrategyWizard.MarketscopeAdapter

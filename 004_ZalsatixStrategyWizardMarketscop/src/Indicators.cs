@@ -143,7 +143,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
             mID = Obj.getID();
             mName = Obj.getName();
             // Any output type other than OUTPUT_PRICE is reported as Other.
-            mType = Obj.getType() == zalsatix.indicore.Indicator.OutputType.OUTPUT_PRICE ? PlatformIndicatorTypes.Price : PlatformIndicatorTypes.Other;
+            mType = Obj.getType() == zalsatix.indicore.Indicator.OutputType.OUTPUT_PRICE ? PlatformIndicatorTypes.Indicator : PlatformIndicatorTypes.Oscillator;
             mDescription = Obj.getDescription();
             // Any required source other than SOURCE_TICK is treated as Bar; the output-stream
             // loading below relies on this value.
@@ -371,7 +371,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
             mDefault = new PlatformValue(Obj.Default);
             // A parameter is optional when its name contains style, color or width, or when it is
             // a boolean.
-            if (0 != mReOptional.Matches(obj.Name).Count || PlatformValueTypes.Bool == mType)
+            if (0 != mReOptional.Matches(obj.Name).Count || PlatformValueTypes.Boolean == mType)
             mIsOptional = true;
             else
                 mIsOptional = false;
@@ -483,20 +483,20 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         {
             switch(type)
             {
-                case IndicatorParameterConstant.Type.TYPE_INT:
+                case IndicatorParameterConstant.Type.INTEGER:
                     return PlatformValueTypes.Integer;
-                case IndicatorParameterConstant.Type.TYPE_BOOL:
-                    return PlatformValueTypes.Bool;
-                case IndicatorParameterConstant.Type.TYPE_ENUM:
+                case IndicatorParameterConstant.Type.BOOLEAN:
+                    return PlatformValueTypes.Boolean;
+                case IndicatorParameterConstant.Type.ENUM:
                     return PlatformValueTypes.Enum;
-                case IndicatorParameterConstant.Type.TYPE_COLOR:
+                case IndicatorParameterConstant.Type.COLOR:
                     return PlatformValueTypes.Color;
-                case IndicatorParameterConstant.Type.TYPE_STRING:
+                case IndicatorParameterConstant.Type.STRING:
                     return PlatformValueTypes.String;
-                case IndicatorParameterConstant.Type.TYPE_FLOAT:
-                    return PlatformValueTypes.Float;
-                case IndicatorParameterConstant.Type.TYPE_SOURCE:
-                    return PlatformValueTypes.Source;
+                case IndicatorParameterConstant.Type.DOUBLE:
+                    return PlatformValueTypes.Double;
+                case IndicatorParameterConstant.Type.SOURCE:
+                    return PlatformValueTypes.Stream;
             }
             throw new NotSupportedException();
         }

@@ -1,4 +1,5 @@
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
+using Zalsatix.StrategyWizard.Interfaces;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -102,7 +103,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
             // The current-instrument entry goes first so enumeration lists it ahead of the fixed
             // pairs; it is only added when the capability is supported, matching the check in
             // CURRENT.
-            if (mParent.Capabilities.GetByID(PlatformCapabilities.CurrentInstrumentSupported).IsSupported)
+            if (mParent.Capabilities.GetByID(PlatformCapabilities.HasCurrentInstrumentContext).IsSupported)
             {
                 mInstruments.Add(mCURRENT_INSTRUMENT);
                 mIdMap.Add(mCURRENT_INSTRUMENT.ID, mCURRENT_INSTRUMENT);
@@ -136,7 +137,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         {
             get
             {
-                if (mParent.Capabilities.GetByID(PlatformCapabilities.CurrentInstrumentSupported).IsSupported)
+                if (mParent.Capabilities.GetByID(PlatformCapabilities.HasCurrentInstrumentContext).IsSupported)
                 {
                     return mCURRENT_INSTRUMENT;
                 }

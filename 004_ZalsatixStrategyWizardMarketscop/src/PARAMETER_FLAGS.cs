@@ -1,14 +1,10 @@
 using Zalsatix.StrategyWizard.Interfaces;
-using Zalsatix.StrategyWizard.Interfaces.Validation;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.Interfaces.Model;
-using Zalsatix.StrategyWizard.Interfaces.Model.Indicators;
-using Zalsatix.StrategyWizard.Interfaces.Params;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy;
 using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal;
-using Zalsatix.StrategyWizard.Interfaces.Model.PublicDataProvider;
 
 namespace Zalsatix.StrategyWizard.MarketscopeAdapter
 {

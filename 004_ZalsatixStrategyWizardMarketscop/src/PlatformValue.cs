@@ -45,7 +45,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
                     mColor = obj.getColor();
                     break;
                 case IndicatorParameterConstant.Type.DATETIME:
-                    mType = PlatformValueTypes.DateTime;
+                    mType = PlatformValueTypes.Date;
                     mDate = obj.getDate();
                     break;
                 case IndicatorParameterConstant.Type.DOUBLE:
@@ -125,7 +125,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         /// <param name="dtValue">The dtValue<see cref="DateTime"/></param>
         internal void SetDateTime(DateTime dtValue)
         {
-            if (mType != PlatformValueTypes.DateTime)
+            if (mType != PlatformValueTypes.Date)
                 throw new InvalidOperationException();
             mDate = dtValue;
             mIsEmpty = false;
@@ -229,7 +229,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         /// <returns>The <see cref="DateTime"/></returns>
         public DateTime GetDateTime()
         {
-            if (mType != PlatformValueTypes.DateTime)
+            if (mType != PlatformValueTypes.Date)
                 throw new InvalidOperationException();
             return mDate;
         }

@@ -16,7 +16,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
             PlatformValue oScriptingLanguage = new PlatformValue(PlatformValueTypes.String);
             oScriptingLanguage.SetString("lua");
 
-            mProps.Add(PlatformSpecificProperies.ScriptingLanguage, oScriptingLanguage);
+            mProps.Add(PlatformSpecificProperies.StrategyFileExtension, oScriptingLanguage);
 
             string sSoundFile = string.Empty;
             // With no install path found the alert sound stays an empty string rather than a
@@ -31,7 +31,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
             PlatformValue oAlertSoundFile = new PlatformValue(PlatformValueTypes.String);
             oAlertSoundFile.SetString(sSoundFile);
 
-            mProps.Add(PlatformSpecificProperies.AlertSoundFile, oAlertSoundFile);
+            mProps.Add(PlatformSpecificProperies.DefaultSoundFile, oAlertSoundFile);
         }
 
         #region IPlatformProperties Members

@@ -100,7 +100,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
             
             // The "/" current-timeframe entry is listed first, and only while the capability is
             // supported; it is currently false, so it is left out.
-            if (mParent.Capabilities.GetByID(PlatformCapabilities.CURRENT_TIMEFRAME_CONTEXT_SUPPORTED).IsSupported)
+            if (mParent.Capabilities.GetByID(PlatformCapabilities.HasCurrentTimeframeContext).IsSupported)
             {
                 mTimeframes.Add(mCURRENT_TIMEFRAME);
                 mIdMap.Add(mCURRENT_TIMEFRAME.ID, mCURRENT_TIMEFRAME);
@@ -140,7 +140,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         {
             get
             {
-                if (mParent.Capabilities.GetByID(PlatformCapabilities.CURRENT_TIMEFRAME_CONTEXT_SUPPORTED).IsSupported)
+                if (mParent.Capabilities.GetByID(PlatformCapabilities.HasCurrentTimeframeContext).IsSupported)
                 {
                     return mCURRENT_TIMEFRAME;
                 }

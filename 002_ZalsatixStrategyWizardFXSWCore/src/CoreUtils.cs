@@ -52,21 +52,21 @@ namespace Zalsatix.StrategyWizard.FXSWCore
         {
             switch (type)
             {
-                case DatasourceValueTypes.Close:
+                case DatasourceValueTypes.BarClosePrice:
                     return "close";
-                case DatasourceValueTypes.High:
+                case DatasourceValueTypes.BarHighPrice:
                     return "high";
-                case DatasourceValueTypes.Low:
+                case DatasourceValueTypes.BarLowPrice:
                     return "low";
-                case DatasourceValueTypes.Median:
+                case DatasourceValueTypes.BarMedianPrice:
                     return "median";
-                case DatasourceValueTypes.Open:
+                case DatasourceValueTypes.BarOpenPrice:
                     return "open";
-                case DatasourceValueTypes.Typical:
+                case DatasourceValueTypes.BarTypicalPrice:
                     return "typical";
-                case DatasourceValueTypes.Volume:
+                case DatasourceValueTypes.BarVolume:
                     return "volume";
-                case DatasourceValueTypes.WeightedClose:
+                case DatasourceValueTypes.BarWeightedPrice:
                     // WeightedClose maps to "weighted", not to the enum name.
                     return "weighted";
             }
@@ -84,14 +84,14 @@ namespace Zalsatix.StrategyWizard.FXSWCore
             // Fixed order: open, high, low, close, median, typical, weighted, volume; for "bars"
             // the first item is "bars.open".
             return new string[] {
-                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.Open), 
-                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.High), 
-                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.Low),
-                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.Close), 
-                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.Median),
-                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.Typical), 
-                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.WeightedClose),
-                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.Volume)
+                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.BarOpenPrice), 
+                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.BarHighPrice), 
+                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.BarLowPrice),
+                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.BarClosePrice), 
+                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.BarMedianPrice),
+                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.BarTypicalPrice), 
+                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.BarWeightedPrice),
+                barStreamName + "." + GetBarStreamPropertyName(DatasourceValueTypes.BarVolume)
                 };
         }
         #endregion

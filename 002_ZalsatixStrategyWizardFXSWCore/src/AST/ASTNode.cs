@@ -71,6 +71,15 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
             }
         }
 
+        /// <summary>
+        /// The parser stores every node's start as an offset in the whole source line, so the
+        /// stored start is already the absolute one.
+        /// </summary>
+        public int CalculateAbsoluteSourceStartPosition()
+        {
+            return mStart;
+        }
+
         #endregion
         #endregion
     }

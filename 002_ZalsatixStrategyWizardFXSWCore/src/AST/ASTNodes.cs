@@ -1,7 +1,6 @@
 using Zalsatix.StrategyWizard.FXSWCore.Utils;
 using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.AST;
-using Zalsatix.StrategyWizard.Interfaces.Exceptions;
 using System.Collections.Generic;
 
 namespace Zalsatix.StrategyWizard.FXSWCore.AST

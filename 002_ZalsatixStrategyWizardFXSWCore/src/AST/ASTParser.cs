@@ -426,7 +426,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 			IASTNodesContainer container = context.GetASTContextContainer();
 			ASTBracketsNode astParenthessNode = 
 				new ASTBracketsNode(new SyntaxEntity((string)token.Data,
-				SyntaxEntityTypes.Parenthess, PlatformValueTypes.Double, 100), "()");
+				SyntaxEntityTypes.Brackets, PlatformValueTypes.Double, 100), "()");
 
 			container.Append(astParenthessNode, token.SourcePosition, token.Data.Length);
 

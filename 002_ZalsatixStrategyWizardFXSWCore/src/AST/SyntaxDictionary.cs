@@ -129,7 +129,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
       {
         switch (e.ChangeKind)
         {
-          case ProjectDataChangeKinds.Update:
+          case ProjectDataChangeKinds.Modifying:
             foreach (IDataSourceDefinition source in mProject.DataSources)
             {
               // A source is matched when the changed timeframe equals the one it references.
@@ -179,14 +179,14 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
       // reads the object's Name.
       switch (e.ChangeKind)
       {
-        case ProjectDataChangeKinds.Create:
+        case ProjectDataChangeKinds.Adding:
           foreach (ISyntaxEntity def in CreateFromIndicator(e.ChangedObject))
           {
             Add(def);
           }
           OnChanged(null, e.ChangedObject.Name);
           break;
-        case ProjectDataChangeKinds.Delete:
+        case ProjectDataChangeKinds.Removing:
           // Entries are found by the item's ID, not its name, so removal still works after a
           // rename.
           foreach (ISyntaxEntity def in GetForIndicator(e.ChangedObject))
@@ -195,10 +195,10 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
           }
           OnChanged(e.ChangedObject.Name, null);
           break;
-        case ProjectDataChangeKinds.Update:
+        case ProjectDataChangeKinds.Modifying:
         // A target platform change is handled like an update: the item's entries are dropped and
         // recreated from its current state.
-        case ProjectDataChangeKinds.TargetPlatformChange:
+        case ProjectDataChangeKinds.NameChanging:
           foreach (ISyntaxEntity def in GetForIndicator(e.ChangedObject))
           {
             Remove(def);
@@ -218,22 +218,22 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
     {
       switch (e.ChangeKind)
       {
-        case ProjectDataChangeKinds.Create:
+        case ProjectDataChangeKinds.Adding:
           foreach (ISyntaxEntity def in CreateFromExpression(e.ChangedObject))
           {
             Add(def);
           }
           OnChanged(null, e.ChangedObject.Name);
           break;
-        case ProjectDataChangeKinds.Delete:
+        case ProjectDataChangeKinds.Removing:
           foreach (ISyntaxEntity def in GetForExpression(e.ChangedObject))
           {
             Remove(def);
           }
           OnChanged(e.ChangedObject.Name, null);
           break;
-        case ProjectDataChangeKinds.Update:
-        case ProjectDataChangeKinds.TargetPlatformChange:
+        case ProjectDataChangeKinds.Modifying:
+        case ProjectDataChangeKinds.NameChanging:
           foreach (ISyntaxEntity def in GetForExpression(e.ChangedObject))
           {
             Remove(def);
@@ -251,22 +251,22 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
     {
       switch (e.ChangeKind)
       {
-        case ProjectDataChangeKinds.Create:
+        case ProjectDataChangeKinds.Adding:
           foreach (ISyntaxEntity def in CreateFromDatasource(e.ChangedObject))
           {
             Add(def);
           }
           OnChanged(null, e.ChangedObject.Name);
           break;
-        case ProjectDataChangeKinds.Delete:
+        case ProjectDataChangeKinds.Removing:
           foreach (ISyntaxEntity def in GetForDatasource(e.ChangedObject))
           {
             Remove(def);
           }
           OnChanged(e.ChangedObject.Name, null);
           break;
-        case ProjectDataChangeKinds.Update:
-        case ProjectDataChangeKinds.TargetPlatformChange:
+        case ProjectDataChangeKinds.Modifying:
+        case ProjectDataChangeKinds.NameChanging:
           foreach (ISyntaxEntity def in GetForDatasource(e.ChangedObject))
           {
             Remove(def);
@@ -284,22 +284,22 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
     {
       switch (e.ChangeKind)
       {
-        case ProjectDataChangeKinds.Create:
+        case ProjectDataChangeKinds.Adding:
           foreach (ISyntaxEntity def in CreateFromCustomParameter(e.ChangedObject))
           {
             Add(def);
           }
           OnChanged(null, e.ChangedObject.Name);
           break;
-        case ProjectDataChangeKinds.Delete:
+        case ProjectDataChangeKinds.Removing:
           foreach (ISyntaxEntity def in GetForCustomParameter(e.ChangedObject))
           {
             Remove(def);
           }
           OnChanged(e.ChangedObject.Name, null);
           break;
-        case ProjectDataChangeKinds.Update:
-        case ProjectDataChangeKinds.TargetPlatformChange:
+        case ProjectDataChangeKinds.Modifying:
+        case ProjectDataChangeKinds.NameChanging:
           foreach (ISyntaxEntity def in GetForCustomParameter(e.ChangedObject))
           {
             Remove(def);
@@ -333,8 +333,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
       
       // "nil" is registered twice, once as DateTime and once as DoubleArray. A lookup by name
       // alone returns both, and the type decides which applies.
-      Add(new SyntaxEntity("nil", SyntaxEntityTypes.Constant, PlatformValueTypes.DateTime, 0));
-      Add(new SyntaxEntity("nil", SyntaxEntityTypes.Constant, PlatformValueTypes.DoubleArray, 0));
+      Add(new SyntaxEntity("nil", SyntaxEntityTypes.Constant, PlatformValueTypes.Date, 0));
+      Add(new SyntaxEntity("nil", SyntaxEntityTypes.Constant, PlatformValueTypes.Stream, 0));
     }
 
     /// <summary>
@@ -346,58 +346,58 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
     void InitWithOperators()
     {
       Add(new SyntaxEntity("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 10, PlatformValueTypes.Double, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Int, 10, PlatformValueTypes.Int, PlatformValueTypes.Int));
-      Add(new SyntaxEntity("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Int, 10, PlatformValueTypes.Int, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Int, 10, PlatformValueTypes.Double, PlatformValueTypes.Int));
+      Add(new SyntaxEntity("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 10, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
+      Add(new SyntaxEntity("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 10, PlatformValueTypes.Integer, PlatformValueTypes.Double));
+      Add(new SyntaxEntity("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 10, PlatformValueTypes.Double, PlatformValueTypes.Integer));
 
       Add(new SyntaxEntity("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 10, PlatformValueTypes.Double, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Int, 10, PlatformValueTypes.Int, PlatformValueTypes.Int));
-      Add(new SyntaxEntity("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Int, 10, PlatformValueTypes.Int, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Int, 10, PlatformValueTypes.Double, PlatformValueTypes.Int));
+      Add(new SyntaxEntity("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 10, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
+      Add(new SyntaxEntity("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 10, PlatformValueTypes.Integer, PlatformValueTypes.Double));
+      Add(new SyntaxEntity("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 10, PlatformValueTypes.Double, PlatformValueTypes.Integer));
 
       // Unary minus has its own entries with one operand. It shares the "-" name with the binary
       // form and is told apart by entity type.
-      Add(new SyntaxEntity("-", SyntaxEntityTypes.LeftUnaryOperator, PlatformValueTypes.Double, 30, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("-", SyntaxEntityTypes.LeftUnaryOperator, PlatformValueTypes.Int, 30, PlatformValueTypes.Int));
+      Add(new SyntaxEntity("-", SyntaxEntityTypes.UnaryOperator, PlatformValueTypes.Double, 30, PlatformValueTypes.Double));
+      Add(new SyntaxEntity("-", SyntaxEntityTypes.UnaryOperator, PlatformValueTypes.Integer, 30, PlatformValueTypes.Integer));
 
       Add(new SyntaxEntity("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 20, PlatformValueTypes.Double, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Int, 20, PlatformValueTypes.Int, PlatformValueTypes.Int));
-      Add(new SyntaxEntity("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Int, 20, PlatformValueTypes.Int, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Int, 20, PlatformValueTypes.Double, PlatformValueTypes.Int));
+      Add(new SyntaxEntity("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 20, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
+      Add(new SyntaxEntity("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 20, PlatformValueTypes.Integer, PlatformValueTypes.Double));
+      Add(new SyntaxEntity("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 20, PlatformValueTypes.Double, PlatformValueTypes.Integer));
 
       Add(new SyntaxEntity("/", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 20, PlatformValueTypes.Double, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("/", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Int, 20, PlatformValueTypes.Int, PlatformValueTypes.Int));
-      Add(new SyntaxEntity("/", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Int, 20, PlatformValueTypes.Int, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("/", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Int, 20, PlatformValueTypes.Double, PlatformValueTypes.Int));
+      Add(new SyntaxEntity("/", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 20, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
+      Add(new SyntaxEntity("/", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 20, PlatformValueTypes.Integer, PlatformValueTypes.Double));
+      Add(new SyntaxEntity("/", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 20, PlatformValueTypes.Double, PlatformValueTypes.Integer));
 
       Add(new SyntaxEntity(">", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Double));
-      Add(new SyntaxEntity(">", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Int, PlatformValueTypes.Int));
-      Add(new SyntaxEntity(">", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Int, PlatformValueTypes.Double));
-      Add(new SyntaxEntity(">", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Int));
+      Add(new SyntaxEntity(">", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
+      Add(new SyntaxEntity(">", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Double));
+      Add(new SyntaxEntity(">", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Integer));
 
       Add(new SyntaxEntity("<", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("<", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Int, PlatformValueTypes.Int));
-      Add(new SyntaxEntity("<", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Int, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("<", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Int));
+      Add(new SyntaxEntity("<", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
+      Add(new SyntaxEntity("<", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Double));
+      Add(new SyntaxEntity("<", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Integer));
 
       Add(new SyntaxEntity(">=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Double));
-      Add(new SyntaxEntity(">=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Int, PlatformValueTypes.Int));
-      Add(new SyntaxEntity(">=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Int, PlatformValueTypes.Double));
-      Add(new SyntaxEntity(">=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Int));
+      Add(new SyntaxEntity(">=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
+      Add(new SyntaxEntity(">=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Double));
+      Add(new SyntaxEntity(">=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Integer));
 
       Add(new SyntaxEntity("<=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("<=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Int, PlatformValueTypes.Int));
-      Add(new SyntaxEntity("<=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Int, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("<=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Int));
+      Add(new SyntaxEntity("<=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
+      Add(new SyntaxEntity("<=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Double));
+      Add(new SyntaxEntity("<=", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Integer));
 
       Add(new SyntaxEntity("==", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("==", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Int, PlatformValueTypes.Int));
-      Add(new SyntaxEntity("==", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Int, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("==", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Int));
+      Add(new SyntaxEntity("==", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
+      Add(new SyntaxEntity("==", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Double));
+      Add(new SyntaxEntity("==", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Integer));
 
       Add(new SyntaxEntity(".and.", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 7, PlatformValueTypes.Boolean, PlatformValueTypes.Boolean));
       Add(new SyntaxEntity(".or.", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 7, PlatformValueTypes.Boolean, PlatformValueTypes.Boolean));
-      Add(new SyntaxEntity(".not.", SyntaxEntityTypes.LeftUnaryOperator, PlatformValueTypes.Boolean, 8, PlatformValueTypes.Boolean));
+      Add(new SyntaxEntity(".not.", SyntaxEntityTypes.UnaryOperator, PlatformValueTypes.Boolean, 8, PlatformValueTypes.Boolean));
 
     }
 
@@ -465,14 +465,14 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
     /// of eight price fields. For example, a source named S gets eight names of the form
     /// S.&lt;property&gt;.
     /// </summary>
-    private static string[] msBarFuncModificators = new string[] { "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.Close), 
-      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.High), 
-      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.Low), 
-      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.Open), 
-      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.AskClose), 
-      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.AskHigh), 
-      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.AskLow), 
-      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.AskOpen)};
+    private static string[] msBarFuncModificators = new string[] { "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.BarClosePrice), 
+      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.BarHighPrice), 
+      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.BarLowPrice), 
+      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.BarOpenPrice), 
+      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.BarMedianPrice), 
+      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.BarTypicalPrice), 
+      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.BarWeightedPrice), 
+      "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.BarVolume)};
 
     #endregion
 
@@ -485,7 +485,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
     private ISyntaxEntities CreateFromPlatformFunction(IPlatformFunction func)
     {
       SyntaxEntities entityList = new SyntaxEntities();
-      SyntaxEntity entity = new SyntaxEntity(func.Name, SyntaxEntityTypes.FunctionCall, func.ResultType, 5);
+      SyntaxEntity entity = new SyntaxEntity(func.Name, SyntaxEntityTypes.Function, func.ResultType, 5);
       foreach (IPlatformFunctionParameter param in func.Parameters)
       {
         entity.Operands.Add(param.ParameterType);
@@ -511,11 +511,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
       {
         if (def.PlatformIndicatorConfiguration.Indicator.OutputStreams.Count < 2)
         {
-          SyntaxEntity entity = new SyntaxEntity(def.Name, SyntaxEntityTypes.FunctionCall, PlatformValueTypes.Double, 5, PlatformValueTypes.DataSource);
+          SyntaxEntity entity = new SyntaxEntity(def.Name, SyntaxEntityTypes.Function, PlatformValueTypes.Double, 5, PlatformValueTypes.Stream);
           entity.AssociatedEntity = def;
           entityList.Add(entity);
 
-          SyntaxEntity entityArray = new SyntaxEntity(def.Name, SyntaxEntityTypes.ObjectReference, PlatformValueTypes.DoubleArray, 5);
+          SyntaxEntity entityArray = new SyntaxEntity(def.Name, SyntaxEntityTypes.Variable, PlatformValueTypes.Stream, 5);
           entityArray.AssociatedEntity = def;
           entityList.Add(entityArray);
         }
@@ -524,11 +524,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
           foreach (IPlatformIndicatorOutputStream stream in def.PlatformIndicatorConfiguration.Indicator.OutputStreams)
           {
             string functionName = string.Format("{0}.{1}", def.Name, stream.Name);
-            SyntaxEntity entity = new SyntaxEntity(functionName, SyntaxEntityTypes.FunctionCall, PlatformValueTypes.Double, 5, PlatformValueTypes.DataSource);
+            SyntaxEntity entity = new SyntaxEntity(functionName, SyntaxEntityTypes.Function, PlatformValueTypes.Double, 5, PlatformValueTypes.Stream);
             entity.AssociatedEntity = def;
             entityList.Add(entity);
 
-            SyntaxEntity entityArray = new SyntaxEntity(functionName, SyntaxEntityTypes.ObjectReference, PlatformValueTypes.DoubleArray, 5);
+            SyntaxEntity entityArray = new SyntaxEntity(functionName, SyntaxEntityTypes.Variable, PlatformValueTypes.Stream, 5);
             entityArray.AssociatedEntity = def;
             entityList.Add(entityArray);
           }
@@ -542,7 +542,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
       SyntaxEntities entityList = new SyntaxEntities();
       // The entry type follows the formula's result type, so changing the formula's type needs a
       // rebuild through the Update path.
-      SyntaxEntity entity = new SyntaxEntity(def.Name, SyntaxEntityTypes.ObjectReference, def.Formula.ResultType, 5);
+      SyntaxEntity entity = new SyntaxEntity(def.Name, SyntaxEntityTypes.Variable, def.Formula.ResultType, 5);
       entity.AssociatedEntity = def;
       entityList.Add(entity);
       return entityList;
@@ -555,7 +555,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
     private ISyntaxEntities CreateFromDatasource(IDataSourceDefinition def)
     {
       string[] funcModificators;
-      if (def.CalculateKind() != CalculatedDatasourceKinds.Unknown)
+      if (def.CalculateKind() != CalculatedDatasourceKinds.Undeterminate)
         funcModificators = msBarFuncModificators;
       else
         funcModificators = new string[] { String.Empty };
@@ -563,11 +563,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
       SyntaxEntities entityList = new SyntaxEntities();
       foreach (string funcModificator in funcModificators)
       {
-        SyntaxEntity entity = new SyntaxEntity(def.Name + funcModificator, SyntaxEntityTypes.FunctionCall, PlatformValueTypes.Double, 5, PlatformValueTypes.DataSource);
+        SyntaxEntity entity = new SyntaxEntity(def.Name + funcModificator, SyntaxEntityTypes.Function, PlatformValueTypes.Double, 5, PlatformValueTypes.Stream);
         entity.AssociatedEntity = def;
         entityList.Add(entity);
 
-        SyntaxEntity entityArray = new SyntaxEntity(def.Name + funcModificator, SyntaxEntityTypes.ObjectReference, PlatformValueTypes.DoubleArray, 5);
+        SyntaxEntity entityArray = new SyntaxEntity(def.Name + funcModificator, SyntaxEntityTypes.Variable, PlatformValueTypes.Stream, 5);
         entityArray.AssociatedEntity = def;
         entityList.Add(entityArray);
       }
@@ -577,7 +577,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
     private ISyntaxEntities CreateFromCustomParameter(ICustomParameter def)
     {
       SyntaxEntities entityList = new SyntaxEntities();
-      SyntaxEntity entity = new SyntaxEntity(def.Name, SyntaxEntityTypes.ObjectReference, def.ValueType, 0);
+      SyntaxEntity entity = new SyntaxEntity(def.Name, SyntaxEntityTypes.Variable, def.ValueType, 0);
       entity.AssociatedEntity = def;
       entityList.Add(entity);
       return entityList;

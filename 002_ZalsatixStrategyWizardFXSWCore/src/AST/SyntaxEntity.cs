@@ -152,15 +152,15 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
             // text.
             switch (mType)
             {
-                case SyntaxEntityTypes.Comma:
+                case SyntaxEntityTypes.None:
                     return string.Empty;
                 case SyntaxEntityTypes.BinaryOperator:
                     sbResult.Append(mName);
                     break;
-                case SyntaxEntityTypes.OpenParenthess:
+                case SyntaxEntityTypes.Brackets:
                     sbResult.Append(mName);
                     break;
-                case SyntaxEntityTypes.Term:
+                case SyntaxEntityTypes.Constant:
                     sbResult.Append(mName);
                     break;
                 case SyntaxEntityTypes.Function:

@@ -1,5 +1,3 @@
-using Zalsatix.StrategyWizard.Interfaces.Evaluation;
-
 namespace Zalsatix.StrategyWizard.FXSWCore.AST
 {
     /// <summary>

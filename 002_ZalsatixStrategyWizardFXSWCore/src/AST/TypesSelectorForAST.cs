@@ -5,7 +5,6 @@ using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.FXSWCore.Exceptions;
 using Zalsatix.StrategyWizard.FXSWCore.Properties;
 using Zalsatix.StrategyWizard.FXSWCore.Utils;
-using Zalsatix.StrategyWizard.Interfaces.StrategyDescription;
 
 namespace Zalsatix.StrategyWizard.FXSWCore.AST
 {

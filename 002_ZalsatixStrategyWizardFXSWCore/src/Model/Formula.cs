@@ -150,9 +150,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             if (OnFormulaParsingErrorEvent != null)
             {
                 // The offending fragment is inclusive at both ends: positions 3 to 5 give a
-                // 3-character substring. An end before the start, or an end past the source, makes
-                // Substring throw.
-                OnFormulaParsingErrorEvent(this, new FormulaParsingErrorEventArgs(e.Description, e.StartErrorPosition, e.Source.Substring(e.StartErrorPosition, e.EndErrorPosition - e.StartErrorPosition + 1)));
+                // 3-character substring. The span is clipped to the text, so an error just past the
+                // end (an unclosed "(") gives an empty term.
+                int iStart = Math.Min(e.StartErrorPosition, e.Source.Length);
+                int iEnd = Math.Min(e.EndErrorPosition, e.Source.Length - 1);
+                OnFormulaParsingErrorEvent(this, new FormulaParsingErrorEventArgs(e.Description, e.StartErrorPosition, e.Source.Substring(iStart, Math.Max(0, iEnd - iStart + 1))));
             }
         }
 
@@ -270,8 +272,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     return;
                 }
                 // Replacement works on whole tokens, so renaming "ma" to "ema" changes "ma + ma_2"
-                // into "ema + ma_2". The pattern matches only lowercase letters, digits and
-                // underscores.
+                // into "ema + ma_2". The pattern matches the characters of an entity name: latin
+                // letters, digits and underscores.
                 string asString = msVariableNameWord.Replace(AsString(),
                     (Match match) => { return match.Value.Equals(e.OldName) ? e.NewName : match.Value; }
                     );
@@ -288,7 +290,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         /// Compiled once and shared by all formulas because the rename handler can run for many
         /// formulas on each dictionary change.
         /// </summary>
-        protected static Regex msVariableNameWord = new Regex("[a-z0-9_]+", RegexOptions.Singleline | RegexOptions.Compiled);
+        protected static Regex msVariableNameWord = new Regex("[A-Za-z0-9_]+", RegexOptions.Singleline | RegexOptions.Compiled);
 
         #endregion
 
@@ -312,11 +314,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             {
                 // Only nodes tied to named entities or parameters become dependencies; operators
                 // and literals still have their leaves visited further down.
-                if (astNode.SyntaxEntity.Type == SyntaxEntityTypes.Entity ||
-                    astNode.SyntaxEntity.Type == SyntaxEntityTypes.Parameter)
+                if (astNode.SyntaxEntity.Type == SyntaxEntityTypes.Variable ||
+                    astNode.SyntaxEntity.Type == SyntaxEntityTypes.Function)
                 {
                     SyntaxEntity syntaxEntity = (SyntaxEntity)astNode.SyntaxEntity;
-                    IModelEntity modelEntity = syntaxEntity.AssociatedEntity;
+                    IModelEntity modelEntity = syntaxEntity.AssociatedEntity as IModelEntity;
                     if (modelEntity != null)
                     {
                         EntityTypes? entityType = null;

@@ -1,4 +1,5 @@
 using Zalsatix.StrategyWizard.Interfaces;
+using Zalsatix.StrategyWizard.Interfaces.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

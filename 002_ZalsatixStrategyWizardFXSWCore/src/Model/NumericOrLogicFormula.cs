@@ -43,8 +43,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             // A numeric or logic formula must produce an Integer, Real or Bool result; any other
             // type makes the formula invalid.
             if (bParseResult && mAST.First.SyntaxEntity.ResultType != PlatformValueTypes.Integer &&
-                mAST.First.SyntaxEntity.ResultType != PlatformValueTypes.Real &&
-                mAST.First.SyntaxEntity.ResultType != PlatformValueTypes.Bool)
+                mAST.First.SyntaxEntity.ResultType != PlatformValueTypes.Double &&
+                mAST.First.SyntaxEntity.ResultType != PlatformValueTypes.Boolean)
             {
                 // This runs after the base parse has already raised OnFormulaChanged and rebuilt
                 // dependencies, so subscribers may see a change that is rejected here.

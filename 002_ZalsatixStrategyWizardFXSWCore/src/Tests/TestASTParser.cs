@@ -36,7 +36,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
         /// error flag and the captured error arguments therefore carry over from one test to the
         /// next.
         /// </summary>
-        [TestFixtureSetUp]
+        [OneTimeSetUp]
         public void SetupTest()
         {
             SyntaxDictionaryMock dictionary = new SyntaxDictionaryMock();
@@ -44,17 +44,17 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
             // The numbers are precedences, and a higher number binds tighter. "*" is 20 and
             // "+"/"-" are 10, so "1+var1*3" groups as 1+(var1*3). Unary minus is 30, comparisons
             // are 9 and .and./.or. are 8.
-            dictionary.AddBinaryOperator("*", PlatformValueTypes.Numeric, 20, PlatformValueTypes.Numeric, PlatformValueTypes.Numeric);
-            dictionary.AddBinaryOperator("+", PlatformValueTypes.Numeric, 10, PlatformValueTypes.Numeric, PlatformValueTypes.Numeric);
-            dictionary.AddBinaryOperator("-", PlatformValueTypes.Numeric, 10, PlatformValueTypes.Numeric, PlatformValueTypes.Numeric);
+            dictionary.AddBinaryOperator("*", PlatformValueTypes.Integer, 20, PlatformValueTypes.Integer, PlatformValueTypes.Integer);
+            dictionary.AddBinaryOperator("+", PlatformValueTypes.Integer, 10, PlatformValueTypes.Integer, PlatformValueTypes.Integer);
+            dictionary.AddBinaryOperator("-", PlatformValueTypes.Integer, 10, PlatformValueTypes.Integer, PlatformValueTypes.Integer);
 
-            dictionary.AddUnaryOperator("-", PlatformValueTypes.Numeric, 30, PlatformValueTypes.Numeric);
+            dictionary.AddUnaryOperator("-", PlatformValueTypes.Integer, 30, PlatformValueTypes.Integer);
 
             // These Double overloads of "+" give TestTypeSelection a choice. A mix of Numeric and
             // Double operands must resolve to the overload that takes those operand types and
             // returns Double.
-            dictionary.AddBinaryOperator("+", PlatformValueTypes.Double, 10, PlatformValueTypes.Double ,PlatformValueTypes.Numeric);
-            dictionary.AddBinaryOperator("+", PlatformValueTypes.Double, 10, PlatformValueTypes.Numeric, PlatformValueTypes.Double);
+            dictionary.AddBinaryOperator("+", PlatformValueTypes.Double, 10, PlatformValueTypes.Double ,PlatformValueTypes.Integer);
+            dictionary.AddBinaryOperator("+", PlatformValueTypes.Double, 10, PlatformValueTypes.Integer, PlatformValueTypes.Double);
             dictionary.AddBinaryOperator("+", PlatformValueTypes.Double, 10, PlatformValueTypes.Double, PlatformValueTypes.Double);
 
             dictionary.AddBinaryOperator(".and.", PlatformValueTypes.Boolean, 8, PlatformValueTypes.Boolean, PlatformValueTypes.Boolean);
@@ -66,40 +66,40 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
             // Every comparison is registered for all four Numeric/Double operand pairings, so
             // either side may be either type.
             dictionary.AddBinaryOperator(">", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Double);
-            dictionary.AddBinaryOperator(">", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Numeric, PlatformValueTypes.Double);
-            dictionary.AddBinaryOperator(">", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Numeric);
-            dictionary.AddBinaryOperator(">", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Numeric, PlatformValueTypes.Numeric);
+            dictionary.AddBinaryOperator(">", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Double);
+            dictionary.AddBinaryOperator(">", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Integer);
+            dictionary.AddBinaryOperator(">", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Integer);
 
             dictionary.AddBinaryOperator("<", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Double);
-            dictionary.AddBinaryOperator("<", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Numeric, PlatformValueTypes.Double);
-            dictionary.AddBinaryOperator("<", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Numeric);
-            dictionary.AddBinaryOperator("<", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Numeric, PlatformValueTypes.Numeric);
+            dictionary.AddBinaryOperator("<", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Double);
+            dictionary.AddBinaryOperator("<", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Integer);
+            dictionary.AddBinaryOperator("<", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Integer);
 
             dictionary.AddBinaryOperator("==", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Double);
-            dictionary.AddBinaryOperator("==", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Numeric, PlatformValueTypes.Double);
-            dictionary.AddBinaryOperator("==", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Numeric);
-            dictionary.AddBinaryOperator("==", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Numeric, PlatformValueTypes.Numeric);
+            dictionary.AddBinaryOperator("==", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Double);
+            dictionary.AddBinaryOperator("==", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Integer);
+            dictionary.AddBinaryOperator("==", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Integer);
 
             dictionary.AddBinaryOperator("<=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Double);
-            dictionary.AddBinaryOperator("<=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Numeric, PlatformValueTypes.Double);
-            dictionary.AddBinaryOperator("<=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Numeric);
-            dictionary.AddBinaryOperator("<=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Numeric, PlatformValueTypes.Numeric);
+            dictionary.AddBinaryOperator("<=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Double);
+            dictionary.AddBinaryOperator("<=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Integer);
+            dictionary.AddBinaryOperator("<=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Integer);
 
             dictionary.AddBinaryOperator(">=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Double);
-            dictionary.AddBinaryOperator(">=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Numeric, PlatformValueTypes.Double);
-            dictionary.AddBinaryOperator(">=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Numeric);
-            dictionary.AddBinaryOperator(">=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Numeric, PlatformValueTypes.Numeric);
+            dictionary.AddBinaryOperator(">=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Double);
+            dictionary.AddBinaryOperator(">=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Integer);
+            dictionary.AddBinaryOperator(">=", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Integer);
 
             // "func" has a one-argument and a two-argument overload. Tests pick the overload by
             // passing the exact parameter types to FindFirst.
-            dictionary.AddFunction("func", PlatformValueTypes.Numeric, new PlatformValueTypes[] { PlatformValueTypes.Numeric });
-            dictionary.AddFunction("func", PlatformValueTypes.Numeric, new PlatformValueTypes[] { PlatformValueTypes.Numeric, PlatformValueTypes.Numeric });
+            dictionary.AddFunction("func", PlatformValueTypes.Integer, new PlatformValueTypes[] { PlatformValueTypes.Integer });
+            dictionary.AddFunction("func", PlatformValueTypes.Integer, new PlatformValueTypes[] { PlatformValueTypes.Integer, PlatformValueTypes.Integer });
             // DBL and INT convert between Numeric and Double. TestTypeSelection uses them to force
             // type selection on literals and operators.
-            dictionary.AddFunction("DBL", PlatformValueTypes.Double, new PlatformValueTypes[] { PlatformValueTypes.Numeric });
-            dictionary.AddFunction("INT", PlatformValueTypes.Numeric, new PlatformValueTypes[] { PlatformValueTypes.Double });
+            dictionary.AddFunction("DBL", PlatformValueTypes.Double, new PlatformValueTypes[] { PlatformValueTypes.Integer });
+            dictionary.AddFunction("INT", PlatformValueTypes.Integer, new PlatformValueTypes[] { PlatformValueTypes.Double });
 
-            dictionary.AddVariable("var1", PlatformValueTypes.Numeric);
+            dictionary.AddVariable("var1", PlatformValueTypes.Integer);
 
             mParser = new ASTParser(mDictionary);
 
@@ -109,7 +109,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
         }
 
 
-        [TestFixtureTearDown]
+        [OneTimeTearDown]
         public void CleanupTest()
         {
             // This detaches with a new delegate instance. C# delegate equality compares target and
@@ -174,20 +174,20 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
 
             AbstractSyntaxTree expected = new AbstractSyntaxTree();
 
-            ASTBinaryOperatorNode plusNodeActual = new ASTBinaryOperatorNode((mDictionary.FindFirst("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric, PlatformValueTypes.Numeric)),
+            ASTBinaryOperatorNode plusNodeActual = new ASTBinaryOperatorNode((mDictionary.FindFirst("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer, PlatformValueTypes.Integer)),
                                                                                                                         "+");
             // The unary minus is built as an ASTBinaryOperatorNode. AssertASTLeaves compares
             // names, entity data, positions and lengths, but not the node class.
-            ASTBinaryOperatorNode minusUnaryNode = new ASTBinaryOperatorNode((mDictionary.FindFirst("-", SyntaxEntityTypes.UnaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric)),
+            ASTBinaryOperatorNode minusUnaryNode = new ASTBinaryOperatorNode((mDictionary.FindFirst("-", SyntaxEntityTypes.UnaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer)),
                                                                                                                         "-");
-            ASTBinaryOperatorNode minusUnaryNode2 = new ASTBinaryOperatorNode((mDictionary.FindFirst("-", SyntaxEntityTypes.UnaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric)),
+            ASTBinaryOperatorNode minusUnaryNode2 = new ASTBinaryOperatorNode((mDictionary.FindFirst("-", SyntaxEntityTypes.UnaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer)),
                                                                                                                         "-");
 
-            ASTConstantNode constantNode = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "1");
-            ASTConstantNode constantNode2 = new ASTConstantNode(new SyntaxEntity("3", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "3");
+            ASTConstantNode constantNode = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "1");
+            ASTConstantNode constantNode2 = new ASTConstantNode(new SyntaxEntity("3", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "3");
 
             // The offset passed to Append is the start of the child node itself, not of its
             // parent.
@@ -228,18 +228,18 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
             AbstractSyntaxTree expected = new AbstractSyntaxTree();
             // A brackets node uses the full bracketed text as its entity name, "()" as its node
             // name and 100 as its precedence. It takes the result type of its content.
-            ASTBracketsNode node1 = new ASTBracketsNode(new SyntaxEntity("( func( (1 + 2) ) * 3)", SyntaxEntityTypes.Brackets, PlatformValueTypes.Numeric, 100), "()");
-            ASTFunctionNode node2 = new ASTFunctionNode((SyntaxEntity)(mDictionary.FindFirst("func", SyntaxEntityTypes.Function, PlatformValueTypes.Numeric,PlatformValueTypes.Numeric)), "func");
-            ASTBracketsNode node3 = new ASTBracketsNode(new SyntaxEntity("(1 + 2)", SyntaxEntityTypes.Brackets, PlatformValueTypes.Numeric, 100), "()");
-            ASTBinaryOperatorNode node4 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric, PlatformValueTypes.Numeric)),
+            ASTBracketsNode node1 = new ASTBracketsNode(new SyntaxEntity("( func( (1 + 2) ) * 3)", SyntaxEntityTypes.Brackets, PlatformValueTypes.Integer, 100), "()");
+            ASTFunctionNode node2 = new ASTFunctionNode((SyntaxEntity)(mDictionary.FindFirst("func", SyntaxEntityTypes.Function, PlatformValueTypes.Integer,PlatformValueTypes.Integer)), "func");
+            ASTBracketsNode node3 = new ASTBracketsNode(new SyntaxEntity("(1 + 2)", SyntaxEntityTypes.Brackets, PlatformValueTypes.Integer, 100), "()");
+            ASTBinaryOperatorNode node4 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer, PlatformValueTypes.Integer)),
                                                                                                                         "+");
-            ASTConstantNode node5 = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "1");
-            ASTConstantNode node6 = new ASTConstantNode(new SyntaxEntity("2", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "2");
-            ASTBinaryOperatorNode node7 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric, PlatformValueTypes.Numeric)),
+            ASTConstantNode node5 = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "1");
+            ASTConstantNode node6 = new ASTConstantNode(new SyntaxEntity("2", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "2");
+            ASTBinaryOperatorNode node7 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer, PlatformValueTypes.Integer)),
                                                                                                                         "*");
-            ASTConstantNode node8 = new ASTConstantNode(new SyntaxEntity("3", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "3");
+            ASTConstantNode node8 = new ASTConstantNode(new SyntaxEntity("3", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "3");
 
             expected.Append(node1, 0, 22);
             node1.Leaves.Append(node7, 18, 1);
@@ -280,18 +280,18 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
 
             AbstractSyntaxTree expected = new AbstractSyntaxTree();
             ASTBinaryOperatorNode node1 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double,
-                                                                                                                PlatformValueTypes.Numeric, PlatformValueTypes.Double)),
+                                                                                                                PlatformValueTypes.Integer, PlatformValueTypes.Double)),
                                                                                                                 "+");
             ASTFunctionNode node2 = new ASTFunctionNode((SyntaxEntity)(mDictionary.FindFirst("DBL", SyntaxEntityTypes.Function, PlatformValueTypes.Double,
-                                                                                                PlatformValueTypes.Numeric)),
+                                                                                                PlatformValueTypes.Integer)),
                                                                                                 "DBL");
-            ASTFunctionNode node3 = new ASTFunctionNode((SyntaxEntity)(mDictionary.FindFirst("INT", SyntaxEntityTypes.Function, PlatformValueTypes.Numeric,
+            ASTFunctionNode node3 = new ASTFunctionNode((SyntaxEntity)(mDictionary.FindFirst("INT", SyntaxEntityTypes.Function, PlatformValueTypes.Integer,
                                                                                                 PlatformValueTypes.Double)),
                                                                                                 "INT");
-            ASTConstantNode node4 = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "1");
+            ASTConstantNode node4 = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "1");
             // The same literal text gets its type from where it is used. This "2" is Double, while
             // the "1" on the left of "+" stays Numeric.
-            ASTConstantNode node5 = new ASTConstantNode(new SyntaxEntity("2", SyntaxEntityTypes.Constant, PlatformValueTypes.Double, 0), "2");
+            ASTConstantNode node5 = new ASTConstantNode(new SyntaxEntity("2", SyntaxEntityTypes.Value, PlatformValueTypes.Double, 0), "2");
 
             node1.Leaves.Append(node4, 0, 1);
             // DBL is at offset 2 and INT at 6, each of length 3. The "2" is at 10 and the "+" at
@@ -341,57 +341,57 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
             string expression = "1+var1*3-1*4*func(1)*5";
 
             AbstractSyntaxTree expected = new AbstractSyntaxTree();
-            ASTConstantNode actualNode = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "1");
-            ASTVariableNode actualNode2 = new ASTVariableNode((SyntaxEntity)(mDictionary.FindFirst("var1", SyntaxEntityTypes.Variable, PlatformValueTypes.Numeric)), "var1");
-            ASTBinaryOperatorNode actualNode3 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric, PlatformValueTypes.Numeric)),
+            ASTConstantNode actualNode = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "1");
+            ASTVariableNode actualNode2 = new ASTVariableNode((SyntaxEntity)(mDictionary.FindFirst("var1", SyntaxEntityTypes.Variable, PlatformValueTypes.Integer)), "var1");
+            ASTBinaryOperatorNode actualNode3 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer, PlatformValueTypes.Integer)),
                                                                                                                         "+");
             actualNode3.Leaves.Append(actualNode, 0, 1);
 
-            ASTBinaryOperatorNode actualNode4 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric, PlatformValueTypes.Numeric)),
+            ASTBinaryOperatorNode actualNode4 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer, PlatformValueTypes.Integer)),
                                                                                                                         "*");
             actualNode3.Leaves.Append(actualNode4, 6, 1);
 
-            ASTConstantNode constNode1 = new ASTConstantNode(new SyntaxEntity("3", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "3");
+            ASTConstantNode constNode1 = new ASTConstantNode(new SyntaxEntity("3", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "3");
             actualNode4.Leaves.Append(actualNode2, 2, 4);
             actualNode4.Leaves.Append(constNode1, 7, 1);
 
             // "+" and "-" have equal precedence and group from the left. The root is therefore the
             // "-" at 8, with 1+var1*3 as its left operand.
-            ASTBinaryOperatorNode actualNode5 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric, PlatformValueTypes.Numeric)),
+            ASTBinaryOperatorNode actualNode5 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer, PlatformValueTypes.Integer)),
                                                                                                                         "-");
             actualNode5.Leaves.Append(actualNode3, 1, 1);
 
-            ASTConstantNode constNode2 = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "1");
-            ASTBinaryOperatorNode binOpNode1 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric, PlatformValueTypes.Numeric)),
+            ASTConstantNode constNode2 = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "1");
+            ASTBinaryOperatorNode binOpNode1 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer, PlatformValueTypes.Integer)),
                                                                                                                         "*");
 
-            ASTConstantNode constNode3 = new ASTConstantNode(new SyntaxEntity("4", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "4");
+            ASTConstantNode constNode3 = new ASTConstantNode(new SyntaxEntity("4", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "4");
             binOpNode1.Leaves.Append(constNode2, 9, 1);
             binOpNode1.Leaves.Append(constNode3, 11, 1);
 
             // The chain "1*4*func(1)*5" groups from the left as ((1*4)*func(1))*5. The expected
             // tree nests the "*" at 10 inside the one at 12, and that inside the one at 20.
-            ASTBinaryOperatorNode binOpNode2 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric, PlatformValueTypes.Numeric)),
+            ASTBinaryOperatorNode binOpNode2 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer, PlatformValueTypes.Integer)),
                                                                                                                         "*");
             binOpNode2.Leaves.Append(binOpNode1, 10, 1);
 
-            ASTFunctionNode funcNode = new ASTFunctionNode((SyntaxEntity)(mDictionary.FindFirst("func", SyntaxEntityTypes.Function, PlatformValueTypes.Numeric,
-                                                                                                            PlatformValueTypes.Numeric)),
+            ASTFunctionNode funcNode = new ASTFunctionNode((SyntaxEntity)(mDictionary.FindFirst("func", SyntaxEntityTypes.Function, PlatformValueTypes.Integer,
+                                                                                                            PlatformValueTypes.Integer)),
                                                                                                             "func");
             binOpNode2.Leaves.Append(funcNode, 13, 4);
-            funcNode.Leaves.Append(new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "1"), 18, 1);
+            funcNode.Leaves.Append(new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "1"), 18, 1);
 
-            ASTBinaryOperatorNode binOpNode3 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric, PlatformValueTypes.Numeric)),
+            ASTBinaryOperatorNode binOpNode3 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer, PlatformValueTypes.Integer)),
                                                                                                                         "*");
             binOpNode3.Leaves.Append(binOpNode2, 12, 1);
 
-            ASTConstantNode constNode4 = new ASTConstantNode(new SyntaxEntity("5", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "5");
+            ASTConstantNode constNode4 = new ASTConstantNode(new SyntaxEntity("5", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "5");
             binOpNode3.Leaves.Append(constNode4, 21, 1);
 
             actualNode5.Leaves.Append(binOpNode3, 20, 1);
@@ -425,17 +425,17 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
             string expression = "((1+2)*3)";
 
             AbstractSyntaxTree expected = new AbstractSyntaxTree();
-            ASTBracketsNode node1 = new ASTBracketsNode(new SyntaxEntity("((1+2)*3)", SyntaxEntityTypes.Brackets, PlatformValueTypes.Numeric, 100), "()");
-            ASTBracketsNode node2 = new ASTBracketsNode(new SyntaxEntity("(1+2)", SyntaxEntityTypes.Brackets, PlatformValueTypes.Numeric, 100), "()");
-            ASTBinaryOperatorNode node3 = new ASTBinaryOperatorNode((SyntaxEntity)mDictionary.FindFirst("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric, PlatformValueTypes.Numeric),
+            ASTBracketsNode node1 = new ASTBracketsNode(new SyntaxEntity("((1+2)*3)", SyntaxEntityTypes.Brackets, PlatformValueTypes.Integer, 100), "()");
+            ASTBracketsNode node2 = new ASTBracketsNode(new SyntaxEntity("(1+2)", SyntaxEntityTypes.Brackets, PlatformValueTypes.Integer, 100), "()");
+            ASTBinaryOperatorNode node3 = new ASTBinaryOperatorNode((SyntaxEntity)mDictionary.FindFirst("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer, PlatformValueTypes.Integer),
                                                                                                                         "+");
-            ASTConstantNode node4 = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "1");
-            ASTConstantNode node5 = new ASTConstantNode(new SyntaxEntity("2", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "2");
-            ASTBinaryOperatorNode node6 = new ASTBinaryOperatorNode((SyntaxEntity)mDictionary.FindFirst("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric, PlatformValueTypes.Numeric),
+            ASTConstantNode node4 = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "1");
+            ASTConstantNode node5 = new ASTConstantNode(new SyntaxEntity("2", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "2");
+            ASTBinaryOperatorNode node6 = new ASTBinaryOperatorNode((SyntaxEntity)mDictionary.FindFirst("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer, PlatformValueTypes.Integer),
                                                                                                                         "*");
-            ASTConstantNode node7 = new ASTConstantNode(new SyntaxEntity("3", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "3");
+            ASTConstantNode node7 = new ASTConstantNode(new SyntaxEntity("3", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "3");
 
             expected.Append(node1, 0, 9);
             node1.Leaves.Append(node6, 6, 1);
@@ -471,7 +471,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
             AbstractSyntaxTree expected = new AbstractSyntaxTree();
             // The node name drops the quotes but the entity name keeps them. The length of 7
             // counts both quote characters.
-            ASTConstantNode node = new ASTConstantNode(new SyntaxEntity("\"hello\"", SyntaxEntityTypes.Constant, PlatformValueTypes.String, 0), "hello");
+            ASTConstantNode node = new ASTConstantNode(new SyntaxEntity("\"hello\"", SyntaxEntityTypes.Value, PlatformValueTypes.String, 0), "hello");
             expected.Append(node, 0, 7);
 
             IAbstractSyntaxTree actual = mParser.Parse(expression);
@@ -500,23 +500,23 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
             string expression = "func(func(1),func((1+var1)))";
 
             AbstractSyntaxTree expected = new AbstractSyntaxTree();
-            ASTFunctionNode node1 = new ASTFunctionNode((SyntaxEntity)(mDictionary.FindFirst("func", SyntaxEntityTypes.Function, PlatformValueTypes.Numeric,
-                                                                                                PlatformValueTypes.Numeric, PlatformValueTypes.Numeric)),
+            ASTFunctionNode node1 = new ASTFunctionNode((SyntaxEntity)(mDictionary.FindFirst("func", SyntaxEntityTypes.Function, PlatformValueTypes.Integer,
+                                                                                                PlatformValueTypes.Integer, PlatformValueTypes.Integer)),
                                                                                                 "func");
-            ASTFunctionNode node2 = new ASTFunctionNode((SyntaxEntity)(mDictionary.FindFirst("func", SyntaxEntityTypes.Function, PlatformValueTypes.Numeric,
-                                                                                                PlatformValueTypes.Numeric)),
+            ASTFunctionNode node2 = new ASTFunctionNode((SyntaxEntity)(mDictionary.FindFirst("func", SyntaxEntityTypes.Function, PlatformValueTypes.Integer,
+                                                                                                PlatformValueTypes.Integer)),
                                                                                                 "func");
-            ASTConstantNode node3 = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "1");
+            ASTConstantNode node3 = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "1");
 
-            ASTFunctionNode node4 = new ASTFunctionNode((SyntaxEntity)(mDictionary.FindFirst("func", SyntaxEntityTypes.Function, PlatformValueTypes.Numeric,
-                                                                                                PlatformValueTypes.Numeric)),
+            ASTFunctionNode node4 = new ASTFunctionNode((SyntaxEntity)(mDictionary.FindFirst("func", SyntaxEntityTypes.Function, PlatformValueTypes.Integer,
+                                                                                                PlatformValueTypes.Integer)),
                                                                                                 "func");
-            ASTBracketsNode node5 = new ASTBracketsNode(new SyntaxEntity("(1+var1)", SyntaxEntityTypes.Brackets, PlatformValueTypes.Numeric, 100), "()");
-            ASTBinaryOperatorNode node6 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Numeric,
-                                                                                                                        PlatformValueTypes.Numeric, PlatformValueTypes.Numeric)),
+            ASTBracketsNode node5 = new ASTBracketsNode(new SyntaxEntity("(1+var1)", SyntaxEntityTypes.Brackets, PlatformValueTypes.Integer, 100), "()");
+            ASTBinaryOperatorNode node6 = new ASTBinaryOperatorNode((SyntaxEntity)(mDictionary.FindFirst("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer,
+                                                                                                                        PlatformValueTypes.Integer, PlatformValueTypes.Integer)),
                                                                                                                         "+");
-            ASTConstantNode node7 = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Constant, PlatformValueTypes.Numeric, 0), "1");
-            ASTVariableNode node8 = new ASTVariableNode((SyntaxEntity)(mDictionary.FindFirst("var1", SyntaxEntityTypes.Variable, PlatformValueTypes.Numeric)), "var1");
+            ASTConstantNode node7 = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "1");
+            ASTVariableNode node8 = new ASTVariableNode((SyntaxEntity)(mDictionary.FindFirst("var1", SyntaxEntityTypes.Variable, PlatformValueTypes.Integer)), "var1");
 
             // Children must be appended in source order, because AssertASTLeaves walks both trees
             // in parallel.

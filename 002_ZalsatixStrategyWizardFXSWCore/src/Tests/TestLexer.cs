@@ -10,7 +10,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
     {
         List<string> mDict;
 
-        [TestFixtureSetUp]
+        [OneTimeSetUp]
         public void SetupTest()
         {
             // Entries with a trailing "(" mark function names; the two-character comparison
@@ -33,7 +33,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
             mDict.Add("INT(");
         }
 
-        [TestFixtureTearDown]
+        [OneTimeTearDown]
         public void CleanupTest()
         {
             mDict = null;

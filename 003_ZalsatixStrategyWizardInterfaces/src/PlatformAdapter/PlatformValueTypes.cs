@@ -18,6 +18,14 @@ namespace Zalsatix.StrategyWizard.Interfaces.PlatformAdapter
         String = 6,
         Object = 7,
         Stream = 8,
-        Period = 9
+        Period = 9,
+        /// <summary>
+        /// 64-bit integer reading that formula typing gives integer terms besides Integer and Double.
+        /// </summary>
+        Long = 10,
+        /// <summary>
+        /// A value chosen from a fixed list of alternatives (an indicator parameter of the engine's enumeration type).
+        /// </summary>
+        Enum = 11
     }
 }

@@ -73,7 +73,7 @@ namespace Zalsatix.StrategyWizard.Controllers
       UserSettings us = UserSettings.Load();
       // The e-mail saved in user settings is copied into the wizard's UserName option, so the
       // saved value is in place before any project is created.
-      mStrategyWizard.UserOptions.GetByID(WizardOptions.UserName).Value = us.Email;
+      mStrategyWizard.UserOptions.GetByID(WizardOptions.EmailAddress).Value = us.Email;
     }
 
     public IWizardOptions UserOptions
@@ -328,7 +328,7 @@ namespace Zalsatix.StrategyWizard.Controllers
         UserSettings.Save(us);
         // Keeps the wizard's UserName option in step with the newly saved e-mail without a
         // restart.
-        mStrategyWizard.UserOptions.GetByID(WizardOptions.UserName).Value = od.Email;
+        mStrategyWizard.UserOptions.GetByID(WizardOptions.EmailAddress).Value = od.Email;
       }
     }
 

@@ -159,7 +159,7 @@ namespace Zalsatix.StrategyWizard.Controllers
 
         private void mStepPanelController_OnCommand(object sender, ViewCommandEventArgs<StepPanelViewCommands> e)
         {
-            if (e.Command == StepPanelViewCommands.GotoStep)
+            if (e.Command == StepPanelViewCommands.GotoPage)
             {
                 // The panel reports a list index, which matches mSteps because the panel is
                 // indexed the same way in UpdateCurrentStep.
@@ -444,17 +444,17 @@ namespace Zalsatix.StrategyWizard.Controllers
             // finish.
             using (CodeGenerationReportingService reportService =
                 new CodeGenerationReportingService(
-                    string.Format("{0}.log", Project.Properties.GetByID(ProjectProperties.STR_PROP_ID_CODEGEN_FILE).Value), gen))
+                    string.Format("{0}.log", Project.Properties.GetByID(ProjectProperties.TargetFileName).Value), gen))
             {
 
                 CodeGenerationResults result = gen.Generate(
-                    (string)mProject.Properties.GetByID(ProjectProperties.STR_PROP_ID_CODEGEN_FILE).Value,
+                    (string)mProject.Properties.GetByID(ProjectProperties.TargetFileName).Value,
                     mProject,
                     MainController.Instance.UserOptions);
 
                 switch (result)
                 {
-                    case CodeGenerationResults.Successful:
+                    case CodeGenerationResults.OK:
                         {
                             DialogService.ShowDialog(Properties.Resources.STR_CODE_GENERATED_SUCCESSFUL, DialogService.DialogTypes.Information);
 
@@ -483,7 +483,7 @@ namespace Zalsatix.StrategyWizard.Controllers
 
                     // Warnings and failures only report and keep the wizard open so the user can
                     // adjust the steps.
-                    case CodeGenerationResults.SuccessfulWithWarnings:
+                    case CodeGenerationResults.GeneratedWithWarnings:
                         {
                             DialogService.ShowDialog(Properties.Resources.STR_CODE_GENERATED_WARNING, DialogService.DialogTypes.Warning);
                             break;

@@ -1,5 +1,4 @@
 using System;
-using Zalsatix.StrategyWizard.Types.Sc;
 using Zalsatix.StrategyWizard.Interfaces;
 
 namespace Zalsatix.StrategyWizard.Interfaces

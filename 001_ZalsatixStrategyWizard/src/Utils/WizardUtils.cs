@@ -38,7 +38,7 @@ namespace Zalsatix.StrategyWizard.Utils {
     /// <summary>
     /// Throws ArgumentException when the data source has no timeframe definition.
     /// </summary>
-    internal static DatasourceDataKinds GetRealDataSourceStreamDataKind(IStrategyProject project, IDataSourceDefinition def) {
+    internal static CalculatedDatasourceKinds GetRealDataSourceStreamDataKind(IStrategyProject project, IDataSourceDefinition def) {
 
       ITimeframeDefinition tfDef = def.TimeframeDefinition;
       if (tfDef == null)
@@ -49,11 +49,11 @@ namespace Zalsatix.StrategyWizard.Utils {
       // stream type.
       if (project.Timeframes.SELECTED_BY_USER_TIMEFRAME_ID == tfDef.PlatformTimeframeID) {
         if (tfDef.IsTickTimeframeSelectAllowed)
-          return DatasourceDataKinds.Undeterminate;
-        else if (def.StreamType == DataSourceStreamTypes.Bars)
-          return DatasourceDataKinds.Bar;
+          return CalculatedDatasourceKinds.Undeterminate;
+        else if (def.StreamType == DataSourceStreamTypes.Bar)
+          return CalculatedDatasourceKinds.Bar;
         else
-          return DatasourceDataKinds.Tick;
+          return CalculatedDatasourceKinds.Tick;
       }
       // Assumes a target platform is set; with an empty platform ID the adapter is null and the
       // next line throws.
@@ -61,12 +61,12 @@ namespace Zalsatix.StrategyWizard.Utils {
       IPlatformTimeframe ptf = adapter.Timeframes.GetByID(tfDef.PlatformTimeframeID);
       // An ID the platform no longer knows yields None rather than an exception.
       if (ptf == null)
-        return DatasourceDataKinds.None;
+        return CalculatedDatasourceKinds.None;
 
       if (!ptf.IsTickTimeframe)
-        return DatasourceDataKinds.Bar;
+        return CalculatedDatasourceKinds.Bar;
       else
-        return DatasourceDataKinds.Tick;
+        return CalculatedDatasourceKinds.Tick;
     }
 
     /// <summary>
@@ -82,11 +82,11 @@ namespace Zalsatix.StrategyWizard.Utils {
           return Resources.STR_CLOSEBUYOPENSELL_ACTION;
         case ActionTypes.CloseSellOpenBuy:
           return Resources.STR_CLOSESELLOPENBUY_ACTION;
-        case ActionTypes.Sound:
+        case ActionTypes.PlaySoundSignal:
           return Resources.STR_SOUND_ACTION;
-        case ActionTypes.Email:
+        case ActionTypes.SendEmailMessage:
           return Resources.STR_EMAIL_ACTION;
-        case ActionTypes.Alert:
+        case ActionTypes.ShowAlertMessage:
           return Resources.STR_ALERT_ACTION;
         default:
           return string.Empty;

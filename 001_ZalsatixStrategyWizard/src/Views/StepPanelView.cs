@@ -6,7 +6,6 @@ namespace Zalsatix.StrategyWizard.Views
 	using System.Drawing;
     using System.Windows.Forms;
 
-    using FXSWInterfaces;
     using FXSWCore;
     using NLog;
 

@@ -114,7 +114,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
                 en.MoveNext();
                 IASTNode node3 = en.Current;
 
-                if (node1.SyntaxEntity.ResultType == PlatformValueTypes.STREAM && node2.SyntaxEntity.ResultType == PlatformValueTypes.STREAM && node3.SyntaxEntity.ResultType == PlatformValueTypes.PERIOD)
+                if (node1.SyntaxEntity.ResultType == PlatformValueTypes.Stream && node2.SyntaxEntity.ResultType == PlatformValueTypes.Stream && node3.SyntaxEntity.ResultType == PlatformValueTypes.Period)
                 {
                     func.Leaves.Append(node3, node3.SourceStartPosition, node3.NodeSourceLength);
                 }
@@ -168,12 +168,12 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
                 string nodeExpr = GenerateForNode(node, project, streamUsages, notificator);
 
                 //object parameter, constant                
-                if (node.SyntaxEntity.Type == SyntaxEntityTypes.Parameter)
+                if (node.SyntaxEntity.Type == SyntaxEntityTypes.Constant)
                 {
                     sb.Append(nodeExpr);
                 }
                 //stream
-                else if (node.SyntaxEntity.ResultType == PlatformValueTypes.STREAM)
+                else if (node.SyntaxEntity.ResultType == PlatformValueTypes.Stream)
                 {
                     if (string.IsNullOrEmpty(firstStream))
                     {
@@ -185,7 +185,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
                     streamUsagesQueue.Enqueue(nodeExpr);
                 }
                 //period
-                else if (node.SyntaxEntity.ResultType == PlatformValueTypes.PERIOD)
+                else if (node.SyntaxEntity.ResultType == PlatformValueTypes.Period)
                 {
                     if (string.IsNullOrEmpty(maxPeriod))
                     {
@@ -374,7 +374,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
             string resultingExpr = func.Name;
             IDataSourceDefinition dds = (IDataSourceDefinition)func.SyntaxEntity.AssociatedEntity;
 
-            if (dds.CalculateKind() == CalculatedDatasourceKinds.COMBINED)
+            if (dds.CalculateKind() == CalculatedDatasourceKinds.Undeterminate)
             {
                 resultingExpr = string.Format("selectStream({0},{1})", dds.Name, resultingExpr);
             }
@@ -532,7 +532,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
                 IDataSourceDefinition dds = (IDataSourceDefinition)variable.SyntaxEntity.AssociatedEntity;
                 string resultExpr = variable.Name;
 
-                if (dds.CalculateKind() == CalculatedDatasourceKinds.COMBINED)
+                if (dds.CalculateKind() == CalculatedDatasourceKinds.Undeterminate)
                 {
                     resultExpr = string.Format("selectStream({0},{1})", dds.Name, variable.Name);
                 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets;
-using Zalsatix.StrategyWizard.Interfaces.Model.Indicators;
 using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.MarketscopeAdapter;
@@ -54,7 +53,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
             {
                 switch (action.Type)
                 {
-                    case ActionTypes.CloseAllPositions:
+                    case ActionTypes.ClosePosition:
                         ICreateOrderAction createOrder = (ICreateOrderAction)action;
                         // Only the chart's own instrument can show or close signals; any other
                         // instrument gets an alert text instead.
@@ -69,21 +68,21 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
                                 string.Format("Close {0} positions", createOrder.OrderSide.ToString())));
                         }
                         break;
-                    case ActionTypes.OpenLongPosition:
-                    case ActionTypes.OpenShortPosition:
-                    case ActionTypes.AddPosition:
+                    case ActionTypes.CloseSellOpenBuy:
+                    case ActionTypes.CloseBuyOpenSell:
+                    case ActionTypes.OpenPosition:
                         IOpenPositionAction openPos = (IOpenPositionAction)action;
                         if (openPos.Instrument.ID == project.Instruments.CURRENT_CONTEXT_INSTRUMENT_ID)
                         {
                             // Opening a position first closes the current signal for that side;
                             // adding to a position keeps the existing signal and only shows
                             // another.
-                            if (action.Type != ActionTypes.AddPosition) commands.Add (mAddActivationPointSnippet.GetCloseSignalActionCode(openPos.OrderSide == OrderSides.Buy));
+                            if (action.Type != ActionTypes.OpenPosition) commands.Add (mAddActivationPointSnippet.GetCloseSignalActionCode(openPos.OrderSide == OrderSides.Buy));
                             commands.Add(mAddActivationPointSnippet.GetShowSignalActionCode(openPos.OrderSide == OrderSides.Buy));
                         }
                         else
                         {
-                            if (action.Type != ActionTypes.AddPosition) commands.Add(mAddActivationPointSnippet.GetAlertCode(openPos.Instrument.Name, 
+                            if (action.Type != ActionTypes.OpenPosition) commands.Add(mAddActivationPointSnippet.GetAlertCode(openPos.Instrument.Name, 
                                 GetDSPriceAccessorNameByInstrument(openPos.Instrument, project),
                                 string.Format("Close {0} positions", openPos.OrderSide.ToString())));
 
@@ -97,7 +96,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
                                 string.Format(Properties.Resources.STR_SIGNAL_CREATEORDER_ALERT, openPos.OrderSide.ToString(), vol)));
                         }
                         break;
-                    case ActionTypes.ShowAlert:
+                    case ActionTypes.ShowAlertMessage:
                         IShowAlertAction alert = (IShowAlertAction)action;
                         commands.Add(mAddActivationPointSnippet.GetAlertCode(alert.Instrument.Name,
                             GetDSPriceAccessorNameByInstrument(alert.Instrument, project),
@@ -128,10 +127,10 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
             foreach (IAction action in actions)
                 switch (action.Type)
                 {
-                    case ActionTypes.CloseAllPositions: aClosePositionActions.Add(action); break;
-                    case ActionTypes.OpenLongPosition:
-                    case ActionTypes.OpenShortPosition: aOpenPositionActions.Add(action); break;
-                    case ActionTypes.AddPosition: aAddPositionActions.Add(action); break;
+                    case ActionTypes.ClosePosition: aClosePositionActions.Add(action); break;
+                    case ActionTypes.CloseSellOpenBuy:
+                    case ActionTypes.CloseBuyOpenSell: aOpenPositionActions.Add(action); break;
+                    case ActionTypes.OpenPosition: aAddPositionActions.Add(action); break;
                     default: aOtherActions.Add(action); break;
                 }
             
@@ -176,10 +175,10 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
                 {
                     CalculatedDatasourceKinds kind = dsd.CalculateKind ();
                     // A plain source is used as a price stream directly.
-                    if (kind == CalculatedDatasourceKinds.NotCalculatedSource)
+                    if (kind == CalculatedDatasourceKinds.Tick)
                         return dsd.Name;
                     // For a source named "r" this yields "selectStream(r, r.close)".
-                    if (kind == CalculatedDatasourceKinds.RenkoCalcualtedDataSorce)
+                    if (kind == CalculatedDatasourceKinds.Undeterminate)
                         return "selectStream(" + dsd.Name + ", " + dsd.Name + ".close)";
                     // Any other calculated source is read through its close stream, e.g.
                     // "r.close".

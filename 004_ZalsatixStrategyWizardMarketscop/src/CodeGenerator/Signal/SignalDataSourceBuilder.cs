@@ -46,7 +46,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
             mLocalsSnippet.AddLocalWithValue(
                 sDSIndexLocal, index);
 
-            if (dsDef.PriceType == PriceTypes.UserChoose)
+            if (dsDef.PriceType == PriceTypes.UserSelected)
             {
                 if (!mPriceTypeParameterDefined)
                 {
@@ -64,7 +64,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
                 }
             }
 
-            if (dsDef.PriceType == PriceTypes.UserChoose)
+            if (dsDef.PriceType == PriceTypes.UserSelected)
             {
                 mDSSnippet.AddDataSourceUpdateSubscription(dsDef.Name,
                     sDSIndexLocal,

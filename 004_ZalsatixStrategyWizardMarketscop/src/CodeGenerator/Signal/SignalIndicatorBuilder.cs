@@ -90,7 +90,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
             case PlatformValueTypes.Color:
               prmValues.Add(toUse.GetColor().ToString());
               break;
-            case PlatformValueTypes.DateTimeUtc:
+            case PlatformValueTypes.Date:
               // Dates are passed as a quoted month-first string, e.g. 03/07/2024 14:05:00.
               prmValues.Add(String.Format("\"{0}\"", toUse.GetDateTime().ToString("MM/dd/yyyy HH:mm:ss")));
               break;
@@ -105,20 +105,10 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
             case PlatformValueTypes.Integer:
               prmValues.Add(toUse.GetInteger().ToString(CultureInfo.InvariantCulture));
               break;
-            case PlatformValueTypes.NA:
+            case PlatformValueTypes.Object:
               // NA, Object and Reference values cannot be expressed as literals; a placeholder is
               // written so the argument positions stay aligned, and a warning is raised.
               prmValues.Add("nil");
-              mNotificator.OnWarning(new GeneratorEventArgs(
-                String.Format(Resources.WARN_CODEGEN_OBJECT_PARAMETER_IGNORED, prm.Name)));
-              break;
-            case PlatformValueTypes.Object:
-              prmValues.Add("nil");
-              mNotificator.OnWarning(new GeneratorEventArgs(
-                String.Format(Resources.WARN_CODEGEN_OBJECT_PARAMETER_IGNORED, prm.Name)));
-              break;
-            case PlatformValueTypes.Reference:
-              prmValues.Add("0");
               mNotificator.OnWarning(new GeneratorEventArgs(
                 String.Format(Resources.WARN_CODEGEN_OBJECT_PARAMETER_IGNORED, prm.Name)));
               break;
@@ -140,16 +130,16 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
       // stream of the configured bar value unless bar time is requested.
       switch (indicator.Datasource.CalculateKind())
       {
-        case CalculatedDatasourceKinds.Standard:
-          if (indicator.PlatformIndicatorConfiguration.DatasourceValueType != DatasourceValueTypes.BarTime)
+        case CalculatedDatasourceKinds.Tick:
+          if (indicator.PlatformIndicatorConfiguration.DatasourceValueType != DatasourceValueTypes.Bar)
             datasourceId = mAddIndicatorSnippet.GetTickValueOfBarDataSourceCode(indicator.Datasource.Name, indicator.PlatformIndicatorConfiguration.DatasourceValueType);
           else
             datasourceId = indicator.Datasource.Name;
           break;
-        case CalculatedDatasourceKinds.EntityOfABar:
+        case CalculatedDatasourceKinds.Bar:
           datasourceId = indicator.Datasource.Name;
           break;
-        case CalculatedDatasourceKinds.WithoutBar:
+        case CalculatedDatasourceKinds.Undeterminate:
           datasourceId = mAddIndicatorSnippet.GetTickValueOfUndeterminatedDataSourceCode(indicator.Datasource.Name, indicator.PlatformIndicatorConfiguration.DatasourceValueType);
           break;
         default:

@@ -4,7 +4,7 @@ using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.Properties;
-using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter.Renderers;
+using GenericDataCodeSnippet = Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.CodeSnippets.GenericDataCodeSnippet;
 
 namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
 {
@@ -21,7 +21,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
         public SignalProjectGeneralDataBuilder(ICodeDocument document, ICodeBuildErrorNotificator notificator) :
             base(document, notificator)
         {
-            mGenericDataSnippet = new GenericDataCodeSnippet(document, notificator);
+            mGenericDataSnippet = new GenericDataCodeSnippet(document, notificator, "indicator");
             mInstanceNameSnippet = new InstanceNameCodeSnippet(document, notificator);
             mCommentarySnippet = new AddCommentaryCodeSnippet(document, notificator);
         }
@@ -32,7 +32,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
 
             // A missing hint becomes an empty string so the emptiness checks below need no null
             // test.
-            string sComment = (string)project.Properties.GetByID(ProjectProperties.HINT).Value ?? String.Empty;
+            string sComment = (string)project.Properties.GetByID(ProjectProperties.Description).Value ?? String.Empty;
 
             mGenericDataSnippet.AddGenericData(project.Name, sComment);
 
@@ -47,8 +47,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
                 mCommentarySnippet.AddCommentary(Placeholders.MainComment, project.Name);
             }
 
-            string sAuthor = (string)project.Properties.GetByID(ProjectProperties.AUTHOR).Value ?? String.Empty;
-            string sCopyright = (string)project.Properties.GetByID(ProjectProperties.COPYRIGHT).Value ?? String.Empty;
+            string sAuthor = (string)project.Properties.GetByID(ProjectProperties.Author).Value ?? String.Empty;
+            string sCopyright = (string)project.Properties.GetByID(ProjectProperties.Copyright).Value ?? String.Empty;
 
             if (!String.IsNullOrEmpty(sAuthor))
             {
@@ -64,7 +64,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
             // Generic data is added a second time here with the same name and hint values as
             // above.
             mGenericDataSnippet.AddGenericData(project.Name,
-                (string)project.Properties.GetByID(ProjectProperties.HINT).Value ?? String.Empty);
+                (string)project.Properties.GetByID(ProjectProperties.Description).Value ?? String.Empty);
 
             // Only the timeframe chosen by the user names the instance; the first match wins and
             // ends the method.

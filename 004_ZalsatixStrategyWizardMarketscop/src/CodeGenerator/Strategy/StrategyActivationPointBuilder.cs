@@ -5,6 +5,8 @@ using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.CodeSnippets;
+using AddLocalsDefinitionCodeSnippet = Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets.AddLocalsDefinitionCodeSnippet;
+using AddVariableSetupCodeSnippet = Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets.AddVariableSetupCodeSnippet;
 
 namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 {
@@ -78,9 +80,9 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
             {
                 switch (action.Type)
                 {
-                    case ActionTypes.OPEN_POS:
-                    case ActionTypes.REVERSE:
-                    case ActionTypes.REVERSE_OR_OPEN:
+                    case ActionTypes.OpenPosition:
+                    case ActionTypes.CloseBuyOpenSell:
+                    case ActionTypes.CloseSellOpenBuy:
                         // OPEN_POS, REVERSE and REVERSE_OR_OPEN share one order template; the last
                         // argument is true for both reverse kinds, so only OPEN_POS is emitted as
                         // a plain open.
@@ -90,21 +92,21 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                         // them.
                         lActions.Add(
                             mAddActivationPointSnippet.GetCreateOrderActionCode(
-                                createAction.OrderSide == OrderSides.BUY,
+                                createAction.OrderSide == OrderSides.Buy,
                                 createAction.Volume.IsValue ? createAction.Volume.Value.ToString(CultureInfo.InvariantCulture) : createAction.Volume.Entity.Name,
                                 createAction.Instrument.Name,
                                 createAction.Stop.IsValue ? createAction.Stop.Value.ToString(CultureInfo.InvariantCulture) : createAction.Stop.Entity.Name,
                                 createAction.IsTrailingStop,
                                 createAction.Limit.IsValue ? createAction.Limit.Value.ToString(CultureInfo.InvariantCulture) : createAction.Limit.Entity.Name,
-                                action.Type != ActionTypes.OPEN_POS));
+                                action.Type != ActionTypes.OpenPosition));
                         break;
-                    case ActionTypes.CLOSE_POS:
+                    case ActionTypes.ClosePosition:
                         IClosePositionAction closeAction = (IClosePositionAction)action;
                         lActions.Add(mAddActivationPointSnippet.GetCloseOrderActionCode(
-                            closeAction.OrderSide == OrderSides.BUY,
+                            closeAction.OrderSide == OrderSides.Buy,
                             closeAction.Instrument.Name));
                         break;
-                    case ActionTypes.PLAY_SOUND:
+                    case ActionTypes.PlaySoundSignal:
                         {
                             IPlaySoundAction soundAction = (IPlaySoundAction)action;
                             string soundVarName = GetSoundVarName(soundAction);
@@ -115,7 +117,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                             {
                                 // APPLY_TO_ALL sounds use the shared variable name and declare
                                 // nothing here.
-                                if (soundAction.SoundFileOption == SoundFileOptions.INDIVIDUAL)
+                                if (soundAction.SoundFileOption == SoundFileOptions.SelectedByUserForActivationPoint)
                                 {
                                     bSoundVarAdded = true;
                                     mAddParameterSnippet.AddSoundFile(soundVarName, activationPoint.Name);
@@ -126,14 +128,14 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                             lActions.Add(mAddActivationPointSnippet.GetSoundCode(soundVarName));
                         }
                         break;
-                    case ActionTypes.SEND_EMAIL:
+                    case ActionTypes.SendEmailMessage:
                         {
                             ISendEmailAction emailAction = (ISendEmailAction)action;
                             lActions.Add(mAddActivationPointSnippet.GetEmailActionCode(
                                 emailAction.Subject, emailAction.Message));
                             break;
                         }
-                    case ActionTypes.SHOW_ALERT:
+                    case ActionTypes.ShowAlertMessage:
                         IShowAlertAction alertAction = (IShowAlertAction)action;
 
                         lActions.Add(
@@ -186,14 +188,14 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
             {
                 switch (action.Type)
                 {
-                    case ActionTypes.CLOSE_POS:
+                    case ActionTypes.ClosePosition:
                         close.Add(action);
                         break;
-                    case ActionTypes.REVERSE:
-                    case ActionTypes.REVERSE_OR_OPEN:
+                    case ActionTypes.CloseBuyOpenSell:
+                    case ActionTypes.CloseSellOpenBuy:
                         reverse.Add(action);
                         break;
-                    case ActionTypes.OPEN_POS:
+                    case ActionTypes.OpenPosition:
                         create.Add(action);
                         break;
                     default:
@@ -216,7 +218,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
         /// </summary>
         private string GetSoundVarName(IPlaySoundAction action)
         {
-            if (action.SoundFileOption == SoundFileOptions.APPLY_TO_ALL)
+            if (action.SoundFileOption == SoundFileOptions.SelectedByUser)
                 return GetCommonSoundVarName();
             return string.Format(string.Format("{0}_{1}", GetCommonSoundVarName(), action.Name));
         }
@@ -252,11 +254,11 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                 if (ds.InstrumentDefinition.ID.Equals(instrument.ID))
                 {
                     CalculatedDatasourceKinds calculatedKind = ds.CalculateKind();
-                    if (calculatedKind == CalculatedDatasourceKinds.NOT_CALCULATED)
+                    if (calculatedKind == CalculatedDatasourceKinds.Tick)
                     {
                         result = ds.Name;
                     }
-                    else if (calculatedKind == CalculatedDatasourceKinds.TYPICAL_PRICE)
+                    else if (calculatedKind == CalculatedDatasourceKinds.Undeterminate)
                     {
                         // For a typical-price source named "ds" this yields "selectStream(ds,
                         // ds.close)".

@@ -2,6 +2,8 @@ using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.CodeSnippets;
+using AddLocalsDefinitionCodeSnippet = Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets.AddLocalsDefinitionCodeSnippet;
+using AddVariableSetupCodeSnippet = Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets.AddVariableSetupCodeSnippet;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.Properties;
 using System.Collections.Generic;
 
@@ -52,7 +54,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 					{
 						isPlaySoundActionPresent = true;
 						IPlaySoundAction soundAction = aAction as IPlaySoundAction;
-						if (soundAction.SoundFileOption == SoundFileOptions.File)
+						if (soundAction.SoundFileOption == SoundFileOptions.SelectedByUser)
 						{
 							isPlaySoundFileActionPresent = true;
 						}

@@ -1,6 +1,8 @@
 using System;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.CodeSnippets;
+using AddLocalsDefinitionCodeSnippet = Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets.AddLocalsDefinitionCodeSnippet;
+using AddVariableSetupCodeSnippet = Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets.AddVariableSetupCodeSnippet;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.Properties;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
@@ -44,7 +46,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 
       // The shared "PriceType" parameter and mPriceType local are emitted only once per builder,
       // however many ask/bid-dependent sources exist.
-      if( dsDef.PriceType == PriceTypes.ASK_BID_DEPENDENT && !mPriceTypeParameterDefined )
+      if( dsDef.PriceType == PriceTypes.UserSelected && !mPriceTypeParameterDefined )
       {
          mAddParamCodeSnippet.AddPriceTypeParameter( "PriceType", "Price type" );
          mLocalsSnippet.AddLocal( "mPriceType" );
@@ -57,7 +59,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 
       // Dependent sources pass the runtime variable name; fixed ones pass a constant that is true
       // only for BID, so ASK gives false.
-      if( dsDef.PriceType == PriceTypes.ASK_BID_DEPENDENT )
+      if( dsDef.PriceType == PriceTypes.UserSelected )
    { 
         mDSSnippet.AddDataSourceUpdateSubscription(
            dsDef.Name,
@@ -74,7 +76,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
            id, 
            dsDef.InstrumentDefinition.Name,
            dsDef.TimeframeDefinition.Name,
-           dsDef.PriceType == PriceTypes.BID,
+           dsDef.PriceType == PriceTypes.Bid,
            dsDef.StreamType );
       }
     }

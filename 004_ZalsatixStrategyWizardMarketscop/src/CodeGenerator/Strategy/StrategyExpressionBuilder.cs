@@ -2,6 +2,7 @@ using System;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using System.Collections.Generic;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.CodeSnippets;
+using AddLocalsDefinitionCodeSnippet = Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets.AddLocalsDefinitionCodeSnippet;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.Properties;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 

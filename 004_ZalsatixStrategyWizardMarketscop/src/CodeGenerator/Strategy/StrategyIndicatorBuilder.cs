@@ -6,6 +6,8 @@ using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.Properties;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.CodeSnippets;
+using AddLocalsDefinitionCodeSnippet = Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets.AddLocalsDefinitionCodeSnippet;
+using AddVariableSetupCodeSnippet = Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets.AddVariableSetupCodeSnippet;
 
 namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 {
@@ -114,15 +116,15 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 
                     switch (value.Type)
                     {
-                        case PlatformValueTypes.BOOLEAN:
+                        case PlatformValueTypes.Boolean:
                             lParamters.Add(value.GetBoolean() ? "true" : "false");
                             break;
 
-                        case PlatformValueTypes.COLOR:
+                        case PlatformValueTypes.Color:
                             lParamters.Add(value.GetColor().ToString());
                             break;
 
-                        case PlatformValueTypes.DATETIME:
+                        case PlatformValueTypes.Date:
                             // Dates are written in a fixed US month/day pattern as a quoted
                             // string; the current culture still supplies the date and time
                             // separators.
@@ -130,21 +132,21 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                                 value.GetDateTime().ToString("MM/dd/yyyy HH:mm:ss")));
                             break;
 
-                        case PlatformValueTypes.DOUBLE:
+                        case PlatformValueTypes.Double:
                             // Invariant culture keeps a dot as the decimal separator regardless of
                             // machine locale, e.g. 1.5 stays "1.5" not "1,5".
                             lParamters.Add(value.GetDouble().ToString(CultureInfo.InvariantCulture));
                             break;
 
-                        case PlatformValueTypes.FILE:
+                        case PlatformValueTypes.File:
                             lParamters.Add(String.Format("\"{0}\"", value.GetFile()));
                             break;
 
-                        case PlatformValueTypes.INTEGER:
+                        case PlatformValueTypes.Integer:
                             lParamters.Add(value.GetInteger().ToString(CultureInfo.InvariantCulture));
                             break;
 
-                        case PlatformValueTypes.OBJECT:
+                        case PlatformValueTypes.Object:
                             // Object, pointer and undefined values cannot be written as literals;
                             // a placeholder is passed and a warning raised, but generation
                             // continues.
@@ -153,19 +155,9 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                                 new GeneratorEventArgs(String.Format(Resources.WARN_CODEGEN_OBJECT_PARAMETER_IGNORED, prm.Name)));
                             break;
 
-                        case PlatformValueTypes.POINTER:
-                            lParamters.Add("nil");
-                            mNotificator.OnWarning(
-                                new GeneratorEventArgs(String.Format(Resources.WARN_CODEGEN_OBJECT_PARAMETER_IGNORED, prm.Name)));
-                            break;
 
-                        case PlatformValueTypes.UNDEFINED:
-                            lParamters.Add("0");
-                            mNotificator.OnWarning(
-                                new GeneratorEventArgs(String.Format(Resources.WARN_CODEGEN_OBJECT_PARAMETER_IGNORED, prm.Name)));
-                            break;
 
-                        case PlatformValueTypes.STRING:
+                        case PlatformValueTypes.String:
                             // String values are quoted as-is; embedded quotes or backslashes are
                             // not escaped.
                             lParamters.Add(String.Format("\"{0}\"", value.GetString()));
@@ -204,10 +196,10 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 
             switch (indicator.Datasource.CalculateKind())
             {
-                case CalculatedDatasourceKinds.TICK:
+                case CalculatedDatasourceKinds.Tick:
                     // A tick-kind source feeding an indicator that expects bar values is wrapped
                     // to extract the configured value type.
-                    if (indicator.PlatformIndicatorConfiguration.DatasourceValueType != DatasourceValueTypes.TICK)
+                    if (indicator.PlatformIndicatorConfiguration.DatasourceValueType != DatasourceValueTypes.Tick)
                     {
                         indicatorDSName = mAddIndicatorSnippet.GetTickValueOfBarDataSourceCode(indicator.Datasource.Name,
                             indicator.PlatformIndicatorConfiguration.DatasourceValueType);
@@ -217,10 +209,10 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                         indicatorDSName = indicator.Datasource.Name;
                     }
                     break;
-                case CalculatedDatasourceKinds.BAR:
+                case CalculatedDatasourceKinds.Bar:
                     indicatorDSName = indicator.Datasource.Name;
                     break;
-                case CalculatedDatasourceKinds.UNDETERMINATED:
+                case CalculatedDatasourceKinds.Undeterminate:
                     indicatorDSName = mAddIndicatorSnippet.GetTickValueOfUndeterminatedDataSourceCode(
                         indicator.Datasource.Name,
                         indicator.PlatformIndicatorConfiguration.DatasourceValueType);
@@ -275,7 +267,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                         prm.Description, byDefaultValue.GetString());
                     return;
                 }
-                else if (prm.ValueType == PlatformValueTypes.STRING)
+                else if (prm.ValueType == PlatformValueTypes.String)
                 {
                     mAddParameterSnippet.AddStringWithFlagParameter(GetIndicatorParameterName(indDef, prm),
                         prm.Name,

@@ -1,6 +1,8 @@
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.CodeSnippets;
+using AddLocalsDefinitionCodeSnippet = Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets.AddLocalsDefinitionCodeSnippet;
+using AddVariableSetupCodeSnippet = Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets.AddVariableSetupCodeSnippet;
 
 namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 {
@@ -27,9 +29,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 
             // File, instrument and timeframe parameters get no parameter declaration here, yet
             // they still get the local and its setup below.
-            if (oParam.ValueType != PlatformValueTypes.File &&
-                oParam.ValueType != PlatformValueTypes.InstrumentID &&
-                oParam.ValueType != PlatformValueTypes.TimeframeID)
+            if (oParam.ValueType != PlatformValueTypes.File)
             {
                 // Range limits are emitted only when both bounds exist; a single bound is dropped
                 // and the parameter is added without restrictions.

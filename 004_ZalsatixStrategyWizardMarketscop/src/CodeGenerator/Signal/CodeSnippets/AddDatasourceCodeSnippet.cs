@@ -17,7 +17,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
         public void AddDataSourceUpdateSubscription(string dsName, string dsId, string instrumentId, string periodId, Boolean isBid, DataSourceStreamTypes streamType)
         {
             // The enum member name is lowercased to form the quoted stream type.
-            mDocument.AddCode(Placeholders.User_Events, String.Format(msDS, dsName, dsId, instrumentId, periodId, isBid ? "true" : "false", streamType.ToString().ToLower()));
+            mDocument.AddCode(Placeholders.Prepare_DatasourceDefinition, String.Format(msDS, dsName, dsId, instrumentId, periodId, isBid ? "true" : "false", streamType.ToString().ToLower()));
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
         /// </summary>
         public void AddDataSourceUpdateSubscription(string dsName, string dsId, string instrumentId, string periodId, string sIsBidVarName, DataSourceStreamTypes streamType)
         {
-            mDocument.AddCode(Placeholders.User_Events, String.Format(msDS, dsName, dsId, instrumentId, periodId, sIsBidVarName, streamType.ToString().ToLower()));
+            mDocument.AddCode(Placeholders.Prepare_DatasourceDefinition, String.Format(msDS, dsName, dsId, instrumentId, periodId, sIsBidVarName, streamType.ToString().ToLower()));
         }
     }
 }

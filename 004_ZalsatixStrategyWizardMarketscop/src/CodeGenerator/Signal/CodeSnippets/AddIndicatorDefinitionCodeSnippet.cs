@@ -74,7 +74,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
                 // 14); then _gUpdatePeriods[ma1.DATA]=_gUpdatePeriods[src]; so the output stream
                 // inherits its source's entry. datasourceName must therefore also be valid as a
                 // table key.
-                mDocument.AddCode(Placeholders.IndicatorDefinition, string.Format(msIndicatorDef, indicatorName, indicatorPlatfromId, datasourceName, sb.ToString()));
+                mDocument.AddCode(Placeholders.Prepare_IndicatorDefinition, string.Format(msIndicatorDef, indicatorName, indicatorPlatfromId, datasourceName, sb.ToString()));
             }
             catch (Exception exc)
             {

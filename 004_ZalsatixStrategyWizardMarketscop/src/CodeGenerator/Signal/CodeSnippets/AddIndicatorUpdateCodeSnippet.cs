@@ -1,6 +1,5 @@
 using System;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
-using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter.ComponentsFactory;
 
 namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets
 {

@@ -1,8 +1,6 @@
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy;
 
-using Zalsatix.StrategyWizard.Interfaces.Generator.CodeDocument;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
-using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter.EasyLanguage;
 
 namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets
 {

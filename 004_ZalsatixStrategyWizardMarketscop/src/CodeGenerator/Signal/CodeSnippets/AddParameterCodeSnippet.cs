@@ -205,39 +205,33 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
             {
                 switch (type)
                 {
-                    case PlatformValueTypes.INT:
+                    case PlatformValueTypes.Integer:
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msInteger, name, readableName, description, defaultValue != null ? defaultValue.GetInteger().ToString() : "0"));
                         break;
-                    case PlatformValueTypes.DOUBLE:
+                    case PlatformValueTypes.Double:
                         // Invariant culture keeps "." as the decimal separator. With a culture
                         // that uses commas, 1.5 would become "1,5" and split into two Lua
                         // arguments.
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msDouble, name, readableName, description, defaultValue != null ? defaultValue.GetDouble().ToString(CultureInfo.InvariantCulture) : "0"));
                         break;
-                    case PlatformValueTypes.STRING:
+                    case PlatformValueTypes.String:
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msString, name, readableName, description, defaultValue != null ? defaultValue.GetString() : ""));
                         break;
-                    case PlatformValueTypes.BOOLEAN:
+                    case PlatformValueTypes.Boolean:
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msBoolean, name, readableName, description, defaultValue != null ? (defaultValue.GetBoolean() ? "true" : "false") : "false"));
                         break;
-                    case PlatformValueTypes.COLOR:
+                    case PlatformValueTypes.Color:
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msColor, name, readableName, description, defaultValue != null ? (defaultValue.GetColor().ToString(CultureInfo.InvariantCulture)) : "core.rgb(255, 255, 0)"));
                         break;
                     // Unsupported but known types only raise a warning and emit nothing. Type
                     // values outside the listed cases raise an error instead.
-                    case PlatformValueTypes.DATASOURCE:
+                    case PlatformValueTypes.Stream:
                         mNotificator.OnWarning(new GeneratorEventArgs(Resources.ERR_CODEGEN_PARAMETER_TYPE_NOT_SUPPORTED));
                         break;
-                    case PlatformValueTypes.FILE:
+                    case PlatformValueTypes.File:
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msFile, name, readableName, description, defaultValue != null ? (defaultValue.GetString()) : ""));
                         break;
-                    case PlatformValueTypes.IOBJECT:
-                        mNotificator.OnWarning(new GeneratorEventArgs(Resources.ERR_CODEGEN_PARAMETER_TYPE_NOT_SUPPORTED));
-                        break;
-                    case PlatformValueTypes.IACCOUNT:
-                        mNotificator.OnWarning(new GeneratorEventArgs(Resources.ERR_CODEGEN_PARAMETER_TYPE_NOT_SUPPORTED));
-                        break;
-                    case PlatformValueTypes.CUSTOM:
+                    case PlatformValueTypes.Object:
                         mNotificator.OnWarning(new GeneratorEventArgs(Resources.ERR_CODEGEN_PARAMETER_TYPE_NOT_SUPPORTED));
                         break;
                     default:
@@ -261,14 +255,14 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
             {
                 switch (type)
                 {
-                    case PlatformValueTypes.INT:
+                    case PlatformValueTypes.Integer:
                         // A null bound becomes 0. If both bounds are null, the range is 0 to 0.
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msIntegerWithRestrictions, name, readableName, description, 
                             defaultValue != null ? defaultValue.GetInteger().ToString() : "0", 
                             minValue != null ? minValue.GetInteger().ToString() : "0",
                             maxValue != null ? maxValue.GetInteger().ToString() : "0"));
                         break;
-                    case PlatformValueTypes.DOUBLE:
+                    case PlatformValueTypes.Double:
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msDoubleWithRestrictions, name, readableName, description, 
                             defaultValue != null ? defaultValue.GetDouble().ToString(CultureInfo.InvariantCulture) : "0",
                             minValue != null ? minValue.GetDouble().ToString(CultureInfo.InvariantCulture) : "0",

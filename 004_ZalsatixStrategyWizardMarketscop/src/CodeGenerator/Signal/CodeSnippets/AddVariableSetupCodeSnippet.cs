@@ -1,9 +1,7 @@
 using System;
 
 using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy;
-using Zalsatix.StrategyWizard.Interfaces.Generator.CodeDocument;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
-using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter.EasyLanguage;
 
 namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSnippets
 {
@@ -60,6 +58,16 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
             {
                 mNotificator.OnError(new GeneratorEventArgs(e.Message));
             }
+        }
+
+        /// <summary>
+        /// Copies the AllowTrade and AllowedSide parameters into mAllowTrade and mAllowedSide,
+        /// which the order lines and createTrueMarketOrder test.
+        /// </summary>
+        public void SetupAllowedString()
+        {
+            SetupVariableWithParameterValue("mAllowTrade", "AllowTrade");
+            SetupVariableWithParameterValue("mAllowedSide", "AllowedSide");
         }
 
         /// <summary>

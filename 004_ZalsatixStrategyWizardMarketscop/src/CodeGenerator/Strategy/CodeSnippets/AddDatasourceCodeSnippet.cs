@@ -1,5 +1,4 @@
 using System;
-using Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Instrument;
 using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 
@@ -21,13 +20,13 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
         public void AddDataSourceUpdateSubscription(string dsName, string dsId, string instrumentId, string periodId, bool isBid, DataSourceStreamTypes streamType)
         {
             // Side becomes a true/false literal; stream type becomes its lowercased enum name.
-            mDocument.AddCode(Placeholders.DATAFEED_ADD_INSTRUMENT, string.Format(msDS, dsName, dsId, instrumentId, periodId, (isBid ? "true" : "false"), streamType.ToString().ToLower()));
+            mDocument.AddCode(Placeholders.Prepare_DatasourceDefinition, string.Format(msDS, dsName, dsId, instrumentId, periodId, (isBid ? "true" : "false"), streamType.ToString().ToLower()));
         }
 
         public void AddDataSourceUpdateSubscription(string dsName, string dsId, string instrumentId, string periodId, string sIsBidVarName, DataSourceStreamTypes streamType)
         {
             // The variable name goes in unquoted, so the script picks the side at run time.
-            mDocument.AddCode(Placeholders.DATAFEED_ADD_INSTRUMENT, string.Format(msDS, dsName, dsId, instrumentId, periodId, sIsBidVarName, streamType.ToString().ToLower()));
+            mDocument.AddCode(Placeholders.Prepare_DatasourceDefinition, string.Format(msDS, dsName, dsId, instrumentId, periodId, sIsBidVarName, streamType.ToString().ToLower()));
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Text;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.MarketscopeAdapter.Properties;
-using Zalsatix.StrategyWizard.Utils;
 
 namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.CodeSnippets
 {

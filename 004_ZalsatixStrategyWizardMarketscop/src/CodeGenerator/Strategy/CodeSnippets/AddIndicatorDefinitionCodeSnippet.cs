@@ -55,7 +55,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
                     sbParam.Append(", ");
                     sbParam.Append(p);
                 }
-                mDocument.AddCode(Placeholders.Init_IndicatorDefinitions, 
+                mDocument.AddCode(Placeholders.Prepare_IndicatorDefinition, 
                     string.Format(msIndicatorDef, indicatorName, indicatorPlatfromId, datasourceName, sbParam.ToString()));
             }
             catch (Exception ex)

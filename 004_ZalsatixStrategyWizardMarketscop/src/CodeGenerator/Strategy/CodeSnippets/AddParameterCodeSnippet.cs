@@ -343,8 +343,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
 
         /// <summary>
         /// A null defaultValue falls back per type: 0, empty text, false, or the yellow core.rgb
-        /// expression. Price, HighPrice, Line and LowPrice only raise a warning and emit nothing.
-        /// Any other unlisted type raises an error.
+        /// expression. Any other type raises an error.
         /// </summary>
         public void AddParameter (PlatformValueTypes type, string name, string readableName, string description, IPlatformValue defaultValue)
         {
@@ -373,22 +372,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
                         // unquoted, so it is evaluated rather than treated as text.
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msColor, name, readableName, description, defaultValue != null ? defaultValue.GetColor().ToString (CultureInfo.InvariantCulture) : "core.rgb(255, 255, 0)"));
                         break;
-                    case PlatformValueTypes.Price:
-                        // This is a warning rather than an error. Nothing is added for this
-                        // parameter, and the caller carries on.
-                        mNotificator.OnWarning(new GeneratorEventArgs(Properties.Resources.ERR_CODEGEN_PARAMETER_TYPE_NOT_SUPPORTED));
-                        break;
                     case PlatformValueTypes.File:
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msFile, name, readableName, description, defaultValue != null ? defaultValue.GetString() : ""));
-                        break;
-                    case PlatformValueTypes.HighPrice:
-                        mNotificator.OnWarning(new GeneratorEventArgs(Properties.Resources.ERR_CODEGEN_PARAMETER_TYPE_NOT_SUPPORTED));
-                        break;
-                    case PlatformValueTypes.Line:
-                        mNotificator.OnWarning(new GeneratorEventArgs(Properties.Resources.ERR_CODEGEN_PARAMETER_TYPE_NOT_SUPPORTED));
-                        break;
-                    case PlatformValueTypes.LowPrice:
-                        mNotificator.OnWarning(new GeneratorEventArgs(Properties.Resources.ERR_CODEGEN_PARAMETER_TYPE_NOT_SUPPORTED));
                         break;
                     default:
                         // Unlisted types are reported as errors, not warnings, and emit nothing.

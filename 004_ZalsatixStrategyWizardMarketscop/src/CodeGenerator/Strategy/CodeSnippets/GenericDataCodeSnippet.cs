@@ -8,8 +8,13 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
     /// </summary>
     internal class GenericDataCodeSnippet : ACodeSnippet
     {
-        private static string msName = "strategy:name(\"{0}\");";
-        private static string msDescription = "strategy:description(\"{0}\");";
+        private static string msName = "{0}:name(\"{1}\");";
+        private static string msDescription = "{0}:description(\"{1}\");";
+
+        /// <summary>
+        /// The script object the data is set on: "strategy", or "indicator" for a signal.
+        /// </summary>
+        private string mObjectName;
 
         /// <summary>
         /// Constructor
@@ -17,8 +22,20 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
         /// <param name="document">document</param>
         /// <param name="notificator">notificator</param>
         public GenericDataCodeSnippet(ICodeDocument document, ICodeBuildErrorNotificator notificator)
+            : this(document, notificator, "strategy")
+        {
+        }
+
+        /// <summary>
+        /// Constructor for the script object of the given name
+        /// </summary>
+        /// <param name="document">document</param>
+        /// <param name="notificator">notificator</param>
+        /// <param name="sObjectName">script object, e.g. "indicator"</param>
+        public GenericDataCodeSnippet(ICodeDocument document, ICodeBuildErrorNotificator notificator, string sObjectName)
             : base(document, notificator)
         {
+            mObjectName = sObjectName;
         }
 
         /// <summary>
@@ -37,7 +54,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
                     // Line breaks in the description become spaces so the quoted Lua string stays
                     // on one line. "\r\n" becomes two spaces.
                     mDocument.AddCode(Placeholders.Init_PropertyDefinition, 
-                        string.Format("{0}\r\n    {1}", string.Format(msName, sName), string.Format(msDescription, sDescription.Replace("\n"," ").Replace("\r", " "))));
+                        string.Format("{0}\r\n    {1}", string.Format(msName, mObjectName, sName), string.Format(msDescription, mObjectName, sDescription.Replace("\n"," ").Replace("\r", " "))));
                 }
             }
             catch (Exception ex)

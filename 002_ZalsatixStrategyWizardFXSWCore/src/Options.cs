@@ -24,8 +24,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore
             // Заполняем словарь возможных опций
             mOptions = new Dictionary<WizardOptions, Option>();
             // This is the only registered option; it holds a String and starts out empty.
-            mOptions.Add(WizardOptions.EntitiesOutputDirectory, new Option(
-                WizardOptions.EntitiesOutputDirectory, typeof(String), String.Empty));
+            mOptions.Add(WizardOptions.EmailAddress, new Option(
+                WizardOptions.EmailAddress, typeof(String), String.Empty));
         }
         #endregion
         #region IWizardOptions interface methods

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
-using Zalsatix.StrategyWizard.Interfaces.Model.Entities;
 
 namespace Zalsatix.StrategyWizard.FXSWCore.Model
 {
@@ -35,15 +34,15 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     return new OpenPositionActionDefinition(this);
                 case ActionTypes.ClosePosition:
                     return new ClosePositionActionDefinition(this);
-                case ActionTypes.CloseBuyOpenSellPosition:
+                case ActionTypes.CloseBuyOpenSell:
                     return new CloseBuyOpenSellPositionActionDefinition(this);
-                case ActionTypes.CloseSellOpenBuyPosition:
+                case ActionTypes.CloseSellOpenBuy:
                     return new CloseSellOpenBuyPositionActionDefinition(this);
-                case ActionTypes.PlaySound:
+                case ActionTypes.PlaySoundSignal:
                     return new PlaySoundActionDefinition(this);
-                case ActionTypes.SendEmail:
+                case ActionTypes.SendEmailMessage:
                     return new SendEmailActionDefinition(this);
-                case ActionTypes.ShowAlert:
+                case ActionTypes.ShowAlertMessage:
                     return new ShowAlertActionDefinition(this);
             }
 
@@ -55,11 +54,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         {
             // The project may refuse the change; the action is then not added and false is
             // returned.
-            if (!mParent.IsInProject() || mProject.ActivationPointsChanging(mParent, ProjectDataChangeKinds.Data))
+            if (!mParent.IsInProject() || mProject.ActivationPointsChanging(mParent, ProjectDataChangeKinds.Modifying))
             {
                 base.Add(entity as ModelEntity);
                 if (mParent.IsInProject())
-                    mProject.ActivationPointsChanged(mParent, ProjectDataChangeKinds.Data);
+                    mProject.ActivationPointsChanged(mParent, ProjectDataChangeKinds.Modifying);
                 return true;
             }
             return false;
@@ -67,11 +66,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
         public bool Remove(IAction entity)
         {
-            if (!mParent.IsInProject() || mProject.ActivationPointsChanging(mParent, ProjectDataChangeKinds.Data))
+            if (!mParent.IsInProject() || mProject.ActivationPointsChanging(mParent, ProjectDataChangeKinds.Modifying))
             {
                 base.Remove(entity as ModelEntity);
                 if (mParent.IsInProject())
-                    mProject.ActivationPointsChanged(mParent, ProjectDataChangeKinds.Data);
+                    mProject.ActivationPointsChanged(mParent, ProjectDataChangeKinds.Modifying);
                 return true;
             }
             return false;
@@ -89,8 +88,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 switch ((me as IAction).Type)
                 {
                     case ActionTypes.OpenPosition:
-                    case ActionTypes.CloseBuyOpenSellPosition:
-                    case ActionTypes.CloseSellOpenBuyPosition:
+                    case ActionTypes.CloseBuyOpenSell:
+                    case ActionTypes.CloseSellOpenBuy:
                         // Both close-and-reverse types are checked as open-position actions, so
                         // they share its rules.
                         OpenPositionActionBase openPositionBase = me as OpenPositionActionBase;
@@ -117,17 +116,17 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                             FireOnValidationError(new ValidationErrorEvArgs(me, Properties.Resources.ERR_INVALID_ENTITY_DATA));
                         }
                         break;
-                    case ActionTypes.PlaySound:
+                    case ActionTypes.PlaySoundSignal:
                         PlaySoundActionDefinition playSoundEntity = me as PlaySoundActionDefinition;
                         // Any option other than BuiltIn or SoundFile counts as unset.
-                        if (playSoundEntity.SoundFileOption != SoundFileOptions.BuiltIn &&
-                            playSoundEntity.SoundFileOption != SoundFileOptions.SoundFile)
+                        if (playSoundEntity.SoundFileOption != SoundFileOptions.SelectedByUser &&
+                            playSoundEntity.SoundFileOption != SoundFileOptions.SelectedByUserForActivationPoint)
                         {
                             bInvalidFound = true;
                             FireOnValidationError(new ValidationErrorEvArgs(me, Properties.Resources.ERR_INVALID_ENTITY_DATA));
                         }
                         break;
-                    case ActionTypes.SendEmail:
+                    case ActionTypes.SendEmailMessage:
                         SendEmailActionDefinition sendEmailEntity = me as SendEmailActionDefinition;
                         // Null or whitespace-only message and subject both count as missing.
                         if (String.IsNullOrEmpty((sendEmailEntity.Message ?? String.Empty).Trim()) ||
@@ -137,7 +136,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                             FireOnValidationError(new ValidationErrorEvArgs(me, Properties.Resources.ERR_INVALID_ENTITY_DATA));
                         }
                         break;
-                    case ActionTypes.ShowAlert:
+                    case ActionTypes.ShowAlertMessage:
                         ShowAlertActionDefinition showAlertEntity = me as ShowAlertActionDefinition;
                         // An alert needs an instrument as well as a non-blank message.
                         if (showAlertEntity.Instrument == null ||

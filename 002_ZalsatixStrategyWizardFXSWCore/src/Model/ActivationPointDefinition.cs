@@ -1,7 +1,6 @@
 using Zalsatix.StrategyWizard.FXSWCore.Services;
 using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
-using Zalsatix.StrategyWizard.FXSWCore.Collections;
 using System;
 
 
@@ -60,20 +59,20 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
 		private void ActivationPointDefinition_OnNameChanged(object sender, EventArgs e)
 		{
-			mParent.Project.ActivationPointsChanged(this, ProjectDataChangeKinds.ChangeName);
+			mParent.Project.ActivationPointsChanged(this, ProjectDataChangeKinds.NameChanging);
 		}
 
 		private void ActivationPointDefinition_OnFormulaChanged(object sender, EventArgs e)
 		{
 			// edits made before the entity joins a project are not reported
 			if (IsInProject())
-				mParent.Project.ActivationPointsChanged(this, ProjectDataChangeKinds.ChangeCondition);
+				mParent.Project.ActivationPointsChanged(this, ProjectDataChangeKinds.Modifying);
 		}
 
 		private void ActivationPointDefinition_OnNameChanging(object sender, CancelableEventEventArgs e)
 		{
 			if (IsInProject())
-				e.Cancel = !Parent.Project.ActivationPointsChanging(this, ProjectDataChangeKinds.ChangeName);
+				e.Cancel = !Parent.Project.ActivationPointsChanging(this, ProjectDataChangeKinds.NameChanging);
 		}
 
 		public ITimeframeDefinition EventPeriodTimeframe
@@ -89,11 +88,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 					return;
 				// outside a project the value is taken without asking; inside, the project must
 				// approve first, and a refusal leaves the old value
-				if (!IsInProject() || mParent.Project.ActivationPointsChanging(this, ProjectDataChangeKinds.ChangeCondition))
+				if (!IsInProject() || mParent.Project.ActivationPointsChanging(this, ProjectDataChangeKinds.Modifying))
 				{
 					mEventPeriodTimeframe = value;
 					if (IsInProject())
-						mParent.Project.ActivationPointsChanged(this, ProjectDataChangeKinds.ChangeCondition);
+						mParent.Project.ActivationPointsChanged(this, ProjectDataChangeKinds.Modifying);
 				}
 			}
 		}

@@ -26,7 +26,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             mOrderSide = OrderSides.Sell;
         }
 
-        public override ActionTypes Type => ActionTypes.CloseBuyOpenSellPosition;
+        public override ActionTypes Type => ActionTypes.CloseBuyOpenSell;
 
         public override OrderSides OrderSide
         {

@@ -26,7 +26,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             mOrderSide = OrderSides.Buy;
         }
 
-        public override ActionTypes Type => ActionTypes.CloseSellOpenBuyPosition;
+        public override ActionTypes Type => ActionTypes.CloseSellOpenBuy;
 
         public override OrderSides OrderSide
         {

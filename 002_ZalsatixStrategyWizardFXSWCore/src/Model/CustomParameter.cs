@@ -50,13 +50,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         {
             // Parameters not yet in a project change freely, without notifying anyone.
             if (IsInProject())
-                Parent.Project.CustomParametersChanged(this, ProjectDataChangeKinds.Name);
+                Parent.Project.CustomParametersChanged(this, ProjectDataChangeKinds.NameChanging);
         }
 
         private void CustomParameter_OnNameChanging(object sender, CancelableEventEventArgs e)
         {
             if (IsInProject())
-                e.Cancel = !Parent.Project.CustomParametersChanging(this, ProjectDataChangeKinds.Name);
+                e.Cancel = !Parent.Project.CustomParametersChanging(this, ProjectDataChangeKinds.NameChanging);
         }
 
         public PlatformValueTypes ValueType
@@ -74,7 +74,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 // Every value is swapped for one of the new type, so the old value's handlers are
                 // detached first. Otherwise the orphaned value would still raise change events on
                 // this parameter.
-                if (!IsInProject() || Parent.Project.CustomParametersChanging(this, ProjectDataChangeKinds.Data))
+                if (!IsInProject() || Parent.Project.CustomParametersChanging(this, ProjectDataChangeKinds.Modifying))
                 {
                     DetachEventsFromParameterValue(mMinValue);
                     if (CanConvertValue(mMinValue, value))
@@ -107,7 +107,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     mValueType = value;
 
                     if (IsInProject())
-                        Parent.Project.CustomParametersChanged(this, ProjectDataChangeKinds.Data);
+                        Parent.Project.CustomParametersChanged(this, ProjectDataChangeKinds.Modifying);
                 }
             }
         }
@@ -141,11 +141,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 if (mHasMinValueRestriction == value)
                     return;
 
-                if (!IsInProject() || Parent.Project.CustomParametersChanging(this, ProjectDataChangeKinds.Data))
+                if (!IsInProject() || Parent.Project.CustomParametersChanging(this, ProjectDataChangeKinds.Modifying))
                 {
                     mHasMinValueRestriction = value;
                     if (IsInProject())
-                        Parent.Project.CustomParametersChanged(this, ProjectDataChangeKinds.Data);
+                        Parent.Project.CustomParametersChanged(this, ProjectDataChangeKinds.Modifying);
                 }
             }
         }
@@ -177,11 +177,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     return;
 
                 if (!IsInProject() ||
-                    Parent.Project.CustomParametersChanging(this, ProjectDataChangeKinds.Data))
+                    Parent.Project.CustomParametersChanging(this, ProjectDataChangeKinds.Modifying))
                 {
                     mHasMaxValueRestriction = value;
                     if (IsInProject())
-                        Parent.Project.CustomParametersChanged(this, ProjectDataChangeKinds.Data);
+                        Parent.Project.CustomParametersChanged(this, ProjectDataChangeKinds.Modifying);
                 }
             }
         }
@@ -353,7 +353,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             IParameterValueAccessor acc = GetValueAccessor();
             mPrevValue = acc.GetValue(value);
             if (IsInProject() &&
-                !Parent.Project.CustomParametersChanging(this, ProjectDataChangeKinds.Data))
+                !Parent.Project.CustomParametersChanging(this, ProjectDataChangeKinds.Modifying))
                 throw new OperationCanceledException();
         }
 
@@ -401,7 +401,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 // Reported once, after any correction, so the project sees the final consistent
                 // state.
                 if (IsInProject())
-                    Parent.Project.CustomParametersChanged(this, ProjectDataChangeKinds.Data);
+                    Parent.Project.CustomParametersChanged(this, ProjectDataChangeKinds.Modifying);
             }
             finally
             {

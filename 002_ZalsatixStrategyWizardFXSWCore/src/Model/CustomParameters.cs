@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using NUnit.Framework;
 
 using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
+using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.FXSWCore.Properties;
 
 namespace Zalsatix.StrategyWizard.FXSWCore.Model
@@ -27,11 +27,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
         public new bool Add(ICustomParameter entity)
         {
-            if (mProject.CustomParametersChanging(entity, ProjectDataChangeKinds.EntityAdded))
+            if (mProject.CustomParametersChanging(entity, ProjectDataChangeKinds.Adding))
             {
                 // The cast assumes every ICustomParameter given here derives from ModelEntity.
                 base.Add((ModelEntity)entity);
-                mProject.CustomParametersChanged(entity, ProjectDataChangeKinds.EntityAdded);
+                mProject.CustomParametersChanged(entity, ProjectDataChangeKinds.Adding);
                 return true;
             }
             return false;
@@ -39,13 +39,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
         public new bool Remove(ICustomParameter entity)
         {
-            if (mProject.CustomParametersChanging(entity, ProjectDataChangeKinds.EntityDeleted))
+            if (mProject.CustomParametersChanging(entity, ProjectDataChangeKinds.Removing))
             {
                 // The parameter leaves the collection before references to it are cleared, and
                 // listeners hear of the deletion only once both are done.
                 base.Remove((ModelEntity)entity);
                 RemoveDependendEntities((CustomParameter)entity);
-                mProject.CustomParametersChanged(entity, ProjectDataChangeKinds.EntityDeleted);
+                mProject.CustomParametersChanged(entity, ProjectDataChangeKinds.Removing);
                 return true;
             }
             return false;

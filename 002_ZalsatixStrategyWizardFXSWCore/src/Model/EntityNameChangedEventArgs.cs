@@ -5,10 +5,6 @@ using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.FXSWCore.Utils;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
-using Zalsatix.StrategyWizard.FXSWCore.Functions;
-using Zalsatix.StrategyWizard.Interfaces.FormulaTree;
-using Zalsatix.StrategyWizard.FXSWCore.FormulaTree;
-using NUnit.Framework;
 
 namespace Zalsatix.StrategyWizard.FXSWCore.Model
 {

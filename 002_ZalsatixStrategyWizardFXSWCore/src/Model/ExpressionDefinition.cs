@@ -7,7 +7,6 @@ using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.FXSWCore.Services;
 using Zalsatix.StrategyWizard.FXSWCore.Utils;
 
-using NUnit.Framework;
 
 namespace Zalsatix.StrategyWizard.FXSWCore.Model
 {
@@ -45,19 +44,19 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         void ExpressionDefinition_OnNameChanged(object sender, EventArgs e)
         {
             if (IsInProject())
-                Parent.Project.ExpressionsChanged(this, ProjectDataChangeKinds.EntityChanged | ProjectDataChangeKinds.EntityName);
+                Parent.Project.ExpressionsChanged(this, ProjectDataChangeKinds.NameChanging);
         }
 
         void ExpressionDefinition_OnFormulaChanged(object sender, EventArgs e)
         {
             if (IsInProject())
-                Parent.Project.ExpressionsChanged(this, ProjectDataChangeKinds.EntityChanged | ProjectDataChangeKinds.EntityData);
+                Parent.Project.ExpressionsChanged(this, ProjectDataChangeKinds.Modifying);
         }
 
         void ExpressionDefinition_OnNameChanging(object sender, CancelableEventEventArgs e)
         {
             if (IsInProject())
-                e.Cancel = !Parent.Project.ExpressionsChanging(this, ProjectDataChangeKinds.EntityChanged | ProjectDataChangeKinds.EntityName);
+                e.Cancel = !Parent.Project.ExpressionsChanging(this, ProjectDataChangeKinds.NameChanging);
         }
 
         /// <summary>
@@ -82,7 +81,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     return;
                 // Outside a project the value is applied directly; inside one the project may
                 // refuse it, leaving the old timeframe in place.
-                if (!IsInProject() || Parent.Project.ExpressionsChanging(this, ProjectDataChangeKinds.EntityChanged | ProjectDataChangeKinds.EntityData))
+                if (!IsInProject() || Parent.Project.ExpressionsChanging(this, ProjectDataChangeKinds.Modifying))
                 {
                     mCalculationTimeframe = value;
                     if (mIsNameGenerated)
@@ -90,7 +89,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                         GenerateName();
                     }
                     if (IsInProject())
-                        Parent.Project.ExpressionsChanged(this, ProjectDataChangeKinds.EntityChanged | ProjectDataChangeKinds.EntityData);
+                        Parent.Project.ExpressionsChanged(this, ProjectDataChangeKinds.Modifying);
                 }
             }
             get

@@ -44,12 +44,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         {
             // The project may veto the change; ExpressionsChanged is raised only when the change
             // was accepted and applied.
-            if (mProject.ExpressionsChanging(entity, ProjectDataChangeKinds.Added))
+            if (mProject.ExpressionsChanging(entity, ProjectDataChangeKinds.Adding))
             {
                 // A duplicate or badly named expression throws from the base Add after
                 // ExpressionsChanging has already approved the change.
                 base.Add((ModelEntity)entity);
-                mProject.ExpressionsChanged(entity, ProjectDataChangeKinds.Added);
+                mProject.ExpressionsChanged(entity, ProjectDataChangeKinds.Adding);
 
                 return true;
             }
@@ -66,10 +66,10 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         {
             // Returns true whenever the project allows it, even if the expression was not in the
             // collection.
-            if (mProject.ExpressionsChanging(entity, ProjectDataChangeKinds.Removed))
+            if (mProject.ExpressionsChanging(entity, ProjectDataChangeKinds.Removing))
             {
                 base.Remove((ModelEntity)entity);
-                mProject.ExpressionsChanged(entity, ProjectDataChangeKinds.Removed);
+                mProject.ExpressionsChanged(entity, ProjectDataChangeKinds.Removing);
 
                 return true;
             }

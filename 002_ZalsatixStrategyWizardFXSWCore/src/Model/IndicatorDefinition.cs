@@ -50,7 +50,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         {
             // Entities not yet added to a project change names without notifying anyone.
             if (IsInProject())
-                Parent.Project.IndicatorsChanged(this, ProjectDataChangeKinds.pdcModify);
+                Parent.Project.IndicatorsChanged(this, ProjectDataChangeKinds.NameChanging);
         }
 
         private void IndicatorDefinition_OnNameChanging(object sender, CancelableEventEventArgs e)
@@ -58,7 +58,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             // The project may veto a rename of an entity it holds; outside a project renames are
             // never refused.
             if (IsInProject())
-                e.Cancel = !Parent.Project.IndicatorsChanging(this, ProjectDataChangeKinds.pdcModify);
+                e.Cancel = !Parent.Project.IndicatorsChanging(this, ProjectDataChangeKinds.NameChanging);
         }
 
         #region IIndicatorDefinition Members
@@ -80,7 +80,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     return;
                 // Outside a project the value is set without asking; inside, the project may
                 // refuse and the old value stays.
-                if ((!IsInProject()) || (Parent.Project.IndicatorsChanging(this, ProjectDataChangeKinds.pdcParameters)))
+                if ((!IsInProject()) || (Parent.Project.IndicatorsChanging(this, ProjectDataChangeKinds.Modifying)))
                 {
                     mDatasource = value;
                     // An automatic name follows the data source, while a name the user typed is
@@ -88,7 +88,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     if (mIsNameGenerated)
                         GenerateName();
                     if (IsInProject())
-                        Parent.Project.IndicatorsChanged(this, ProjectDataChangeKinds.pdcParameters);
+                        Parent.Project.IndicatorsChanged(this, ProjectDataChangeKinds.Modifying);
                 }
             }
         }
@@ -107,13 +107,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 if (mPlatformIndicatorConfig == value)
                     return;
                 // Same rules as Datasource: same reference is ignored, and the project may veto.
-                if ((!IsInProject()) || (Parent.Project.IndicatorsChanging(this, ProjectDataChangeKinds.pdcParameters)))
+                if ((!IsInProject()) || (Parent.Project.IndicatorsChanging(this, ProjectDataChangeKinds.Modifying)))
                 {
                     mPlatformIndicatorConfig = value;
                     if (mIsNameGenerated)
                         GenerateName();
                     if (IsInProject())
-                        Parent.Project.IndicatorsChanged(this, ProjectDataChangeKinds.pdcParameters);
+                        Parent.Project.IndicatorsChanged(this, ProjectDataChangeKinds.Modifying);
                 }
             }
         }
@@ -148,28 +148,28 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         {
             switch (vt)
             {
-                case DatasourceValueTypes.Close:
+                case DatasourceValueTypes.BarClosePrice:
                     return ".Close";
 
-                case DatasourceValueTypes.High:
+                case DatasourceValueTypes.BarHighPrice:
                     return ".High";
 
-                case DatasourceValueTypes.Low:
+                case DatasourceValueTypes.BarLowPrice:
                     return ".Low";
 
-                case DatasourceValueTypes.Median:
+                case DatasourceValueTypes.BarMedianPrice:
                     return ".Median";
 
-                case DatasourceValueTypes.Open:
+                case DatasourceValueTypes.BarOpenPrice:
                     return ".Open";
 
-                case DatasourceValueTypes.Typical:
+                case DatasourceValueTypes.BarTypicalPrice:
                     return ".Typical";
 
-                case DatasourceValueTypes.Volume:
+                case DatasourceValueTypes.BarVolume:
                     return ".Volume";
 
-                case DatasourceValueTypes.Weighted:
+                case DatasourceValueTypes.BarWeightedPrice:
                     return ".Weighted";
 
                 // Value types not listed add no suffix, so the seed is just the data source name.

@@ -39,12 +39,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         {
             // The project can veto the add; only when it agrees is the entity stored and the
             // change announced.
-            if (mProject.IndicatorsChanging(entity, Interfaces.ProjectDataChangeKinds.pdcAdd))
+            if (mProject.IndicatorsChanging(entity, Interfaces.ProjectDataChangeKinds.Adding))
             {
                 // The cast selects the base-class overload; without it this call would recurse
                 // into this method.
                 Add((ModelEntity)entity);
-                mProject.IndicatorsChanged(entity, Interfaces.ProjectDataChangeKinds.pdcAdd);
+                mProject.IndicatorsChanged(entity, Interfaces.ProjectDataChangeKinds.Adding);
                 return true;
             }
             return false;
@@ -58,13 +58,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         public bool Remove(IIndicatorDefinition entity)
         {
             // Same veto as Add: a refused removal leaves the collection and listeners untouched.
-            if (mProject.IndicatorsChanging(entity, Interfaces.ProjectDataChangeKinds.pdcRemove))
+            if (mProject.IndicatorsChanging(entity, Interfaces.ProjectDataChangeKinds.Removing))
             {
                 Remove((ModelEntity)entity);
                 // Runs after the entity leaves the collection and before listeners hear of the
                 // removal.
                 RemoveDependencies();
-                mProject.IndicatorsChanged(entity, Interfaces.ProjectDataChangeKinds.pdcRemove);
+                mProject.IndicatorsChanged(entity, Interfaces.ProjectDataChangeKinds.Removing);
                 return true;
             }
             return false;
@@ -116,7 +116,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         internal bool RemoveEntity(IIndicatorDefinition entity)
         {
             Remove((ModelEntity)entity);
-            Project.IndicatorsChanged(entity, Interfaces.ProjectDataChangeKinds.pdcRemove);
+            Project.IndicatorsChanged(entity, Interfaces.ProjectDataChangeKinds.Removing);
             return true;
         }
 

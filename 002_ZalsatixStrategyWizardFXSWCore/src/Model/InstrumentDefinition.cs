@@ -46,13 +46,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         private void InstrumentDefinition_OnNameChanged(object sender, EventArgs e)
         {
             if (IsInProject())
-                Parent.Project.InstrumentsChanged(this, ProjectDataChangeKinds.Name);
+                Parent.Project.InstrumentsChanged(this, ProjectDataChangeKinds.NameChanging);
         }
 
         private void InstrumentDefinition_OnNameChanging(object sender, CancelableEventEventArgs e)
         {
             if (IsInProject())
-                e.Cancel = !Parent.Project.InstrumentsChanging(this, ProjectDataChangeKinds.Name);
+                e.Cancel = !Parent.Project.InstrumentsChanging(this, ProjectDataChangeKinds.NameChanging);
         }
 
         internal InstrumentDefinition(EntityDefinitions parent,
@@ -88,14 +88,14 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 // Outside a project the change is applied silently. Inside one, the project must
                 // allow it first and is told afterward.
                 if (!IsInProject() || (IsInProject() &&
-                    Parent.Project.InstrumentsChanging(this, ProjectDataChangeKinds.Platform)))
+                    Parent.Project.InstrumentsChanging(this, ProjectDataChangeKinds.Modifying)))
                 {
                     mPlatformInstrumentID = value;
                     // Only a generated name follows the instrument; a name the user typed is kept.
                     if (mIsNameGenerated)
                         base.GenerateName();
                     if (IsInProject())
-                        Parent.Project.InstrumentsChanged(this, ProjectDataChangeKinds.Platform);
+                        Parent.Project.InstrumentsChanged(this, ProjectDataChangeKinds.Modifying);
                 } // * IF without events
             }
         }

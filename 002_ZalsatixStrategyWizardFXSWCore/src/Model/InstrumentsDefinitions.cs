@@ -36,10 +36,10 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         {
             // A false result from InstrumentsChanging vetoes the add, and Add then returns false
             // without changing anything.
-            if (mProject.InstrumentsChanging(entity, ProjectDataChangeKinds.Add))
+            if (mProject.InstrumentsChanging(entity, ProjectDataChangeKinds.Adding))
             {
                 base.Add((ModelEntity)entity);
-                mProject.InstrumentsChanged(entity, ProjectDataChangeKinds.Add);
+                mProject.InstrumentsChanged(entity, ProjectDataChangeKinds.Adding);
                 return true;
             }
             else
@@ -51,13 +51,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         /// <param name="entity">Instrument</param>
         public bool Remove(IInstrumentDefinition entity)
         {
-            if (mProject.InstrumentsChanging(entity, ProjectDataChangeKinds.Delete))
+            if (mProject.InstrumentsChanging(entity, ProjectDataChangeKinds.Removing))
             {
                 // The instrument is removed first and its dependent data sources afterwards,
                 // before the Changed notification, so listeners see a consistent project.
                 base.Remove((ModelEntity)entity);
                 RemoveDependentEntities((InstrumentDefinition)entity);
-                mProject.InstrumentsChanged(entity, ProjectDataChangeKinds.Delete);
+                mProject.InstrumentsChanged(entity, ProjectDataChangeKinds.Removing);
                 return true;
             }
             else

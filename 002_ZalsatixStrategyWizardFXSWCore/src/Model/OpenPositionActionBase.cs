@@ -1,8 +1,6 @@
-using Zalsatix.StrategyWizard.Expressions;
 using Zalsatix.StrategyWizard.FXSWCore.AST;
 using Zalsatix.StrategyWizard.FXSWCore.Services;
 using Zalsatix.StrategyWizard.Interfaces;
-using Zalsatix.StrategyWizard.Interfaces.Evaluation;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
 using System;
@@ -59,14 +57,14 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     return;
                 // While the action is not yet in a project there is no one to ask or notify, so
                 // the value is set directly.
-                if (!IsInProject() || Parent.Project.ActivationPointsChanging(GetActivationPointDefinition(), ProjectDataChangeKinds.Modify))
+                if (!IsInProject() || Parent.Project.ActivationPointsChanging(GetActivationPointDefinition(), ProjectDataChangeKinds.Modifying))
                 {
                     mLimitValue = value;
 
                     // Checked again rather than reusing the first test, so no change is reported
                     // to a project that was never asked.
                     if (IsInProject())
-                        Parent.Project.ActivationPointsChanged(GetActivationPointDefinition(), ProjectDataChangeKinds.Modify);
+                        Parent.Project.ActivationPointsChanged(GetActivationPointDefinition(), ProjectDataChangeKinds.Modifying);
                 }
             }
         }
@@ -80,12 +78,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 // change and is announced.
                 if (mStopValue == value)
                     return;
-                if (!IsInProject() || Parent.Project.ActivationPointsChanging(GetActivationPointDefinition(), ProjectDataChangeKinds.Modify))
+                if (!IsInProject() || Parent.Project.ActivationPointsChanging(GetActivationPointDefinition(), ProjectDataChangeKinds.Modifying))
                 {
                     mStopValue = value;
 
                     if (IsInProject())
-                        Parent.Project.ActivationPointsChanged(GetActivationPointDefinition(), ProjectDataChangeKinds.Modify);
+                        Parent.Project.ActivationPointsChanged(GetActivationPointDefinition(), ProjectDataChangeKinds.Modifying);
                 }
             }
         }
@@ -97,12 +95,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             {
                 if (mIsTrailingStop == value)
                     return;
-                if (!IsInProject() || Parent.Project.ActivationPointsChanging(GetActivationPointDefinition(), ProjectDataChangeKinds.Modify))
+                if (!IsInProject() || Parent.Project.ActivationPointsChanging(GetActivationPointDefinition(), ProjectDataChangeKinds.Modifying))
                 {
                     mIsTrailingStop = value;
 
                     if (IsInProject())
-                        Parent.Project.ActivationPointsChanged(GetActivationPointDefinition(), ProjectDataChangeKinds.Modify);
+                        Parent.Project.ActivationPointsChanged(GetActivationPointDefinition(), ProjectDataChangeKinds.Modifying);
                 }
             }
         }

@@ -2,7 +2,6 @@ using System;
 using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
-using FXW = Zalsatix.StrategyWizard.FXSWInterfaces;
 
 namespace Zalsatix.StrategyWizard.FXSWCore.Model
 {
@@ -33,7 +32,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 		/// <summary>
 		/// Action type
 		/// </summary>
-		public override ActionTypes Type { get { return ActionTypes.PositionOpen; } }
+		public override ActionTypes Type { get { return ActionTypes.OpenPosition; } }
 	}
 
 	#endregion

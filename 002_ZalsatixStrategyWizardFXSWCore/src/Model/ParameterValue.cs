@@ -10,7 +10,6 @@ using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.FXSWCore.Services;
 using Zalsatix.StrategyWizard.FXSWCore.Utils;
 
-using NUnit.Framework;
 
 namespace Zalsatix.StrategyWizard.FXSWCore.Model
 {
@@ -52,7 +51,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 case PlatformValueTypes.Color:
                     mColor = plValue.GetColor();
                     break;
-                case PlatformValueTypes.DateTime:
+                case PlatformValueTypes.Date:
                     mDate = plValue.GetDateTime();
                     break;
                 case PlatformValueTypes.Double:
@@ -121,7 +120,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
         public void SetDateTime(DateTime dtValue)
         {
-            if (mType != PlatformValueTypes.DateTime)
+            if (mType != PlatformValueTypes.Date)
                 throw new InvalidOperationException();
             if (OnDataChanging != null)
                 OnDataChanging(this, EventArgs.Empty);
@@ -211,7 +210,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
         public DateTime GetDateTime()
         {
-            if (mType != PlatformValueTypes.DateTime)
+            if (mType != PlatformValueTypes.Date)
                 throw new InvalidOperationException();
             return mDate;
         }
@@ -254,7 +253,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     return GetBoolean().ToString();
                 case PlatformValueTypes.Color:
                     return GetColor().ToString();
-                case PlatformValueTypes.DateTime:
+                case PlatformValueTypes.Date:
                     // A time of exactly midnight prints as a date only, e.g. 2020-01-05; this
                     // check runs first, so DateTime.MinValue itself prints as a date.
                     if (GetDateTime().Hour == 0 &&

@@ -136,17 +136,17 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             if (dataSource == null)
                 return false;
             CalculatedDatasourceKinds calcKind = dataSource.CalculateKind();
-            if (calcKind == CalculatedDatasourceKinds.Invalid)
+            if (calcKind == CalculatedDatasourceKinds.None)
                 return false;
-            else if (calcKind == CalculatedDatasourceKinds.Const &&
-                Indicator.RequiredSourceType == RequiredSourceTypes.ObjectOnly && 
-                DatasourceValueType == DatasourceValueTypes.Unknown)
+            else if (calcKind == CalculatedDatasourceKinds.Tick &&
+                Indicator.RequiredSourceType == RequiredSourceTypes.Bar && 
+                DatasourceValueType == DatasourceValueTypes.Tick)
                 return false;
-            else if (calcKind == CalculatedDatasourceKinds.Array &&
-                Indicator.RequiredSourceType == RequiredSourceTypes.ValueOnly)
+            else if (calcKind == CalculatedDatasourceKinds.Bar &&
+                Indicator.RequiredSourceType == RequiredSourceTypes.Tick && DatasourceValueType == DatasourceValueTypes.Bar)
                 return false;
-            else if (calcKind == CalculatedDatasourceKinds.ArrayWithoutValueField &&
-                Indicator.RequiredSourceType == RequiredSourceTypes.ValueOnly)
+            else if (calcKind == CalculatedDatasourceKinds.Undeterminate &&
+                Indicator.RequiredSourceType == RequiredSourceTypes.Tick && DatasourceValueType == DatasourceValueTypes.Bar)
                 return false;
             return true;
         }

@@ -38,7 +38,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             Parent.Project.ActivationPointsChanged
                 (
                     GetActivationPointDefinition(),
-                    ProjectDataChangeKinds.Modify
+                    ProjectDataChangeKinds.Modifying
                 );
         }
 
@@ -47,7 +47,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             e.Cancel = !Parent.Project.ActivationPointsChanging
                 (
                     GetActivationPointDefinition(),
-                    ProjectDataChangeKinds.Modify
+                    ProjectDataChangeKinds.Modifying
                 );
         }
 
@@ -67,7 +67,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 if (Parent.Project.ActivationPointsChanging
                     (
                         GetActivationPointDefinition(),
-                        ProjectDataChangeKinds.Modify
+                        ProjectDataChangeKinds.Modifying
                     ))
                 {
                     mSoundFileOption = value;
@@ -75,7 +75,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     Parent.Project.ActivationPointsChanged
                         (
                             GetActivationPointDefinition(),
-                            ProjectDataChangeKinds.Modify
+                            ProjectDataChangeKinds.Modifying
                         );
                 }
             }
@@ -84,7 +84,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
         #region IAction members
 
-        public ActionTypes Type => ActionTypes.PlaySound;
+        public ActionTypes Type => ActionTypes.PlaySoundSignal;
         #endregion
 
         /// <summary>

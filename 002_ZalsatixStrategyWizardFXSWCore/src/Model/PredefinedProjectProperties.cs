@@ -19,12 +19,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             mProject = project;
 
             // Insertion order fixes the GetByIndex positions: NotesLong is 0 and ID is 5.
-            mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.NotesLong, string.Empty, typeof(string)));
-            mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.NotesShort, string.Empty, typeof(string)));
-            mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.NotesTest, string.Empty, typeof(string)));
-            mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.AbsoluteRelativePaths, true, typeof(bool)));
-            mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.NewPackageLayout, false, typeof(bool)));
-            mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.ID, string.Empty, typeof(string)));
+            mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.Author, string.Empty, typeof(string)));
+            mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.Copyright, string.Empty, typeof(string)));
+            mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.Description, string.Empty, typeof(string)));
+            mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.GenerateStrategy, true, typeof(bool)));
+            mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.InstallStrategyToPlatform, false, typeof(bool)));
+            mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.TargetFileName, string.Empty, typeof(string)));
         }
 
         #region IProjectProperties
@@ -96,7 +96,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         private class PredefinedProjectProperty : IProjectProperty, IDisposable
         {
             private PredefinedProjectProperties mParent = null;
-            private ProjectProperties mID = ProjectProperties.NotesLong;
+            private ProjectProperties mID = ProjectProperties.Author;
             private object mValue = null;
             private Type mType = null;
 
@@ -130,11 +130,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
                     // The project may veto the change; when it returns false the old value stays
                     // and no Changed notification is sent.
-                    if (mParent.mProject.ProjectPropertiesChanging(this, ProjectDataChangeKinds.Set))
+                    if (mParent.mProject.ProjectPropertiesChanging(this, ProjectDataChangeKinds.Modifying))
                     {
                         mValue = value;
                         // Raised only after the value is stored, so handlers read the new value.
-                        mParent.mProject.ProjectPropertiesChanged(this, ProjectDataChangeKinds.Set);
+                        mParent.mProject.ProjectPropertiesChanged(this, ProjectDataChangeKinds.Modifying);
                     }
                 }
             }

@@ -39,7 +39,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             Parent.Project.ActivationPointsChanged
                 (
                     GetActivationPointDefinition(),
-                    ProjectDataChangeKinds.Modify
+                    ProjectDataChangeKinds.Modifying
                 );
         }
 
@@ -51,7 +51,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             e.Cancel = !Parent.Project.ActivationPointsChanging
                 (
                     GetActivationPointDefinition(),
-                    ProjectDataChangeKinds.Modify
+                    ProjectDataChangeKinds.Modifying
                 );
         }
 
@@ -71,7 +71,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 if (Parent.Project.ActivationPointsChanging
                     (
                         GetActivationPointDefinition(),
-                        ProjectDataChangeKinds.Modify
+                        ProjectDataChangeKinds.Modifying
                     ))
                 {
                     mMessage = value;
@@ -79,7 +79,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     Parent.Project.ActivationPointsChanged
                         (
                             GetActivationPointDefinition(),
-                            ProjectDataChangeKinds.Modify
+                            ProjectDataChangeKinds.Modifying
                         );
                 }
             }
@@ -96,7 +96,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 if (Parent.Project.ActivationPointsChanging
                     (
                         GetActivationPointDefinition(),
-                        ProjectDataChangeKinds.Modify
+                        ProjectDataChangeKinds.Modifying
                     ))
                 {
                     mSubject = value;
@@ -104,7 +104,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     Parent.Project.ActivationPointsChanged
                         (
                             GetActivationPointDefinition(),
-                            ProjectDataChangeKinds.Modify
+                            ProjectDataChangeKinds.Modifying
                         );
                 }
             }
@@ -114,7 +114,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
         #region IAction members
 
-        public ActionTypes Type => ActionTypes.SendMail;
+        public ActionTypes Type => ActionTypes.SendEmailMessage;
         #endregion
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             Parent.Project.ActivationPointsChanged
                 (
                     GetActivationPointDefinition(),
-                    ProjectDataChangeKinds.Modify
+                    ProjectDataChangeKinds.Modifying
                 );
         }
 
@@ -60,7 +60,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             e.Cancel = !Parent.Project.ActivationPointsChanging
                 (
                     GetActivationPointDefinition(),
-                    ProjectDataChangeKinds.Modify
+                    ProjectDataChangeKinds.Modifying
                 );
         }
 
@@ -81,7 +81,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 if (Parent.Project.ActivationPointsChanging
                     (
                         GetActivationPointDefinition(),
-                        ProjectDataChangeKinds.Modify
+                        ProjectDataChangeKinds.Modifying
                     ))
                 {
                     mMessage = value;
@@ -89,7 +89,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     Parent.Project.ActivationPointsChanged
                         (
                             GetActivationPointDefinition(),
-                            ProjectDataChangeKinds.Modify
+                            ProjectDataChangeKinds.Modifying
                         );
                 }
             }
@@ -106,7 +106,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 if (Parent.Project.ActivationPointsChanging
                     (
                         GetActivationPointDefinition(),
-                        ProjectDataChangeKinds.Modify
+                        ProjectDataChangeKinds.Modifying
                     ))
                 {
                     mAllowUserToStop = value;
@@ -114,7 +114,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     Parent.Project.ActivationPointsChanged
                         (
                             GetActivationPointDefinition(),
-                            ProjectDataChangeKinds.Modify
+                            ProjectDataChangeKinds.Modifying
                         );
                 }
             }
@@ -132,7 +132,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 if (Parent.Project.ActivationPointsChanging
                     (
                         GetActivationPointDefinition(),
-                        ProjectDataChangeKinds.Modify
+                        ProjectDataChangeKinds.Modifying
                     ))
                 {
                     mInstrument = value;
@@ -140,7 +140,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     Parent.Project.ActivationPointsChanged
                         (
                             GetActivationPointDefinition(),
-                            ProjectDataChangeKinds.Modify
+                            ProjectDataChangeKinds.Modifying
                         );
                 }
             }
@@ -150,7 +150,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
         #region IAction members
 
-        public ActionTypes Type => ActionTypes.ShowAlert;
+        public ActionTypes Type => ActionTypes.ShowAlertMessage;
         #endregion
 
         /// <summary>

@@ -145,43 +145,43 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// </summary>
         private void project_OnTimeframeChanged(object sender, Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.ITimeframeDefinition> e)
         {
-            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.pdcRemove)
+            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 
         private void project_OnInstrumentsChanged(object sender, Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.IInstrumentDefinition> e)
         {
-            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.pdcRemove)
+            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 
         private void project_OnIndicatorsChanged(object sender, Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.IIndicatorDefinition> e)
         {
-            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.pdcRemove)
+            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 
         private void project_OnExpressionsChanged(object sender, Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.IExpressionDefinition> e)
         {
-            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.pdcRemove)
+            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 
         private void project_OnDataSourcesChanged(object sender, Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.IDataSourceDefinition> e)
         {
-            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.pdcRemove)
+            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 
         private void project_OnCustomParametersChanged(object sender, Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.ICustomParameter> e)
         {
-            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.pdcRemove)
+            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 
         private void project_OnActivationPointsChanged(object sender, Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.IActivationPointDefinition> e)
         {
-            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.pdcRemove)
+            if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 

@@ -157,7 +157,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="activationPoint">action's activation point</param>
         private void DeserializeShowAlert(XmlReader reader, ActivationPointDefinition activationPoint)
         {
-            Zalsatix.StrategyWizard.FXSWCore.Model.ShowAlertActionDefinition action = new Zalsatix.StrategyWizard.FXSWCore.Model.ShowAlertActionDefinition(activationPoint.Actions);
+            Zalsatix.StrategyWizard.FXSWCore.Model.ShowAlertActionDefinition action = new Zalsatix.StrategyWizard.FXSWCore.Model.ShowAlertActionDefinition((ActionDefinitions)activationPoint.Actions);
             Zalsatix.StrategyWizard.FXSWCore.Model.ShowAlertActionDefinition newAction = null;
             if (reader.MoveToFirstAttribute())
             {
@@ -165,7 +165,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 {
                     if (reader.LocalName.Equals("id"))
                     {
-                        newAction = new Zalsatix.StrategyWizard.FXSWCore.Model.ShowAlertActionDefinition(activationPoint.Actions, reader.Value);
+                        newAction = new Zalsatix.StrategyWizard.FXSWCore.Model.ShowAlertActionDefinition((ActionDefinitions)activationPoint.Actions, reader.Value);
                         newAction.Name = action.Name;
                         newAction.AllowUserToStop = action.AllowUserToStop;
                         newAction.Instrument = action.Instrument;
@@ -195,7 +195,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="activationPoint">action's activation point</param>
         private void DeserializeSendEmail(XmlReader reader, ActivationPointDefinition activationPoint)
         {
-            Zalsatix.StrategyWizard.FXSWCore.Model.SendEmailActionDefinition action = new Zalsatix.StrategyWizard.FXSWCore.Model.SendEmailActionDefinition(activationPoint.Actions);
+            Zalsatix.StrategyWizard.FXSWCore.Model.SendEmailActionDefinition action = new Zalsatix.StrategyWizard.FXSWCore.Model.SendEmailActionDefinition((ActionDefinitions)activationPoint.Actions);
             Zalsatix.StrategyWizard.FXSWCore.Model.SendEmailActionDefinition newAction = null;
             if (reader.MoveToFirstAttribute())
             {
@@ -203,7 +203,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 {
                     if (reader.LocalName.Equals("id"))
                     {
-                        newAction = new Zalsatix.StrategyWizard.FXSWCore.Model.SendEmailActionDefinition(activationPoint.Actions, reader.Value);
+                        newAction = new Zalsatix.StrategyWizard.FXSWCore.Model.SendEmailActionDefinition((ActionDefinitions)activationPoint.Actions, reader.Value);
                         newAction.Name = action.Name;
                         newAction.Subject = action.Subject;
                         action = newAction;
@@ -230,7 +230,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="activationPoint">action's activation point</param>
         private void DeserializePlaySoundAction(XmlReader reader, ActivationPointDefinition activationPoint)
         {
-            Zalsatix.StrategyWizard.FXSWCore.Model.PlaySoundActionDefinition action = new Zalsatix.StrategyWizard.FXSWCore.Model.PlaySoundActionDefinition(activationPoint.Actions);
+            Zalsatix.StrategyWizard.FXSWCore.Model.PlaySoundActionDefinition action = new Zalsatix.StrategyWizard.FXSWCore.Model.PlaySoundActionDefinition((ActionDefinitions)activationPoint.Actions);
             Zalsatix.StrategyWizard.FXSWCore.Model.PlaySoundActionDefinition newAction = null;
             if (reader.MoveToFirstAttribute())
             {
@@ -238,7 +238,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 {
                     if (reader.LocalName.Equals("id"))
                     {
-                        newAction = new Zalsatix.StrategyWizard.FXSWCore.Model.PlaySoundActionDefinition(activationPoint.Actions, reader.Value);
+                        newAction = new Zalsatix.StrategyWizard.FXSWCore.Model.PlaySoundActionDefinition((ActionDefinitions)activationPoint.Actions, reader.Value);
                         newAction.Name = action.Name;
                         newAction.SoundFileOption = action.SoundFileOption;
                         action = newAction;
@@ -327,8 +327,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="activationPoint">action's activation point</param>
         private void DeserializeOpenPositionAction(XmlReader reader, ActivationPointDefinition activationPoint)
         {
-            DeserializeCreateOrderAction(reader, activationPoint, delegate (ActivationPointDefinition ap) { return new OpenPositionActionDefinition(ap.Actions); },
-                delegate (ActivationPointDefinition ap, String id) { return new OpenPositionActionDefinition(ap.Actions, id); }
+            DeserializeCreateOrderAction(reader, activationPoint, delegate (ActivationPointDefinition ap) { return new OpenPositionActionDefinition((ActionDefinitions)ap.Actions); },
+                delegate (ActivationPointDefinition ap, String id) { return new OpenPositionActionDefinition((ActionDefinitions)ap.Actions, id); }
             );
         }
 
@@ -339,8 +339,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="activationPoint">action's activation point</param>
         private void DeserializeCloseBuyOpenSellAction(XmlReader reader, ActivationPointDefinition activationPoint)
         {
-            DeserializeCreateOrderAction(reader, activationPoint, delegate (ActivationPointDefinition ap) { return new CloseBuyOpenSellPositionActionDefinition(ap.Actions); },
-                delegate (ActivationPointDefinition ap, String id) { return new CloseBuyOpenSellPositionActionDefinition(ap.Actions, id); });
+            DeserializeCreateOrderAction(reader, activationPoint, delegate (ActivationPointDefinition ap) { return new CloseBuyOpenSellPositionActionDefinition((ActionDefinitions)ap.Actions); },
+                delegate (ActivationPointDefinition ap, String id) { return new CloseBuyOpenSellPositionActionDefinition((ActionDefinitions)ap.Actions, id); });
         }
 
         /// <summary>
@@ -350,8 +350,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="activationPoint">action's activation point</param>
         private void DeserializeCloseSellOpenBuyAction(XmlReader reader, ActivationPointDefinition activationPoint)
         {
-            DeserializeCreateOrderAction(reader, activationPoint, delegate (ActivationPointDefinition ap) { return new CloseSellOpenBuyPositionActionDefinition(ap.Actions); },
-                delegate (ActivationPointDefinition ap, String id) { return new CloseSellOpenBuyPositionActionDefinition(ap.Actions, id); });
+            DeserializeCreateOrderAction(reader, activationPoint, delegate (ActivationPointDefinition ap) { return new CloseSellOpenBuyPositionActionDefinition((ActionDefinitions)ap.Actions); },
+                delegate (ActivationPointDefinition ap, String id) { return new CloseSellOpenBuyPositionActionDefinition((ActionDefinitions)ap.Actions, id); });
         }
 
         /// <summary>
@@ -361,7 +361,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="activationPoint">action's activation point</param>
         private void DeserializeClosePositionAction(XmlReader reader, ActivationPointDefinition activationPoint)
         {
-            ClosePositionActionDefinition action = new ClosePositionActionDefinition(activationPoint.Actions);
+            ClosePositionActionDefinition action = new ClosePositionActionDefinition((ActionDefinitions)activationPoint.Actions);
             ClosePositionActionDefinition newAction = null;
             if (reader.MoveToFirstAttribute())
             {
@@ -369,7 +369,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 {
                     if (reader.LocalName.Equals("id"))
                     {
-                        newAction = new ClosePositionActionDefinition(activationPoint.Actions, reader.Value);
+                        newAction = new ClosePositionActionDefinition((ActionDefinitions)activationPoint.Actions, reader.Value);
                         newAction.Name = action.Name;
                         newAction.OrderSide = action.OrderSide;
                         newAction.Instrument = action.Instrument;
@@ -617,18 +617,18 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                         newCustomParameter.HasMaxValueRestriction = customParameter.HasMaxValueRestriction;
                         if (newCustomParameter.HasMaxValueRestriction)
                         {
-                            newCustomParameter.MaxValue.SetBy(customParameter.MaxValue);
+                            ((ParameterValue)newCustomParameter.MaxValue).SetBy(customParameter.MaxValue);
                         }
 
                         newCustomParameter.HasMinValueRestriction = customParameter.HasMinValueRestriction;
                         if (newCustomParameter.HasMinValueRestriction)
                         {
-                            newCustomParameter.MinValue.SetBy(customParameter.MinValue);
+                            ((ParameterValue)newCustomParameter.MinValue).SetBy(customParameter.MinValue);
                         }
 
                         if (!customParameter.DefaultValue.IsEmpty)
                         {
-                            newCustomParameter.DefaultValue.SetBy(customParameter.DefaultValue);
+                            ((ParameterValue)newCustomParameter.DefaultValue).SetBy(customParameter.DefaultValue);
                         }
 
                         customParameter = newCustomParameter;
@@ -640,16 +640,16 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                     else if (reader.LocalName.Equals("min"))
                     {
                         customParameter.HasMinValueRestriction = true;
-                        DeserializeParamValue(reader.Value, customParameter.MinValue);
+                        DeserializeParamValue(reader.Value, (ParameterValue)customParameter.MinValue);
                     }
                     else if (reader.LocalName.Equals("max"))
                     {
                         customParameter.HasMaxValueRestriction = true;
-                        DeserializeParamValue(reader.Value, customParameter.MaxValue);
+                        DeserializeParamValue(reader.Value, (ParameterValue)customParameter.MaxValue);
                     }
                     else if (reader.LocalName.Equals("default"))
                     {
-                        DeserializeParamValue(reader.Value, customParameter.DefaultValue);
+                        DeserializeParamValue(reader.Value, (ParameterValue)customParameter.DefaultValue);
                     }
                     else if (reader.LocalName.Equals("type"))
                     {
@@ -1301,7 +1301,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 case PlatformValueTypes.Color:
                     value.SetColor((int)DeserializeValue(typeof(int), sData));
                     break;
-                case PlatformValueTypes.DateTime:
+                case PlatformValueTypes.Date:
                     value.SetDateTime((DateTime)DeserializeValue(typeof(DateTime), sData));
                     break;
                 case PlatformValueTypes.Double:
@@ -1384,7 +1384,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                     return SerializeValue(typeof(Boolean), value.GetBoolean());
                 case PlatformValueTypes.Color:
                     return SerializeValue(typeof(int), value.GetColor());
-                case PlatformValueTypes.DateTime:
+                case PlatformValueTypes.Date:
                     return SerializeValue(typeof(DateTime), value.GetDateTime());
                 case PlatformValueTypes.Double:
                     return SerializeValue(typeof(double), value.GetDouble());
@@ -1394,12 +1394,6 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                     return SerializeValue(typeof(int), value.GetInteger());
                 case PlatformValueTypes.String:
                     return SerializeValue(typeof(String), value.GetString());
-                case PlatformValueTypes.MaTypeParameter:
-                    return String.Empty;
-                case PlatformValueTypes.PriceTypeParameter:
-                    return String.Empty;
-                case PlatformValueTypes.DateOffsetTypeParameter:
-                    return String.Empty;
                 default:
                     return String.Empty;
             }

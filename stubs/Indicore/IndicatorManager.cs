@@ -77,18 +77,18 @@ namespace zalsatix.indicore
 
         private static IndicatorParameter Integer(string id, string name, string description, int value, int min, int max)
         {
-            return new IndicatorParameter(id, name, description, 0,
-                new IndicatorParameterConstant(IndicatorParameterConstant.Type.INTEGER, value),
-                new IndicatorParameterConstant(IndicatorParameterConstant.Type.INTEGER, min),
-                new IndicatorParameterConstant(IndicatorParameterConstant.Type.INTEGER, max));
+            return Ranged(id, name, description, IndicatorParameterConstant.Type.INTEGER, value, min, max);
         }
 
         private static IndicatorParameter Double(string id, string name, string description, double value, double min, double max)
         {
-            return new IndicatorParameter(id, name, description, 0,
-                new IndicatorParameterConstant(IndicatorParameterConstant.Type.DOUBLE, value),
-                new IndicatorParameterConstant(IndicatorParameterConstant.Type.DOUBLE, min),
-                new IndicatorParameterConstant(IndicatorParameterConstant.Type.DOUBLE, max));
+            return Ranged(id, name, description, IndicatorParameterConstant.Type.DOUBLE, value, min, max);
+        }
+
+        private static IndicatorParameter Ranged(string id, string name, string description, IndicatorParameterConstant.Type type, object value, object min, object max)
+        {
+            return new IndicatorParameter(id, name, description, 0, new IndicatorParameterConstant(type, value),
+                new IndicatorParameterConstant(type, min), new IndicatorParameterConstant(type, max));
         }
 
         private static IndicatorParameter Color(string id, string name, string description, int value)

@@ -139,7 +139,7 @@ namespace Zalsatix.StrategyWizard.Controllers
 		//检查当前要被删除的自定义变量是否被使用
 		private void mProject_OnCustomParametersChanging(object sender, OnProjectDataChangingEventArgs<ICustomParameter> e)
 		{
-			if (e.ChangeKind == ProjectDataChangeKinds.Remove)
+			if (e.ChangeKind == ProjectDataChangeKinds.Removing)
 			{
 				// The expression check runs first and short-circuits, so activation points are
 				// scanned only when no expression uses the parameter.
@@ -198,7 +198,7 @@ namespace Zalsatix.StrategyWizard.Controllers
 				{
 					// Only the three open-position action types are cast to IOpenPositionAction.
 					// Other action types are never checked here.
-					if (action.Type == ActionTypes.OpenPosition || action.Type == ActionTypes.OpenPositionWithBracket || action.Type == ActionTypes.OpenPositionWithStopLimit)
+					if (action.Type == ActionTypes.OpenPosition || action.Type == ActionTypes.CloseBuyOpenSell || action.Type == ActionTypes.CloseSellOpenBuy)
 					{
 						Zalsatix.StrategyWizard.Interfaces.Model.Actions.IOpenPositionAction openPosAc = (Zalsatix.StrategyWizard.Interfaces.Model.Actions.IOpenPositionAction)action;
 						// An amount refers to a parameter only when IsValue is false. A literal

@@ -158,7 +158,7 @@ namespace Zalsatix.StrategyWizard.Controllers
         /// </summary>
         private void mProject_OnDataSourcesChanging(object sender, OnProjectDataChangingEventArgs<IDataSourceDefinition> e)
         {
-            if(e.ChangeKind == ProjectDataChangeKinds.Remove )
+            if(e.ChangeKind == ProjectDataChangeKinds.Removing )
             {
                 // The user is asked only when an indicator, expression or activation point refers
                 // to this data source.

@@ -37,9 +37,9 @@ namespace Zalsatix.StrategyWizard.Controllers
 		/// </summary>
 		private static ProjectProperties[] msProjectPropertiesList =
 		{
-			ProjectProperties.TickSize,
-			ProjectProperties.PipSize,
-			ProjectProperties.TradeVolume
+			ProjectProperties.Author,
+			ProjectProperties.Copyright,
+			ProjectProperties.Description
 		};
 
 		#endregion
@@ -196,6 +196,9 @@ namespace Zalsatix.StrategyWizard.Controllers
 		{
 			mProject.Name = mView.StrategyName;
 			mProject.TargetPlatformID = mView.PlatformID;
+			// A vetoed platform change keeps the old platform, so the view shows it again.
+			if (mProject.TargetPlatformID != mView.PlatformID)
+				mView.PlatformID = mProject.TargetPlatformID;
 
 			// loop thru the project properties list and show the substitute the view placeholder with the appropriate properties
 			foreach (ProjectProperties projectProperty in msProjectPropertiesList)

@@ -140,7 +140,7 @@ namespace Zalsatix.StrategyWizard.Controllers
 		// 检查要被删除的 instrument 是否被使用
 		private void mProject_OnInstrumentsChanging(object sender, OnProjectDataChangingEventArgs<IInstrumentDefinition> e)
 		{
-			if (e.ChangeKind == ProjectDataChangeKinds.Remove)
+			if (e.ChangeKind == ProjectDataChangeKinds.Removing)
 			{
 				if (HasDatasourcesWithInstrument(e.ChangedObject))
 				{

@@ -89,7 +89,7 @@ namespace Zalsatix.StrategyWizard.Controllers {
     private void mProject_OnTimeframeChanging(object sender, OnProjectDataChangingEventArgs<ITimeframeDefinition> e) {
       // Removing a timeframe still used by a data source asks the user first; declining cancels
       // the removal and leaves the cache untouched.
-      if (e.ChangeKind == ProjectDataChangeKinds.BeforeRemove) {
+      if (e.ChangeKind == ProjectDataChangeKinds.Removing) {
         if (HasDatasourcesWithTimeframe(e.ChangedObject)) {
           if (!DialogService.ShowDialog(Resources.STR_TIMEFRAME_REMOVE_WARNING,
             DialogService.DialogTypes.Warning)) {

@@ -167,13 +167,13 @@ namespace Zalsatix.StrategyWizard.Views {
                 {
                     // These indexes must match the order of the cmbPriceType items loaded from
                     // resources: 0 is bid, 1 is ask, 2 is bid and ask.
-                    case PriceTypes.BID:
+                    case PriceTypes.Bid:
                         this.cmbPriceType.SelectedIndex = 0;
                         break;
-                    case PriceTypes.ASK:
+                    case PriceTypes.Ask:
                         this.cmbPriceType.SelectedIndex = 1;
                         break;
-                    case PriceTypes.BidAndAsk:
+                    case PriceTypes.UserSelected:
                         this.cmbPriceType.SelectedIndex = 2;
                         break;
                     default:
@@ -435,17 +435,17 @@ namespace Zalsatix.StrategyWizard.Views {
                 // Any index other than 0 or 1 maps to BidAndAsk, and that includes -1.
                 if (this.cmbPriceType.SelectedIndex == 0)
                 {
-                    this.mDef.PriceType = PriceTypes.BID;
+                    this.mDef.PriceType = PriceTypes.Bid;
                 }
                 else
                 {
                     if (this.cmbPriceType.SelectedIndex == 1)
                     {
-                        this.mDef.PriceType = PriceTypes.ASK;
+                        this.mDef.PriceType = PriceTypes.Ask;
                     }
                     else
                     {
-                        this.mDef.PriceType = PriceTypes.BidAndAsk;
+                        this.mDef.PriceType = PriceTypes.UserSelected;
                     }
                 }
 
@@ -577,12 +577,12 @@ namespace Zalsatix.StrategyWizard.Views {
         private void FillStreamTypes()
         {
             this.cmbStreamType.Items.Clear();
-            this.cmbStreamType.Items.Add(DataSourceStreamTypes.BIDBARS);
-            this.cmbStreamType.Items.Add(DataSourceStreamTypes.ASKBARS);
-            this.cmbStreamType.Items.Add(DataSourceStreamTypes.BIDASKBARS);
-            this.cmbStreamType.Items.Add(DataSourceStreamTypes.MEDIANBARS);
-            this.cmbStreamType.Items.Add(DataSourceStreamTypes.TICK);
-            // The first entry, BIDBARS, is the initial selection until RefreshView applies the
+            this.cmbStreamType.Items.Add(DataSourceStreamTypes.Bar);
+            this.cmbStreamType.Items.Add(DataSourceStreamTypes.Open);
+            this.cmbStreamType.Items.Add(DataSourceStreamTypes.High);
+            this.cmbStreamType.Items.Add(DataSourceStreamTypes.Low);
+            this.cmbStreamType.Items.Add(DataSourceStreamTypes.Close);
+            // The first entry, Bar, is the initial selection until RefreshView applies the
             // definition's stream type.
             this.cmbStreamType.SelectedIndex = 0;
         }

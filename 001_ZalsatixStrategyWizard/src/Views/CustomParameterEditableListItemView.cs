@@ -1,0 +1,326 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+using Zalsatix.StrategyWizard.FXSWCore.Exceptions;
+using Zalsatix.StrategyWizard.Interfaces;
+using Zalsatix.StrategyWizard.Interfaces.Model;
+using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
+using Zalsatix.StrategyWizard.Properties;
+using Zalsatix.StrategyWizard.Services;
+using Zalsatix.StrategyWizard.Utils;
+
+namespace Zalsatix.StrategyWizard.Views
+{
+    /// <summary>
+    /// One row of the custom parameter list, editing a single ICustomParameter in place: name,
+    /// type (Double or Integer, the types the parameter's users accept), default value and the
+    /// optional min and max. Each edit is written to the model and the row then shows the
+    /// model's values again, so corrections the model makes (a default past a limit goes back)
+    /// are seen.
+    /// </summary>
+    public class CustomParameterEditableListItemView : UserControl, IEditableListItemView
+    {
+        private static decimal msLimit = 1000000000m;
+
+        private ICustomParameter mDef;
+        private IStrategyProject mProject;
+        private bool mFreezeHandlers;
+
+        private TextBox txtName;
+        private ComboBox cmbType;
+        private Label lblDefault;
+        private NumericUpDown nudDefault;
+        private CheckBox chkMin;
+        private NumericUpDown nudMin;
+        private CheckBox chkMax;
+        private NumericUpDown nudMax;
+        private ErrorProvider errProvider;
+
+        public event EventHandler OnItemDataChanged;
+        public event EventHandler OnInvalidData;
+        public event EventHandler OnNewItemInsertRequested;
+        public event EventHandler OnItemRemoveRequested;
+        public event EventHandler OnPreviousItemMoveRequired;
+        public event EventHandler OnNextItemMoveRequired;
+        public event EventHandler OnSelectRequired;
+
+        public CustomParameterEditableListItemView(IStrategyProject project, ICustomParameter def)
+        {
+            mDef = def;
+            mProject = project;
+            InitializeComponent();
+        }
+
+        public bool IsReadOnly
+        {
+            get { return false; }
+        }
+
+        public Control ViewControl
+        {
+            get { return this; }
+        }
+
+        public bool HasErrors()
+        {
+            return !String.IsNullOrEmpty(errProvider.GetError(txtName));
+        }
+
+        public void RefreshView()
+        {
+            mFreezeHandlers = true;
+            try
+            {
+                txtName.Text = mDef.Name;
+                CommonUtils.SetErrorProvider(errProvider, txtName,
+                    String.IsNullOrEmpty(txtName.Text.Trim()) ? Resources.ERR_EMPTY : null);
+
+                cmbType.SelectedIndex = -1;
+                foreach (ComboItem item in cmbType.Items)
+                {
+                    if ((PlatformValueTypes)item.Value == mDef.ValueType)
+                        cmbType.SelectedItem = item;
+                }
+
+                int decimals = mDef.ValueType == PlatformValueTypes.Integer ? 0 : 4;
+                nudDefault.DecimalPlaces = nudMin.DecimalPlaces = nudMax.DecimalPlaces = decimals;
+                nudDefault.Value = GetValue(mDef.DefaultValue);
+
+                chkMin.Checked = nudMin.Enabled = mDef.HasMinValueRestriction;
+                if (mDef.HasMinValueRestriction)
+                    nudMin.Value = GetValue(mDef.MinValue);
+                chkMax.Checked = nudMax.Enabled = mDef.HasMaxValueRestriction;
+                if (mDef.HasMaxValueRestriction)
+                    nudMax.Value = GetValue(mDef.MaxValue);
+            }
+            finally
+            {
+                mFreezeHandlers = false;
+            }
+        }
+
+        public void FocusView()
+        {
+            txtName.Focus();
+        }
+
+        public void SelectView()
+        {
+        }
+
+        public void UnselectView()
+        {
+        }
+
+        public void ShowView()
+        {
+            Visible = true;
+            RefreshView();
+        }
+
+        public void HideView()
+        {
+            Visible = false;
+        }
+
+        #region Values
+
+        /// <summary>
+        /// The value as a number, limited to the range the boxes show; an empty value is 0.
+        /// </summary>
+        private decimal GetValue(IParameterValue value)
+        {
+            if (value == null || value.IsEmpty)
+                return 0;
+            decimal ret = value.Type == PlatformValueTypes.Integer ? value.GetInteger() : (decimal)value.GetDouble();
+            return Math.Max(-msLimit, Math.Min(msLimit, ret));
+        }
+
+        private void SetValue(IParameterValue value, decimal number)
+        {
+            if (mDef.ValueType == PlatformValueTypes.Integer)
+                value.SetInteger((int)number);
+            else
+                value.SetDouble((double)number);
+        }
+
+        #endregion
+
+        #region Handlers
+
+        /// <summary>
+        /// Runs one edit of the model, then shows the model's values and reports the change.
+        /// </summary>
+        private void ApplyEdit(Action edit)
+        {
+            try
+            {
+                if (mFreezeHandlers)
+                    return;
+                try
+                {
+                    edit();
+                }
+                finally
+                {
+                    RefreshView();
+                }
+                if (OnItemDataChanged != null)
+                    OnItemDataChanged(this, EventArgs.Empty);
+            }
+            catch (Exception ex)
+            {
+                ErrorHandlingService.Instance.HandleError(ex);
+            }
+        }
+
+        private void cmbType_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            ApplyEdit(delegate
+            {
+                if (cmbType.SelectedItem != null)
+                    mDef.ValueType = (PlatformValueTypes)((ComboItem)cmbType.SelectedItem).Value;
+            });
+        }
+
+        private void nudDefault_ValueChanged(object sender, EventArgs e)
+        {
+            ApplyEdit(delegate { SetValue(mDef.DefaultValue, nudDefault.Value); });
+        }
+
+        private void chkMin_CheckedChanged(object sender, EventArgs e)
+        {
+            ApplyEdit(delegate { mDef.HasMinValueRestriction = chkMin.Checked; });
+        }
+
+        private void nudMin_ValueChanged(object sender, EventArgs e)
+        {
+            ApplyEdit(delegate { SetValue(mDef.MinValue, nudMin.Value); });
+        }
+
+        private void chkMax_CheckedChanged(object sender, EventArgs e)
+        {
+            ApplyEdit(delegate { mDef.HasMaxValueRestriction = chkMax.Checked; });
+        }
+
+        private void nudMax_ValueChanged(object sender, EventArgs e)
+        {
+            ApplyEdit(delegate { SetValue(mDef.MaxValue, nudMax.Value); });
+        }
+
+        private void txtName_TextChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                if (mFreezeHandlers)
+                    return;
+                try
+                {
+                    // A name the model refuses shows its message and raises OnInvalidData.
+                    mDef.Name = txtName.Text;
+                    CommonUtils.SetErrorProvider(errProvider, txtName, null);
+                    if (OnItemDataChanged != null)
+                        OnItemDataChanged(this, EventArgs.Empty);
+                }
+                catch (InvalidValueException ex)
+                {
+                    CommonUtils.SetErrorProvider(errProvider, txtName, ex.Message);
+                    if (OnInvalidData != null)
+                        OnInvalidData(this, EventArgs.Empty);
+                }
+            }
+            catch (Exception ex)
+            {
+                ErrorHandlingService.Instance.HandleError(ex);
+            }
+        }
+
+        private void CustomParameterEditableListItemView_Click(object sender, EventArgs e)
+        {
+            if (OnSelectRequired != null)
+                OnSelectRequired(this, EventArgs.Empty);
+        }
+
+        #endregion
+
+        #region Layout
+
+        private NumericUpDown CreateNumber(string name, int left, EventHandler handler)
+        {
+            NumericUpDown nud = new NumericUpDown();
+            nud.Name = name;
+            nud.Minimum = -msLimit;
+            nud.Maximum = msLimit;
+            nud.Location = new Point(left, 6);
+            nud.Size = new Size(90, 20);
+            nud.ValueChanged += handler;
+            return nud;
+        }
+
+        private CheckBox CreateCheck(string name, string text, int left, EventHandler handler)
+        {
+            CheckBox chk = new CheckBox();
+            chk.Name = name;
+            chk.Text = text;
+            chk.Location = new Point(left, 6);
+            chk.Size = new Size(50, 21);
+            chk.CheckedChanged += handler;
+            return chk;
+        }
+
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+
+            this.txtName = new TextBox();
+            this.txtName.Name = "txtName";
+            this.txtName.Location = new Point(8, 6);
+            this.txtName.Size = new Size(130, 20);
+            this.txtName.TextChanged += new EventHandler(this.txtName_TextChanged);
+
+            this.cmbType = new ComboBox();
+            this.cmbType.Name = "cmbType";
+            this.cmbType.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.cmbType.Location = new Point(146, 6);
+            this.cmbType.Size = new Size(80, 21);
+            this.cmbType.Items.Add(new ComboItem(PlatformValueTypes.Double, PlatformValueTypes.Double.ToString()));
+            this.cmbType.Items.Add(new ComboItem(PlatformValueTypes.Integer, PlatformValueTypes.Integer.ToString()));
+            this.cmbType.SelectedIndexChanged += new EventHandler(this.cmbType_SelectedIndexChanged);
+
+            this.lblDefault = new Label();
+            this.lblDefault.Name = "lblDefault";
+            this.lblDefault.Text = "Default";
+            this.lblDefault.Location = new Point(234, 9);
+            this.lblDefault.Size = new Size(50, 18);
+
+            this.nudDefault = CreateNumber("nudDefault", 286, new EventHandler(this.nudDefault_ValueChanged));
+            this.chkMin = CreateCheck("chkMin", "Min", 384, new EventHandler(this.chkMin_CheckedChanged));
+            this.nudMin = CreateNumber("nudMin", 434, new EventHandler(this.nudMin_ValueChanged));
+            this.chkMax = CreateCheck("chkMax", "Max", 532, new EventHandler(this.chkMax_CheckedChanged));
+            this.nudMax = CreateNumber("nudMax", 582, new EventHandler(this.nudMax_ValueChanged));
+
+            this.errProvider = new ErrorProvider();
+            this.errProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
+            this.errProvider.ContainerControl = this;
+
+            this.Controls.AddRange(new Control[] {
+                this.txtName, this.cmbType, this.lblDefault, this.nudDefault, this.chkMin, this.nudMin, this.chkMax, this.nudMax });
+            this.Name = "CustomParameterEditableListItemView";
+            this.Size = new Size(680, 33);
+            this.MinimumSize = new Size(680, 33);
+            this.Click += new EventHandler(this.CustomParameterEditableListItemView_Click);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                errProvider.Dispose();
+            base.Dispose(disposing);
+        }
+
+        #endregion
+    }
+}

@@ -21,7 +21,6 @@ namespace Zalsatix.StrategyWizard.Views
             mDefs = defs;
             mProject.OnInstrumentsChanged += new EventHandler<OnProjectDataChangedEventArgs<IInstrumentDefinition>>(OtherData_Changed);
             mProject.OnTimeframeChanged += new EventHandler<OnProjectDataChangedEventArgs<ITimeframeDefinition>>(OtherData_Changed);
-            mProject.OnTargetPlatformChanged += new EventHandler<OnProjectDataChangedEventArgs<string>>(OtherData_Changed);
             FillItems();
         }
 
@@ -56,7 +55,6 @@ namespace Zalsatix.StrategyWizard.Views
             {
                 mProject.OnInstrumentsChanged -= new EventHandler<OnProjectDataChangedEventArgs<IInstrumentDefinition>>(OtherData_Changed);
                 mProject.OnTimeframeChanged -= new EventHandler<OnProjectDataChangedEventArgs<ITimeframeDefinition>>(OtherData_Changed);
-                mProject.OnTargetPlatformChanged -= new EventHandler<OnProjectDataChangedEventArgs<string>>(OtherData_Changed);
             }
             base.Dispose(disposing);
         }

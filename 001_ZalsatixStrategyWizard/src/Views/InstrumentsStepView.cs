@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 
 using Zalsatix.StrategyWizard.Interfaces;
@@ -17,8 +16,6 @@ namespace Zalsatix.StrategyWizard.Views
             : base(project)
         {
             mDefs = defs;
-            // The rows list the target platform's instruments.
-            mProject.OnTargetPlatformChanged += new EventHandler<OnProjectDataChangedEventArgs<string>>(OtherData_Changed);
             FillItems();
         }
 
@@ -45,15 +42,6 @@ namespace Zalsatix.StrategyWizard.Views
         public override IEditableListItemView CreateItemView(IInstrumentDefinition item)
         {
             return new InstrumentEditableListItemView(mProject, item);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                mProject.OnTargetPlatformChanged -= new EventHandler<OnProjectDataChangedEventArgs<string>>(OtherData_Changed);
-            }
-            base.Dispose(disposing);
         }
     }
 }

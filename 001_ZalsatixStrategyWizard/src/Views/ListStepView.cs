@@ -40,6 +40,9 @@ namespace Zalsatix.StrategyWizard.Views
             mListView.OnItemHasInvalidData += new EventHandler(mListView_OnItemHasInvalidData);
             Controls.Add(mListView);
             Size = new System.Drawing.Size(500, 300);
+
+            // The rows list what the target platform offers.
+            mProject.OnTargetPlatformChanged += new EventHandler<OnProjectDataChangedEventArgs<string>>(OtherData_Changed);
         }
 
         #region Members for the concrete steps
@@ -159,5 +162,14 @@ namespace Zalsatix.StrategyWizard.Views
         }
 
         #endregion
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                mProject.OnTargetPlatformChanged -= new EventHandler<OnProjectDataChangedEventArgs<string>>(OtherData_Changed);
+            }
+            base.Dispose(disposing);
+        }
     }
 }

@@ -39,7 +39,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore
         {
             // A null or empty ID yields null, while an unknown non-empty ID throws
             // KeyNotFoundException from the indexer.
-            if (string.IsNullOrEmpty(ID))
+            if (string.IsNullOrEmpty(ID) || !mAdapters.ContainsKey(ID))
                 return null;
             return mAdapters[ID];
         }

@@ -1,6 +1,5 @@
 using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
-using Zalsatix.StrategyWizard.FXSWCore.Properties;
 
 namespace Zalsatix.StrategyWizard.FXSWCore.Model
 {
@@ -58,28 +57,6 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             }
 
             return false;
-        }
-
-        /// <summary>
-        /// Validate the activation points and their actions
-        /// </summary>
-        /// <returns>true if validation passed</returns>
-        public override bool Validate()
-        {
-            bool bValidationError = false;
-
-            foreach (ActivationPointDefinition entity in mEntities)
-            {
-                if (!entity.Condition.IsValid || entity.EventPeriodTimeframe == null)
-                {
-                    bValidationError = true;
-                    FireOnValidationError(new ValidationErrorEvArgs(entity, Resources.ERR_INVALID_ENTITY_DATA));
-                }
-                if (!entity.Actions.Validate())
-                    bValidationError = true;
-            }
-
-            return !bValidationError;
         }
     }
 }

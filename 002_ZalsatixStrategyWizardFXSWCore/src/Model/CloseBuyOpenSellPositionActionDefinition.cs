@@ -11,7 +11,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
     /// Fixed to the sell side; the interface it implements carries the sell-and-buy name, but the
     /// side is still sell.
     /// </summary>
-    internal class CloseBuyOpenSellPositionActionDefinition : OpenPositionActionBase, ICloseSellAndOpenBuy
+    internal class CloseBuyOpenSellPositionActionDefinition : OpenPositionActionBase, ICloseBuyAndOpenSell
     {
         public CloseBuyOpenSellPositionActionDefinition(EntityDefinitions parent, string sId)
             : base(parent, sId)

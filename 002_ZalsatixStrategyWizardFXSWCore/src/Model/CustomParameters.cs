@@ -62,9 +62,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             {
                 foreach (IAction action in point.Actions)
                 {
-                    if (action.Type == ActionTypes.OpenPosition)
+                    if (action is OpenPositionActionBase)
                     {
-                        OpenPositionActionDefinition ap = (OpenPositionActionDefinition)action;
+                        OpenPositionActionBase ap = (OpenPositionActionBase)action;
                         // Only references still in parameter mode are reset; a field showing a
                         // fixed value keeps its dormant reference.
                         if (!ap.Volume.IsValue && entity.Equals(ap.Volume.Entity))

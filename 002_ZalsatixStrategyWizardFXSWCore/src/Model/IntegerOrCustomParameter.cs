@@ -1,65 +1,15 @@
-using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 
 namespace Zalsatix.StrategyWizard.FXSWCore.Model
 {
     /// <summary>
-    /// Order volume: a fixed integer or a reference to a custom parameter. Assigning Value switches
-    /// to value mode, assigning Entity (even null) to parameter mode. Changes are reported through
-    /// the owner's project.
+    /// Order volume: a fixed integer or a reference to a custom parameter.
     /// </summary>
-    internal class IntegerOrCustomParameter : ICustomParameterOrInteger
+    internal class IntegerOrCustomParameter : CustomParameterOrNumber<int>, ICustomParameterOrInteger
     {
-        private OpenPositionActionBase mOwner;
-        private bool mIsValue;
-        private int mValue;
-        private ICustomParameter mEntity;
-
         public IntegerOrCustomParameter(OpenPositionActionBase owner)
+            : base(owner)
         {
-            mOwner = owner;
-            mIsValue = true;
-            mValue = 0;
-            mEntity = null;
-        }
-
-        public bool IsValue
-        {
-            get { return mIsValue; }
-        }
-
-        public int Value
-        {
-            get { return mValue; }
-            set
-            {
-                if (mIsValue && mValue == value)
-                    return;
-                if (!mOwner.IsInProject() || mOwner.Parent.Project.ActivationPointsChanging(mOwner.GetActivationPointDefinition(), ProjectDataChangeKinds.Modifying))
-                {
-                    mValue = value;
-                    mIsValue = true;
-                    if (mOwner.IsInProject())
-                        mOwner.Parent.Project.ActivationPointsChanged(mOwner.GetActivationPointDefinition(), ProjectDataChangeKinds.Modifying);
-                }
-            }
-        }
-
-        public ICustomParameter Entity
-        {
-            get { return mEntity; }
-            set
-            {
-                if (!mIsValue && mEntity == value)
-                    return;
-                if (!mOwner.IsInProject() || mOwner.Parent.Project.ActivationPointsChanging(mOwner.GetActivationPointDefinition(), ProjectDataChangeKinds.Modifying))
-                {
-                    mEntity = value;
-                    mIsValue = false;
-                    if (mOwner.IsInProject())
-                        mOwner.Parent.Project.ActivationPointsChanged(mOwner.GetActivationPointDefinition(), ProjectDataChangeKinds.Modifying);
-                }
-            }
         }
     }
 }

@@ -5,6 +5,7 @@ using Zalsatix.StrategyWizard.Interfaces.AST;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.FXSWCore.AST;
 using Zalsatix.StrategyWizard.FXSWCore.Services;
+using Zalsatix.StrategyWizard.FXSWCore.Properties;
 
 namespace Zalsatix.StrategyWizard.FXSWCore.Model
 {
@@ -324,29 +325,21 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         #region IValidate Members
 
         /// <summary>
-        /// Validates every collection; each invalid entity is reported through OnValidationError
+        /// The project is valid when the adapter of its target platform is available; otherwise
+        /// STR_INVALID_PLATFORMID is reported through OnValidationError
         /// </summary>
         public bool Validate()
         {
-            bool bValid = true;
-            foreach (EntityDefinitions definitions in new EntityDefinitions[] { mTimeframes, mInstruments,
-                mDataSources, mCustomParameters, mIndicators, mExpressions, mActivationPoints })
+            if (mWizard.AvailablePlatforms.GetByID(mTargetPlatformID) == null)
             {
-                definitions.OnValidationError += Definitions_OnValidationError;
-                if (!definitions.Validate())
-                    bValid = false;
-                definitions.OnValidationError -= Definitions_OnValidationError;
+                if (OnValidationError != null)
+                    OnValidationError(this, new ValidationErrorEvArgs(null, Resources.STR_INVALID_PLATFORMID));
+                return false;
             }
-            return bValid;
+            return true;
         }
 
         public event EventHandler<ValidationErrorEvArgs> OnValidationError;
-
-        private void Definitions_OnValidationError(object sender, ValidationErrorEvArgs e)
-        {
-            if (OnValidationError != null)
-                OnValidationError(this, e);
-        }
 
         #endregion
     }

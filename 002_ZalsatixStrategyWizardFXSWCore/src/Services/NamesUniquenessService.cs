@@ -147,42 +147,56 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         {
             if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
+            else if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Adding)
+                AddName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 
         private void project_OnInstrumentsChanged(object sender, Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.IInstrumentDefinition> e)
         {
             if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
+            else if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Adding)
+                AddName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 
         private void project_OnIndicatorsChanged(object sender, Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.IIndicatorDefinition> e)
         {
             if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
+            else if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Adding)
+                AddName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 
         private void project_OnExpressionsChanged(object sender, Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.IExpressionDefinition> e)
         {
             if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
+            else if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Adding)
+                AddName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 
         private void project_OnDataSourcesChanged(object sender, Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.IDataSourceDefinition> e)
         {
             if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
+            else if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Adding)
+                AddName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 
         private void project_OnCustomParametersChanged(object sender, Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.ICustomParameter> e)
         {
             if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
+            else if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Adding)
+                AddName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 
         private void project_OnActivationPointsChanged(object sender, Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.IActivationPointDefinition> e)
         {
             if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Removing)
                 RemoveName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
+            else if (e.ChangeKind == Interfaces.ProjectDataChangeKinds.Adding)
+                AddName((Interfaces.Model.IStrategyProject)sender, e.ChangedObject.Name);
         }
 
         /// <summary>
@@ -195,6 +209,17 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
             mProjectNames.TryGetValue(project, out names);
             if ((names != null) && (names.Contains(name)))
                 names.Remove(name);
+        }
+
+        /// <summary>
+        /// Registers the name of an entity added to an attached project.
+        /// </summary>
+        private void AddName(Interfaces.Model.IStrategyProject project, string name)
+        {
+            List<string> names;
+            mProjectNames.TryGetValue(project, out names);
+            if ((names != null) && (!names.Contains(name)))
+                names.Add(name);
         }
 
         private void NamesUniquenessService_EntityNameChanged(object sender, EntityNameChangedEventArgs e)

@@ -424,6 +424,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                         activationPoint.Condition.TryParse(reader.Value);
                 }
                 while (reader.MoveToNextAttribute());
+                reader.MoveToElement();
                 if (!reader.IsEmptyElement)
                 {
                     while (reader.Read())
@@ -533,6 +534,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                     }
                 }
                 while (reader.MoveToNextAttribute());
+                reader.MoveToElement();
                 if (!reader.IsEmptyElement)
                 {
                     while (reader.Read())
@@ -1389,7 +1391,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 case PlatformValueTypes.Double:
                     return SerializeValue(typeof(double), value.GetDouble());
                 case PlatformValueTypes.File:
-                    return SerializeValue(typeof(String), value.GetString());
+                    return SerializeValue(typeof(String), value.GetFile());
                 case PlatformValueTypes.Integer:
                     return SerializeValue(typeof(int), value.GetInteger());
                 case PlatformValueTypes.String:

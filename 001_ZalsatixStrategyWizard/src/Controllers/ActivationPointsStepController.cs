@@ -4,9 +4,7 @@ using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Services;
 using Zalsatix.StrategyWizard.Utils;
-using Zalsatix.StrategyWizard.Interfaces.Utils;
 using Zalsatix.StrategyWizard.Properties;
-using Zalsatix.StrategyWizard.Core;
 
 namespace Zalsatix.StrategyWizard.Controllers
 {
@@ -14,7 +12,7 @@ namespace Zalsatix.StrategyWizard.Controllers
     /// Wizard step for entry and exit points; the step is required and is valid only when at least
     /// one point exists.
     /// </summary>
-    class ActivationPointsStepController : IWizardStep
+    class ActivationPointsStepController : IWizardStep, IController
     {
         #region Model
 
@@ -146,7 +144,7 @@ namespace Zalsatix.StrategyWizard.Controllers
         {
             // Only removals prompt; if the user declines, the removal is cancelled and the cache
             // is kept. Any other change, or a confirmed removal, clears the cache.
-            if( e.ChangeKind == ProjectDataChangeKinds.Remove && !DialogService.ShowDialog( Properties.Resources.STR_ACTIVATIONPOINT_REMOVE_WARNING, DialogService.DialogTypes.Confirmation ) )
+            if( e.ChangeKind == ProjectDataChangeKinds.Removing && !DialogService.ShowDialog( Properties.Resources.STR_ACTIVATIONPOINT_REMOVE_WARNING, DialogService.DialogTypes.Confirmation ) )
                 e.Cancel = true;
             else
                 mIsValidCache = null;

@@ -29,17 +29,17 @@ namespace Zalsatix.StrategyWizard.Dialogs
             // missing view.
             switch( item.Type )
             {
-                case ActionTypes.OpenLongPosition:
-                case ActionTypes.OpenShortPosition:
-                case ActionTypes.Trade:
+                case ActionTypes.OpenPosition:
+                case ActionTypes.CloseBuyOpenSell:
+                case ActionTypes.CloseSellOpenBuy:
                     return new CreateOrderActionItemView(mProject, (IOpenPositionAction)item);
                 case ActionTypes.ClosePosition:
                     return new ClosePositionActionItemView(mProject, (IClosePositionAction)item);
-                case ActionTypes.ShowAlert:
+                case ActionTypes.ShowAlertMessage:
                     return new ShowAlertActionItemView(mProject, (IShowAlertAction)item);
-                case ActionTypes.PlaySound:
+                case ActionTypes.PlaySoundSignal:
                     return new PlaySoundActionItemView(mProject, (IPlaySoundAction)item);
-                case ActionTypes.SendEmail:
+                case ActionTypes.SendEmailMessage:
                     return new SendEmailActionItemView(mProject, (ISendEmailAction)item);
                 default:
                     return null;

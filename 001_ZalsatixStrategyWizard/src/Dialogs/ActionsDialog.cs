@@ -58,7 +58,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
         /// </summary>
         private void mView_OnItemChangesRequired(object sender, EditableListItemChangedEventArgs<IAction> e)
         {
-            if (e.ChangeType == ChangeTypes.CreateRequired)
+            if (e.ChangeType == ChangeTypes.AddNewRequired)
             {
                 SelectActionTypeDialog selectActionTypeDialog = new SelectActionTypeDialog();
                 if (selectActionTypeDialog.ShowDialog() == DialogResult.OK)
@@ -69,6 +69,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
                     IAction newAction = mDef.Actions.Create(selectActionTypeDialog.SelectedActionType);
                     mDraftActions.Add(newAction);
                     mView.AddItem(newAction);
+                    btnOK.Enabled = !mView.HasErrors();
                 }
             }
             else if (e.ChangeType == ChangeTypes.RemoveRequired)
@@ -77,6 +78,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
                 // OK.
                 mDraftActions.Remove(e.Item);
                 mView.RemoveItem(e.Item);
+                btnOK.Enabled = !mView.HasErrors();
             }
             else
             {
@@ -191,17 +193,17 @@ namespace Zalsatix.StrategyWizard.Dialogs
                 if (action is ICreateOrderAction)
                 {
                     switch (action.Type) {
-                        case ActionTypes.CreateBuyOrder:
-                            copyAction = mDef.Actions.Create(ActionTypes.CreateBuyOrder);
+                        case ActionTypes.OpenPosition:
+                            copyAction = mDef.Actions.Create(ActionTypes.OpenPosition);
                             break;
-                        case ActionTypes.CreateSellOrder:
-                            copyAction = mDef.Actions.Create(ActionTypes.CreateSellOrder);
+                        case ActionTypes.ClosePosition:
+                            copyAction = mDef.Actions.Create(ActionTypes.ClosePosition);
                             break;
-                        case ActionTypes.CloseAndOpenNewSell:
-                            copyAction = mDef.Actions.Create(ActionTypes.CloseAndOpenNewSell);
+                        case ActionTypes.CloseBuyOpenSell:
+                            copyAction = mDef.Actions.Create(ActionTypes.CloseBuyOpenSell);
                             break;
-                        case ActionTypes.CloseAndOpenNewBuy:
-                            copyAction = mDef.Actions.Create(ActionTypes.CloseAndOpenNewBuy);
+                        case ActionTypes.CloseSellOpenBuy:
+                            copyAction = mDef.Actions.Create(ActionTypes.CloseSellOpenBuy);
                             break;
                         // `continue` here moves to the next action of the foreach, so create-order
                         // actions of any other Type get no draft copy.
@@ -212,17 +214,17 @@ namespace Zalsatix.StrategyWizard.Dialogs
                 }
                 else if(action is IShowAlertAction)
                 {
-                    copyAction = mDef.Actions.Create(ActionTypes.ShowAlert);
+                    copyAction = mDef.Actions.Create(ActionTypes.ShowAlertMessage);
                     CopyShowAlertAction((IShowAlertAction)action, (IShowAlertAction)copyAction);
                 }
                 else if(action is ISendEmailAction)
                 {
-                    copyAction = mDef.Actions.Create(ActionTypes.SendEmail);
+                    copyAction = mDef.Actions.Create(ActionTypes.SendEmailMessage);
                     CopySendEmailAction((ISendEmailAction)action, (ISendEmailAction)copyAction);
                 }
                 else if(action is IPlaySoundAction)
                 {
-                    copyAction = mDef.Actions.Create(ActionTypes.PlaySound);
+                    copyAction = mDef.Actions.Create(ActionTypes.PlaySoundSignal);
                     CopyPlaySoundAction((IPlaySoundAction)action, (IPlaySoundAction)copyAction);
                 }
                 if(copyAction != null)

@@ -230,7 +230,7 @@ namespace Zalsatix.StrategyWizard.Views
                 }
                 // Index 0 is BUY and 1 is SELL, matching the order of the items loaded from
                 // resources. Any side other than BUY shows as the second item.
-                cmbOrderSide.SelectedIndex = mDef.OrderSide == OrderSides .BUY ? 0 : 1;
+                cmbOrderSide.SelectedIndex = mDef.OrderSide == OrderSides.Buy ? 0 : 1;
                 Refresh();
             }
             finally
@@ -333,7 +333,7 @@ namespace Zalsatix.StrategyWizard.Views
             try
             {
                 // Same index mapping as in RefreshView: 0 is BUY, anything else is SELL.
-                mDef.OrderSide = cmbOrderSide.SelectedIndex == 0 ? OrderSides.BUY : OrderSides.SELL;
+                mDef.OrderSide = cmbOrderSide.SelectedIndex == 0 ? OrderSides.Buy : OrderSides.Sell;
                 if (OnItemDataChanged != null)
                 {
                     OnItemDataChanged(this, EventArgs.Empty);

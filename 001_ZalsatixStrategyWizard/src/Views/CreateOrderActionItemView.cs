@@ -145,7 +145,7 @@ namespace Zalsatix.StrategyWizard.Views
 				// cmbOrderSide. Net and OCO orders keep their stored side, but the user cannot
 				// change it.
 				cmbOrderSide.SelectedIndex = mDef.OrderSide == OrderSides.Buy ? 0 : 1;
-				if (mDef.Type == ActionTypes.CreateNetOrder || mDef.Type == ActionTypes.CreateOcoOrder)
+				if (mDef.Type == ActionTypes.CloseBuyOpenSell || mDef.Type == ActionTypes.CloseSellOpenBuy)
 					cmbOrderSide.Enabled = false;
 				else
 					cmbOrderSide.Enabled = true;
@@ -327,13 +327,13 @@ namespace Zalsatix.StrategyWizard.Views
 			// are not offered. The same ComboItem goes into both the stop and limit lists.
 			foreach (ICustomParameter param in mProject.CustomParameters)
 			{
-				if (param.ValueType == PlatformAdapter.PlatformValueTypes.Double)
+				if (param.ValueType == Interfaces.PlatformAdapter.PlatformValueTypes.Double)
 				{
 					ComboItem item = new ComboItem(param, param.Name);
 					stopLossValue.Add(item);
 					limitProfitValue.Add(item);
 				}
-				else if (param.ValueType == PlatformAdapter.PlatformValueTypes.Int)
+				else if (param.ValueType == Interfaces.PlatformAdapter.PlatformValueTypes.Integer)
 				{
 					amountValue.Add(new ComboItem(param, param.Name));
 				}

@@ -4,9 +4,7 @@ using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Services;
 using Zalsatix.StrategyWizard.Utils;
-using Zalsatix.StrategyWizard.Interfaces.Utils;
 using Zalsatix.StrategyWizard.Properties;
-using Zalsatix.StrategyWizard.Core;
 
 namespace Zalsatix.StrategyWizard.Controllers
 {
@@ -14,7 +12,7 @@ namespace Zalsatix.StrategyWizard.Controllers
     /// Wizard step for optional formulas; it is valid with an empty list, but removing one that a
     /// point refers to needs a confirmation.
     /// </summary>
-    class ExpressionsStepController : IWizardStep
+    class ExpressionsStepController : IWizardStep, IController
     {
         #region Model
 
@@ -145,7 +143,7 @@ namespace Zalsatix.StrategyWizard.Controllers
             // The warning shows only for removing a formula that some point depends on; declining
             // it cancels the removal. An unused formula is removed without a prompt, and every
             // change that goes ahead clears the cache.
-            if( e.ChangeKind == ProjectDataChangeKinds.Remove && HasActivationPointsWithExpression(e.ChangedObject) 
+            if( e.ChangeKind == ProjectDataChangeKinds.Removing && HasActivationPointsWithExpression(e.ChangedObject) 
                  && !DialogService.ShowDialog( Properties.Resources.STR_EXPRESSION_REMOVE_WARNING, DialogService.DialogTypes.Warning ) )
                  e.Cancel = true;
             else

@@ -13,7 +13,7 @@ namespace Zalsatix.StrategyWizard.Controllers
     /// null means unknown, false means known invalid, and IsValid always recomputes and stores the
     /// result.
     /// </summary>
-    class IndicatorsStepController : IWizardStep
+    class IndicatorsStepController : IWizardStep, IController
     {
         private IStrategyProject mProject;
         private IIndicatorsStepView mView;
@@ -213,7 +213,7 @@ namespace Zalsatix.StrategyWizard.Controllers
         /// </summary>
         public void Dispose()
         {
-            ((IWizardStep)this).Deactivate();
+            Deactivate();
             mPlacement = null;
         }
         #endregion
@@ -224,7 +224,7 @@ namespace Zalsatix.StrategyWizard.Controllers
         void mProject_OnIndicatorsChanging(object sender, OnProjectDataChangingEventArgs<IIndicatorDefinition> e)
         {
             // Only removals are checked. Adds and edits fall through to clearing the cache.
-            if(e.ChangeKind == ProjectDataChangeKinds.Remove)
+            if(e.ChangeKind == ProjectDataChangeKinds.Removing)
             {
                 // check if the indicator is in use
                 if(HasExpressionsWithIndicator(e.ChangedObject) || HasActivationPointsWithIndicator(e.ChangedObject))

@@ -77,13 +77,13 @@ namespace Zalsatix.StrategyWizard.Dialogs
             cmbDataStream.Items.Clear();
             if (this.mIsBarSource)
             {
-                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarOpen, Resources.STR_BAR_OPEN));
-                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarHigh, Resources.STR_BAR_HIGH));
-                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarLow, Resources.STR_BAR_LOW));
-                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarClose, Resources.STR_BAR_CLOSE));
-                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarTypical, Resources.STR_BAR_TYPICAL));
-                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarMedian, Resources.STR_BAR_MEDIAN));
-                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarWeighted, Resources.STR_BAR_WEIGHTED));
+                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarOpenPrice, Resources.STR_BAR_OPEN));
+                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarHighPrice, Resources.STR_BAR_HIGH));
+                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarLowPrice, Resources.STR_BAR_LOW));
+                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarClosePrice, Resources.STR_BAR_CLOSE));
+                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarTypicalPrice, Resources.STR_BAR_TYPICAL));
+                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarMedianPrice, Resources.STR_BAR_MEDIAN));
+                cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarWeightedPrice, Resources.STR_BAR_WEIGHTED));
                 cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarVolume, Resources.STR_BAR_VOLUME));
                 
 

@@ -119,7 +119,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
             {
                 lblFormulaResultType.Text = Resources.STR_NUMERIC_OR_BOOL_FORMULA;
                 mTestFormula = FormulasConstructor.Instance.CreateNumericalOrLogicalFormula(mProject);
-                mExpectedResultTypes = new PlatformValueTypes[] { PlatformValueTypes.Bool, PlatformValueTypes.Real, default(PlatformValueTypes) };
+                mExpectedResultTypes = new PlatformValueTypes[] { PlatformValueTypes.Boolean, PlatformValueTypes.Double, default(PlatformValueTypes) };
             }
             // This must be subscribed before the initial TryParse at the end of the constructor
             // and before any validation. Otherwise parse errors would not reach the info box.
@@ -186,7 +186,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
                         }
                     }
                 }
-                else if (nameDict.Type == SyntaxEntityTypes.OperatorLogic || nameDict.Type == SyntaxEntityTypes.OperatorNumeric)
+                else if (nameDict.Type == SyntaxEntityTypes.UnaryOperator || nameDict.Type == SyntaxEntityTypes.BinaryOperator)
                 {
                     if (!formulaKeywords.Contains(nameDict.Name))
                     {
@@ -214,7 +214,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
             List<String> opAdded = new List<string>();
             foreach (var item in mDictionary)
             {
-                if (item.Type == SyntaxEntityTypes.OperatorLogic || item.Type == SyntaxEntityTypes.OperatorNumeric)
+                if (item.Type == SyntaxEntityTypes.UnaryOperator || item.Type == SyntaxEntityTypes.BinaryOperator)
                 {
                     if (!opAdded.Contains(item.Name))
                     {
@@ -224,19 +224,19 @@ namespace Zalsatix.StrategyWizard.Dialogs
                         // operator entries.
                         if (mFormula is ILogicalFormula || mFormula is INumericalOrLogicalFormula)
                         {
-                            if (item.Type == SyntaxEntityTypes.OperatorLogic)
-                           tsbButton.Tag = GetTermsList(item.Name, SyntaxEntityTypes.OperatorLogic, new PlatformValueTypes[] { });
+                            if (item.Type == SyntaxEntityTypes.UnaryOperator)
+                           tsbButton.Tag = GetTermsList(item.Name, SyntaxEntityTypes.UnaryOperator, new PlatformValueTypes[] { });
                         else
-                            tsbButton.Tag = GetTermsList(item.Name, SyntaxEntityTypes.OperatorNumeric, new PlatformValueTypes[] { });
+                            tsbButton.Tag = GetTermsList(item.Name, SyntaxEntityTypes.BinaryOperator, new PlatformValueTypes[] { });
                         }
                         else
                         {
-                            if (item.Type == SyntaxEntityTypes.OperatorLogic)
-                                tsbButton.Tag = GetTermsList(item.Name, SyntaxEntityTypes.OperatorLogic,
-                                                    new PlatformValueTypes[] { PlatformValueTypes.Bool, PlatformValueTypes.Real });
+                            if (item.Type == SyntaxEntityTypes.UnaryOperator)
+                                tsbButton.Tag = GetTermsList(item.Name, SyntaxEntityTypes.UnaryOperator,
+                                                    new PlatformValueTypes[] { PlatformValueTypes.Boolean, PlatformValueTypes.Double });
                             else
-                                tsbButton.Tag = GetTermsList(item.Name, SyntaxEntityTypes.OperatorNumeric,
-                                                    new PlatformValueTypes[] { PlatformValueTypes.Bool, PlatformValueTypes.Real });
+                                tsbButton.Tag = GetTermsList(item.Name, SyntaxEntityTypes.BinaryOperator,
+                                                    new PlatformValueTypes[] { PlatformValueTypes.Boolean, PlatformValueTypes.Double });
 
                         }
                         // An operator gets a button only if a dictionary entry matched. A name is
@@ -272,13 +272,13 @@ namespace Zalsatix.StrategyWizard.Dialogs
                 var dataSource = item;
                 // Calculated data sources are looked up through the names generated for their bar
                 // streams. Simple ones are looked up by their own name.
-                if (dataSource.CalculateKind() != CalculatedDatasourceKinds.Simple)
+                if (dataSource.CalculateKind() != CalculatedDatasourceKinds.Undeterminate)
                 {
-                    lvItem.Tag = GetTermsListForBarStream(item.Name, SyntaxEntityTypes.DataSourceRef);
+                    lvItem.Tag = GetTermsListForBarStream(item.Name, SyntaxEntityTypes.Function);
                 }
                 else
                 {
-                    lvItem.Tag = GetTermsList(item.Name, SyntaxEntityTypes.DataSourceRef);
+                    lvItem.Tag = GetTermsList(item.Name, SyntaxEntityTypes.Function);
                 }
                 lvItem.ToolTipText = item.Name;
                 // An item with no matching dictionary entry gets a null tag and is left out of the
@@ -321,7 +321,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
             foreach (IIndicatorDefinition item in mProject.Indicators)
             {
                 ListViewItem lvItem = new ListViewItem(item.Name);
-                lvItem.Tag = GetTermsListForIndicatorOutputStream(item, SyntaxEntityTypes.DataSourceRef);
+                lvItem.Tag = GetTermsListForIndicatorOutputStream(item, SyntaxEntityTypes.Function);
                 lvItem.ToolTipText= item.Name;
                 if (lvItem.Tag != null)
                 {
@@ -346,7 +346,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
                 if (!funcAdded.Contains(item.Name))
                 {
                     ListViewItem lvItem = new ListViewItem(item.Name);
-                    lvItem.Tag = GetTermsList(item.Name, SyntaxEntityTypes.DataSourceRef);
+                    lvItem.Tag = GetTermsList(item.Name, SyntaxEntityTypes.Function);
                     // The tooltip shows the function definition on the first line and its
                     // description on the second.
                     lvItem.ToolTipText = string.Format("{0}\n{1}", WizardUtils.GetFuncDefintion(item), item.Description);
@@ -548,7 +548,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
                             var dataSource = (IDataSourceDefinition)entity.AssociatedEntity;
                             // Calculated sources show the type selector without the base-value
                             // choice.
-                            skipBaseValue = dataSource.CalculateKind() != CalculatedDatasourceKinds.Simple;
+                            skipBaseValue = dataSource.CalculateKind() != CalculatedDatasourceKinds.Undeterminate;
                             DataTypeSelectorDialog dlg = new DataTypeSelectorDialog(skipBaseValue);
                             if (dlg.ShowDialog() == DialogResult.OK)
                             {
@@ -562,7 +562,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
                                 var dsName = lvw.SelectedItems[0].Text + temp;
                                 // Lookup usage inserts the name with the chosen period as a call,
                                 // as in "name( period )". Any other usage inserts the bare name.
-                                if (dlg.Usage == DataSourceUsings.Lookup)
+                                if (dlg.Usage == SelectedUsage.Selected)
                                 {
                                     sciFormula.Selection.Text = string.Format("{0}( {1} )", dsName, dlg.Period);
                                 }
@@ -598,7 +598,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
                                     temp = string.Format(".{0}", dlg.OutputStreamName);
                                 }
                                 var indName = lvw.SelectedItems[0].Text + temp;
-                                if (dlg.Usage == DataSourceUsings.Lookup)
+                                if (dlg.Usage == SelectedUsage.Selected)
                                 {
                                     sciFormula.Selection.Text = string.Format("{0}( {1} )", indName, dlg.Period);
                                 }

@@ -81,7 +81,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
 			// the list may hold more than one entry or be empty.
 			foreach (ISyntaxEntity entity in mFormula.GetDictionary().FindAll(sText))
 			{
-				if (entity.Type != SyntaxEntityTypes.FunctionName || entity.AssociatedEntity == null)
+				if (entity.Type != SyntaxEntityTypes.Function || entity.AssociatedEntity == null)
 					continue;
 				if (entity.AssociatedEntity is IPlatformFunction)
 				{

@@ -80,13 +80,13 @@ namespace Zalsatix.StrategyWizard.Dialogs
 			cmbDataStream.Items.Clear();
 			if (mIsBarSource)
 			{
-				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.Open, Resources.STR_BAR_OPEN));
-				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.High, Resources.STR_BAR_HIGH));
-				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.Low, Resources.STR_BAR_LOW));
-				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.Close, Resources.STR_BAR_CLOSE));
-				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarTypical, Resources.STR_BAR_TYPICAL));
-				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarMedian, Resources.STR_BAR_MEDIAN));
-				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarWeighted, Resources.STR_BAR_WEIGHTED));
+				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarOpenPrice, Resources.STR_BAR_OPEN));
+				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarHighPrice, Resources.STR_BAR_HIGH));
+				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarLowPrice, Resources.STR_BAR_LOW));
+				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarClosePrice, Resources.STR_BAR_CLOSE));
+				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarTypicalPrice, Resources.STR_BAR_TYPICAL));
+				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarMedianPrice, Resources.STR_BAR_MEDIAN));
+				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarWeightedPrice, Resources.STR_BAR_WEIGHTED));
 				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarVolume, Resources.STR_BAR_VOLUME));
 				// Index 3 is Close, the fourth item added. Reordering the list changes this
 				// default.

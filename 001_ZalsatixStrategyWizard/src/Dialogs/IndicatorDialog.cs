@@ -35,16 +35,16 @@ namespace Zalsatix.StrategyWizard.Dialogs
 				// The third argument marks a choice as usable by tick-source indicators, the
 				// fourth as usable with a bar data source. Bar is bar-only, Tick is tick-only, and
 				// the eight bar fields after them are both.
-				Add(new SourceValueTypesItem(DatasourceValueTypes.BSource_Bar, Resources.STR_BAR, false, true));
-				Add(new SourceValueTypesItem(DatasourceValueTypes.BSource_Tick, Resources.STR_TICK, true, false));
-				Add(new SourceValueTypesItem(DatasourceValueTypes.BSource_BarOpen, Resources.STR_BAR_OPEN, true, true));
-				Add(new SourceValueTypesItem(DatasourceValueTypes.BSource_BarHigh, Resources.STR_BAR_HIGH, true, true));
-				Add(new SourceValueTypesItem(DatasourceValueTypes.BSource_BarLow, Resources.STR_BAR_LOW, true, true));
-				Add(new SourceValueTypesItem(DatasourceValueTypes.BSource_BarClose, Resources.STR_BAR_CLOSE, true, true));
-				Add(new SourceValueTypesItem(DatasourceValueTypes.BSource_BarMedian, Resources.STR_BAR_MEDIAN, true, true));
-				Add(new SourceValueTypesItem(DatasourceValueTypes.BSource_BarTypical, Resources.STR_BAR_TYPICAL, true, true));
-				Add(new SourceValueTypesItem(DatasourceValueTypes.BSource_BarVolume, Resources.STR_BAR_VOLUME, true, true));
-				Add(new SourceValueTypesItem(DatasourceValueTypes.BSource_BarWAverage, Resources.STR_BAR_WEIGHTED, true, true));
+				Add(new SourceValueTypesItem(DatasourceValueTypes.Bar, Resources.STR_BAR, false, true));
+				Add(new SourceValueTypesItem(DatasourceValueTypes.Tick, Resources.STR_TICK, true, false));
+				Add(new SourceValueTypesItem(DatasourceValueTypes.BarOpenPrice, Resources.STR_BAR_OPEN, true, true));
+				Add(new SourceValueTypesItem(DatasourceValueTypes.BarHighPrice, Resources.STR_BAR_HIGH, true, true));
+				Add(new SourceValueTypesItem(DatasourceValueTypes.BarLowPrice, Resources.STR_BAR_LOW, true, true));
+				Add(new SourceValueTypesItem(DatasourceValueTypes.BarClosePrice, Resources.STR_BAR_CLOSE, true, true));
+				Add(new SourceValueTypesItem(DatasourceValueTypes.BarMedianPrice, Resources.STR_BAR_MEDIAN, true, true));
+				Add(new SourceValueTypesItem(DatasourceValueTypes.BarTypicalPrice, Resources.STR_BAR_TYPICAL, true, true));
+				Add(new SourceValueTypesItem(DatasourceValueTypes.BarVolume, Resources.STR_BAR_VOLUME, true, true));
+				Add(new SourceValueTypesItem(DatasourceValueTypes.BarWeightedPrice, Resources.STR_BAR_WEIGHTED, true, true));
 			}
 
 			public SourceValueTypesItem GetByValue(DatasourceValueTypes value)
@@ -287,7 +287,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
 				}
 
                 FillSourceValueType();
-				cmbDataSourceUsage.SelectedItem = (object)mConf.DatasourceValueType;
+				cmbDataSourceUsage.SelectedItem = msSourceValueTypes.GetByValue(mConf.DatasourceValueType);
 
 				mInInitialization = false;
             }
@@ -329,9 +329,9 @@ namespace Zalsatix.StrategyWizard.Dialogs
 			// source is offered only Tick. A bar-only source, or a tick-and-bar source with any
 			// other indicator, is offered the eight bar fields.
 			CalculatedDatasourceKinds dataSourceKind = mDef.Datasource.CalculateKind();
-			if (dataSourceKind == CalculatedDatasourceKinds.ckTickAndBar)
+			if (dataSourceKind == CalculatedDatasourceKinds.Undeterminate)
             {
-				if( mConf.Indicator.RequiredSourceType == RequiredSourceTypes.BarsSourceOnly)
+				if( mConf.Indicator.RequiredSourceType == RequiredSourceTypes.Bar)
 				{
 					srcFilter = msFilterBarOnlyValues;
 				}
@@ -340,15 +340,15 @@ namespace Zalsatix.StrategyWizard.Dialogs
 					srcFilter = msFilterTickAndBarValues;
 				}
 			}
-			else if (dataSourceKind == CalculatedDatasourceKinds.ckTickSourceOnly)
+			else if (dataSourceKind == CalculatedDatasourceKinds.Tick)
 			{
 				srcFilter = msFilterTickOnlyValues;
 			}
-			else if (dataSourceKind == CalculatedDatasourceKinds.ckBarSourceOnly)
+			else if (dataSourceKind == CalculatedDatasourceKinds.Bar)
 			{
 				srcFilter = msFilterBarSourceValues;
 			}
-			else if (dataSourceKind == CalculatedDatasourceKinds.ckNoSource)
+			else if (dataSourceKind == CalculatedDatasourceKinds.None)
 			{
 				return;
 			}
@@ -370,7 +370,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
 				{
 					cmbDataSourceUsage.Items.Add(item);
 
-					if (item.Value == DatasourceValueTypes.BSource_BarClose)
+					if (item.Value == DatasourceValueTypes.BarClosePrice)
 					{
 						iSelectIndex = cmbDataSourceUsage.Items.Count - 1;
 					}
@@ -487,25 +487,25 @@ namespace Zalsatix.StrategyWizard.Dialogs
 			else
 				switch (source.Type)
 				{
-					case PlatformValueTypes.PlatfValType_Boolean:
+					case PlatformValueTypes.Boolean:
 						target.SetBoolean(source.GetBoolean());
 						break;
-					case PlatformValueTypes.PlatfValType_Color:
+					case PlatformValueTypes.Color:
 						target.SetColor(source.GetColor());
 						break;
-					case PlatformValueTypes.PlatfValType_DateTime:
+					case PlatformValueTypes.Date:
 						target.SetDateTime(source.GetDateTime());
 						break;
-					case PlatformValueTypes.PlatfValType_Double:
+					case PlatformValueTypes.Double:
 						target.SetDouble(source.GetDouble());
 						break;
-					case PlatformValueTypes.PlatfValType_File:
+					case PlatformValueTypes.File:
 						target.SetFile(source.GetFile());
 						break;
-					case PlatformValueTypes.PlatfValType_Integer:
+					case PlatformValueTypes.Integer:
 						target.SetInteger(source.GetInteger());
 						break;
-					case PlatformValueTypes.PlatfValType_String:
+					case PlatformValueTypes.String:
 						target.SetString(source.GetString());
 						break;
 				}
@@ -535,14 +535,14 @@ namespace Zalsatix.StrategyWizard.Dialogs
 					{
 						CalculatedDatasourceKinds kind = mDef.Datasource.CalculateKind();
 
-						if (kind != CalculatedDatasourceKinds.ckNoSource)
+						if (kind != CalculatedDatasourceKinds.None)
 						{
 							foreach (IPlatformIndicator i in a.AvailableIndicators)
 							{
 								// Bars-only indicators are offered only for a tick-and-bar source.
-								if (kind == CalculatedDatasourceKinds.ckTickSourceOnly || kind == CalculatedDatasourceKinds.ckBarSourceOnly)
+								if (kind == CalculatedDatasourceKinds.Tick || kind == CalculatedDatasourceKinds.Bar)
 								{
-									if (i.RequiredSourceType == RequiredSourceTypes.BarsSourceOnly)
+									if (i.RequiredSourceType == RequiredSourceTypes.Bar)
 									{
 										continue;
 									}

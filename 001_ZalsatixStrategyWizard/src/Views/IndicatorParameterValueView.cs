@@ -68,7 +68,7 @@ namespace Zalsatix.StrategyWizard.Views
                     {
                         throw new NotSupportedException();
                     }
-                case PlatformValueTypes.DateTime:
+                case PlatformValueTypes.Date:
                     {
                         DateTimePicker dtp = new DateTimePicker();
                         if (valueObj.IsValue && !valueObj.Value.IsEmpty)

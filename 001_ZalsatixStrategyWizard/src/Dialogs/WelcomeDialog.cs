@@ -33,14 +33,14 @@ namespace Zalsatix.StrategyWizard.Dialogs
             // 
             this.lblWelcome.Location = new System.Drawing.Point(12, 12);
             this.lblWelcome.Name = "lblWelcome";
-            this.lblWelcome.Size = new System.Drawing.Size(376, 90);
+            this.lblWelcome.Size = new System.Drawing.Size(376, 110);
             this.lblWelcome.Text = "Welcome to the FX Strategy Wizard.\n\nThe wizard leads you step by step through instruments, "
                 + "timeframes, data sources, parameters, indicators, expressions and activation points, "
                 + "and generates the strategy's Lua code.\n\nPress OK to start a new project.";
             // 
             // chkShowNextTime
             // 
-            this.chkShowNextTime.Location = new System.Drawing.Point(12, 110);
+            this.chkShowNextTime.Location = new System.Drawing.Point(12, 128);
             this.chkShowNextTime.Name = "chkShowNextTime";
             this.chkShowNextTime.Size = new System.Drawing.Size(376, 22);
             this.chkShowNextTime.TabIndex = 2;
@@ -49,7 +49,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
             // btnOK
             // 
             this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.btnOK.Location = new System.Drawing.Point(216, 142);
+            this.btnOK.Location = new System.Drawing.Point(216, 160);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new System.Drawing.Size(82, 25);
             this.btnOK.TabIndex = 0;
@@ -58,7 +58,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
             // btnClose
             // 
             this.btnClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.btnClose.Location = new System.Drawing.Point(306, 142);
+            this.btnClose.Location = new System.Drawing.Point(306, 160);
             this.btnClose.Name = "btnClose";
             this.btnClose.Size = new System.Drawing.Size(82, 25);
             this.btnClose.TabIndex = 1;
@@ -68,7 +68,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
             // 
             this.AcceptButton = this.btnOK;
             this.CancelButton = this.btnClose;
-            this.ClientSize = new System.Drawing.Size(400, 178);
+            this.ClientSize = new System.Drawing.Size(400, 196);
             this.Controls.Add(this.lblWelcome);
             this.Controls.Add(this.chkShowNextTime);
             this.Controls.Add(this.btnOK);

@@ -75,13 +75,13 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
             }
             else
             {
-                // Fixed price types are passed as a bool: true only for Ask, so every other fixed
-                // type subscribes as Bid.
+                // Fixed price types are passed as the isBid bool, like mPriceType above: true
+                // only for Bid.
                 mDSSnippet.AddDataSourceUpdateSubscription(dsDef.Name,
                     sDSIndexLocal,
                     dsDef.InstrumentDefinition.Name,
                     dsDef.TimeframeDefinition.Name,
-                    ((dsDef.PriceType == PriceTypes.Ask) ? true : false),
+                    ((dsDef.PriceType == PriceTypes.Bid) ? true : false),
                     dsDef.StreamType);
             }
         }

@@ -130,13 +130,13 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
       // stream of the configured bar value unless bar time is requested.
       switch (indicator.Datasource.CalculateKind())
       {
-        case CalculatedDatasourceKinds.Tick:
+        case CalculatedDatasourceKinds.Bar:
           if (indicator.PlatformIndicatorConfiguration.DatasourceValueType != DatasourceValueTypes.Bar)
             datasourceId = mAddIndicatorSnippet.GetTickValueOfBarDataSourceCode(indicator.Datasource.Name, indicator.PlatformIndicatorConfiguration.DatasourceValueType);
           else
             datasourceId = indicator.Datasource.Name;
           break;
-        case CalculatedDatasourceKinds.Bar:
+        case CalculatedDatasourceKinds.Tick:
           datasourceId = indicator.Datasource.Name;
           break;
         case CalculatedDatasourceKinds.Undeterminate:

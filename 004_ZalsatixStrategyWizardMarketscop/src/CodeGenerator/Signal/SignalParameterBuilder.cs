@@ -34,6 +34,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
             // get a local and a setup line below, so the generated script reads a parameter this
             // builder never declared.
             if (data.ValueType != Zalsatix.StrategyWizard.Interfaces.PlatformAdapter.PlatformValueTypes.Date &&
+                data.ValueType != Zalsatix.StrategyWizard.Interfaces.PlatformAdapter.PlatformValueTypes.Enum &&
                 data.ValueType != Zalsatix.StrategyWizard.Interfaces.PlatformAdapter.PlatformValueTypes.Object)
             {
                 // Restrictions are emitted only when both bounds exist; a parameter with just a

@@ -196,9 +196,9 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 
             switch (indicator.Datasource.CalculateKind())
             {
-                case CalculatedDatasourceKinds.Tick:
-                    // A tick-kind source feeding an indicator that expects bar values is wrapped
-                    // to extract the configured value type.
+                case CalculatedDatasourceKinds.Bar:
+                    // A bar source is reduced to the configured value type, e.g. its close
+                    // stream, unless the indicator takes the whole bar.
                     if (indicator.PlatformIndicatorConfiguration.DatasourceValueType != DatasourceValueTypes.Tick)
                     {
                         indicatorDSName = mAddIndicatorSnippet.GetTickValueOfBarDataSourceCode(indicator.Datasource.Name,
@@ -209,7 +209,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                         indicatorDSName = indicator.Datasource.Name;
                     }
                     break;
-                case CalculatedDatasourceKinds.Bar:
+                case CalculatedDatasourceKinds.Tick:
                     indicatorDSName = indicator.Datasource.Name;
                     break;
                 case CalculatedDatasourceKinds.Undeterminate:

@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using NUnit.Framework;
+using Zalsatix.StrategyWizard.Interfaces;
+using Zalsatix.StrategyWizard.Interfaces.Model;
+using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
+using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
+
+namespace Zalsatix.StrategyWizard.Tests
+{
+    /// <summary>
+    /// The Marketscope adapter's code generator as the wizard calls it at Finish: a project made
+    /// through the wizard is written as a Strategy or a Signal Lua script.
+    /// </summary>
+    [TestFixture]
+    public class CodeGeneratorTests
+    {
+        private const string cAdapterID = "285086DF-A960-4715-A631-45BA34DEF37F";
+
+        private IStrategyWizard mWizard;
+        private IPlatformAdapter mAdapter;
+        private string mTarget;
+        private List<string> mEvents;
+
+        [SetUp]
+        public void SetUp()
+        {
+            mWizard = FXSWCore.StrategyWizard.CreateStrategyWizard();
+            mAdapter = mWizard.AvailablePlatforms.GetByID(cAdapterID);
+            mTarget = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".lua");
+            mEvents = new List<string>();
+            mAdapter.SourceCodeGenerator.Info += OnInfo;
+            mAdapter.SourceCodeGenerator.Warning += OnWarning;
+            mAdapter.SourceCodeGenerator.Error += OnError;
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            mAdapter.SourceCodeGenerator.Info -= OnInfo;
+            mAdapter.SourceCodeGenerator.Warning -= OnWarning;
+            mAdapter.SourceCodeGenerator.Error -= OnError;
+            File.Delete(mTarget);
+        }
+
+        private void OnInfo(object sender, GeneratorEventArgs e) { mEvents.Add("I " + e.Message); }
+        private void OnWarning(object sender, GeneratorEventArgs e) { mEvents.Add("W " + e.Message); }
+        private void OnError(object sender, GeneratorEventArgs e) { mEvents.Add("E " + e.Message); }
+
+        [TestCase(true, "strategy:name(\"Cross\");", "createTrueMarketOrder(\"B\", Lots, EURUSD, 20.5, false,0);")]
+        [TestCase(false, "indicator:name(\"Cross\");", "core.host:trace(\"Alert: \"..EURUSD")]
+        public void FullProjectIsWrittenAsValidLua(bool bStrategy, string sNameLine, string sActionCall)
+        {
+            IStrategyProject project = CreateProject(bStrategy);
+
+            CodeGenerationResults result = mAdapter.SourceCodeGenerator.Generate(mTarget, project, mWizard.UserOptions);
+
+            Assert.AreEqual(CodeGenerationResults.OK, result, string.Join("\n", mEvents));
+            string sScript = File.ReadAllText(mTarget);
+            StringAssert.Contains(sNameLine, sScript);
+            StringAssert.Contains(sActionCall, sScript);
+            StringAssert.Contains("Fast = core.indicators:create(\"MVA\", EURUSD_H1.close, Fast_N, ", sScript);
+            StringAssert.DoesNotContain("{$", sScript);
+            // One Info per entity: general data, 2 timeframes, 2 instruments, 2 data sources, a
+            // parameter, an indicator, an expression and 2 activation points.
+            Assert.AreEqual(12, mEvents.FindAll(s => s.StartsWith("I ")).Count, string.Join("\n", mEvents));
+            Assert.AreEqual(string.Empty, Luac(mTarget));
+        }
+
+        [Test]
+        public void ExceptionInBuilderIsReportedAndFails()
+        {
+            IStrategyProject project = CreateProject(true);
+            // A data source with no instrument and timeframe has no kind an indicator can use.
+            IIndicatorDefinition indicator = (IIndicatorDefinition)project.Indicators.GetByName("Fast");
+            indicator.Datasource = project.DataSources.Create();
+
+            CodeGenerationResults result = mAdapter.SourceCodeGenerator.Generate(mTarget, project, mWizard.UserOptions);
+
+            Assert.AreEqual(CodeGenerationResults.Failed, result);
+            Assert.IsTrue(mEvents.Exists(s => s.StartsWith("E ") && s.Contains("Fast")), string.Join("\n", mEvents));
+            Assert.IsFalse(File.Exists(mTarget));
+        }
+
+        /// <summary>
+        /// A project with a fixed and a user-chosen instrument and timeframe, a data source on each,
+        /// an integer parameter, a moving average, a cross expression and activation points with
+        /// every action type.
+        /// </summary>
+        private IStrategyProject CreateProject(bool bStrategy)
+        {
+            IStrategyProject project = mWizard.NewProject();
+            project.TargetPlatformID = cAdapterID;
+            project.Name = "Cross";
+            project.Properties.GetByID(ProjectProperties.Description).Value = "Crosses of a moving average";
+            project.Properties.GetByID(ProjectProperties.Author).Value = "Tester";
+            project.Properties.GetByID(ProjectProperties.GenerateStrategy).Value = bStrategy;
+
+            IInstrumentDefinition eurusd = project.Instruments.Create();
+            eurusd.Name = "EURUSD";
+            eurusd.PlatformInstrumentID = "EUR/USD";
+            Assert.IsTrue(project.Instruments.Add(eurusd), "add 1");
+            IInstrumentDefinition chosen = project.Instruments.Create();
+            chosen.Name = "Chosen";
+            chosen.PlatformInstrumentID = project.Instruments.SELECTED_BY_USER_INSTRUMENT_ID;
+            Assert.IsTrue(project.Instruments.Add(chosen), "add 2");
+
+            ITimeframeDefinition h1 = project.Timeframes.Create();
+            h1.Name = "H1";
+            h1.PlatformTimeframeID = "H1";
+            Assert.IsTrue(project.Timeframes.Add(h1), "add 3");
+            ITimeframeDefinition userTf = project.Timeframes.Create();
+            userTf.Name = "TF";
+            userTf.PlatformTimeframeID = project.Timeframes.SELECTED_BY_USER_TIMEFRAME_ID;
+            Assert.IsTrue(project.Timeframes.Add(userTf), "add 4");
+
+            IDataSourceDefinition source = AddDataSource(project, "EURUSD_H1", eurusd, h1, PriceTypes.Bid);
+            AddDataSource(project, "Chosen_TF", chosen, userTf, PriceTypes.UserSelected);
+
+            ICustomParameter lots = project.CustomParameters.Create();
+            lots.Name = "Lots";
+            lots.ValueType = PlatformValueTypes.Integer;
+            lots.DefaultValue.SetInteger(1);
+            Assert.IsTrue(project.CustomParameters.Add(lots), "add 5");
+
+            IIndicatorDefinition fast = project.Indicators.Create();
+            fast.Name = "Fast";
+            fast.Datasource = source;
+            fast.PlatformIndicatorConfiguration = fast.CreatePlatformIndicatorConfiguration(mAdapter.AvailableIndicators.GetByID("MVA"));
+            fast.PlatformIndicatorConfiguration.DatasourceValueType = DatasourceValueTypes.BarClosePrice;
+            Assert.IsTrue(project.Indicators.Add(fast), "add 6");
+
+            IExpressionDefinition up = project.Expressions.Create();
+            up.Name = "Up";
+            up.CalculationTimeframe = h1;
+            Assert.IsTrue(up.Formula.TryParse("core.crossesOver(EURUSD_H1.close, Fast) .and. Lots > 0"), "core.crossesOver(EURUSD_H1.close, Fast) .and. Lots > 0");
+            Assert.IsTrue(project.Expressions.Add(up), "add 7");
+
+            AddActivationPoint(project, "Enter", "Up", h1, eurusd,
+                ActionTypes.OpenPosition, ActionTypes.ClosePosition, ActionTypes.CloseBuyOpenSell, ActionTypes.CloseSellOpenBuy);
+            AddActivationPoint(project, "Notify", ".not. Up", h1, eurusd,
+                ActionTypes.ShowAlertMessage, ActionTypes.PlaySoundSignal, ActionTypes.SendEmailMessage);
+            return project;
+        }
+
+        private IDataSourceDefinition AddDataSource(IStrategyProject project, string sName, IInstrumentDefinition instrument, ITimeframeDefinition timeframe, PriceTypes priceType)
+        {
+            IDataSourceDefinition source = project.DataSources.Create();
+            source.InstrumentDefinition = instrument;
+            source.TimeframeDefinition = timeframe;
+            source.StreamType = DataSourceStreamTypes.Bar;
+            source.PriceType = priceType;
+            source.Name = sName;
+            Assert.IsTrue(project.DataSources.Add(source), "add 8");
+            return source;
+        }
+
+        private void AddActivationPoint(IStrategyProject project, string sName, string sCondition, ITimeframeDefinition timeframe, IInstrumentDefinition instrument, params ActionTypes[] actionTypes)
+        {
+            IActivationPointDefinition point = project.ActivationPoints.Create();
+            point.Name = sName;
+            point.EventPeriodTimeframe = timeframe;
+            Assert.IsTrue(point.Condition.TryParse(sCondition), sCondition);
+            foreach (ActionTypes type in actionTypes)
+            {
+                IAction action = point.Actions.Create(type);
+                if (action is ICreateOrderAction)
+                {
+                    ((ICreateOrderAction)action).Instrument = instrument;
+                }
+                if (action is IOpenPositionAction)
+                {
+                    ((IOpenPositionAction)action).Volume.Entity = (ICustomParameter)project.CustomParameters.GetByName("Lots");
+                    ((IOpenPositionAction)action).Stop.Value = 20.5;
+                }
+                if (action is IShowAlertAction)
+                {
+                    ((IShowAlertAction)action).Instrument = instrument;
+                    ((IShowAlertAction)action).Message = "Crossed";
+                    ((IShowAlertAction)action).AllowUserToStop = true;
+                }
+                if (action is ISendEmailAction)
+                {
+                    ((ISendEmailAction)action).Subject = "Cross";
+                    ((ISendEmailAction)action).Message = "Crossed";
+                }
+                Assert.IsTrue(point.Actions.Add(action), type.ToString());
+            }
+            Assert.IsTrue(project.ActivationPoints.Add(point), "add 9");
+        }
+
+        /// <summary>
+        /// Runs "luac -p" on the file and gives its complaints, empty when the file is valid Lua.
+        /// </summary>
+        private static string Luac(string sFile)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("luac", "-p \"" + sFile + "\"");
+            info.UseShellExecute = false;
+            info.RedirectStandardError = true;
+            using (Process luac = Process.Start(info))
+            {
+                string sErrors = luac.StandardError.ReadToEnd();
+                luac.WaitForExit();
+                return luac.ExitCode == 0 ? string.Empty : sErrors;
+            }
+        }
+    }
+}

@@ -33,15 +33,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 		private IActionDefinitions mActions;
 
 		/// <summary>
-		/// used when the id is already known; name events are subscribed again here on top of the
-		/// ones added by the chained constructor, so each handler runs twice per name change
+		/// Used when the ID is already known; the chained constructor attaches the name handlers.
 		/// </summary>
 		internal ActivationPointDefinition(EntityDefinitions parent, string sId)
 			: this(parent)
 		{
 			mID = sId;
-			OnNameChanging += new EventHandler<CancelableEventEventArgs>(ActivationPointDefinition_OnNameChanging);
-			OnNameChanged += new EventHandler(ActivationPointDefinition_OnNameChanged);
 		}
 
 		public ActivationPointDefinition(EntityDefinitions parent)

@@ -23,14 +23,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         private bool mFreezeHandlers;
 
         /// <summary>
-        /// Used when the ID is already known; the chained constructor also subscribes the name
-        /// handlers, so after this one both handlers are attached twice.
+        /// Used when the ID is already known; the chained constructor attaches the name handlers.
         /// </summary>
         public CustomParameter(EntityDefinitions parent, string sId) : this(parent)
         {
             mID = sId;
-            OnNameChanging += CustomParameter_OnNameChanging;
-            OnNameChanged += CustomParameter_OnNameChanged;
         }
 
         public CustomParameter(EntityDefinitions parent) : base(parent)

@@ -20,15 +20,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         private ITimeframeDefinition mCalculationTimeframe;
 
         /// <summary>
-        /// Name-change handlers are attached here and again by the chained constructor, so each
-        /// fires twice per rename on this path.
+        /// Used when the ID is already known; the chained constructor attaches the name handlers.
         /// </summary>
         public ExpressionDefinition(EntityDefinitions parent, string sId)
             : this(parent)
         {
             mID = sId;
-            OnNameChanging += new EventHandler<CancelableEventEventArgs>(ExpressionDefinition_OnNameChanging);
-            OnNameChanged += new EventHandler(ExpressionDefinition_OnNameChanged);
         }
 
         public ExpressionDefinition(EntityDefinitions parent)

@@ -28,11 +28,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         public IndicatorDefinition(EntityDefinitions parent, string sId)
             : this(parent)
         {
-            // The chained constructor has already attached both name handlers, so these lines
-            // attach them again and each name change runs them twice.
             mID = sId;
-            OnNameChanging += new EventHandler<CancelableEventEventArgs>(IndicatorDefinition_OnNameChanging);
-            OnNameChanged += new EventHandler(IndicatorDefinition_OnNameChanged);
         }
 
         /// <summary>

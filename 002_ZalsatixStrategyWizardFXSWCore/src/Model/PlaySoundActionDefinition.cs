@@ -15,16 +15,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         SoundFileOptions mSoundFileOption;
 
         /// <summary>
-        /// The chained constructor already attaches both handlers, so here they are attached a
-        /// second time.
+        /// Used when the ID is already known; the chained constructor attaches the name handlers.
         /// </summary>
         internal PlaySoundActionDefinition(EntityDefinitions parent, string sId)
             : this(parent)
         {
             mID = sId;
-
-            OnNameChanging += new EventHandler<CancelableEventEventArgs>(CreateOrderActionDefinition_OnNameChanging);
-            OnNameChanged += new EventHandler(CreateOrderActionDefinition_OnNameChanged);
         }
 
         public PlaySoundActionDefinition(EntityDefinitions parent): base(parent)

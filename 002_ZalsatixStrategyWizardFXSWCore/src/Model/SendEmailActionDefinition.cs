@@ -16,16 +16,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         string mSubject;
 
         /// <summary>
-        /// Together with the chained constructor, this adds each rename handler twice, so the
-        /// project is asked and notified twice per rename.
+        /// Used when the ID is already known; the chained constructor attaches the name handlers.
         /// </summary>
         internal SendEmailActionDefinition(EntityDefinitions parent, string sId)
             : this(parent)
         {
             mID = sId;
-
-            OnNameChanging += new EventHandler<CancelableEventEventArgs>(CreateOrderActionDefinition_OnNameChanging);
-            OnNameChanged += new EventHandler(CreateOrderActionDefinition_OnNameChanged);
         }
 
         public SendEmailActionDefinition(EntityDefinitions parent): base(parent)

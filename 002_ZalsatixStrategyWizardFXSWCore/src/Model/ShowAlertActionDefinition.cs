@@ -17,16 +17,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         IInstrumentDefinition mInstrument;
 
         /// <summary>
-        /// The handlers are attached in this constructor and again in the chained one, so each
-        /// rename asks and notifies the project twice.
+        /// Used when the ID is already known; the chained constructor attaches the name handlers.
         /// </summary>
         internal ShowAlertActionDefinition(EntityDefinitions parent, string sId)
             : this(parent)
         {
             mID = sId;
-
-            OnNameChanging += new EventHandler<CancelableEventEventArgs>(CreateOrderActionDefinition_OnNameChanging);
-            OnNameChanged += new EventHandler(CreateOrderActionDefinition_OnNameChanged);
         }
 
         public ShowAlertActionDefinition(EntityDefinitions parent): base(parent)

@@ -347,13 +347,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
     {
       Add(new SyntaxEntity("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 10, PlatformValueTypes.Double, PlatformValueTypes.Double));
       Add(new SyntaxEntity("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 10, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
-      Add(new SyntaxEntity("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 10, PlatformValueTypes.Integer, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 10, PlatformValueTypes.Double, PlatformValueTypes.Integer));
+      Add(new SyntaxEntity("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 10, PlatformValueTypes.Integer, PlatformValueTypes.Double));
+      Add(new SyntaxEntity("+", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 10, PlatformValueTypes.Double, PlatformValueTypes.Integer));
 
       Add(new SyntaxEntity("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 10, PlatformValueTypes.Double, PlatformValueTypes.Double));
       Add(new SyntaxEntity("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 10, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
-      Add(new SyntaxEntity("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 10, PlatformValueTypes.Integer, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 10, PlatformValueTypes.Double, PlatformValueTypes.Integer));
+      Add(new SyntaxEntity("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 10, PlatformValueTypes.Integer, PlatformValueTypes.Double));
+      Add(new SyntaxEntity("-", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 10, PlatformValueTypes.Double, PlatformValueTypes.Integer));
 
       // Unary minus has its own entries with one operand. It shares the "-" name with the binary
       // form and is told apart by entity type.
@@ -362,13 +362,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 
       Add(new SyntaxEntity("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 20, PlatformValueTypes.Double, PlatformValueTypes.Double));
       Add(new SyntaxEntity("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 20, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
-      Add(new SyntaxEntity("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 20, PlatformValueTypes.Integer, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 20, PlatformValueTypes.Double, PlatformValueTypes.Integer));
+      Add(new SyntaxEntity("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 20, PlatformValueTypes.Integer, PlatformValueTypes.Double));
+      Add(new SyntaxEntity("*", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 20, PlatformValueTypes.Double, PlatformValueTypes.Integer));
 
       Add(new SyntaxEntity("/", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 20, PlatformValueTypes.Double, PlatformValueTypes.Double));
       Add(new SyntaxEntity("/", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 20, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
-      Add(new SyntaxEntity("/", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 20, PlatformValueTypes.Integer, PlatformValueTypes.Double));
-      Add(new SyntaxEntity("/", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Integer, 20, PlatformValueTypes.Double, PlatformValueTypes.Integer));
+      Add(new SyntaxEntity("/", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 20, PlatformValueTypes.Integer, PlatformValueTypes.Double));
+      Add(new SyntaxEntity("/", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Double, 20, PlatformValueTypes.Double, PlatformValueTypes.Integer));
 
       Add(new SyntaxEntity(">", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Double));
       Add(new SyntaxEntity(">", SyntaxEntityTypes.BinaryOperator, PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Integer));
@@ -407,6 +407,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
     void InitWithAdapterFunction()
     {
       IPlatformAdapter adapter = mProject.Wizard.AvailablePlatforms.GetByID(mProject.TargetPlatformID);
+      // A project without a target platform (a new one) has no platform functions yet.
+      if (adapter == null)
+        return;
       foreach (IPlatformFunction func in adapter.EmbeddedFunctions)
       {
         foreach (ISyntaxEntity def in CreateFromPlatformFunction(func))

@@ -1,0 +1,188 @@
+using System.Collections.Generic;
+using System.Linq;
+using NUnit.Framework;
+using Zalsatix.StrategyWizard.FXSWCore.Services;
+using Zalsatix.StrategyWizard.Interfaces;
+using Zalsatix.StrategyWizard.Interfaces.AST;
+using Zalsatix.StrategyWizard.Interfaces.Model;
+using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
+
+namespace Zalsatix.StrategyWizard.Tests
+{
+    /// <summary>
+    /// Formulas as a program makes them: FormulasConstructor on a wizard's project, then TryParse.
+    /// The project has the parameters Lots (Integer) and LotsMax (Double).
+    /// </summary>
+    [TestFixture]
+    public class FormulaTests
+    {
+        private IStrategyWizard mWizard;
+        private IStrategyProject mProject;
+        private List<FormulaParsingErrorEventArgs> mErrors;
+
+        [SetUp]
+        public void SetUp()
+        {
+            mWizard = FXSWCore.StrategyWizard.CreateStrategyWizard();
+            mProject = mWizard.NewProject();
+            AddParameter("Lots", PlatformValueTypes.Integer);
+            AddParameter("LotsMax", PlatformValueTypes.Double);
+            mErrors = new List<FormulaParsingErrorEventArgs>();
+        }
+
+        private ICustomParameter AddParameter(string sName, PlatformValueTypes type)
+        {
+            ICustomParameter parameter = mProject.CustomParameters.Create();
+            parameter.Name = sName;
+            parameter.ValueType = type;
+            Assert.IsTrue(mProject.CustomParameters.Add(parameter));
+            return parameter;
+        }
+
+        private T Watch<T>(T formula) where T : IFormula
+        {
+            formula.OnFormulaParsingError += (sender, e) => mErrors.Add(e);
+            return formula;
+        }
+
+        private INumericalOrLogicalFormula NewFormula()
+        {
+            return Watch(FormulasConstructor.Instance.CreateNumericalOrLogicalFormula(mProject));
+        }
+
+        private static string[] DependencyNames(IFormula formula)
+        {
+            return formula.Dependencies.Select(d => d.EntityName).OrderBy(n => n).ToArray();
+        }
+
+        [Test]
+        public void ValidFormulaGivesTreeDependenciesAndResultType()
+        {
+            INumericalOrLogicalFormula formula = NewFormula();
+
+            Assert.IsTrue(formula.TryParse("Lots * 2 > LotsMax"));
+
+            Assert.IsTrue(formula.IsValid);
+            Assert.IsEmpty(mErrors);
+            Assert.AreEqual(PlatformValueTypes.Boolean, formula.ResultType);
+            IASTNodeWithLeaves root = (IASTNodeWithLeaves)formula.AbstractSyntaxTree.First;
+            Assert.AreEqual(">", root.Name);
+            Assert.AreEqual(9, root.SourceStartPosition);
+            CollectionAssert.AreEqual(new[] { "*", "LotsMax" }, root.Leaves.Select(n => n.Name).ToArray());
+            CollectionAssert.AreEqual(new[] { "Lots", "LotsMax" }, DependencyNames(formula));
+            Assert.AreEqual(EntityTypes.CustomParameter, formula.Dependencies.GetByModelEntityName("Lots").EntityType);
+        }
+
+        [Test]
+        public void InvalidFormulaRaisesParsingErrorAndStaysInvalid()
+        {
+            INumericalOrLogicalFormula formula = NewFormula();
+            Assert.IsTrue(formula.TryParse("Lots + 1"));
+
+            // The unclosed bracket is reported just past the end of the text.
+            Assert.IsFalse(formula.TryParse("(1+2"));
+
+            Assert.IsFalse(formula.IsValid);
+            Assert.AreEqual(1, mErrors.Count);
+            Assert.AreEqual(4, mErrors[0].InvalidPosition);
+            Assert.AreEqual("(1+2", formula.AsString());
+        }
+
+        [TestCase("1 + (3 2)", 7, "2", Description = "two operands side by side")]
+        [TestCase("Lots + Nothing", 7, "Nothing", Description = "unknown name")]
+        [TestCase("Lots .and. 1 > 2", 5, ".and.", Description = "operand types no overload takes")]
+        [TestCase("", 0, "", Description = "empty text")]
+        public void ErrorIsReportedAtTheOffendingTerm(string sText, int iPosition, string sTerm)
+        {
+            INumericalOrLogicalFormula formula = NewFormula();
+
+            Assert.IsFalse(formula.TryParse(sText));
+
+            Assert.IsFalse(formula.IsValid);
+            Assert.AreEqual(iPosition, mErrors[0].InvalidPosition);
+            Assert.AreEqual(sTerm, mErrors[0].InvalidTerm);
+        }
+
+        [TestCase("Lots + 2", PlatformValueTypes.Integer)]
+        [TestCase("Lots + 2.5", PlatformValueTypes.Double)]
+        [TestCase("2.5 * Lots", PlatformValueTypes.Double)]
+        [TestCase("-(Lots - LotsMax) < 1 .or. Lots == 3", PlatformValueTypes.Boolean)]
+        public void ResultTypeFollowsTheOperands(string sText, PlatformValueTypes expected)
+        {
+            INumericalOrLogicalFormula formula = NewFormula();
+
+            Assert.IsTrue(formula.TryParse(sText), sText);
+            Assert.AreEqual(expected, formula.ResultType, sText);
+        }
+
+        [Test]
+        public void LogicalFormulaTakesOnlyBooleanResults()
+        {
+            ILogicalFormula condition = Watch(FormulasConstructor.Instance.CreateLogicalFormula(mProject));
+
+            Assert.IsTrue(condition.TryParse("Lots > 2"));
+            Assert.IsFalse(condition.TryParse("Lots + 2"));
+
+            Assert.IsFalse(condition.IsValid);
+            Assert.AreEqual(1, mErrors.Count);
+        }
+
+        [Test]
+        public void DependenciesCoverParametersDataSourcesAndIndicatorCalls()
+        {
+            foreach (IPlatformAdapter adapter in mWizard.AvailablePlatforms)
+                mProject.TargetPlatformID = adapter.PlatformAdapterID;
+            ITimeframeDefinition timeframe = mProject.Timeframes.Create();
+            timeframe.PlatformTimeframeID = "H1";
+            mProject.Timeframes.Add(timeframe);
+            IInstrumentDefinition instrument = mProject.Instruments.Create();
+            instrument.PlatformInstrumentID = "EUR/USD";
+            instrument.Name = "EURUSD";
+            mProject.Instruments.Add(instrument);
+            IDataSourceDefinition source = mProject.DataSources.Create();
+            source.InstrumentDefinition = instrument;
+            source.TimeframeDefinition = timeframe;
+            source.PriceType = PriceTypes.Bid;
+            source.StreamType = DataSourceStreamTypes.Close;
+            mProject.DataSources.Add(source);
+            IIndicatorDefinition mva = mProject.Indicators.Create();
+            mva.Name = "Mva";
+            mva.PlatformIndicatorConfiguration = mva.CreatePlatformIndicatorConfiguration(
+                mWizard.AvailablePlatforms.GetByID(mProject.TargetPlatformID).AvailableIndicators.GetByID("MVA"));
+            Assert.IsTrue(mProject.Indicators.Add(mva));
+            INumericalOrLogicalFormula formula = NewFormula();
+
+            // The indicator is called (a function term); a parameter used twice is one dependency.
+            Assert.IsTrue(formula.TryParse("Mva(" + source.Name + ".close) > LotsMax * LotsMax"), string.Join("; ", mErrors.Select(e => e.Description)));
+
+            CollectionAssert.AreEqual(new[] { source.Name, "LotsMax", "Mva" }, DependencyNames(formula));
+            Assert.AreEqual(EntityTypes.Indicator, formula.Dependencies.GetByModelEntityID(mva.ID).EntityType);
+            Assert.AreEqual(EntityTypes.DataSource, formula.Dependencies.GetByModelEntityName(source.Name).EntityType);
+        }
+
+        [Test]
+        public void RenameRewritesWholeNamesOnly()
+        {
+            INumericalOrLogicalFormula formula = NewFormula();
+            Assert.IsTrue(formula.TryParse("Lots + LotsMax * Lots"));
+
+            mProject.CustomParameters.GetByName("Lots").Name = "Size";
+
+            Assert.AreEqual("Size + LotsMax * Size", formula.AsString());
+            Assert.IsTrue(formula.IsValid);
+            CollectionAssert.AreEqual(new[] { "LotsMax", "Size" }, DependencyNames(formula));
+        }
+
+        [Test]
+        public void RemovingAUsedEntityMakesTheFormulaInvalid()
+        {
+            INumericalOrLogicalFormula formula = NewFormula();
+            Assert.IsTrue(formula.TryParse("LotsMax > 1"));
+
+            mProject.CustomParameters.Remove((ICustomParameter)mProject.CustomParameters.GetByName("LotsMax"));
+
+            Assert.IsFalse(formula.IsValid);
+            Assert.AreEqual("LotsMax", mErrors.Single().InvalidTerm);
+        }
+    }
+}

@@ -130,32 +130,15 @@ namespace Zalsatix.StrategyWizard.Tests
         [Test]
         public void DependenciesCoverParametersDataSourcesAndIndicatorCalls()
         {
-            foreach (IPlatformAdapter adapter in mWizard.AvailablePlatforms)
-                mProject.TargetPlatformID = adapter.PlatformAdapterID;
-            ITimeframeDefinition timeframe = mProject.Timeframes.Create();
-            timeframe.PlatformTimeframeID = "H1";
-            mProject.Timeframes.Add(timeframe);
-            IInstrumentDefinition instrument = mProject.Instruments.Create();
-            instrument.PlatformInstrumentID = "EUR/USD";
-            instrument.Name = "EURUSD";
-            mProject.Instruments.Add(instrument);
-            IDataSourceDefinition source = mProject.DataSources.Create();
-            source.InstrumentDefinition = instrument;
-            source.TimeframeDefinition = timeframe;
-            source.PriceType = PriceTypes.Bid;
-            source.StreamType = DataSourceStreamTypes.Close;
-            mProject.DataSources.Add(source);
-            IIndicatorDefinition mva = mProject.Indicators.Create();
-            mva.Name = "Mva";
-            mva.PlatformIndicatorConfiguration = mva.CreatePlatformIndicatorConfiguration(
-                mWizard.AvailablePlatforms.GetByID(mProject.TargetPlatformID).AvailableIndicators.GetByID("MVA"));
-            Assert.IsTrue(mProject.Indicators.Add(mva));
-            INumericalOrLogicalFormula formula = NewFormula();
+            IStrategyProject project = ProjectModelTests.NewFilledProject(mWizard);
+            IIndicatorDefinition mva = (IIndicatorDefinition)project.Indicators.GetByName("mva");
+            IDataSourceDefinition source = (IDataSourceDefinition)project.DataSources.GetByIndex(0);
+            INumericalOrLogicalFormula formula = Watch(FormulasConstructor.Instance.CreateNumericalOrLogicalFormula(project));
 
             // The indicator is called (a function term); a parameter used twice is one dependency.
-            Assert.IsTrue(formula.TryParse("Mva(" + source.Name + ".close) > LotsMax * LotsMax"), string.Join("; ", mErrors.Select(e => e.Description)));
+            Assert.IsTrue(formula.TryParse("mva(" + source.Name + ".close) > lots * lots"));
 
-            CollectionAssert.AreEqual(new[] { source.Name, "LotsMax", "Mva" }, DependencyNames(formula));
+            CollectionAssert.AreEqual(new[] { source.Name, "lots", "mva" }, DependencyNames(formula));
             Assert.AreEqual(EntityTypes.Indicator, formula.Dependencies.GetByModelEntityID(mva.ID).EntityType);
             Assert.AreEqual(EntityTypes.DataSource, formula.Dependencies.GetByModelEntityName(source.Name).EntityType);
         }

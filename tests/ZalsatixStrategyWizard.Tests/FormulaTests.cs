@@ -136,11 +136,25 @@ namespace Zalsatix.StrategyWizard.Tests
             INumericalOrLogicalFormula formula = Watch(FormulasConstructor.Instance.CreateNumericalOrLogicalFormula(project));
 
             // The indicator is called (a function term); a parameter used twice is one dependency.
-            Assert.IsTrue(formula.TryParse("mva(" + source.Name + ".close) > lots * lots"));
+            Assert.IsTrue(formula.TryParse("mva(1) > lots * lots .and. core.crosses(" + source.Name + ".close, " + source.Name + ".open)"));
 
             CollectionAssert.AreEqual(new[] { source.Name, "lots", "mva" }, DependencyNames(formula));
             Assert.AreEqual(EntityTypes.Indicator, formula.Dependencies.GetByModelEntityID(mva.ID).EntityType);
             Assert.AreEqual(EntityTypes.DataSource, formula.Dependencies.GetByModelEntityName(source.Name).EntityType);
+        }
+
+        [Test]
+        public void BarOffsetIsANumberLiteral()
+        {
+            IStrategyProject project = ProjectModelTests.NewFilledProject(mWizard);
+            string sClose = project.DataSources.GetByIndex(0).Name + ".close";
+            INumericalOrLogicalFormula formula = Watch(FormulasConstructor.Instance.CreateNumericalOrLogicalFormula(project));
+
+            // The form the formula dialog inserts, "source( n )", and a platform function's Period argument.
+            Assert.IsTrue(formula.TryParse(sClose + "( 1 ) > mva(0)"));
+            Assert.IsTrue(formula.TryParse("core.crossesOver(" + sClose + ", mva, 2)"));
+            Assert.AreEqual(PlatformValueTypes.Period, ((IASTNodeWithLeaves)formula.AbstractSyntaxTree.First).Leaves.Last.SyntaxEntity.ResultType);
+            Assert.IsFalse(formula.TryParse(sClose + "(1.5) > 1"));
         }
 
         [Test]

@@ -502,8 +502,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
     /// <summary>
     /// An indicator without a configuration or a platform indicator gets no entries at all. With
     /// zero or one output stream, it gets its own name. With more, each stream becomes
-    /// "Name.Stream". Every name gets two entries: a call taking a DataSource and returning Double,
-    /// and a DoubleArray reference. For example, an indicator Ind with streams A and B yields Ind.A
+    /// "Name.Stream". Every name gets two entries: a call taking a Period (bars back) and returning
+    /// Double, and a Stream reference. For example, an indicator Ind with streams A and B yields Ind.A
     /// and Ind.B, four entries in total.
     /// </summary>
     private ISyntaxEntities CreateFromIndicator(IIndicatorDefinition def)
@@ -514,7 +514,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
       {
         if (def.PlatformIndicatorConfiguration.Indicator.OutputStreams.Count < 2)
         {
-          SyntaxEntity entity = new SyntaxEntity(def.Name, SyntaxEntityTypes.Function, PlatformValueTypes.Double, 5, PlatformValueTypes.Stream);
+          SyntaxEntity entity = new SyntaxEntity(def.Name, SyntaxEntityTypes.Function, PlatformValueTypes.Double, 5, PlatformValueTypes.Period);
           entity.AssociatedEntity = def;
           entityList.Add(entity);
 
@@ -527,7 +527,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
           foreach (IPlatformIndicatorOutputStream stream in def.PlatformIndicatorConfiguration.Indicator.OutputStreams)
           {
             string functionName = string.Format("{0}.{1}", def.Name, stream.Name);
-            SyntaxEntity entity = new SyntaxEntity(functionName, SyntaxEntityTypes.Function, PlatformValueTypes.Double, 5, PlatformValueTypes.Stream);
+            SyntaxEntity entity = new SyntaxEntity(functionName, SyntaxEntityTypes.Function, PlatformValueTypes.Double, 5, PlatformValueTypes.Period);
             entity.AssociatedEntity = def;
             entityList.Add(entity);
 
@@ -566,7 +566,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
       SyntaxEntities entityList = new SyntaxEntities();
       foreach (string funcModificator in funcModificators)
       {
-        SyntaxEntity entity = new SyntaxEntity(def.Name + funcModificator, SyntaxEntityTypes.Function, PlatformValueTypes.Double, 5, PlatformValueTypes.Stream);
+        SyntaxEntity entity = new SyntaxEntity(def.Name + funcModificator, SyntaxEntityTypes.Function, PlatformValueTypes.Double, 5, PlatformValueTypes.Period);
         entity.AssociatedEntity = def;
         entityList.Add(entity);
 

@@ -265,7 +265,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 
 		/// <summary>
 		/// Same widening and narrowing as constants, but values get no dictionary lookup. So a
-		/// non-numeric value has exactly one reading.
+		/// non-numeric value has exactly one reading. An Integer value may also be read as a
+		/// Period (a number of bars back).
 		/// </summary>
 		private IEnumerable<IASTNode> SelectValueNode(IASTValueNode astNode)
 		{
@@ -304,6 +305,14 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 				lList.Add(new ASTValueNode(
 					new SyntaxEntity(
 						astNode.SyntaxEntity.Name, astNode.SyntaxEntity.Type, PlatformValueTypes.Double,
+						astNode.SyntaxEntity.Priority, ((SyntaxEntity)astNode.SyntaxEntity).AssociatedEntity),
+					astNode.Name));
+			}
+			if (astNode.SyntaxEntity.ResultType == PlatformValueTypes.Integer)
+			{
+				lList.Add(new ASTValueNode(
+					new SyntaxEntity(
+						astNode.SyntaxEntity.Name, astNode.SyntaxEntity.Type, PlatformValueTypes.Period,
 						astNode.SyntaxEntity.Priority, ((SyntaxEntity)astNode.SyntaxEntity).AssociatedEntity),
 					astNode.Name));
 			}

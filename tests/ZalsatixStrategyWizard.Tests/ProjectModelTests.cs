@@ -103,8 +103,8 @@ namespace Zalsatix.StrategyWizard.Tests
             IClosePositionAction close = (IClosePositionAction)AddAction(entry, ActionTypes.ClosePosition);
             close.Instrument = ins;
             close.OrderSide = OrderSides.Sell;
-            IPlaySoundAction sound = (IPlaySoundAction)AddAction(entry, ActionTypes.PlaySoundSignal);
-            sound.SoundFileOption = SoundFileOptions.SelectedByUserForActivationPoint;
+            IPlaySoundAction play = (IPlaySoundAction)AddAction(entry, ActionTypes.PlaySoundSignal);
+            play.SoundFileOption = SoundFileOptions.SelectedByUserForActivationPoint;
             ISendEmailAction mail = (ISendEmailAction)AddAction(entry, ActionTypes.SendEmailMessage);
             mail.Subject = "Signal";
             mail.Message = "Level crossed";

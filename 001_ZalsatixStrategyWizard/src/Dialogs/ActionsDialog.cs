@@ -16,6 +16,10 @@ namespace Zalsatix.StrategyWizard.Dialogs
         private IStrategyProject mProject;
         private IActivationPointDefinition mDef;
         private List<IAction> mDraftActions;
+        /// <summary>
+        /// The original action each copy was made from; new drafts have no entry.
+        /// </summary>
+        private Dictionary<IAction, IAction> mOriginals = new Dictionary<IAction, IAction>();
 
         /// <summary>
         /// The definition is assigned before CreateActionsCopy, which reads mDef.Actions. The
@@ -39,6 +43,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
             // OK starts disabled if any copied action already shows errors in the view.
             btnOK.Enabled = !mView.HasErrors();
             mView.OnItemChangesRequired += mView_OnItemChangesRequired;    
+            mView.OnItemHasInvalidData += mView_OnItemHasInvalidData;
         }
 
         /// <summary>
@@ -90,7 +95,15 @@ namespace Zalsatix.StrategyWizard.Dialogs
         }
 
         /// <summary>
-        /// Applies the draft to the definition in three passes: originals matched by Name are
+        /// A row that rejected an edit keeps OK disabled.
+        /// </summary>
+        private void mView_OnItemHasInvalidData(object sender, EventArgs e)
+        {
+            btnOK.Enabled = !mView.HasErrors();
+        }
+
+        /// <summary>
+        /// Applies the draft to the definition in three passes: originals matched to their copy are
         /// updated in place, unmatched originals are deleted, and drafts left unmatched are added.
         /// For example, with originals A and B and drafts A (edited) and C, A is updated, B is
         /// deleted and C is added.
@@ -99,17 +112,16 @@ namespace Zalsatix.StrategyWizard.Dialogs
         {
             List<IAction> deleteActions = new List<IAction>();
             bool needToAdd;
-            // Matching is by Name only. A draft renamed from B to B2 therefore replaces original B
-            // with a new object. With duplicate names, each original takes the first remaining
-            // draft with that name.
+            // Each original is matched to the copy made from it. The names are not compared:
+            // the model keeps names unique, so a copy cannot carry its original's name.
             foreach ( IAction origAction in mDef.Actions)
             {
-                // Set when a draft with the same name is found. An original left without a match
+                // Set when the original's copy is found. An original left without a match
                 // goes to deleteActions.
                 needToAdd = false;
                 foreach (IAction draftAction in mDraftActions)
                 {
-                    if (origAction.Name.Equals(draftAction.Name))
+                    if (mOriginals.ContainsKey(draftAction) && mOriginals[draftAction] == origAction)
                     {
                         needToAdd = true;
                         if (DoesActionsDiffer(origAction, draftAction))
@@ -132,9 +144,13 @@ namespace Zalsatix.StrategyWizard.Dialogs
                 mDef.Actions.Remove(action);
             }
 
+            // Each new action is created just before it is added, so the name the model generates
+            // for it is unique among the actions already added.
             foreach (IAction action in mDraftActions)
             {
-                mDef.Actions.Add(action);
+                IAction newAction = mDef.Actions.Create(action.Type);
+                CopyAction(action, newAction);
+                mDef.Actions.Add(newAction);
             }
             DialogResult = DialogResult.OK;
             Close();
@@ -228,7 +244,10 @@ namespace Zalsatix.StrategyWizard.Dialogs
                     CopyPlaySoundAction((IPlaySoundAction)action, (IPlaySoundAction)copyAction);
                 }
                 if(copyAction != null)
+                {
                     result.Add(copyAction);
+                    mOriginals.Add(copyAction, action);
+                }
             }
             return result;
         }
@@ -293,7 +312,6 @@ namespace Zalsatix.StrategyWizard.Dialogs
         private void CopyCreateOrderAction(ICreateOrderAction source, ICreateOrderAction target)
         {
             target.Instrument = source.Instrument;
-            target.Name = source.Name;
             if (!(source is ICloseBuyAndOpenSell) &&
                 !(source is ICloseSellAndOpenBuy))
             {
@@ -342,19 +360,16 @@ namespace Zalsatix.StrategyWizard.Dialogs
             target.AllowUserToStop = source.AllowUserToStop;
             target.Instrument = source.Instrument;
             target.Message = source.Message;
-            target.Name = source.Name;
         }
 
         private void CopySendEmailAction(ISendEmailAction source, ISendEmailAction target)
         {
             target.Message = source.Message;
-            target.Name = source.Name;
             target.Subject = source.Subject;
         }
 
         private void CopyPlaySoundAction(IPlaySoundAction source, IPlaySoundAction target)
         {
-            target.Name = source.Name;
             target.SoundFileOption = source.SoundFileOption;
         }
 
@@ -367,10 +382,6 @@ namespace Zalsatix.StrategyWizard.Dialogs
                 return true;
             }
             if (action2.Instrument != action1.Instrument)
-            {
-                return true;
-            }
-            if (action2.Name != action1.Name)
             {
                 return true;
             }
@@ -473,10 +484,6 @@ namespace Zalsatix.StrategyWizard.Dialogs
             {
                 return true;
             }
-            if (action2.Name != action1.Name)
-            {
-                return true;
-            }
             return false;
         }
 
@@ -490,20 +497,12 @@ namespace Zalsatix.StrategyWizard.Dialogs
             {
                 return true;
             }
-            if (action2.Name != action1.Name)
-            {
-                return true;
-            }
             return false;
         }
 
         private bool DoesPlaySoundActionsDiffer(IPlaySoundAction action1, IPlaySoundAction action2)
         {
             if (action2.SoundFileOption != action1.SoundFileOption)
-            {
-                return true;
-            }
-            if (action2.Name != action1.Name)
             {
                 return true;
             }

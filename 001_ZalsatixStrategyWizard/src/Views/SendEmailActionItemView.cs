@@ -173,6 +173,10 @@ namespace Zalsatix.StrategyWizard.Views
                         OnItemDataChanged(this, EventArgs.Empty);
                     }
                 }
+                else if (OnInvalidData != null)
+                {
+                    OnInvalidData(this, EventArgs.Empty);
+                }
             }
             catch (Exception ex)
             {
@@ -193,6 +197,10 @@ namespace Zalsatix.StrategyWizard.Views
                     {
                         OnItemDataChanged(this, EventArgs.Empty);
                     }
+                }
+                else if (OnInvalidData != null)
+                {
+                    OnInvalidData(this, EventArgs.Empty);
                 }
             }
             catch (Exception ex)

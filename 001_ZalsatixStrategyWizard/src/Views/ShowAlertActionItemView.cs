@@ -275,6 +275,10 @@ namespace Zalsatix.StrategyWizard.Views
                 else
                 {
                     CommonUtils.SetErrorProvider(errProvider, txtMessage, Resources.ERR_EMPTY);
+                    if (OnInvalidData != null)
+                    {
+                        OnInvalidData(this, EventArgs.Empty);
+                    }
                 }
             }
             catch (Exception ex)

@@ -62,6 +62,7 @@ namespace Zalsatix.StrategyWizard.Tests
             StringAssert.Contains(sNameLine, sScript);
             StringAssert.Contains(sActionCall, sScript);
             StringAssert.Contains("Fast = core.indicators:create(\"MVA\", EURUSD_H1.close, Fast_N, ", sScript);
+            StringAssert.Contains("EURUSD_H1.close[getClosedPeriod(EURUSD_H1.close, EURUSD_H1.close:size() - 1 - 2)] > Fast.DATA[", sScript);
             StringAssert.DoesNotContain("{$", sScript);
             // One Info per entity: general data, 2 timeframes, 2 instruments, 2 data sources, a
             // parameter, an indicator, an expression and 2 activation points.
@@ -135,7 +136,7 @@ namespace Zalsatix.StrategyWizard.Tests
             IExpressionDefinition up = project.Expressions.Create();
             up.Name = "Up";
             up.CalculationTimeframe = h1;
-            Assert.IsTrue(up.Formula.TryParse("core.crossesOver(EURUSD_H1.close, Fast) .and. Lots > 0"), "core.crossesOver(EURUSD_H1.close, Fast) .and. Lots > 0");
+            Assert.IsTrue(up.Formula.TryParse("core.crossesOver(EURUSD_H1.close, Fast, 1) .and. EURUSD_H1.close(2) > Fast(0) .and. Lots > 0"), "core.crossesOver(EURUSD_H1.close, Fast) .and. Lots > 0");
             Assert.IsTrue(project.Expressions.Add(up), "add 7");
 
             AddActivationPoint(project, "Enter", "Up", h1, eurusd,

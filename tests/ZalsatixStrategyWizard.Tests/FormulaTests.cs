@@ -45,9 +45,9 @@ namespace Zalsatix.StrategyWizard.Tests
             return formula;
         }
 
-        private INumericalOrLogicalFormula NewFormula()
+        private INumericalOrLogicalFormula NewFormula(IStrategyProject project = null)
         {
-            return Watch(FormulasConstructor.Instance.CreateNumericalOrLogicalFormula(mProject));
+            return Watch(FormulasConstructor.Instance.CreateNumericalOrLogicalFormula(project ?? mProject));
         }
 
         private static string[] DependencyNames(IFormula formula)
@@ -133,7 +133,7 @@ namespace Zalsatix.StrategyWizard.Tests
             IStrategyProject project = ProjectModelTests.NewFilledProject(mWizard);
             IIndicatorDefinition mva = (IIndicatorDefinition)project.Indicators.GetByName("mva");
             IDataSourceDefinition source = (IDataSourceDefinition)project.DataSources.GetByIndex(0);
-            INumericalOrLogicalFormula formula = Watch(FormulasConstructor.Instance.CreateNumericalOrLogicalFormula(project));
+            INumericalOrLogicalFormula formula = NewFormula(project);
 
             // The indicator is called (a function term); a parameter used twice is one dependency.
             Assert.IsTrue(formula.TryParse("mva(1) > lots * lots .and. core.crosses(" + source.Name + ".close, " + source.Name + ".open)"));
@@ -148,13 +148,39 @@ namespace Zalsatix.StrategyWizard.Tests
         {
             IStrategyProject project = ProjectModelTests.NewFilledProject(mWizard);
             string sClose = project.DataSources.GetByIndex(0).Name + ".close";
-            INumericalOrLogicalFormula formula = Watch(FormulasConstructor.Instance.CreateNumericalOrLogicalFormula(project));
+            INumericalOrLogicalFormula formula = NewFormula(project);
 
             // The form the formula dialog inserts, "source( n )", and a platform function's Period argument.
             Assert.IsTrue(formula.TryParse(sClose + "( 1 ) > mva(0)"));
             Assert.IsTrue(formula.TryParse("core.crossesOver(" + sClose + ", mva, 2)"));
             Assert.AreEqual(PlatformValueTypes.Period, ((IASTNodeWithLeaves)formula.AbstractSyntaxTree.First).Leaves.Last.SyntaxEntity.ResultType);
             Assert.IsFalse(formula.TryParse(sClose + "(1.5) > 1"));
+        }
+
+        [Test]
+        public void TickSourceHasItsBareNameAndOthersTheirBarFields()
+        {
+            IStrategyProject project = ProjectModelTests.NewFilledProject(mWizard);
+            ITimeframeDefinition ticks = project.Timeframes.Create();
+            ticks.PlatformTimeframeID = "t1";
+            project.Timeframes.Add(ticks);
+            ITimeframeDefinition chosen = project.Timeframes.Create();
+            chosen.IsTickTimeframeSelectAllowed = true;
+            chosen.PlatformTimeframeID = project.Timeframes.SELECTED_BY_USER_TIMEFRAME_ID;
+            project.Timeframes.Add(chosen);
+            foreach (ITimeframeDefinition timeframe in new[] { ticks, chosen })
+            {
+                IDataSourceDefinition source = project.DataSources.Create();
+                source.InstrumentDefinition = (IInstrumentDefinition)project.Instruments.GetByIndex(0);
+                source.TimeframeDefinition = timeframe;
+                project.DataSources.Add(source);
+            }
+            string sTick = project.DataSources.GetByIndex(1).Name, sChosen = project.DataSources.GetByIndex(2).Name;
+            INumericalOrLogicalFormula formula = NewFormula(project);
+
+            Assert.AreEqual(CalculatedDatasourceKinds.Tick, ((IDataSourceDefinition)project.DataSources.GetByIndex(1)).CalculateKind());
+            Assert.IsTrue(formula.TryParse(sTick + "(0) > " + sChosen + ".median(1)"));
+            Assert.IsFalse(formula.TryParse(sTick + ".close(0) > 1"));
         }
 
         [Test]

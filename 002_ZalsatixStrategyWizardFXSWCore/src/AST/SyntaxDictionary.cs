@@ -552,13 +552,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
     }
 
     /// <summary>
-    /// A source whose calculated kind is known gets one name per bar suffix: 8 names and 16
-    /// entries. Otherwise it gets only its bare name: 2 entries.
+    /// A source that may give bars (bar, undetermined or not yet set) gets one name per bar suffix:
+    /// 8 names and 16 entries. A tick source gets only its bare name: 2 entries.
     /// </summary>
     private ISyntaxEntities CreateFromDatasource(IDataSourceDefinition def)
     {
       string[] funcModificators;
-      if (def.CalculateKind() != CalculatedDatasourceKinds.Undeterminate)
+      if (def.CalculateKind() != CalculatedDatasourceKinds.Tick)
         funcModificators = msBarFuncModificators;
       else
         funcModificators = new string[] { String.Empty };

@@ -88,6 +88,19 @@ namespace Zalsatix.StrategyWizard.Tests
             Assert.AreEqual("(1+2", formula.AsString());
         }
 
+        [Test]
+        public void ErrorIsReportedOnlyByTheFormulaThatHasIt()
+        {
+            INumericalOrLogicalFormula other = NewFormula();
+            INumericalOrLogicalFormula formula = FormulasConstructor.Instance.CreateNumericalOrLogicalFormula(mProject);
+            Assert.IsTrue(other.TryParse("Lots > 1"));
+
+            Assert.IsFalse(formula.TryParse("Lots >"));
+
+            Assert.IsEmpty(mErrors);
+            Assert.IsTrue(other.IsValid);
+        }
+
         [TestCase("1 + (3 2)", 7, "2", Description = "two operands side by side")]
         [TestCase("Lots + Nothing", 7, "Nothing", Description = "unknown name")]
         [TestCase("Lots .and. 1 > 2", 5, ".and.", Description = "operand types no overload takes")]

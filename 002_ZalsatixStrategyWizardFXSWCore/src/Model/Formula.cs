@@ -40,7 +40,6 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
             mParser = GetParser();
 
-            mParser.ASTParsingError += new EventHandler<ASTParsingErrorEventArgs>(Formula_ASTParsingError);
             // The formula subscribes to the project's shared dictionary; Dispose does not detach
             // this handler, so the dictionary keeps referring to the formula.
             mProject.SyntaxDictionary.Changed += new EventHandler <DictionaryChangedEventaArgs>(SyntaxDictionary_Changed);
@@ -111,7 +110,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             // The text is stored before parsing, so AsString returns the last attempted text even
             // when parsing fails and the previous tree is kept.
             mAsString = sFormulaAsText;
+            // The parser is the project's, shared by all its formulas: this formula hears its
+            // errors only while it parses its own text.
+            mParser.ASTParsingError += new EventHandler<ASTParsingErrorEventArgs>(Formula_ASTParsingError);
             IAbstractSyntaxTree ast  = mParser.Parse(sFormulaAsText);
+            mParser.ASTParsingError -= Formula_ASTParsingError;
 
             if (ast != null)
             {

@@ -103,6 +103,7 @@ namespace Zalsatix.StrategyWizard.Tests
 
         [TestCase("1 + (3 2)", 7, "2", Description = "two operands side by side")]
         [TestCase("Lots + Nothing", 7, "Nothing", Description = "unknown name")]
+        [TestCase("Lots +# 2", 6, "#", Description = "a character no term has")]
         [TestCase("Lots .and. 1 > 2", 5, ".and.", Description = "operand types no overload takes")]
         [TestCase("", 0, "", Description = "empty text")]
         public void ErrorIsReportedAtTheOffendingTerm(string sText, int iPosition, string sTerm)

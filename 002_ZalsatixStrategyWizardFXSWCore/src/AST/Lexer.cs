@@ -367,9 +367,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 						{
 							re.ResetRunningExpected();
 							// characters valid in entity names build up a literal; any other
-							// unmatched char ends it
+							// unmatched char ends it, and only white space may stand alone
 							if (IsWordChar(c))
 								sb.Append(c);
+							else if (sb.Length == 0 && !Char.IsWhiteSpace(c))
+								throw new LexerException(String.Format(Resources.ERR_LEXER_INVALID_CHARACTER, iGlobalSourceShift + i), iGlobalSourceShift + i, 1);
 							else
 							{
 								if (sb.Length > 0)

@@ -30,13 +30,12 @@ namespace Zalsatix.StrategyWizard.Tests
             mErrors = new List<FormulaParsingErrorEventArgs>();
         }
 
-        private ICustomParameter AddParameter(string sName, PlatformValueTypes type)
+        private void AddParameter(string sName, PlatformValueTypes type)
         {
             ICustomParameter parameter = mProject.CustomParameters.Create();
             parameter.Name = sName;
             parameter.ValueType = type;
             Assert.IsTrue(mProject.CustomParameters.Add(parameter));
-            return parameter;
         }
 
         private T Watch<T>(T formula) where T : IFormula

@@ -236,6 +236,24 @@ namespace Zalsatix.StrategyWizard.Views
             }
         }
 
+        /// <summary>
+        /// Mono does not always take the typed text when the box is left or Enter is pressed (its
+        /// edit flag can stay cleared after a value is shown), so the text is taken here.
+        /// </summary>
+        private void Number_Leave(object sender, EventArgs e)
+        {
+            NumericUpDown nud = (NumericUpDown)sender;
+            decimal typed;
+            if (decimal.TryParse(nud.Text, out typed) && typed != nud.Value)
+                nud.Value = Math.Max(nud.Minimum, Math.Min(nud.Maximum, typed));
+        }
+
+        private void Number_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+                Number_Leave(sender, e);
+        }
+
         private void CustomParameterEditableListItemView_Click(object sender, EventArgs e)
         {
             if (OnSelectRequired != null)
@@ -253,8 +271,10 @@ namespace Zalsatix.StrategyWizard.Views
             nud.Minimum = -msLimit;
             nud.Maximum = msLimit;
             nud.Location = new Point(left, 6);
-            nud.Size = new Size(90, 20);
+            nud.Size = new Size(72, 20);
             nud.ValueChanged += handler;
+            nud.Leave += new EventHandler(this.Number_Leave);
+            nud.KeyDown += new KeyEventHandler(this.Number_KeyDown);
             return nud;
         }
 
@@ -264,7 +284,7 @@ namespace Zalsatix.StrategyWizard.Views
             chk.Name = name;
             chk.Text = text;
             chk.Location = new Point(left, 6);
-            chk.Size = new Size(50, 21);
+            chk.Size = new Size(46, 21);
             chk.CheckedChanged += handler;
             return chk;
         }
@@ -276,14 +296,14 @@ namespace Zalsatix.StrategyWizard.Views
             this.txtName = new TextBox();
             this.txtName.Name = "txtName";
             this.txtName.Location = new Point(8, 6);
-            this.txtName.Size = new Size(130, 20);
+            this.txtName.Size = new Size(95, 20);
             this.txtName.TextChanged += new EventHandler(this.txtName_TextChanged);
 
             this.cmbType = new ComboBox();
             this.cmbType.Name = "cmbType";
             this.cmbType.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.cmbType.Location = new Point(146, 6);
-            this.cmbType.Size = new Size(80, 21);
+            this.cmbType.Location = new Point(110, 6);
+            this.cmbType.Size = new Size(70, 21);
             this.cmbType.Items.Add(new ComboItem(PlatformValueTypes.Double, PlatformValueTypes.Double.ToString()));
             this.cmbType.Items.Add(new ComboItem(PlatformValueTypes.Integer, PlatformValueTypes.Integer.ToString()));
             this.cmbType.SelectedIndexChanged += new EventHandler(this.cmbType_SelectedIndexChanged);
@@ -291,14 +311,14 @@ namespace Zalsatix.StrategyWizard.Views
             this.lblDefault = new Label();
             this.lblDefault.Name = "lblDefault";
             this.lblDefault.Text = "Default";
-            this.lblDefault.Location = new Point(234, 9);
-            this.lblDefault.Size = new Size(50, 18);
+            this.lblDefault.Location = new Point(186, 9);
+            this.lblDefault.Size = new Size(46, 18);
 
-            this.nudDefault = CreateNumber("nudDefault", 286, new EventHandler(this.nudDefault_ValueChanged));
-            this.chkMin = CreateCheck("chkMin", "Min", 384, new EventHandler(this.chkMin_CheckedChanged));
-            this.nudMin = CreateNumber("nudMin", 434, new EventHandler(this.nudMin_ValueChanged));
-            this.chkMax = CreateCheck("chkMax", "Max", 532, new EventHandler(this.chkMax_CheckedChanged));
-            this.nudMax = CreateNumber("nudMax", 582, new EventHandler(this.nudMax_ValueChanged));
+            this.nudDefault = CreateNumber("nudDefault", 232, new EventHandler(this.nudDefault_ValueChanged));
+            this.chkMin = CreateCheck("chkMin", "Min", 312, new EventHandler(this.chkMin_CheckedChanged));
+            this.nudMin = CreateNumber("nudMin", 358, new EventHandler(this.nudMin_ValueChanged));
+            this.chkMax = CreateCheck("chkMax", "Max", 438, new EventHandler(this.chkMax_CheckedChanged));
+            this.nudMax = CreateNumber("nudMax", 486, new EventHandler(this.nudMax_ValueChanged));
 
             this.errProvider = new ErrorProvider();
             this.errProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
@@ -307,8 +327,8 @@ namespace Zalsatix.StrategyWizard.Views
             this.Controls.AddRange(new Control[] {
                 this.txtName, this.cmbType, this.lblDefault, this.nudDefault, this.chkMin, this.nudMin, this.chkMax, this.nudMax });
             this.Name = "CustomParameterEditableListItemView";
-            this.Size = new Size(680, 33);
-            this.MinimumSize = new Size(680, 33);
+            this.Size = new Size(565, 33);
+            this.MinimumSize = new Size(565, 33);
             this.Click += new EventHandler(this.CustomParameterEditableListItemView_Click);
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -203,7 +203,7 @@ namespace Zalsatix.StrategyWizard.Tests
         }
 
         [Test]
-        public void DataSources_OpenedProjectIsValidUnvisited_AndRowsFollowTheInstruments()
+        public void DataSources_OpenedProjectIsValidUnvisited_RowsFollowTheInstruments_AndRemovingAUsedOneAsks()
         {
             SetPlatform();
             IInstrumentDefinition instrument = AddInstrument();
@@ -224,12 +224,20 @@ namespace Zalsatix.StrategyWizard.Tests
             Find<Button>(view, "btnAdd").PerformClick();
             Assert.AreEqual(2, mProject.DataSources.Count);
             Assert.AreEqual(1, mDataChanges);
+            IDataSourceDefinition added = (IDataSourceDefinition)mProject.DataSources.GetByIndex(1);
             FindAll<ComboBox>(view, "cmbInstrumentDef")[1].SelectedItem = second;
-            Assert.AreSame(second, ((IDataSourceDefinition)mProject.DataSources.GetByIndex(1)).InstrumentDefinition);
+            Assert.AreSame(second, added.InstrumentDefinition);
+
+            // Removing a data source that an indicator uses asks first.
+            IIndicatorDefinition indicator = mProject.Indicators.Create();
+            indicator.Datasource = added;
+            mProject.Indicators.Add(indicator);
+            AnswerNextDialog(false, () => Find<Button>(view, "btnRemove").PerformClick());
+            Assert.AreEqual(2, mProject.DataSources.Count);
         }
 
         [Test]
-        public void CustomParameters_EditValues_AndADefaultPastTheMaxGoesBack()
+        public void CustomParameters_EditValues_ADefaultPastTheMaxGoesBack_AndRemovingAUsedOneAsks()
         {
             CustomParametersStepView view = new CustomParametersStepView(mProject, mProject.CustomParameters);
             CustomParametersStepController step = new CustomParametersStepController(mProject, view, "c", "Parameters", mPlacement);
@@ -250,7 +258,13 @@ namespace Zalsatix.StrategyWizard.Tests
             Assert.AreEqual(8, Find<NumericUpDown>(view, "nudDefault").Value);
             Assert.IsTrue(step.IsValid());
 
-            Find<Button>(view, "btnRemove").PerformClick();
+            // Removing a parameter that an expression uses asks first.
+            IExpressionDefinition expression = mProject.Expressions.Create();
+            mProject.Expressions.Add(expression);
+            Assert.IsTrue(expression.Formula.TryParse(def.Name + " * 2"));
+            AnswerNextDialog(false, () => Find<Button>(view, "btnRemove").PerformClick());
+            Assert.AreEqual(1, mProject.CustomParameters.Count);
+            AnswerNextDialog(true, () => Find<Button>(view, "btnRemove").PerformClick());
             Assert.AreEqual(0, mProject.CustomParameters.Count);
         }
     }

@@ -326,6 +326,7 @@ namespace Zalsatix.StrategyWizard.Tests
             List<string> seen = new List<string>();
             Form last = null;
             int start = Environment.TickCount;
+            bool timedOut = false;
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer())
             {
                 timer.Interval = 100;
@@ -333,6 +334,7 @@ namespace Zalsatix.StrategyWizard.Tests
                 {
                     if (Environment.TickCount - start > 30000)
                     {
+                        timedOut = true;
                         foreach (Form open in Application.OpenForms.Cast<Form>().Reverse().ToList())
                             open.Dispose();
                         return;
@@ -350,6 +352,7 @@ namespace Zalsatix.StrategyWizard.Tests
                 timer.Start();
                 action();
             }
+            Assert.That(timedOut, Is.False, "a window was left open");
             Assert.That(pending, Is.Empty, "windows that did not open: " + pending.Count);
             return seen;
         }

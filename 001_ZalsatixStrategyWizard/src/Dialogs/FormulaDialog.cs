@@ -272,7 +272,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
                 var dataSource = item;
                 // Calculated data sources are looked up through the names generated for their bar
                 // streams. Simple ones are looked up by their own name.
-                if (dataSource.CalculateKind() != CalculatedDatasourceKinds.Undeterminate)
+                if (dataSource.CalculateKind() != CalculatedDatasourceKinds.Tick)
                 {
                     lvItem.Tag = GetTermsListForBarStream(item.Name, SyntaxEntityTypes.Function);
                 }
@@ -548,7 +548,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
                             var dataSource = (IDataSourceDefinition)entity.AssociatedEntity;
                             // Calculated sources show the type selector without the base-value
                             // choice.
-                            skipBaseValue = dataSource.CalculateKind() != CalculatedDatasourceKinds.Undeterminate;
+                            skipBaseValue = dataSource.CalculateKind() != CalculatedDatasourceKinds.Tick;
                             DataTypeSelectorDialog dlg = new DataTypeSelectorDialog(skipBaseValue);
                             if (dlg.ShowDialog() == DialogResult.OK)
                             {

@@ -290,6 +290,9 @@ namespace Zalsatix.StrategyWizard.Dialogs
 				cmbDataSourceUsage.SelectedItem = msSourceValueTypes.GetByValue(mConf.DatasourceValueType);
 
 				mInInitialization = false;
+				// A stored usage the source no longer offers is replaced by the one shown.
+				if (cmbDataSourceUsage.SelectedItem != null)
+					mConf.DatasourceValueType = ((SourceValueTypesItem)cmbDataSourceUsage.SelectedItem).Value;
             }
 
 			ValidateIndicator(mDef.PlatformIndicatorConfiguration);
@@ -329,7 +332,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
 			// source is offered only Tick. A bar-only source, or a tick-and-bar source with any
 			// other indicator, is offered the eight bar fields.
 			CalculatedDatasourceKinds dataSourceKind = mDef.Datasource.CalculateKind();
-			if (dataSourceKind == CalculatedDatasourceKinds.Undeterminate)
+			if (dataSourceKind == CalculatedDatasourceKinds.Bar)
             {
 				if( mConf.Indicator.RequiredSourceType == RequiredSourceTypes.Bar)
 				{
@@ -344,7 +347,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
 			{
 				srcFilter = msFilterTickOnlyValues;
 			}
-			else if (dataSourceKind == CalculatedDatasourceKinds.Bar)
+			else if (dataSourceKind == CalculatedDatasourceKinds.Undeterminate)
 			{
 				srcFilter = msFilterBarSourceValues;
 			}
@@ -540,7 +543,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
 							foreach (IPlatformIndicator i in a.AvailableIndicators)
 							{
 								// Bars-only indicators are offered only for a tick-and-bar source.
-								if (kind == CalculatedDatasourceKinds.Tick || kind == CalculatedDatasourceKinds.Bar)
+								if (kind == CalculatedDatasourceKinds.Tick || kind == CalculatedDatasourceKinds.Undeterminate)
 								{
 									if (i.RequiredSourceType == RequiredSourceTypes.Bar)
 									{

@@ -17,6 +17,10 @@ namespace Zalsatix.StrategyWizard.Dialogs
         private TextBox txtDescription;
         private Button btnOK;
         private Button btnCancel;
+        /// <summary>
+        /// Indicator of the node selected last (kept, since the tree may drop its selection once hidden)
+        /// </summary>
+        private IPlatformIndicator mSelectedIndicator;
 
         /// <summary>
         /// Creates the dialog for the indicators that may be chosen
@@ -36,9 +40,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
         {
             get
             {
-                if (tvwIndicators.SelectedNode != null)
-                    return tvwIndicators.SelectedNode.Tag as IPlatformIndicator;
-                return null;
+                return mSelectedIndicator;
             }
             set
             {
@@ -49,12 +51,14 @@ namespace Zalsatix.StrategyWizard.Dialogs
                         if (value != null && ((IPlatformIndicator)node.Tag).ID == value.ID)
                         {
                             tvwIndicators.SelectedNode = node;
+                            mSelectedIndicator = value;
                             node.EnsureVisible();
                             return;
                         }
                     }
                 }
                 tvwIndicators.SelectedNode = null;
+                mSelectedIndicator = null;
             }
         }
 
@@ -96,7 +100,8 @@ namespace Zalsatix.StrategyWizard.Dialogs
         {
             try
             {
-                IPlatformIndicator indicator = SelectedIndicator;
+                IPlatformIndicator indicator = e.Node != null ? e.Node.Tag as IPlatformIndicator : null;
+                mSelectedIndicator = indicator;
                 txtDescription.Text = indicator != null ? indicator.Description : string.Empty;
                 RefreshButtonsState();
             }

@@ -54,11 +54,11 @@ namespace Zalsatix.StrategyWizard.Dialogs
         }
 
         /// <summary>
-        /// Adds the streams of a data source: its bar fields, or its own name when its kind is undetermined
+        /// Adds the streams of a data source: its bar fields, or its own name for a tick source
         /// </summary>
         public void Add(IDataSourceDefinition dataSource)
         {
-            if (dataSource.CalculateKind() != CalculatedDatasourceKinds.Undeterminate)
+            if (dataSource.CalculateKind() != CalculatedDatasourceKinds.Tick)
                 lstStreams.Items.AddRange(CoreUtils.GetFuncNamesForBarStream(dataSource.Name));
             else
                 lstStreams.Items.Add(dataSource.Name);

@@ -222,6 +222,7 @@ namespace Zalsatix.StrategyWizard.Views
             this.panel1.ResumeLayout(false);
             this.panel1.PerformLayout();
             this.ResumeLayout(false);
+            this.PerformLayout();
         }
 
         #endregion

@@ -301,6 +301,7 @@ namespace Zalsatix.StrategyWizard.Views
             this.panel1.ResumeLayout(false);
             this.panel1.PerformLayout();
             this.ResumeLayout(false);
+            this.PerformLayout();
         }
 
         #endregion

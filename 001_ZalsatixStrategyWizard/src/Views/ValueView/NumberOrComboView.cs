@@ -40,15 +40,22 @@ namespace Zalsatix.StrategyWizard.Views.ValueView
             mErrorProvider = new ErrorProvider(mComponents);
 
             SuspendLayout();
+            Size = new Size(120, 21);
 
-            mNumber.Dock = DockStyle.Fill;
+            // The field and the list share the space left of the mode button.
+            mNumber.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            mNumber.Location = new Point(0, 0);
             mNumber.Name = "mNumber";
+            mNumber.Width = Width - 26;
             mNumber.ValueChanged += new EventHandler(mNumber_ValueChanged);
+            mNumber.Leave += new EventHandler(mNumber_Leave);
 
-            mCombo.Dock = DockStyle.Fill;
+            mCombo.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             mCombo.DropDownStyle = ComboBoxStyle.DropDownList;
+            mCombo.Location = new Point(0, 0);
             mCombo.Name = "mCombo";
             mCombo.Visible = false;
+            mCombo.Width = Width - 26;
             mCombo.SelectedIndexChanged += new EventHandler(mCombo_SelectedIndexChanged);
 
             mNumberModeItem = new ToolStripMenuItem(Resources.STR_SETUP_AS_NUMBER);
@@ -57,10 +64,13 @@ namespace Zalsatix.StrategyWizard.Views.ValueView
             mComboModeItem.Click += new EventHandler(mComboModeItem_Click);
             mModeMenu.Items.AddRange(new ToolStripItem[] { mNumberModeItem, mComboModeItem });
 
-            mModeButton.Dock = DockStyle.Right;
+            mModeButton.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right;
+            mModeButton.Location = new Point(Width - 24, 0);
             mModeButton.Name = "mModeButton";
+            mModeButton.Font = new Font(Font.FontFamily, 6.75f);
+            mModeButton.Padding = Padding.Empty;
+            mModeButton.Size = new Size(24, Height);
             mModeButton.Text = "...";
-            mModeButton.Width = 24;
             mModeButton.TabStop = false;
             mModeButton.Click += new EventHandler(mModeButton_Click);
 
@@ -70,7 +80,6 @@ namespace Zalsatix.StrategyWizard.Views.ValueView
             Controls.Add(mCombo);
             Controls.Add(mModeButton);
             Name = "NumberOrComboView";
-            Size = new Size(120, 21);
 
             ResumeLayout(false);
         }
@@ -206,6 +215,19 @@ namespace Zalsatix.StrategyWizard.Views.ValueView
         private void mNumber_ValueChanged(object sender, EventArgs e)
         {
             RaiseValueChanged();
+        }
+
+        /// <summary>
+        /// The number typed into the field is taken when the field is left, kept within Minimum
+        /// and Maximum; under Mono leaving the field does not do it by itself.
+        /// </summary>
+        private void mNumber_Leave(object sender, EventArgs e)
+        {
+            decimal dValue;
+            if (decimal.TryParse(mNumber.Text, out dValue))
+            {
+                Value = Math.Max(Minimum, Math.Min(Maximum, dValue));
+            }
         }
 
         private void mCombo_SelectedIndexChanged(object sender, EventArgs e)

@@ -29,7 +29,7 @@ namespace Zalsatix.StrategyWizard.Tests
             project.Properties.GetByID(ProjectProperties.GenerateStrategy).Value = false;
 
             ITimeframeDefinition tf = project.Timeframes.Create();
-            tf.PlatformTimeframeID = "H1";
+            tf.PlatformTimeframeID = "m15"; // "15 Minutes": a generated name must still be valid
             tf.IsTickTimeframeSelectAllowed = true;
             project.Timeframes.Add(tf);
             IInstrumentDefinition ins = project.Instruments.Create();

@@ -51,8 +51,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Utils
             if (sResult.Length == 0)
                 sResult = "var";
 
-            // The result may still start with a digit or underscore, so it can fail
-            // IsValidEntityName; for example "1x" is returned unchanged.
+            // A name must start with a Latin letter, so "15_Minutes" becomes "var15_Minutes".
+            if (!IsLatinLetter(sResult[0]))
+                sResult = "var" + sResult;
             return sResult;
         }
         /// <summary>

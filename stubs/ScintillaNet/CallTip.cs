@@ -177,22 +177,29 @@ namespace ScintillaNet
         }
 
         /// <summary>
-        /// Paints the text with its highlighted range
+        /// Paints the text line by line, the highlighted range in its own colour
         /// </summary>
         internal void Paint(Graphics g, Font font)
         {
-            int start = Math.Max(0, Math.Min(mHighlightStart, mText.Length));
-            int end = Math.Max(start, Math.Min(mHighlightEnd, mText.Length));
-            string[] parts = new string[] { mText.Substring(0, start), mText.Substring(start, end - start), mText.Substring(end) };
-            Color[] colors = new Color[] { mForeColor, mHighlightTextColor, mForeColor };
             TextFormatFlags flags = TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix;
-            int x = 3;
-            for (int i = 0; i < parts.Length; i++)
+            int lineStart = 0;
+            int y = 3;
+            foreach (string line in mText.Split('\n'))
             {
-                if (parts[i].Length == 0)
-                    continue;
-                TextRenderer.DrawText(g, parts[i], font, new Point(x, 3), colors[i], flags);
-                x += TextRenderer.MeasureText(g, parts[i], font, new Size(int.MaxValue, int.MaxValue), flags).Width;
+                int start = Math.Max(0, Math.Min(mHighlightStart - lineStart, line.Length));
+                int end = Math.Max(start, Math.Min(mHighlightEnd - lineStart, line.Length));
+                string[] parts = new string[] { line.Substring(0, start), line.Substring(start, end - start), line.Substring(end) };
+                Color[] colors = new Color[] { mForeColor, mHighlightTextColor, mForeColor };
+                int x = 3;
+                for (int i = 0; i < parts.Length; i++)
+                {
+                    if (parts[i].Length == 0)
+                        continue;
+                    TextRenderer.DrawText(g, parts[i], font, new Point(x, y), colors[i], flags);
+                    x += TextRenderer.MeasureText(g, parts[i], font, new Size(int.MaxValue, int.MaxValue), flags).Width;
+                }
+                lineStart += line.Length + 1;
+                y += font.Height;
             }
         }
     }

@@ -88,7 +88,8 @@ namespace Zalsatix.StrategyWizard.Dialogs
 			{
 				cmbFunctionType.SelectedIndex = 0;
 			}
-			btnInsert.Enabled = false;
+			// A preselected single function can be inserted at once.
+			btnInsert.Enabled = cmbFunctionType.SelectedIndex != -1;
 		}
 
 		/// <summary>

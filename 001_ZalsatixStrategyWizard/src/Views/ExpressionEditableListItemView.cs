@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using Zalsatix.StrategyWizard.Dialogs;
 using Zalsatix.StrategyWizard.Interfaces.Model;
@@ -7,16 +8,11 @@ using Zalsatix.StrategyWizard.Utils;
 namespace Zalsatix.StrategyWizard.Views
 {
     /// <summary>
-    /// Row of the expressions step: name, calculation timeframe (none means the main timeframe),
-    /// the formula and a button that opens FormulaDialog.
+    /// Row of the expressions step: name, calculation timeframe (one that a data source uses), the
+    /// formula and a button that opens FormulaDialog.
     /// </summary>
     internal class ExpressionEditableListItemView : DialogEditableListItemView
     {
-        /// <summary>
-        /// Title of the empty timeframe choice
-        /// </summary>
-        private const string STR_MAIN_TIMEFRAME = "(main timeframe)";
-
         private IExpressionDefinition mDef;
 
         /// <summary>
@@ -29,12 +25,16 @@ namespace Zalsatix.StrategyWizard.Views
             Name = "ExpressionEditableListItemView";
         }
 
+        /// <summary>
+        /// The timeframes of the data sources, each once
+        /// </summary>
         protected override void FillChoices()
         {
-            cmbChoice.Items.Add(new ComboItem(null, STR_MAIN_TIMEFRAME));
-            cmbChoice.SelectedIndex = 0;
-            foreach (ITimeframeDefinition tf in mProject.Timeframes)
+            foreach (IDataSourceDefinition ds in mProject.DataSources)
             {
+                ITimeframeDefinition tf = ds.TimeframeDefinition;
+                if (tf == null || cmbChoice.Items.Cast<ComboItem>().Any(item => item.Value == tf))
+                    continue;
                 cmbChoice.Items.Add(new ComboItem(tf, tf.Name));
                 if (tf == mDef.CalculationTimeframe)
                     cmbChoice.SelectedIndex = cmbChoice.Items.Count - 1;
@@ -51,9 +51,14 @@ namespace Zalsatix.StrategyWizard.Views
             return mDef.Formula.AsString();
         }
 
+        /// <summary>
+        /// The timeframe must be one a data source uses
+        /// </summary>
         protected override string GetChoiceError()
         {
-            return null;
+            bool bUsed = mDef.CalculationTimeframe != null && mProject.DataSources.Cast<IDataSourceDefinition>()
+                .Any(ds => ds.TimeframeDefinition == mDef.CalculationTimeframe);
+            return bUsed ? null : Resources.ERR_INVALID_TIMEFRAME;
         }
 
         protected override string GetDialogError()

@@ -49,9 +49,10 @@ namespace Zalsatix.StrategyWizard.Views
                     mNumber.Maximum = int.MaxValue;
                     foreach (ICustomParameter cpDef in project.CustomParameters)
                     {
-                        // A custom parameter fits an integer argument only if it is an integer.
-                        if (cpDef.ValueType == PlatformValueTypes.Integer
-                            || (type == PlatformValueTypes.Double && cpDef.ValueType == PlatformValueTypes.Double))
+                        // A custom parameter fits an integer argument only if it is an integer, and
+                        // a bar offset (Period) takes a number only.
+                        if (type != PlatformValueTypes.Period && (cpDef.ValueType == PlatformValueTypes.Integer
+                            || (type == PlatformValueTypes.Double && cpDef.ValueType == PlatformValueTypes.Double)))
                         {
                             mNumber.Add(new ComboItem(cpDef, cpDef.Name));
                         }

@@ -193,6 +193,7 @@ namespace Zalsatix.StrategyWizard.Tests
             dlg.Close();
             def.Datasource = mTicks;
             dlg = new IndicatorDialog(def, mProject);
+            Assert.AreEqual("Tick", Find<ComboBox>(dlg, "cmbDataSourceUsage").Text, "the only usage the tick source offers");
             Assert.IsFalse(Find<Button>(dlg, "btnOK").Enabled);
             dlg.Dispose();
 

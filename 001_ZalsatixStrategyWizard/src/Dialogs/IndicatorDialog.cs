@@ -287,7 +287,10 @@ namespace Zalsatix.StrategyWizard.Dialogs
 				}
 
                 FillSourceValueType();
-				cmbDataSourceUsage.SelectedItem = msSourceValueTypes.GetByValue(mConf.DatasourceValueType);
+				// Only a usage the combo offers is selected, so a stored one the source does not
+				// offer leaves the default the combo was filled with.
+				if (cmbDataSourceUsage.Items.Contains(msSourceValueTypes.GetByValue(mConf.DatasourceValueType)))
+					cmbDataSourceUsage.SelectedItem = msSourceValueTypes.GetByValue(mConf.DatasourceValueType);
 
 				mInInitialization = false;
 				// A stored usage the source no longer offers is replaced by the one shown.

@@ -116,6 +116,17 @@ namespace Zalsatix.StrategyWizard.Tests
             Assert.AreEqual(sTerm, mErrors[0].InvalidTerm);
         }
 
+        [TestCase("(1+2", "\"(1+2\"", Description = "unclosed bracket")]
+        [TestCase("Lots .and. 1 > 2", ".and.", Description = "operand types no overload takes")]
+        [TestCase("1 + (3 2)", "'2'", Description = "two operands side by side")]
+        public void ErrorDescriptionNamesTheOffendingPart(string sText, string sNamed)
+        {
+            Assert.IsFalse(NewFormula().TryParse(sText));
+
+            StringAssert.DoesNotContain("{", mErrors[0].Description);
+            StringAssert.Contains(sNamed, mErrors[0].Description);
+        }
+
         [TestCase("Lots + 2", PlatformValueTypes.Integer)]
         [TestCase("Lots + 2.5", PlatformValueTypes.Double)]
         [TestCase("2.5 * Lots", PlatformValueTypes.Double)]

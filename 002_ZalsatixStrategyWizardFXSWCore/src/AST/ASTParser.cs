@@ -132,7 +132,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 							// because adjacent child tokens there are separate arguments.
 							if (prevType != TokenTypes.None && prevType != TokenTypes.Operator)
 							{
-								throw new ASTParseException(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data.Length);
+								throw new ASTParseException(string.Format(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data, GetBinaryOperatorNames()), token.SourcePosition, token.Data.Length);
 							}
 						}
 						ProcessLiteral(token, ast, tokensNavigator);
@@ -144,7 +144,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 						{
 							if (prevType != TokenTypes.None && prevType != TokenTypes.Operator)
 							{
-								throw new ASTParseException(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data.Length);
+								throw new ASTParseException(string.Format(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data, GetBinaryOperatorNames()), token.SourcePosition, token.Data.Length);
 							}
 						}
 						ProcessExpression(token, ast, tokensNavigator);
@@ -156,7 +156,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 						{
 							if (prevType != TokenTypes.None && prevType != TokenTypes.Operator)
 							{
-								throw new ASTParseException(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data.Length);
+								throw new ASTParseException(string.Format(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data, GetBinaryOperatorNames()), token.SourcePosition, token.Data.Length);
 							}
 						}
 						ProcessFunction(token, ast, tokensNavigator);
@@ -168,7 +168,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 						{
 							if (prevType != TokenTypes.None && prevType != TokenTypes.Operator)
 							{
-								throw new ASTParseException(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data.Length);
+								throw new ASTParseException(string.Format(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data, GetBinaryOperatorNames()), token.SourcePosition, token.Data.Length);
 							}
 						}
 						ProcessParenthess(token, ast, tokensNavigator);
@@ -177,7 +177,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 					default:
 						// Unlike the other errors, this passes the end position where a length is
 						// expected.
-						throw new ASTParseException(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.SourcePosition + token.Data.Length);
+						throw new ASTParseException(string.Format(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data, GetBinaryOperatorNames()), token.SourcePosition, token.SourcePosition + token.Data.Length);
 				}
 				token = tokensNavigator.GetNextToken();
 			}
@@ -465,6 +465,15 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 				}
 			}
 			return dictionary;
+		}
+
+		/// <summary>
+		///		Lists the names of the dictionary's binary operators, for the syntax error message
+		/// </summary>
+		/// <returns></returns>
+		private string GetBinaryOperatorNames()
+		{
+			return string.Join(", ", mSyntaxDictionary.Where(e => e.Type == SyntaxEntityTypes.BinaryOperator).Select(e => e.Name).Distinct());
 		}
 
 		#endregion

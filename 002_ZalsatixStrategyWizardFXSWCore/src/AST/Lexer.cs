@@ -483,7 +483,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 			}
 
 			// reaching the end without the matching ")" is an error pointing just past the input
-			throw new LexerException(Resources.ERR_LEXER_CLOSING_PARENTHESS_EXPECTED, iGlobalSourceShift + sData.Length, 1);
+			throw new LexerException(String.Format(Resources.ERR_LEXER_CLOSING_PARENTHESS_EXPECTED, sData, iGlobalSourceShift + sData.Length), iGlobalSourceShift + sData.Length, 1);
 		}
 
 		//tokenize the function
@@ -535,7 +535,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 					// a comma inside unclosed parentheses is rejected instead of being treated as
 					// a nested separator
 					if (iParethessCount > 0)
-						throw new LexerException(Resources.ERR_LEXER_CLOSING_PARENTHESS_EXPECTED, iInternalShift, 1);
+						throw new LexerException(String.Format(Resources.ERR_LEXER_CLOSING_PARENTHESS_EXPECTED, sData1, iInternalShift), iInternalShift, 1);
 
 					// each comma-separated argument becomes an Expression token with its own
 					// sub-tokens
@@ -546,7 +546,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 				else
 					sb.Append(c);
 			}
-			throw new LexerException(Resources.ERR_LEXER_CLOSING_PARENTHESS_EXPECTED,  iGlobalSourceShift + sData.Length, 1);
+			throw new LexerException(String.Format(Resources.ERR_LEXER_CLOSING_PARENTHESS_EXPECTED, sFuncName + sData, iGlobalSourceShift + sData.Length),  iGlobalSourceShift + sData.Length, 1);
 		}
 
 		//tokenize the quoted string literal
@@ -574,7 +574,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 			}
 
 			// an unclosed string reports the whole remaining text as the error span
-			throw new LexerException(Resources.ERR_LEXER_QUOTE_EXPECTED, iGlobalSourceShift, sData.Length);
+			throw new LexerException(String.Format(Resources.ERR_LEXER_QUOTE_EXPECTED, iGlobalSourceShift + sData.Length), iGlobalSourceShift, sData.Length);
 		}
 
 		//some stuff to be used for expression parsing

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Zalsatix.StrategyWizard.Interfaces.AST;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.FXSWCore.Exceptions;
@@ -81,7 +82,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 					}
 
 					if (bTypeMismatch)
-						throw new ASTTypeSelectionException (Resources.ERR_AST_PARSE_TYPE_MISMATCH, node.SourceStartPosition, node.NodeSourceLength);
+						throw new ASTTypeSelectionException (string.Format(Resources.ERR_AST_PARSE_TYPE_MISMATCH, GetOperandTypes(bonode), node.Name), node.SourceStartPosition, node.NodeSourceLength);
 				}
 				else if (node is IASTBracketsNode)
 				{
@@ -155,7 +156,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 						}
 					}
 					if (bTypeMismatch)
-						throw new ASTTypeSelectionException (Resources.ERR_AST_PARSE_TYPE_MISMATCH, node.SourceStartPosition, node.NodeSourceLength);
+						throw new ASTTypeSelectionException (string.Format(Resources.ERR_AST_PARSE_TYPE_MISMATCH, GetOperandTypes(fnode), node.Name), node.SourceStartPosition, node.NodeSourceLength);
 				}
 				else if (node.SyntaxEntity.Type == SyntaxEntityTypes.UnaryOperator)
 				{
@@ -179,7 +180,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 						}
 					}
 					if (bTypeMismatch)
-						throw new ASTTypeSelectionException(Resources.ERR_AST_PARSE_TYPE_MISMATCH, node.SourceStartPosition, node.NodeSourceLength);
+						throw new ASTTypeSelectionException(string.Format(Resources.ERR_AST_PARSE_TYPE_MISMATCH, GetOperandTypes(tnode), node.Name), node.SourceStartPosition, node.NodeSourceLength);
 				}
 				else if (node.SyntaxEntity.Type == SyntaxEntityTypes.Variable)
 				{
@@ -436,6 +437,14 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 					af.Leaves.Append(operand, operand.SourceStartPosition, operand.NodeSourceLength);
 				yield return af;
 			}
+		}
+
+		/// <summary>
+		/// Lists the type of each operand's first reading, for the type mismatch message.
+		/// </summary>
+		private string GetOperandTypes(IASTNodeWithLeaves node)
+		{
+			return string.Join(", ", node.Leaves.Select(leaf => SelectNode(leaf).Select(n => n.SyntaxEntity.ResultType).FirstOrDefault()));
 		}
 		#endregion
 	}

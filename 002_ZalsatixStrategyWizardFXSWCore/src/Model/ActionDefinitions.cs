@@ -105,7 +105,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                             ))
                         {
                             bInvalidFound = true;
-                            FireOnValidationError(new ValidationErrorEvArgs(me, Properties.Resources.ERR_INVALID_ENTITY_DATA));
+                            FireOnValidationError(new ValidationErrorEvArgs(me, string.Format(Properties.Resources.ERR_INVALID_ENTITY_DATA, me.Name)));
                         }
                         break;
                     case ActionTypes.ClosePosition:
@@ -113,7 +113,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                         if (createOrderBase.Instrument == null)
                         {
                             bInvalidFound = true;
-                            FireOnValidationError(new ValidationErrorEvArgs(me, Properties.Resources.ERR_INVALID_ENTITY_DATA));
+                            FireOnValidationError(new ValidationErrorEvArgs(me, string.Format(Properties.Resources.ERR_INVALID_ENTITY_DATA, me.Name)));
                         }
                         break;
                     case ActionTypes.PlaySoundSignal:
@@ -123,7 +123,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                             playSoundEntity.SoundFileOption != SoundFileOptions.SelectedByUserForActivationPoint)
                         {
                             bInvalidFound = true;
-                            FireOnValidationError(new ValidationErrorEvArgs(me, Properties.Resources.ERR_INVALID_ENTITY_DATA));
+                            FireOnValidationError(new ValidationErrorEvArgs(me, string.Format(Properties.Resources.ERR_INVALID_ENTITY_DATA, me.Name)));
                         }
                         break;
                     case ActionTypes.SendEmailMessage:
@@ -133,7 +133,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                             String.IsNullOrEmpty((sendEmailEntity.Subject ?? String.Empty).Trim()))
                         {
                             bInvalidFound = true;
-                            FireOnValidationError(new ValidationErrorEvArgs(me, Properties.Resources.ERR_INVALID_ENTITY_DATA));
+                            FireOnValidationError(new ValidationErrorEvArgs(me, string.Format(Properties.Resources.ERR_INVALID_ENTITY_DATA, me.Name)));
                         }
                         break;
                     case ActionTypes.ShowAlertMessage:
@@ -143,7 +143,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                             String.IsNullOrEmpty((showAlertEntity.Message ?? String.Empty).Trim()))
                         {
                             bInvalidFound = true;
-                            FireOnValidationError(new ValidationErrorEvArgs(me, Properties.Resources.ERR_INVALID_ENTITY_DATA));
+                            FireOnValidationError(new ValidationErrorEvArgs(me, string.Format(Properties.Resources.ERR_INVALID_ENTITY_DATA, me.Name)));
                         }
                         break;
                 }

@@ -51,7 +51,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             // entity leaves none of them partly updated.
             if (mEntities.Contains(entity) || mIDsMap.ContainsKey(entity.ID) || mNamesMap.ContainsKey(entity.Name))
             {
-                throw new ArgumentException(Resources.ERR_ADD_FAILED);
+                throw new ArgumentException(string.Format(Resources.ERR_ADD_FAILED, entity.Name));
             }
 
             // The position follows List.Insert rules: it must be between 0 and Count, otherwise an
@@ -71,7 +71,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
             if (mEntities.Contains(entity) || mIDsMap.ContainsKey(entity.ID) || mNamesMap.ContainsKey(entity.Name))
             {
-                throw new ArgumentException(Resources.ERR_ADD_FAILED);
+                throw new ArgumentException(string.Format(Resources.ERR_ADD_FAILED, entity.Name));
             }
 
 			mEntities.Add(entity);             //Add to the entities list

@@ -96,7 +96,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 {
                     bValidationError = true;
 
-                    FireOnValidationError(new ValidationErrorEvArgs(entity, Resources.ERR_INVALID_ENTITY_DATA));
+                    FireOnValidationError(new ValidationErrorEvArgs(entity, string.Format(Resources.ERR_INVALID_ENTITY_DATA, entity.Name)));
                 }
             }
 

@@ -96,13 +96,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     || (item.PlatformIndicatorConfiguration.Indicator == null) || (!item.PlatformIndicatorConfiguration.ValidateFor(item.Datasource)))
                 {
                     isErrors = true;
-                    FireOnValidationError(new ValidationErrorEvArgs(entity, Properties.Resources.ERR_INVALID_ENTITY_DATA));
+                    FireOnValidationError(new ValidationErrorEvArgs(entity, string.Format(Properties.Resources.ERR_INVALID_ENTITY_DATA, entity.Name)));
                 }
                 // A null configuration fails both checks, so such an entity raises two errors.
                 if ((item.PlatformIndicatorConfiguration == null) || (!(item.PlatformIndicatorConfiguration.Validate())))
                 {
                     isErrors = true;
-                    FireOnValidationError(new ValidationErrorEvArgs(entity, Properties.Resources.ERR_INVALID_ENTITY_DATA));
+                    FireOnValidationError(new ValidationErrorEvArgs(entity, string.Format(Properties.Resources.ERR_INVALID_ENTITY_DATA, entity.Name)));
                 }
             }
             return !isErrors;

@@ -181,26 +181,30 @@ namespace ScintillaNet
         /// </summary>
         internal void Paint(Graphics g, Font font)
         {
-            TextFormatFlags flags = TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix;
+            // Typographic measuring that keeps trailing spaces, so the parts join up exactly.
+            StringFormat format = (StringFormat)StringFormat.GenericTypographic.Clone();
+            format.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
             int lineStart = 0;
-            int y = 3;
+            float y = 3;
             foreach (string line in mText.Split('\n'))
             {
                 int start = Math.Max(0, Math.Min(mHighlightStart - lineStart, line.Length));
                 int end = Math.Max(start, Math.Min(mHighlightEnd - lineStart, line.Length));
                 string[] parts = new string[] { line.Substring(0, start), line.Substring(start, end - start), line.Substring(end) };
                 Color[] colors = new Color[] { mForeColor, mHighlightTextColor, mForeColor };
-                int x = 3;
+                float x = 3;
                 for (int i = 0; i < parts.Length; i++)
                 {
                     if (parts[i].Length == 0)
                         continue;
-                    TextRenderer.DrawText(g, parts[i], font, new Point(x, y), colors[i], flags);
-                    x += TextRenderer.MeasureText(g, parts[i], font, new Size(int.MaxValue, int.MaxValue), flags).Width;
+                    using (Brush brush = new SolidBrush(colors[i]))
+                        g.DrawString(parts[i], font, brush, x, y, format);
+                    x += g.MeasureString(parts[i], font, int.MaxValue, format).Width;
                 }
                 lineStart += line.Length + 1;
                 y += font.Height;
             }
+            format.Dispose();
         }
     }
 }

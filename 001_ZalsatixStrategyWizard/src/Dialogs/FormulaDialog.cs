@@ -939,9 +939,6 @@ namespace Zalsatix.StrategyWizard.Dialogs
                 // The highlight colour is set to the fore colour before the range moves, and
                 // turned blue only after the new start and end are in place.
                 sciFormula.CallTip.HighlightTextColor = sciFormula.CallTip.ForeColor;
-                //due to specific behavior of tips +1 for first highlight
-                if (tipInfo.StartHighlight>0)
-                    addCount++;
                 sciFormula.CallTip.HighlightStart = tipInfo.StartHighlight + addCount;
                 sciFormula.CallTip.HighlightEnd = tipInfo.EndHighlight + addCount;
                 sciFormula.CallTip.HighlightTextColor = Color.Blue;

@@ -203,11 +203,11 @@ namespace Zalsatix.StrategyWizard.Dialogs
 			}
 
 			// The final string is "name( p1, p2 )", so a parameter's offset in it is name length +
-			// 2 + its offset in the list. Here only + 1 is added, so with "ema" and first
-			// parameter "period" the range is 4..10 rather than 5..11. With index 0 the function
-			// name itself is highlighted instead.
+			// 2 + its offset in the list: with "ema" and first parameter "period" the range is
+			// 5..11, as literal as the indicator and data-source "(period)" ranges. With index 0
+			// the function name itself is highlighted instead.
 			if (iHighlightIndex > 0)
-				prmPos = new ParamPosition(func.Name.Length + 1 + prmBegining, prmLength);
+				prmPos = new ParamPosition(func.Name.Length + 2 + prmBegining, prmLength);
 			else
 				prmPos = new ParamPosition(0, func.Name.Length);
 

@@ -2,12 +2,9 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Zalsatix.StrategyWizard.FXSWCore.Exceptions;
-using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.Properties;
-using Zalsatix.StrategyWizard.Services;
 using Zalsatix.StrategyWizard.Utils;
 
 namespace Zalsatix.StrategyWizard.Views
@@ -19,13 +16,11 @@ namespace Zalsatix.StrategyWizard.Views
     /// model's values again, so corrections the model makes (a default past a limit goes back)
     /// are seen.
     /// </summary>
-    public class CustomParameterEditableListItemView : UserControl, IEditableListItemView
+    public class CustomParameterEditableListItemView : EditableListItemView
     {
         private static decimal msLimit = 1000000000m;
 
         private ICustomParameter mDef;
-        private IStrategyProject mProject;
-        private bool mFreezeHandlers;
 
         private TextBox txtName;
         private ComboBox cmbType;
@@ -37,37 +32,19 @@ namespace Zalsatix.StrategyWizard.Views
         private NumericUpDown nudMax;
         private ErrorProvider errProvider;
 
-        public event EventHandler OnItemDataChanged;
-        public event EventHandler OnInvalidData;
-        public event EventHandler OnNewItemInsertRequested;
-        public event EventHandler OnItemRemoveRequested;
-        public event EventHandler OnPreviousItemMoveRequired;
-        public event EventHandler OnNextItemMoveRequired;
-        public event EventHandler OnSelectRequired;
-
         public CustomParameterEditableListItemView(IStrategyProject project, ICustomParameter def)
+            : base(project, false)
         {
             mDef = def;
-            mProject = project;
             InitializeComponent();
         }
 
-        public bool IsReadOnly
-        {
-            get { return false; }
-        }
-
-        public Control ViewControl
-        {
-            get { return this; }
-        }
-
-        public bool HasErrors()
+        public override bool HasErrors()
         {
             return !String.IsNullOrEmpty(errProvider.GetError(txtName));
         }
 
-        public void RefreshView()
+        public override void RefreshView()
         {
             mFreezeHandlers = true;
             try
@@ -100,28 +77,9 @@ namespace Zalsatix.StrategyWizard.Views
             }
         }
 
-        public void FocusView()
+        public override void FocusView()
         {
             txtName.Focus();
-        }
-
-        public void SelectView()
-        {
-        }
-
-        public void UnselectView()
-        {
-        }
-
-        public void ShowView()
-        {
-            Visible = true;
-            RefreshView();
-        }
-
-        public void HideView()
-        {
-            Visible = false;
         }
 
         #region Values
@@ -152,12 +110,10 @@ namespace Zalsatix.StrategyWizard.Views
         /// <summary>
         /// Runs one edit of the model, then shows the model's values and reports the change.
         /// </summary>
-        private void ApplyEdit(Action edit)
+        private void ApplyAndShow(Action edit)
         {
-            try
+            ApplyEdit(delegate
             {
-                if (mFreezeHandlers)
-                    return;
                 try
                 {
                     edit();
@@ -166,18 +122,12 @@ namespace Zalsatix.StrategyWizard.Views
                 {
                     RefreshView();
                 }
-                if (OnItemDataChanged != null)
-                    OnItemDataChanged(this, EventArgs.Empty);
-            }
-            catch (Exception ex)
-            {
-                ErrorHandlingService.Instance.HandleError(ex);
-            }
+            });
         }
 
         private void cmbType_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ApplyEdit(delegate
+            ApplyAndShow(delegate
             {
                 if (cmbType.SelectedItem != null)
                     mDef.ValueType = (PlatformValueTypes)((ComboItem)cmbType.SelectedItem).Value;
@@ -186,54 +136,32 @@ namespace Zalsatix.StrategyWizard.Views
 
         private void nudDefault_ValueChanged(object sender, EventArgs e)
         {
-            ApplyEdit(delegate { SetValue(mDef.DefaultValue, nudDefault.Value); });
+            ApplyAndShow(delegate { SetValue(mDef.DefaultValue, nudDefault.Value); });
         }
 
         private void chkMin_CheckedChanged(object sender, EventArgs e)
         {
-            ApplyEdit(delegate { mDef.HasMinValueRestriction = chkMin.Checked; });
+            ApplyAndShow(delegate { mDef.HasMinValueRestriction = chkMin.Checked; });
         }
 
         private void nudMin_ValueChanged(object sender, EventArgs e)
         {
-            ApplyEdit(delegate { SetValue(mDef.MinValue, nudMin.Value); });
+            ApplyAndShow(delegate { SetValue(mDef.MinValue, nudMin.Value); });
         }
 
         private void chkMax_CheckedChanged(object sender, EventArgs e)
         {
-            ApplyEdit(delegate { mDef.HasMaxValueRestriction = chkMax.Checked; });
+            ApplyAndShow(delegate { mDef.HasMaxValueRestriction = chkMax.Checked; });
         }
 
         private void nudMax_ValueChanged(object sender, EventArgs e)
         {
-            ApplyEdit(delegate { SetValue(mDef.MaxValue, nudMax.Value); });
+            ApplyAndShow(delegate { SetValue(mDef.MaxValue, nudMax.Value); });
         }
 
         private void txtName_TextChanged(object sender, EventArgs e)
         {
-            try
-            {
-                if (mFreezeHandlers)
-                    return;
-                try
-                {
-                    // A name the model refuses shows its message and raises OnInvalidData.
-                    mDef.Name = txtName.Text;
-                    CommonUtils.SetErrorProvider(errProvider, txtName, null);
-                    if (OnItemDataChanged != null)
-                        OnItemDataChanged(this, EventArgs.Empty);
-                }
-                catch (InvalidValueException ex)
-                {
-                    CommonUtils.SetErrorProvider(errProvider, txtName, ex.Message);
-                    if (OnInvalidData != null)
-                        OnInvalidData(this, EventArgs.Empty);
-                }
-            }
-            catch (Exception ex)
-            {
-                ErrorHandlingService.Instance.HandleError(ex);
-            }
+            ApplyName(mDef, txtName, errProvider);
         }
 
         /// <summary>
@@ -252,12 +180,6 @@ namespace Zalsatix.StrategyWizard.Views
         {
             if (e.KeyCode == Keys.Enter)
                 Number_Leave(sender, e);
-        }
-
-        private void CustomParameterEditableListItemView_Click(object sender, EventArgs e)
-        {
-            if (OnSelectRequired != null)
-                OnSelectRequired(this, EventArgs.Empty);
         }
 
         #endregion
@@ -292,6 +214,7 @@ namespace Zalsatix.StrategyWizard.Views
         private void InitializeComponent()
         {
             this.SuspendLayout();
+            this.components = new System.ComponentModel.Container();
 
             this.txtName = new TextBox();
             this.txtName.Name = "txtName";
@@ -320,7 +243,7 @@ namespace Zalsatix.StrategyWizard.Views
             this.chkMax = CreateCheck("chkMax", "Max", 438, new EventHandler(this.chkMax_CheckedChanged));
             this.nudMax = CreateNumber("nudMax", 486, new EventHandler(this.nudMax_ValueChanged));
 
-            this.errProvider = new ErrorProvider();
+            this.errProvider = new ErrorProvider(this.components);
             this.errProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
             this.errProvider.ContainerControl = this;
 
@@ -329,16 +252,9 @@ namespace Zalsatix.StrategyWizard.Views
             this.Name = "CustomParameterEditableListItemView";
             this.Size = new Size(565, 33);
             this.MinimumSize = new Size(565, 33);
-            this.Click += new EventHandler(this.CustomParameterEditableListItemView_Click);
+            this.Click += new EventHandler(this.Row_Click);
             this.ResumeLayout(false);
             this.PerformLayout();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-                errProvider.Dispose();
-            base.Dispose(disposing);
         }
 
         #endregion

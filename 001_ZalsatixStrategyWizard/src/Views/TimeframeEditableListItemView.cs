@@ -2,12 +2,9 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Zalsatix.StrategyWizard.FXSWCore.Exceptions;
-using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 using Zalsatix.StrategyWizard.Properties;
-using Zalsatix.StrategyWizard.Services;
 using Zalsatix.StrategyWizard.Utils;
 
 namespace Zalsatix.StrategyWizard.Views
@@ -17,14 +14,9 @@ namespace Zalsatix.StrategyWizard.Views
     /// platform timeframe (or the one selected by the user), whether the user may pick a tick
     /// timeframe, and the name.
     /// </summary>
-    public class TimeframeEditableListItemView : UserControl, IEditableListItemView
+    public class TimeframeEditableListItemView : EditableListItemView
     {
         private ITimeframeDefinition mDef;
-        private IStrategyProject mProject;
-        /// <summary>
-        /// Set while the view copies mDef into its controls, so the handlers write nothing back.
-        /// </summary>
-        private bool mFreezeHandlers;
         /// <summary>
         /// Target platform ID the list was last filled for; null until the first ShowView.
         /// </summary>
@@ -35,40 +27,22 @@ namespace Zalsatix.StrategyWizard.Views
         private TextBox txtName;
         private ErrorProvider errProvider;
 
-        public event EventHandler OnItemDataChanged;
-        public event EventHandler OnInvalidData;
-        public event EventHandler OnNewItemInsertRequested;
-        public event EventHandler OnItemRemoveRequested;
-        public event EventHandler OnPreviousItemMoveRequired;
-        public event EventHandler OnNextItemMoveRequired;
-        public event EventHandler OnSelectRequired;
-
         public TimeframeEditableListItemView(IStrategyProject project, ITimeframeDefinition def)
+            : base(project, false)
         {
             mDef = def;
-            mProject = project;
             InitializeComponent();
-        }
-
-        public bool IsReadOnly
-        {
-            get { return false; }
-        }
-
-        public Control ViewControl
-        {
-            get { return this; }
         }
 
         /// <summary>
         /// The name is judged by the error text RefreshView or txtName_TextChanged put on it.
         /// </summary>
-        public bool HasErrors()
+        public override bool HasErrors()
         {
             return cmbTimeframe.SelectedItem == null || !String.IsNullOrEmpty(errProvider.GetError(txtName));
         }
 
-        public void RefreshView()
+        public override void RefreshView()
         {
             mFreezeHandlers = true;
             try
@@ -95,7 +69,7 @@ namespace Zalsatix.StrategyWizard.Views
             }
         }
 
-        public void FocusView()
+        public override void FocusView()
         {
             if (cmbTimeframe.SelectedItem == null)
                 cmbTimeframe.Focus();
@@ -103,20 +77,12 @@ namespace Zalsatix.StrategyWizard.Views
                 txtName.Focus();
         }
 
-        public void SelectView()
-        {
-        }
-
-        public void UnselectView()
-        {
-        }
-
         /// <summary>
         /// Fills the list from the target platform (again only after the platform changed): the
         /// timeframe selected by the user first, then the platform's own, without the current
         /// timeframe entry.
         /// </summary>
-        public void ShowView()
+        public override void ShowView()
         {
             Visible = true;
             mFreezeHandlers = true;
@@ -146,95 +112,28 @@ namespace Zalsatix.StrategyWizard.Views
             RefreshView();
         }
 
-        public void HideView()
-        {
-            Visible = false;
-        }
-
-        private void RaiseOnItemDataChanged()
-        {
-            if (OnItemDataChanged != null)
-                OnItemDataChanged(this, EventArgs.Empty);
-        }
-
         private void cmbTimeframe_SelectedIndexChanged(object sender, EventArgs e)
         {
-            try
-            {
-                if (mFreezeHandlers)
-                    return;
-                mDef.PlatformTimeframeID = cmbTimeframe.SelectedItem == null ? null : ((IPlatformTimeframe)cmbTimeframe.SelectedItem).ID;
-                RaiseOnItemDataChanged();
-            }
-            catch (Exception ex)
-            {
-                ErrorHandlingService.Instance.HandleError(ex);
-            }
+            ApplyEdit(delegate { mDef.PlatformTimeframeID = cmbTimeframe.SelectedItem == null ? null : ((IPlatformTimeframe)cmbTimeframe.SelectedItem).ID; });
         }
 
         private void chkAllowTick_CheckedChanged(object sender, EventArgs e)
         {
-            try
-            {
-                if (mFreezeHandlers)
-                    return;
-                mDef.IsTickTimeframeSelectAllowed = chkAllowTick.Checked;
-                RaiseOnItemDataChanged();
-            }
-            catch (Exception ex)
-            {
-                ErrorHandlingService.Instance.HandleError(ex);
-            }
+            ApplyEdit(delegate { mDef.IsTickTimeframeSelectAllowed = chkAllowTick.Checked; });
         }
 
         private void txtName_TextChanged(object sender, EventArgs e)
         {
-            try
-            {
-                if (mFreezeHandlers)
-                    return;
-                try
-                {
-                    // A name the model refuses shows its message and raises OnInvalidData.
-                    mDef.Name = txtName.Text;
-                    CommonUtils.SetErrorProvider(errProvider, txtName, null);
-                    RaiseOnItemDataChanged();
-                }
-                catch (InvalidValueException ex)
-                {
-                    CommonUtils.SetErrorProvider(errProvider, txtName, ex.Message);
-                    if (OnInvalidData != null)
-                        OnInvalidData(this, EventArgs.Empty);
-                }
-            }
-            catch (Exception ex)
-            {
-                ErrorHandlingService.Instance.HandleError(ex);
-            }
-        }
-
-        private void txtName_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e.Alt || e.Control)
-                return;
-            if (e.KeyCode == Keys.Down && OnNextItemMoveRequired != null)
-                OnNextItemMoveRequired(this, EventArgs.Empty);
-            else if (e.KeyCode == Keys.Up && OnPreviousItemMoveRequired != null)
-                OnPreviousItemMoveRequired(this, EventArgs.Empty);
-        }
-
-        private void TimeframeEditableListItemView_Click(object sender, EventArgs e)
-        {
-            if (OnSelectRequired != null)
-                OnSelectRequired(this, EventArgs.Empty);
+            ApplyName(mDef, txtName, errProvider);
         }
 
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.cmbTimeframe = new ComboBox();
             this.chkAllowTick = new CheckBox();
             this.txtName = new TextBox();
-            this.errProvider = new ErrorProvider();
+            this.errProvider = new ErrorProvider(this.components);
             this.SuspendLayout();
 
             this.cmbTimeframe.DropDownStyle = ComboBoxStyle.DropDownList;
@@ -253,7 +152,7 @@ namespace Zalsatix.StrategyWizard.Views
             this.txtName.Location = new Point(306, 6);
             this.txtName.Size = new Size(170, 20);
             this.txtName.TextChanged += new EventHandler(this.txtName_TextChanged);
-            this.txtName.KeyDown += new KeyEventHandler(this.txtName_KeyDown);
+            this.txtName.KeyDown += new KeyEventHandler(this.MoveKeys_KeyDown);
 
             this.errProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
             this.errProvider.ContainerControl = this;
@@ -264,16 +163,9 @@ namespace Zalsatix.StrategyWizard.Views
             this.Name = "TimeframeEditableListItemView";
             this.Size = new Size(500, 33);
             this.MinimumSize = new Size(500, 33);
-            this.Click += new EventHandler(this.TimeframeEditableListItemView_Click);
+            this.Click += new EventHandler(this.Row_Click);
             this.ResumeLayout(false);
             this.PerformLayout();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-                errProvider.Dispose();
-            base.Dispose(disposing);
         }
     }
 }

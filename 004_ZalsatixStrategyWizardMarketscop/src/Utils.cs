@@ -74,8 +74,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
                 else if (letterString.ToUpper().Equals(letterString))
                 {
                     // Only the first capital of a run gets a space before it, so acronyms like
-                    // "ATR" stay together.
-                    if (!lastLetterIsUpper && !lastLetterIsSpace)
+                    // "ATR" stay together; a capital at the start gets none.
+                    if (!lastLetterIsUpper && !lastLetterIsSpace && readableName.Length > 0)
                     {
                         readableName.Append(' ');
                     }

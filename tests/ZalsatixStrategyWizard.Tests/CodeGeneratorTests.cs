@@ -49,8 +49,8 @@ namespace Zalsatix.StrategyWizard.Tests
         private void OnWarning(object sender, GeneratorEventArgs e) { mEvents.Add("W " + e.Message); }
         private void OnError(object sender, GeneratorEventArgs e) { mEvents.Add("E " + e.Message); }
 
-        [TestCase(true, "strategy:name(\"Cross\");", "createTrueMarketOrder(\"B\", Lots, EURUSD, 20.5, false,0);")]
-        [TestCase(false, "indicator:name(\"Cross\");", "core.host:trace(\"Alert: \"..EURUSD")]
+        [TestCase(true, "strategy:name(\"Cross \\\"A\\\"\");", "createTrueMarketOrder(\"B\", Lots, EURUSD, 20.5, false,0);")]
+        [TestCase(false, "indicator:name(\"Cross \\\"A\\\"\");", "core.host:trace(\"Alert: \"..EURUSD")]
         public void FullProjectIsWrittenAsValidLua(bool bStrategy, string sNameLine, string sActionCall)
         {
             IStrategyProject project = CreateProject(bStrategy);
@@ -61,6 +61,7 @@ namespace Zalsatix.StrategyWizard.Tests
             string sScript = File.ReadAllText(mTarget);
             StringAssert.Contains(sNameLine, sScript);
             StringAssert.Contains(sActionCall, sScript);
+            StringAssert.Contains("parameters:addInteger(\"Lots\", \"Lots\", \"\", 1);", sScript);
             StringAssert.Contains("Fast = core.indicators:create(\"MVA\", EURUSD_H1.close, Fast_N, ", sScript);
             StringAssert.Contains("EURUSD_H1.close[getClosedPeriod(EURUSD_H1.close, EURUSD_H1.close:size() - 1 - 2)] > Fast.DATA[", sScript);
             StringAssert.DoesNotContain("{$", sScript);
@@ -88,14 +89,14 @@ namespace Zalsatix.StrategyWizard.Tests
         /// <summary>
         /// A project with a fixed and a user-chosen instrument and timeframe, a data source on each,
         /// an integer parameter, a moving average, a cross expression and activation points with
-        /// every action type.
+        /// every action type; the name, description and messages hold quotes and a backslash.
         /// </summary>
         private IStrategyProject CreateProject(bool bStrategy)
         {
             IStrategyProject project = mWizard.NewProject();
             project.TargetPlatformID = cAdapterID;
-            project.Name = "Cross";
-            project.Properties.GetByID(ProjectProperties.Description).Value = "Crosses of a moving average";
+            project.Name = "Cross \"A\"";
+            project.Properties.GetByID(ProjectProperties.Description).Value = "Crosses of a \"moving\" average";
             project.Properties.GetByID(ProjectProperties.Author).Value = "Tester";
             project.Properties.GetByID(ProjectProperties.GenerateStrategy).Value = bStrategy;
 
@@ -179,13 +180,13 @@ namespace Zalsatix.StrategyWizard.Tests
                 if (action is IShowAlertAction)
                 {
                     ((IShowAlertAction)action).Instrument = instrument;
-                    ((IShowAlertAction)action).Message = "Crossed";
+                    ((IShowAlertAction)action).Message = "Crossed \"up\" \\";
                     ((IShowAlertAction)action).AllowUserToStop = true;
                 }
                 if (action is ISendEmailAction)
                 {
-                    ((ISendEmailAction)action).Subject = "Cross";
-                    ((ISendEmailAction)action).Message = "Crossed";
+                    ((ISendEmailAction)action).Subject = "Cross \"up\"";
+                    ((ISendEmailAction)action).Message = "Crossed \"up\" \\";
                 }
                 Assert.IsTrue(point.Actions.Add(action), type.ToString());
             }

@@ -27,7 +27,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
 
             if (value is string)
             {
-                return string.Format("\"{0}\"", ((string)value).Replace("\\", "\\\\").Replace("\"", "\\\""));
+                return string.Format("\"{0}\"", EscapeString((string)value));
             }
 
             if (value is bool)
@@ -41,6 +41,15 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
             }
 
             return value.ToString();
+        }
+
+        /// <summary>
+        /// Escapes backslashes and double quotes so the text can stand inside a double-quoted Lua
+        /// literal; null gives an empty text.
+        /// </summary>
+        protected static string EscapeString(string value)
+        {
+            return (value ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"");
         }
     }
 }

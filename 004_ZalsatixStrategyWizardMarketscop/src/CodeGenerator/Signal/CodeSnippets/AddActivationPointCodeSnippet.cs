@@ -14,8 +14,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
     internal class AddActivationPointCodeSnippet : ACodeSnippet
     {
         /// <summary>
-        /// The message is placed inside a Lua string literal without escaping. The date comes from
-        /// the last bar of mSource.
+        /// The message is placed inside a Lua string literal, escaped by GetAlertCode. The date
+        /// comes from the last bar of mSource.
         /// </summary>
         private static string msShowAlert = "            core.host:trace(\"Alert: \"..{0}..\", \"..tostring({1}[period])..\", \"..\"{2}\"..\", \".. date2str(mSource:date(mSource:size() - 1)));";
         private static string msShowSignal = "        showSignal({0});";
@@ -162,7 +162,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
 
         public string GetAlertCode(string instrumentVarName, string dsVarName, string message)
         {
-            return String.Format(msShowAlert, instrumentVarName, dsVarName, message);
+            return String.Format(msShowAlert, instrumentVarName, dsVarName, EscapeString(message));
         }
 
         public string GetSoundCode(string soundPath)

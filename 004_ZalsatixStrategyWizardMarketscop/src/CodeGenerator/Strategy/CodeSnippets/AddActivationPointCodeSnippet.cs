@@ -15,8 +15,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
     class AddActivationPointCodeSnippet : ACodeSnippet
     {        
         /// <summary>
-        /// Subject and message go inside double-quoted literals of the generated script unescaped,
-        /// so the caller must supply text that contains no double quote.
+        /// Subject and message go inside double-quoted literals of the generated script, escaped by
+        /// GetEmailActionCode.
         /// </summary>
         private static string msSendEmail = "            if mSendEmail then terminal:alertEmail(mEmail, \"{0}\", \"{1}\"); end";
         /// <summary>
@@ -192,12 +192,12 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
         {
             // The message is prefixed with a backslash and n, which the script literal reads as a
             // newline, so the body starts on its own line.
-            return string.Format(msSendEmail, subject, string.Format("\\n{0}", message));
+            return string.Format(msSendEmail, EscapeString(subject), string.Format("\\n{0}", EscapeString(message)));
         }
 
         public string GetAlertCode(string instrumentVarName, string dsVarName, string message)
         {
-            return string.Format(msShowAlert, instrumentVarName, dsVarName, message);
+            return string.Format(msShowAlert, instrumentVarName, dsVarName, EscapeString(message));
         }
 
         public string GetSoundCode(string soundVarName)

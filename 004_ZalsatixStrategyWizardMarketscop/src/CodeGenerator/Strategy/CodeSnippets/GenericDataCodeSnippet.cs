@@ -54,7 +54,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
                     // Line breaks in the description become spaces so the quoted Lua string stays
                     // on one line. "\r\n" becomes two spaces.
                     mDocument.AddCode(Placeholders.Init_PropertyDefinition, 
-                        string.Format("{0}\r\n    {1}", string.Format(msName, mObjectName, sName), string.Format(msDescription, mObjectName, sDescription.Replace("\n"," ").Replace("\r", " "))));
+                        string.Format("{0}\r\n    {1}", string.Format(msName, mObjectName, EscapeString(sName)), string.Format(msDescription, mObjectName, EscapeString(sDescription.Replace("\n"," ").Replace("\r", " ")))));
                 }
             }
             catch (Exception ex)

@@ -1,10 +1,7 @@
 using System;
-using System.ComponentModel;
 using System.Text;
 using System.Windows.Forms;
 using Zalsatix.StrategyWizard.Dialogs;
-using Zalsatix.StrategyWizard.FXSWCore.Exceptions;
-using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Properties;
 using Zalsatix.StrategyWizard.Services;
@@ -17,16 +14,12 @@ namespace Zalsatix.StrategyWizard.Views
     /// FormulaDialog) and the actions (edited in ActionsDialog). Errors are read from the model,
     /// so HasErrors answers before the row is shown.
     /// </summary>
-    class ActivationPointEditableListItemView : UserControl, IEditableListItemView
+    class ActivationPointEditableListItemView : EditableListItemView
     {
         #region Members
 
         private IActivationPointDefinition mDef;
-        private IStrategyProject mProject;
-        private bool mIsReadOnlyMode;
-        private bool mFreezeHandlers;
 
-        private IContainer components;
         private ErrorProvider errProvider;
         private Panel panel1;
         private Label lblName;
@@ -45,10 +38,9 @@ namespace Zalsatix.StrategyWizard.Views
         #region Constructors
 
         public ActivationPointEditableListItemView(IStrategyProject project, IActivationPointDefinition def, bool readOnlyMode)
+            : base(project, readOnlyMode)
         {
             mDef = def;
-            mProject = project;
-            mIsReadOnlyMode = readOnlyMode;
             InitializeComponent();
         }
 
@@ -59,29 +51,12 @@ namespace Zalsatix.StrategyWizard.Views
 
         #endregion
 
-        #region Events
-
-        public event EventHandler OnItemDataChanged;
-        public event EventHandler OnInvalidData;
-        public event EventHandler OnNewItemInsertRequested;
-        public event EventHandler OnItemRemoveRequested;
-        public event EventHandler OnPreviousItemMoveRequired;
-        public event EventHandler OnNextItemMoveRequired;
-        public event EventHandler OnSelectRequired;
-
-        #endregion
-
         #region Interface implementation
-
-        public bool IsReadOnly
-        {
-            get { return mIsReadOnlyMode; }
-        }
 
         /// <summary>
         /// A rejected name, no event timeframe, an invalid condition, or no or invalid actions.
         /// </summary>
-        public bool HasErrors()
+        public override bool HasErrors()
         {
             return !String.IsNullOrEmpty(errProvider.GetError(txtName))
                 || mDef.EventPeriodTimeframe == null
@@ -90,7 +65,7 @@ namespace Zalsatix.StrategyWizard.Views
                 || !mDef.Actions.Validate();
         }
 
-        public void RefreshView()
+        public override void RefreshView()
         {
             mFreezeHandlers = true;
             try
@@ -132,56 +107,19 @@ namespace Zalsatix.StrategyWizard.Views
             }
         }
 
-        public void FocusView()
+        public override void FocusView()
         {
             txtName.Focus();
         }
 
-        public void SelectView()
+        public override void SelectView()
         {
             panel1.BackColor = System.Drawing.SystemColors.ControlLight;
         }
 
-        public void UnselectView()
+        public override void UnselectView()
         {
             panel1.BackColor = System.Drawing.SystemColors.Control;
-        }
-
-        public Control ViewControl
-        {
-            get { return this; }
-        }
-
-        public void ShowView()
-        {
-            Visible = true;
-            RefreshView();
-        }
-
-        public void HideView()
-        {
-            Visible = false;
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
-        #endregion
-
-        #region Methods
-
-        private void RaiseOnItemDataChanged()
-        {
-            if (OnItemDataChanged != null)
-            {
-                OnItemDataChanged(this, EventArgs.Empty);
-            }
         }
 
         #endregion
@@ -190,41 +128,34 @@ namespace Zalsatix.StrategyWizard.Views
 
         private void txtName_TextChanged(object sender, EventArgs e)
         {
-            if (mFreezeHandlers) return;
-
-            try
-            {
-                try
-                {
-                    // A name the model rejects is marked and reported as invalid data.
-                    mDef.Name = txtName.Text;
-                    CommonUtils.SetErrorProvider(errProvider, txtName, null);
-                    RaiseOnItemDataChanged();
-                }
-                catch (InvalidValueException ex)
-                {
-                    CommonUtils.SetErrorProvider(errProvider, txtName, ex.Message);
-                    if (OnInvalidData != null)
-                    {
-                        OnInvalidData(this, EventArgs.Empty);
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                ErrorHandlingService.Instance.HandleError(ex);
-            }
+            // A name the model rejects is marked and reported as invalid data.
+            ApplyName(mDef, txtName, errProvider);
         }
 
         private void cmbTimeframe_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (mFreezeHandlers) return;
-
-            try
+            ApplyEdit(delegate
             {
                 mDef.EventPeriodTimeframe = (ITimeframeDefinition)cmbTimeframe.SelectedItem;
                 CommonUtils.SetErrorProvider(errProvider, cmbTimeframe, null);
-                RaiseOnItemDataChanged();
+            });
+        }
+
+        /// <summary>
+        /// Shows the dialog the function creates; on OK the row shows the new state and reports the change.
+        /// </summary>
+        private void ShowEditDialog(Func<Form> createDialog)
+        {
+            try
+            {
+                using (Form dlg = createDialog())
+                {
+                    if (dlg.ShowDialog() == DialogResult.OK)
+                    {
+                        RefreshView();
+                        RaiseOnItemDataChanged();
+                    }
+                }
             }
             catch (Exception ex)
             {
@@ -234,42 +165,14 @@ namespace Zalsatix.StrategyWizard.Views
 
         private void btnCondition_Click(object sender, EventArgs e)
         {
-            try
-            {
-                // On OK the dialog parses its text into mDef.Condition itself.
-                using (FormulaDialog dlg = new FormulaDialog(mDef.Condition, mProject, true))
-                {
-                    if (dlg.ShowDialog() == DialogResult.OK)
-                    {
-                        RefreshView();
-                        RaiseOnItemDataChanged();
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                ErrorHandlingService.Instance.HandleError(ex);
-            }
+            // On OK the dialog parses its text into mDef.Condition itself.
+            ShowEditDialog(delegate { return new FormulaDialog(mDef.Condition, mProject, true); });
         }
 
         private void btnActions_Click(object sender, EventArgs e)
         {
-            try
-            {
-                // On OK the dialog writes its actions into mDef.Actions itself.
-                using (ActionsDialog dlg = new ActionsDialog(mProject, mDef))
-                {
-                    if (dlg.ShowDialog() == DialogResult.OK)
-                    {
-                        RefreshView();
-                        RaiseOnItemDataChanged();
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                ErrorHandlingService.Instance.HandleError(ex);
-            }
+            // On OK the dialog writes its actions into mDef.Actions itself.
+            ShowEditDialog(delegate { return new ActionsDialog(mProject, mDef); });
         }
 
         #endregion

@@ -1,10 +1,7 @@
 using System;
-using System.ComponentModel;
 using System.Windows.Forms;
-using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
-using Zalsatix.StrategyWizard.Services;
 using Zalsatix.StrategyWizard.Utils;
 
 namespace Zalsatix.StrategyWizard.Views
@@ -13,16 +10,12 @@ namespace Zalsatix.StrategyWizard.Views
     /// A view of the play sound action item: the sound file is either one file the user chooses
     /// for all activation points or one chosen for this activation point.
     /// </summary>
-    class PlaySoundActionItemView : UserControl, IEditableListItemView
+    class PlaySoundActionItemView : EditableListItemView
     {
         #region Members
 
         private IPlaySoundAction mDef;
-        private IStrategyProject mProject;
-        private bool mIsReadOnlyMode;
-        private bool mFreezeHandlers;
 
-        private IContainer components;
         private Panel panel1;
         private Label lblAction;
         private TextBox txtType;
@@ -34,10 +27,9 @@ namespace Zalsatix.StrategyWizard.Views
         #region Constructors
 
         public PlaySoundActionItemView(IStrategyProject project, IPlaySoundAction def, bool readOnlyMode)
+            : base(project, readOnlyMode)
         {
             mDef = def;
-            mProject = project;
-            mIsReadOnlyMode = readOnlyMode;
             InitializeComponent();
         }
 
@@ -48,34 +40,17 @@ namespace Zalsatix.StrategyWizard.Views
 
         #endregion
 
-        #region Events
-
-        public event EventHandler OnItemDataChanged;
-        public event EventHandler OnInvalidData;
-        public event EventHandler OnNewItemInsertRequested;
-        public event EventHandler OnItemRemoveRequested;
-        public event EventHandler OnPreviousItemMoveRequired;
-        public event EventHandler OnNextItemMoveRequired;
-        public event EventHandler OnSelectRequired;
-
-        #endregion
-
         #region Interface implementation
-
-        public bool IsReadOnly
-        {
-            get { return mIsReadOnlyMode; }
-        }
 
         /// <summary>
         /// Both sound options are valid, so the view never has errors.
         /// </summary>
-        public bool HasErrors()
+        public override bool HasErrors()
         {
             return false;
         }
 
-        public void RefreshView()
+        public override void RefreshView()
         {
             mFreezeHandlers = true;
             try
@@ -91,42 +66,9 @@ namespace Zalsatix.StrategyWizard.Views
             }
         }
 
-        public void FocusView()
+        public override void FocusView()
         {
             cmbSoundFile.Focus();
-        }
-
-        public void SelectView()
-        {
-        }
-
-        public void UnselectView()
-        {
-        }
-
-        public Control ViewControl
-        {
-            get { return this; }
-        }
-
-        public void ShowView()
-        {
-            Visible = true;
-            RefreshView();
-        }
-
-        public void HideView()
-        {
-            Visible = false;
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         #endregion
@@ -135,22 +77,12 @@ namespace Zalsatix.StrategyWizard.Views
 
         private void cmbSoundFile_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (mFreezeHandlers) return;
-
-            try
+            ApplyEdit(delegate
             {
                 mDef.SoundFileOption = cmbSoundFile.SelectedIndex == 0
                     ? SoundFileOptions.SelectedByUser
                     : SoundFileOptions.SelectedByUserForActivationPoint;
-                if (OnItemDataChanged != null)
-                {
-                    OnItemDataChanged(this, EventArgs.Empty);
-                }
-            }
-            catch (Exception ex)
-            {
-                ErrorHandlingService.Instance.HandleError(ex);
-            }
+            });
         }
 
         #endregion

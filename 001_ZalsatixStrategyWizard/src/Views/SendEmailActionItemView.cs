@@ -1,7 +1,5 @@
 using System;
-using System.ComponentModel;
 using System.Windows.Forms;
-using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
 using Zalsatix.StrategyWizard.Properties;
@@ -13,16 +11,12 @@ namespace Zalsatix.StrategyWizard.Views
     /// <summary>
     /// A view of the send e-mail action item: the subject and the message of the e-mail.
     /// </summary>
-    class SendEmailActionItemView : UserControl, IEditableListItemView
+    class SendEmailActionItemView : EditableListItemView
     {
         #region Members
 
         private ISendEmailAction mDef;
-        private IStrategyProject mProject;
-        private bool mIsReadOnlyMode;
-        private bool mFreezeHandlers;
 
-        private IContainer components;
         private ErrorProvider errProvider;
         private Panel panel1;
         private Label lblAction;
@@ -37,10 +31,9 @@ namespace Zalsatix.StrategyWizard.Views
         #region Constructors
 
         public SendEmailActionItemView(IStrategyProject project, ISendEmailAction def, bool readOnlyMode)
+            : base(project, readOnlyMode)
         {
             mDef = def;
-            mProject = project;
-            mIsReadOnlyMode = readOnlyMode;
             InitializeComponent();
         }
 
@@ -51,35 +44,18 @@ namespace Zalsatix.StrategyWizard.Views
 
         #endregion
 
-        #region Events
-
-        public event EventHandler OnItemDataChanged;
-        public event EventHandler OnInvalidData;
-        public event EventHandler OnNewItemInsertRequested;
-        public event EventHandler OnItemRemoveRequested;
-        public event EventHandler OnPreviousItemMoveRequired;
-        public event EventHandler OnNextItemMoveRequired;
-        public event EventHandler OnSelectRequired;
-
-        #endregion
-
         #region Interface implementation
-
-        public bool IsReadOnly
-        {
-            get { return mIsReadOnlyMode; }
-        }
 
         /// <summary>
         /// Reads the error marks set by RefreshView and the handlers.
         /// </summary>
-        public bool HasErrors()
+        public override bool HasErrors()
         {
             return !String.IsNullOrEmpty(errProvider.GetError(txtSubject)) ||
                 !String.IsNullOrEmpty(errProvider.GetError(txtMessage));
         }
 
-        public void RefreshView()
+        public override void RefreshView()
         {
             mFreezeHandlers = true;
             try
@@ -97,42 +73,9 @@ namespace Zalsatix.StrategyWizard.Views
             }
         }
 
-        public void FocusView()
+        public override void FocusView()
         {
             txtSubject.Focus();
-        }
-
-        public void SelectView()
-        {
-        }
-
-        public void UnselectView()
-        {
-        }
-
-        public Control ViewControl
-        {
-            get { return this; }
-        }
-
-        public void ShowView()
-        {
-            Visible = true;
-            RefreshView();
-        }
-
-        public void HideView()
-        {
-            Visible = false;
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         #endregion
@@ -154,28 +97,24 @@ namespace Zalsatix.StrategyWizard.Views
             return true;
         }
 
-        #endregion
-
-        #region Event handlers
-
-        private void txtSubject_TextChanged(object sender, EventArgs e)
+        /// <summary>
+        /// Blank text is flagged and not stored, as in the alert message; other text is stored
+        /// and reported.
+        /// </summary>
+        private void ApplyText(TextBox txt, Action store)
         {
             if (mFreezeHandlers) return;
 
             try
             {
-                // Blank text is flagged and not stored, as in the alert message.
-                if (SetEmptyError(txtSubject))
+                if (SetEmptyError(txt))
                 {
-                    mDef.Subject = txtSubject.Text;
-                    if (OnItemDataChanged != null)
-                    {
-                        OnItemDataChanged(this, EventArgs.Empty);
-                    }
+                    store();
+                    RaiseOnItemDataChanged();
                 }
-                else if (OnInvalidData != null)
+                else
                 {
-                    OnInvalidData(this, EventArgs.Empty);
+                    RaiseOnInvalidData();
                 }
             }
             catch (Exception ex)
@@ -184,29 +123,18 @@ namespace Zalsatix.StrategyWizard.Views
             }
         }
 
+        #endregion
+
+        #region Event handlers
+
+        private void txtSubject_TextChanged(object sender, EventArgs e)
+        {
+            ApplyText(txtSubject, delegate { mDef.Subject = txtSubject.Text; });
+        }
+
         private void txtMessage_TextChanged(object sender, EventArgs e)
         {
-            if (mFreezeHandlers) return;
-
-            try
-            {
-                if (SetEmptyError(txtMessage))
-                {
-                    mDef.Message = txtMessage.Text;
-                    if (OnItemDataChanged != null)
-                    {
-                        OnItemDataChanged(this, EventArgs.Empty);
-                    }
-                }
-                else if (OnInvalidData != null)
-                {
-                    OnInvalidData(this, EventArgs.Empty);
-                }
-            }
-            catch (Exception ex)
-            {
-                ErrorHandlingService.Instance.HandleError(ex);
-            }
+            ApplyText(txtMessage, delegate { mDef.Message = txtMessage.Text; });
         }
 
         #endregion

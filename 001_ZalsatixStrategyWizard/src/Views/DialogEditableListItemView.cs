@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Zalsatix.StrategyWizard.FXSWCore.Exceptions;
-using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Properties;
 using Zalsatix.StrategyWizard.Services;
@@ -16,11 +15,9 @@ namespace Zalsatix.StrategyWizard.Views
     /// edits the definition itself; the error marks are computed from the definition, so they
     /// hold before the row is shown.
     /// </summary>
-    internal abstract class DialogEditableListItemView : UserControl, IEditableListItemView
+    internal abstract class DialogEditableListItemView : EditableListItemView
     {
-        protected IStrategyProject mProject;
         private IModelEntity mDef;
-        private bool mFreezeHandlers;
         /// <summary>
         /// Error the model gave for the last name typed, null if it was accepted
         /// </summary>
@@ -32,17 +29,9 @@ namespace Zalsatix.StrategyWizard.Views
         private Button btnOpen;
         private ErrorProvider errProvider;
 
-        public event EventHandler OnItemDataChanged;
-        public event EventHandler OnInvalidData;
-        public event EventHandler OnNewItemInsertRequested;
-        public event EventHandler OnItemRemoveRequested;
-        public event EventHandler OnPreviousItemMoveRequired;
-        public event EventHandler OnNextItemMoveRequired;
-        public event EventHandler OnSelectRequired;
-
         protected DialogEditableListItemView(IStrategyProject project, IModelEntity def)
+            : base(project, false)
         {
-            mProject = project;
             mDef = def;
             InitializeComponent();
         }
@@ -87,32 +76,11 @@ namespace Zalsatix.StrategyWizard.Views
 
         #region IEditableListItemView Members
 
-        public Control ViewControl
-        {
-            get { return this; }
-        }
-
-        public bool IsReadOnly
-        {
-            get { return false; }
-        }
-
-        public void ShowView()
-        {
-            Visible = true;
-            RefreshView();
-        }
-
-        public void HideView()
-        {
-            Visible = false;
-        }
-
         /// <summary>
         /// Refills the choices (another step may have changed them) and shows the definition with
         /// its error marks
         /// </summary>
-        public void RefreshView()
+        public override void RefreshView()
         {
             mFreezeHandlers = true;
             try
@@ -131,23 +99,15 @@ namespace Zalsatix.StrategyWizard.Views
             }
         }
 
-        public void FocusView()
+        public override void FocusView()
         {
             txtName.Focus();
-        }
-
-        public void SelectView()
-        {
-        }
-
-        public void UnselectView()
-        {
         }
 
         /// <summary>
         /// Checks the definition and marks the fields in error
         /// </summary>
-        public bool HasErrors()
+        public override bool HasErrors()
         {
             string sNameError = mNameError;
             if (sNameError == null && string.IsNullOrEmpty((mDef.Name ?? string.Empty).Trim()))
@@ -179,8 +139,7 @@ namespace Zalsatix.StrategyWizard.Views
                 {
                     mNameError = ex.Message;
                     HasErrors();
-                    if (OnInvalidData != null)
-                        OnInvalidData(this, EventArgs.Empty);
+                    RaiseOnInvalidData();
                     return;
                 }
                 RaiseDataChanged();
@@ -193,17 +152,11 @@ namespace Zalsatix.StrategyWizard.Views
 
         private void cmbChoice_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (mFreezeHandlers)
-                return;
-            try
+            ApplyEdit(delegate
             {
                 ApplyChoice(cmbChoice.SelectedItem == null ? null : ((ComboItem)cmbChoice.SelectedItem).Value);
-                RaiseDataChanged();
-            }
-            catch (Exception ex)
-            {
-                ErrorHandlingService.Instance.HandleError(ex);
-            }
+                RefreshView();
+            });
         }
 
         private void btnOpen_Click(object sender, EventArgs e)
@@ -220,50 +173,25 @@ namespace Zalsatix.StrategyWizard.Views
             }
         }
 
-        private void txtName_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e.Alt || e.Control)
-                return;
-            if (e.KeyCode == Keys.Down && OnNextItemMoveRequired != null)
-                OnNextItemMoveRequired(this, EventArgs.Empty);
-            else if (e.KeyCode == Keys.Up && OnPreviousItemMoveRequired != null)
-                OnPreviousItemMoveRequired(this, EventArgs.Empty);
-            else if (e.KeyCode == Keys.Insert && OnNewItemInsertRequested != null)
-                OnNewItemInsertRequested(this, EventArgs.Empty);
-            else if (e.KeyCode == Keys.Delete && e.Shift && OnItemRemoveRequested != null)
-                OnItemRemoveRequested(this, EventArgs.Empty);
-        }
-
-        private void Row_Click(object sender, EventArgs e)
-        {
-            RaiseSelectRequired();
-        }
-
-        private void RaiseSelectRequired()
-        {
-            if (OnSelectRequired != null)
-                OnSelectRequired(this, EventArgs.Empty);
-        }
-
         /// <summary>
         /// Shows the new state and tells the list the definition changed
         /// </summary>
         private void RaiseDataChanged()
         {
             RefreshView();
-            if (OnItemDataChanged != null)
-                OnItemDataChanged(this, EventArgs.Empty);
+            RaiseOnItemDataChanged();
         }
 
         #endregion
 
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.txtName = new TextBox();
             this.cmbChoice = new ComboBox();
             this.txtSummary = new TextBox();
             this.btnOpen = new Button();
-            this.errProvider = new ErrorProvider();
+            this.errProvider = new ErrorProvider(this.components);
             this.SuspendLayout();
             // 
             // txtName
@@ -273,7 +201,7 @@ namespace Zalsatix.StrategyWizard.Views
             this.txtName.Size = new Size(130, 20);
             this.txtName.TabIndex = 0;
             this.txtName.TextChanged += new EventHandler(this.txtName_TextChanged);
-            this.txtName.KeyDown += new KeyEventHandler(this.txtName_KeyDown);
+            this.txtName.KeyDown += new KeyEventHandler(this.ListKeys_KeyDown);
             // 
             // cmbChoice
             // 
@@ -320,13 +248,6 @@ namespace Zalsatix.StrategyWizard.Views
             this.Click += new EventHandler(this.Row_Click);
             this.ResumeLayout(false);
             this.PerformLayout();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-                errProvider.Dispose();
-            base.Dispose(disposing);
         }
     }
 }

@@ -23,11 +23,17 @@ namespace Zalsatix.StrategyWizard.Views
         /// Set while the row copies its definition into its controls, so the handlers write nothing back.
         /// </summary>
         protected bool mFreezeHandlers;
+        /// <summary>
+        /// Holds the row's components (its error provider), disposed with the row.
+        /// </summary>
         protected IContainer components;
         private bool mIsReadOnlyMode;
 
         #endregion
 
+        /// <summary>
+        /// Keeps the project the row reads and whether the row reports itself read only.
+        /// </summary>
         protected EditableListItemView(IStrategyProject project, bool readOnlyMode)
         {
             mProject = project;
@@ -94,6 +100,9 @@ namespace Zalsatix.StrategyWizard.Views
 
         #region Methods for the rows
 
+        /// <summary>
+        /// Raise the events the rows have to tell the list.
+        /// </summary>
         protected void RaiseOnItemDataChanged()
         {
             Raise(OnItemDataChanged);
@@ -165,6 +174,9 @@ namespace Zalsatix.StrategyWizard.Views
 
         #region Handlers
 
+        /// <summary>
+        /// A click on the row itself asks the list to select it.
+        /// </summary>
         protected void Row_Click(object sender, EventArgs e)
         {
             RaiseSelectRequired();

@@ -104,7 +104,9 @@ namespace Zalsatix.StrategyWizard.Tests
         [TestCase("Lots + Nothing", 7, "Nothing", Description = "unknown name")]
         [TestCase("Lots +# 2", 6, "#", Description = "a character no term has")]
         [TestCase("Lots .and. 1 > 2", 5, ".and.", Description = "operand types no overload takes")]
+        [TestCase("Lots +", 5, "+", Description = "a binary operator without its right operand")]
         [TestCase("", 0, "", Description = "empty text")]
+        [TestCase("   ", 0, "   ", Description = "blanks only")]
         public void ErrorIsReportedAtTheOffendingTerm(string sText, int iPosition, string sTerm)
         {
             INumericalOrLogicalFormula formula = NewFormula();
@@ -146,9 +148,11 @@ namespace Zalsatix.StrategyWizard.Tests
 
             Assert.IsTrue(condition.TryParse("Lots > 2"));
             Assert.IsFalse(condition.TryParse("Lots + 2"));
+            Assert.IsFalse(condition.TryParse("Lots > 2 .and."));
+            Assert.IsFalse(condition.TryParse("  "));
 
             Assert.IsFalse(condition.IsValid);
-            Assert.AreEqual(1, mErrors.Count);
+            Assert.AreEqual(3, mErrors.Count);
         }
 
         [Test]

@@ -53,6 +53,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 					// checked only after every left/right combination has been tried.
 					bool bTypeMismatch = true;
 					IASTBinaryOperatorNode bonode = (IASTBinaryOperatorNode)node;
+					// A binary operator without both operands is a parse error, like the unary one below.
+					if (bonode.Leaves.Count < 2)
+						throw new ASTParseException(string.Format(Resources.ERR_AST_PARSING, node.Name), node.SourceStartPosition, node.NodeSourceLength);
 					foreach (IASTNode leftMember in SelectNode (bonode.Leaves.First))
 					{
 						// The right operand is enumerated again for each left reading, so the work

@@ -22,7 +22,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         {
             bool bParseResult = base.TryParse(sFormulaAsText);
 
-            if (string.IsNullOrEmpty(AsString()))
+            if (string.IsNullOrWhiteSpace(AsString()))
             {
                 Formula_ASTParsingError(this, new ASTParsingErrorEventArgs(mAsString, Resources.ERR_FORMULA_EMPTY, 0, mAsString.Length - 1));
                 mIsValid = false;

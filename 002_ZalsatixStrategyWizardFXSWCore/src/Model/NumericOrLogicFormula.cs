@@ -31,9 +31,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             // already recorded before the checks below.
             bool bParseResult = base.TryParse(sFormulaAsText) ;
 
-            if (string.IsNullOrEmpty(AsString()))
+            if (string.IsNullOrWhiteSpace(AsString()))
             {
-                // An empty formula is reported as an error spanning the whole text. For "" that
+                // An empty or blank formula is reported as an error spanning the whole text. For "" that
                 // end position is -1, and this check fires even when the base parse succeeded.
                 Formula_ASTParsingError(this, new ASTParsingErrorEventArgs(mAsString, Resources.ERR_FORMULA_EMPTY, 0, mAsString.Length - 1));
                 mIsValid = false;

@@ -71,7 +71,7 @@ namespace Zalsatix.StrategyWizard.Controllers
       mView = view;
       mView.OnCommand += new EventHandler<ViewCommandEventArgs<MainViewCommands>>(mView_OnCommand);
       UserSettings us = UserSettings.Load();
-      // The e-mail saved in user settings is copied into the wizard's UserName option, so the
+      // The e-mail saved in user settings is copied into the wizard's EmailAddress option, so the
       // saved value is in place before any project is created.
       mStrategyWizard.UserOptions.GetByID(WizardOptions.EmailAddress).Value = us.Email;
     }
@@ -326,7 +326,7 @@ namespace Zalsatix.StrategyWizard.Controllers
         us.Email = od.Email;
         us.ShowWelcomeWindow = od.ShowWelcome;
         UserSettings.Save(us);
-        // Keeps the wizard's UserName option in step with the newly saved e-mail without a
+        // Keeps the wizard's EmailAddress option in step with the newly saved e-mail without a
         // restart.
         mStrategyWizard.UserOptions.GetByID(WizardOptions.EmailAddress).Value = od.Email;
       }

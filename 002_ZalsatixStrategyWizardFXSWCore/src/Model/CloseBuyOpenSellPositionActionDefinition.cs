@@ -8,8 +8,7 @@ using System;
 namespace Zalsatix.StrategyWizard.FXSWCore.Model
 {
     /// <summary>
-    /// Fixed to the sell side; the interface it implements carries the sell-and-buy name, but the
-    /// side is still sell.
+    /// Fixed to the sell side, the side its interface ICloseBuyAndOpenSell names.
     /// </summary>
     internal class CloseBuyOpenSellPositionActionDefinition : OpenPositionActionBase, ICloseBuyAndOpenSell
     {

@@ -18,7 +18,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         {
             mProject = project;
 
-            // Insertion order fixes the GetByIndex positions: NotesLong is 0 and ID is 5.
+            // Insertion order fixes the GetByIndex positions: Author is 0 and TargetFileName is 5.
             mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.Author, string.Empty, typeof(string)));
             mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.Copyright, string.Empty, typeof(string)));
             mProperties.Add(new PredefinedProjectProperty(this, ProjectProperties.Description, string.Empty, typeof(string)));

@@ -9,7 +9,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 {
     /// <summary>
     /// Action list owned by one activation point. Add and Remove are reported to the project as
-    /// data changes of that activation point, not of the action.
+    /// Modifying changes of that activation point, not of the action.
     /// </summary>
     internal class ActionDefinitions : EntityDefinitions, IActionDefinitions
     {
@@ -118,7 +118,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                         break;
                     case ActionTypes.PlaySoundSignal:
                         PlaySoundActionDefinition playSoundEntity = me as PlaySoundActionDefinition;
-                        // Any option other than BuiltIn or SoundFile counts as unset.
+                        // Any option other than SelectedByUser or SelectedByUserForActivationPoint
+                        // counts as unset.
                         if (playSoundEntity.SoundFileOption != SoundFileOptions.SelectedByUser &&
                             playSoundEntity.SoundFileOption != SoundFileOptions.SelectedByUserForActivationPoint)
                         {

@@ -46,7 +46,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 		{
 			mEventPeriodTimeframe = null;
 			// the condition formula is created for the parent's project and watched so condition
-			// edits reach the project as ChangeCondition
+			// edits reach the project as Modifying
 			mCondition = FormulasConstructor.Instance.CreateLogicalFormula(parent.Project);
 			(mCondition as Formula).OnFormulaChanged += new EventHandler(ActivationPointDefinition_OnFormulaChanged);
 			mActions = new ActionDefinitions(this);

@@ -52,9 +52,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         }
 
         /// <summary>
-        /// Clears every reference to the removed parameter from open-position volume, limit and
-        /// stop values and from indicator parameters, so nothing still points at a deleted
-        /// parameter.
+        /// Clears every reference to the removed parameter from the volume, limit and stop values
+        /// of open-position and close-and-reverse actions and from indicator parameters, so nothing
+        /// still points at a deleted parameter.
         /// </summary>
         private void RemoveDependendEntities(CustomParameter entity)
         {

@@ -40,8 +40,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 return false;
             }
 
-            // A numeric or logic formula must produce an Integer, Real or Bool result; any other
-            // type makes the formula invalid.
+            // A numeric or logic formula must produce an Integer, Double or Boolean result; any
+            // other type makes the formula invalid.
             if (bParseResult && mAST.First.SyntaxEntity.ResultType != PlatformValueTypes.Integer &&
                 mAST.First.SyntaxEntity.ResultType != PlatformValueTypes.Double &&
                 mAST.First.SyntaxEntity.ResultType != PlatformValueTypes.Boolean)

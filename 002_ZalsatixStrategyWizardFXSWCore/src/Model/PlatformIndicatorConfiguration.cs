@@ -127,9 +127,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         }
 
         /// <summary>
-        /// Returns false for a null or invalid source. A constant source is refused when the
-        /// indicator needs an object and no value type is set. Either array kind is refused when
-        /// the indicator needs a plain value.
+        /// Returns false for a null source or one of kind None. A tick source is refused when the
+        /// indicator needs bars and the value type is Tick. A bar or undeterminate source is
+        /// refused when the indicator needs ticks and the value type is Bar.
         /// </summary>
         public bool ValidateFor(IDataSourceDefinition dataSource)
         {

@@ -159,8 +159,8 @@ namespace Zalsatix.StrategyWizard.Dialogs
 			};
 
 		/// <summary>
-		/// Passes only the eight bar fields (Open through WAverage), which are usable by both
-		/// source kinds.
+		/// Passes only the eight bar fields (BarOpenPrice through BarWeightedPrice), which are
+		/// usable by both source kinds.
 		/// </summary>
 		private static FilterDelegate msFilterTickAndBarValues =
 			(SourceValueTypesItem itm) =>
@@ -331,9 +331,9 @@ namespace Zalsatix.StrategyWizard.Dialogs
 
             if (mDef.Datasource == null) return;
 
-			// For a tick-and-bar source, a bars-only indicator is offered only Bar. A tick-only
-			// source is offered only Tick. A bar-only source, or a tick-and-bar source with any
-			// other indicator, is offered the eight bar fields.
+			// For a Bar source, an indicator that requires a Bar source is offered only Bar. A Tick
+			// source is offered only Tick. An Undeterminate source, or a Bar source with any other
+			// indicator, is offered the eight bar fields. A source of kind None is offered nothing.
 			CalculatedDatasourceKinds dataSourceKind = mDef.Datasource.CalculateKind();
 			if (dataSourceKind == CalculatedDatasourceKinds.Bar)
             {
@@ -545,7 +545,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
 						{
 							foreach (IPlatformIndicator i in a.AvailableIndicators)
 							{
-								// Bars-only indicators are offered only for a tick-and-bar source.
+								// Indicators that require a Bar source are offered only for a Bar source.
 								if (kind == CalculatedDatasourceKinds.Tick || kind == CalculatedDatasourceKinds.Undeterminate)
 								{
 									if (i.RequiredSourceType == RequiredSourceTypes.Bar)

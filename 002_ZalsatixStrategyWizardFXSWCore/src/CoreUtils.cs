@@ -67,7 +67,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore
                 case DatasourceValueTypes.BarVolume:
                     return "volume";
                 case DatasourceValueTypes.BarWeightedPrice:
-                    // WeightedClose maps to "weighted", not to the enum name.
+                    // BarWeightedPrice maps to "weighted", not to the enum name.
                     return "weighted";
             }
             // Unlisted types return an empty string, so a caller building "stream." + name would

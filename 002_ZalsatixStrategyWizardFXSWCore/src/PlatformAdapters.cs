@@ -37,8 +37,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore
 
         public IPlatformAdapter GetByID(string ID)
         {
-            // A null or empty ID yields null, while an unknown non-empty ID throws
-            // KeyNotFoundException from the indexer.
+            // A null, empty or unknown ID yields null; only a registered ID reaches the
+            // indexer.
             if (string.IsNullOrEmpty(ID) || !mAdapters.ContainsKey(ID))
                 return null;
             return mAdapters[ID];

@@ -76,9 +76,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 
     /// <summary>
     /// Each Changing handler stores the item's name before the edit, and the matching Changed
-    /// handler reads it on Update. This relies on Changing firing before Changed for the same
-    /// object. The field is not reset, so a Changed event with no preceding Changing reports
-    /// whatever name was stored last.
+    /// handler reads it on Modifying and NameChanging. This relies on Changing firing before
+    /// Changed for the same object. The field is not reset, so a Changed event with no preceding
+    /// Changing reports whatever name was stored last.
     /// </summary>
     private string mOldCustomParameterName;
     private string mOldDataSourceName;
@@ -196,8 +196,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
           OnChanged(e.ChangedObject.Name, null);
           break;
         case ProjectDataChangeKinds.Modifying:
-        // A target platform change is handled like an update: the item's entries are dropped and
-        // recreated from its current state.
+        // A rename (NameChanging) is handled like Modifying: the item's entries are dropped and
+        // recreated from its current state, so they carry the new name.
         case ProjectDataChangeKinds.NameChanging:
           foreach (ISyntaxEntity def in GetForIndicator(e.ChangedObject))
           {
@@ -331,7 +331,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
       Add(new SyntaxEntity("true", SyntaxEntityTypes.Constant, PlatformValueTypes.Boolean, 0));
       Add(new SyntaxEntity("false", SyntaxEntityTypes.Constant, PlatformValueTypes.Boolean, 0));
       
-      // "nil" is registered twice, once as DateTime and once as DoubleArray. A lookup by name
+      // "nil" is registered twice, once as Date and once as Stream. A lookup by name
       // alone returns both, and the type decides which applies.
       Add(new SyntaxEntity("nil", SyntaxEntityTypes.Constant, PlatformValueTypes.Date, 0));
       Add(new SyntaxEntity("nil", SyntaxEntityTypes.Constant, PlatformValueTypes.Stream, 0));
@@ -339,9 +339,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 
     /// <summary>
     /// Each arithmetic and comparison operator is registered once per operand pair: Double/Double,
-    /// Int/Int, Int/Double and Double/Int. All four are needed to match mixed operands. The fourth
-    /// argument orders them as follows: unary minus 30; * and / 20; + and - 10; comparisons 9;
-    /// .not. 8; .and. and .or. 7. Functions and references use 5.
+    /// Integer/Integer, Integer/Double and Double/Integer. All four are needed to match mixed
+    /// operands. The fourth argument orders them as follows: unary minus 30; * and / 20; + and -
+    /// 10; comparisons 9; .not. 8; .and. and .or. 7. Functions and references use 5.
     /// </summary>
     void InitWithOperators()
     {
@@ -465,7 +465,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 
     /// <summary>
     /// Built once, when the type loads. Each entry is "." followed by a bar property name for one
-    /// of eight price fields. For example, a source named S gets eight names of the form
+    /// of eight bar fields. For example, a source named S gets eight names of the form
     /// S.&lt;property&gt;.
     /// </summary>
     private static string[] msBarFuncModificators = new string[] { "." + CoreUtils.GetBarStreamPropertyName(DatasourceValueTypes.BarClosePrice), 
@@ -544,7 +544,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
     {
       SyntaxEntities entityList = new SyntaxEntities();
       // The entry type follows the formula's result type, so changing the formula's type needs a
-      // rebuild through the Update path.
+      // rebuild through the Modifying path.
       SyntaxEntity entity = new SyntaxEntity(def.Name, SyntaxEntityTypes.Variable, def.Formula.ResultType, 5);
       entity.AssociatedEntity = def;
       entityList.Add(entity);

@@ -148,7 +148,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
         public string AsString()
         {
             var sbResult = new StringBuilder();
-            // Comma renders as empty text; unknown types fall to default and also render as empty
+            // None renders as empty text; unknown types fall to default and also render as empty
             // text.
             switch (mType)
             {

@@ -50,7 +50,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
 
             dictionary.AddUnaryOperator("-", PlatformValueTypes.Integer, 30, PlatformValueTypes.Integer);
 
-            // These Double overloads of "+" give TestTypeSelection a choice. A mix of Numeric and
+            // These Double overloads of "+" give TestTypeSelection a choice. A mix of Integer and
             // Double operands must resolve to the overload that takes those operand types and
             // returns Double.
             dictionary.AddBinaryOperator("+", PlatformValueTypes.Double, 10, PlatformValueTypes.Double ,PlatformValueTypes.Integer);
@@ -63,7 +63,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
 
             dictionary.AddBinaryOperator(".not.", PlatformValueTypes.Boolean, 7, PlatformValueTypes.Boolean, PlatformValueTypes.Boolean);
 
-            // Every comparison is registered for all four Numeric/Double operand pairings, so
+            // Every comparison is registered for all four Integer/Double operand pairings, so
             // either side may be either type.
             dictionary.AddBinaryOperator(">", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Double, PlatformValueTypes.Double);
             dictionary.AddBinaryOperator(">", PlatformValueTypes.Boolean, 9, PlatformValueTypes.Integer, PlatformValueTypes.Double);
@@ -94,7 +94,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
             // passing the exact parameter types to FindFirst.
             dictionary.AddFunction("func", PlatformValueTypes.Integer, new PlatformValueTypes[] { PlatformValueTypes.Integer });
             dictionary.AddFunction("func", PlatformValueTypes.Integer, new PlatformValueTypes[] { PlatformValueTypes.Integer, PlatformValueTypes.Integer });
-            // DBL and INT convert between Numeric and Double. TestTypeSelection uses them to force
+            // DBL and INT convert between Integer and Double. TestTypeSelection uses them to force
             // type selection on literals and operators.
             dictionary.AddFunction("DBL", PlatformValueTypes.Double, new PlatformValueTypes[] { PlatformValueTypes.Integer });
             dictionary.AddFunction("INT", PlatformValueTypes.Integer, new PlatformValueTypes[] { PlatformValueTypes.Double });
@@ -275,7 +275,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
         public void TestTypeSelection()
         {
             // INT takes a Double, so the literal "2" must be typed Double. DBL returns Double, so
-            // the "+" must be the Numeric+Double overload that returns Double.
+            // the "+" must be the Integer+Double overload that returns Double.
             string expression = "1+DBL(INT(2))";
 
             AbstractSyntaxTree expected = new AbstractSyntaxTree();
@@ -290,7 +290,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
                                                                                                 "INT");
             ASTConstantNode node4 = new ASTConstantNode(new SyntaxEntity("1", SyntaxEntityTypes.Value, PlatformValueTypes.Integer, 0), "1");
             // The same literal text gets its type from where it is used. This "2" is Double, while
-            // the "1" on the left of "+" stays Numeric.
+            // the "1" on the left of "+" stays Integer.
             ASTConstantNode node5 = new ASTConstantNode(new SyntaxEntity("2", SyntaxEntityTypes.Value, PlatformValueTypes.Double, 0), "2");
 
             node1.Leaves.Append(node4, 0, 1);

@@ -87,7 +87,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
                 cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarVolume, Resources.STR_BAR_VOLUME));
                 
 
-                // Index 3 is BarClose in the order added above. This raises SelectedIndexChanged,
+                // Index 3 is BarClosePrice in the order added above. This raises SelectedIndexChanged,
                 // which stores it in mValueType.
                 cmbDataStream.SelectedIndex = 3;
                 cmbDataStream.Enabled = true;

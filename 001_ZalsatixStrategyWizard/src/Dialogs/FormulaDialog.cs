@@ -220,8 +220,8 @@ namespace Zalsatix.StrategyWizard.Dialogs
                     {
                         var tsbButton = new ToolStripButton(item.Name);
                         // For logical and numeric-or-logical formulas, operators are looked up
-                        // with no result-type filter. Any other formula accepts only Bool or Real
-                        // operator entries.
+                        // with no result-type filter. Any other formula accepts only Boolean or
+                        // Double operator entries.
                         if (mFormula is ILogicalFormula || mFormula is INumericalOrLogicalFormula)
                         {
                             if (item.Type == SyntaxEntityTypes.UnaryOperator)
@@ -270,8 +270,8 @@ namespace Zalsatix.StrategyWizard.Dialogs
             {
                 ListViewItem lvItem = new ListViewItem(item.Name);
                 var dataSource = item;
-                // Calculated data sources are looked up through the names generated for their bar
-                // streams. Simple ones are looked up by their own name.
+                // Data sources other than Tick sources are looked up through the names generated
+                // for their bar streams. Tick sources are looked up by their own name.
                 if (dataSource.CalculateKind() != CalculatedDatasourceKinds.Tick)
                 {
                     lvItem.Tag = GetTermsListForBarStream(item.Name, SyntaxEntityTypes.Function);
@@ -546,8 +546,8 @@ namespace Zalsatix.StrategyWizard.Dialogs
                             // The first entity's associated entity is cast to a data source
                             // definition. A failed cast lands in the catch below and is reported.
                             var dataSource = (IDataSourceDefinition)entity.AssociatedEntity;
-                            // Calculated sources show the type selector without the base-value
-                            // choice.
+                            // Sources other than Tick sources show the type selector with the bar
+                            // values instead of the tick value.
                             skipBaseValue = dataSource.CalculateKind() != CalculatedDatasourceKinds.Tick;
                             DataTypeSelectorDialog dlg = new DataTypeSelectorDialog(skipBaseValue);
                             if (dlg.ShowDialog() == DialogResult.OK)
@@ -560,7 +560,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
                                     temp = string.Format(".{0}", CoreUtils.GetBarStreamPropertyName(dlg.ValueType));
                                 }
                                 var dsName = lvw.SelectedItems[0].Text + temp;
-                                // Lookup usage inserts the name with the chosen period as a call,
+                                // Selected usage inserts the name with the chosen period as a call,
                                 // as in "name( period )". Any other usage inserts the bare name.
                                 if (dlg.Usage == SelectedUsage.Selected)
                                 {
@@ -930,8 +930,8 @@ namespace Zalsatix.StrategyWizard.Dialogs
         private void HighlightTip(TipInfo tipInfo,bool forOverloads)
         {
             // Both the single tip and the overload form use this. The start and end offsets come
-            // from TipInfo and are shifted to match what the call tip displays. An EndHighlight of
-            // zero or less clears any highlight.
+            // from TipInfo and are taken literally; only the overload form shifts them past its
+            // prefix. An EndHighlight of zero or less clears any highlight.
             if (tipInfo != null && tipInfo.EndHighlight > 0)
             {
                 //for overloads

@@ -88,7 +88,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
 				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarMedianPrice, Resources.STR_BAR_MEDIAN));
 				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarWeightedPrice, Resources.STR_BAR_WEIGHTED));
 				cmbDataStream.Items.Add(new ComboItem(DatasourceValueTypes.BarVolume, Resources.STR_BAR_VOLUME));
-				// Index 3 is Close, the fourth item added. Reordering the list changes this
+				// Index 3 is BarClosePrice, the fourth item added. Reordering the list changes this
 				// default.
 				cmbDataStream.SelectedIndex = 3;
 				cmbDataStream.Enabled = true;

@@ -228,8 +228,8 @@ namespace Zalsatix.StrategyWizard.Views
                 {
                     CommonUtils.SetErrorProvider(errProvider, cmbInstrument, null);
                 }
-                // Index 0 is BUY and 1 is SELL, matching the order of the items loaded from
-                // resources. Any side other than BUY shows as the second item.
+                // Index 0 is Buy and 1 is Sell, matching the order of the items loaded from
+                // resources. Any side other than Buy shows as the second item.
                 cmbOrderSide.SelectedIndex = mDef.OrderSide == OrderSides.Buy ? 0 : 1;
                 Refresh();
             }
@@ -332,7 +332,7 @@ namespace Zalsatix.StrategyWizard.Views
             }
             try
             {
-                // Same index mapping as in RefreshView: 0 is BUY, anything else is SELL.
+                // Same index mapping as in RefreshView: 0 is Buy, anything else is Sell.
                 mDef.OrderSide = cmbOrderSide.SelectedIndex == 0 ? OrderSides.Buy : OrderSides.Sell;
                 if (OnItemDataChanged != null)
                 {

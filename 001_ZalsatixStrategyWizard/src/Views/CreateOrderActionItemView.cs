@@ -142,8 +142,8 @@ namespace Zalsatix.StrategyWizard.Views
 					CommonUtils.SetErrorProvider(errProvider, cmbInstrument, null);
 
 				// Index 0 is Buy and 1 is Sell, matching the two items the designer loads into
-				// cmbOrderSide. Net and OCO orders keep their stored side, but the user cannot
-				// change it.
+				// cmbOrderSide. CloseBuyOpenSell and CloseSellOpenBuy actions keep their stored
+				// side, but the user cannot change it.
 				cmbOrderSide.SelectedIndex = mDef.OrderSide == OrderSides.Buy ? 0 : 1;
 				if (mDef.Type == ActionTypes.CloseBuyOpenSell || mDef.Type == ActionTypes.CloseSellOpenBuy)
 					cmbOrderSide.Enabled = false;
@@ -323,7 +323,7 @@ namespace Zalsatix.StrategyWizard.Views
 			limitProfitValue.Clear();
 			amountValue.Clear();
 
-			// Double parameters feed stop and limit, and Int parameters feed amount. Other types
+			// Double parameters feed stop and limit, and Integer parameters feed amount. Other types
 			// are not offered. The same ComboItem goes into both the stop and limit lists.
 			foreach (ICustomParameter param in mProject.CustomParameters)
 			{

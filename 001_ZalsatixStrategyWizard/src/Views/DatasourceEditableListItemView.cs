@@ -166,7 +166,7 @@ namespace Zalsatix.StrategyWizard.Views {
                 switch (this.mDef.PriceType)
                 {
                     // These indexes must match the order of the cmbPriceType items loaded from
-                    // resources: 0 is bid, 1 is ask, 2 is bid and ask.
+                    // resources: 0 is bid, 1 is ask, 2 is selected by user.
                     case PriceTypes.Bid:
                         this.cmbPriceType.SelectedIndex = 0;
                         break;
@@ -432,7 +432,7 @@ namespace Zalsatix.StrategyWizard.Views {
                     return;
                 }
 
-                // Any index other than 0 or 1 maps to BidAndAsk, and that includes -1.
+                // Any index other than 0 or 1 maps to UserSelected, and that includes -1.
                 if (this.cmbPriceType.SelectedIndex == 0)
                 {
                     this.mDef.PriceType = PriceTypes.Bid;

@@ -69,8 +69,8 @@ namespace Zalsatix.StrategyWizard.Dialogs
                 if (selectActionTypeDialog.ShowDialog() == DialogResult.OK)
                 {
                     // Created through the definition's collection so the action has the concrete
-                    // type for the chosen ActionTypes value. It only joins the definition in the
-                    // add pass of btnOK_Click.
+                    // type for the chosen ActionTypes value. It never joins the definition itself:
+                    // the add pass of btnOK_Click adds a new action copied from it.
                     IAction newAction = mDef.Actions.Create(selectActionTypeDialog.SelectedActionType);
                     mDraftActions.Add(newAction);
                     mView.AddItem(newAction);

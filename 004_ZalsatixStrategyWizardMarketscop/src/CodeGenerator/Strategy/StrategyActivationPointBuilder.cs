@@ -83,9 +83,9 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                     case ActionTypes.OpenPosition:
                     case ActionTypes.CloseBuyOpenSell:
                     case ActionTypes.CloseSellOpenBuy:
-                        // OPEN_POS, REVERSE and REVERSE_OR_OPEN share one order template; the last
-                        // argument is true for both reverse kinds, so only OPEN_POS is emitted as
-                        // a plain open.
+                        // OpenPosition, CloseBuyOpenSell and CloseSellOpenBuy share one order
+                        // template; the last argument is true for both reverse kinds, so only
+                        // OpenPosition is emitted as a plain open.
                         IOpenPositionAction createAction = (IOpenPositionAction)action;
                         // Volume, stop and limit each become either an invariant-culture number,
                         // so a decimal point is always '.', or the name of the entity bound to
@@ -115,7 +115,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                             // gets sound code but adds no further declarations.
                             if (!bSoundVarAdded)
                             {
-                                // APPLY_TO_ALL sounds use the shared variable name and declare
+                                // SelectedByUser sounds use the shared variable name and declare
                                 // nothing here.
                                 if (soundAction.SoundFileOption == SoundFileOptions.SelectedByUserForActivationPoint)
                                 {
@@ -174,8 +174,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
         }
 
         /// <summary>
-        /// Stable grouping: close, then reverse and reverse-or-open, then open, then all other
-        /// actions; order within each group follows the input.
+        /// Stable grouping: close, then CloseBuyOpenSell and CloseSellOpenBuy, then open, then all
+        /// other actions; order within each group follows the input.
         /// </summary>
         private List<IAction> SortByExecutionOrder(IActionDefinitions actions)
         {
@@ -213,7 +213,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
         }
 
         /// <summary>
-        /// APPLY_TO_ALL maps to "SoundFile"; any other option gives "SoundFile_" plus the action
+        /// SelectedByUser maps to "SoundFile"; any other option gives "SoundFile_" plus the action
         /// name, e.g. "SoundFile_Alert1".
         /// </summary>
         private string GetSoundVarName(IPlaySoundAction action)
@@ -260,7 +260,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                     }
                     else if (calculatedKind == CalculatedDatasourceKinds.Undeterminate)
                     {
-                        // For a typical-price source named "ds" this yields "selectStream(ds,
+                        // For an Undeterminate source named "ds" this yields "selectStream(ds,
                         // ds.close)".
                         result = string.Format("selectStream({0}, {0}.close)", ds.Name);
                     }

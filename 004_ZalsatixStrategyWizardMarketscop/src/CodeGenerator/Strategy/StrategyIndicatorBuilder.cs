@@ -147,15 +147,12 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                             break;
 
                         case PlatformValueTypes.Object:
-                            // Object, pointer and undefined values cannot be written as literals;
-                            // a placeholder is passed and a warning raised, but generation
-                            // continues.
+                            // Object values cannot be written as literals; a placeholder is
+                            // passed and a warning raised, but generation continues.
                             lParamters.Add("nil");
                             mNotificator.OnWarning(
                                 new GeneratorEventArgs(String.Format(Resources.WARN_CODEGEN_OBJECT_PARAMETER_IGNORED, prm.Name)));
                             break;
-
-
 
                         case PlatformValueTypes.String:
                             // String values are quoted as-is; embedded quotes or backslashes are
@@ -198,7 +195,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
             {
                 case CalculatedDatasourceKinds.Bar:
                     // A bar source is reduced to the configured value type, e.g. its close
-                    // stream, unless the indicator takes the whole bar.
+                    // stream, unless that type is Tick, which passes the source itself.
                     if (indicator.PlatformIndicatorConfiguration.DatasourceValueType != DatasourceValueTypes.Tick)
                     {
                         indicatorDSName = mAddIndicatorSnippet.GetTickValueOfBarDataSourceCode(indicator.Datasource.Name,

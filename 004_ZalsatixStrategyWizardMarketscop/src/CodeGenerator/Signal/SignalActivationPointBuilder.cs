@@ -74,8 +74,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
                         IOpenPositionAction openPos = (IOpenPositionAction)action;
                         if (openPos.Instrument.ID == project.Instruments.CURRENT_CONTEXT_INSTRUMENT_ID)
                         {
-                            // Opening a position first closes the current signal for that side;
-                            // adding to a position keeps the existing signal and only shows
+                            // CloseSellOpenBuy and CloseBuyOpenSell first close the current signal
+                            // for that side; OpenPosition keeps the existing signal and only shows
                             // another.
                             if (action.Type != ActionTypes.OpenPosition) commands.Add (mAddActivationPointSnippet.GetCloseSignalActionCode(openPos.OrderSide == OrderSides.Buy));
                             commands.Add(mAddActivationPointSnippet.GetShowSignalActionCode(openPos.OrderSide == OrderSides.Buy));
@@ -114,8 +114,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
         }
 
         /// <summary>
-        /// Stable grouping: close-all, then open long/short, then add, then everything else,
-        /// keeping the original order inside each group.
+        /// Stable grouping: ClosePosition, then CloseSellOpenBuy and CloseBuyOpenSell, then
+        /// OpenPosition, then everything else, keeping the original order inside each group.
         /// </summary>
         private List<IAction> SortByExecutionOrder (IActionDefinitions actions)
         {

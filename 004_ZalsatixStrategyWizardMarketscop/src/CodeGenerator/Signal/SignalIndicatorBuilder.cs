@@ -106,8 +106,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
               prmValues.Add(toUse.GetInteger().ToString(CultureInfo.InvariantCulture));
               break;
             case PlatformValueTypes.Object:
-              // NA, Object and Reference values cannot be expressed as literals; a placeholder is
-              // written so the argument positions stay aligned, and a warning is raised.
+              // Object values cannot be expressed as literals; a placeholder is written so the
+              // argument positions stay aligned, and a warning is raised.
               prmValues.Add("nil");
               mNotificator.OnWarning(new GeneratorEventArgs(
                 String.Format(Resources.WARN_CODEGEN_OBJECT_PARAMETER_IGNORED, prm.Name)));
@@ -126,8 +126,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
         }
       }
       string datasourceId = indicator.Datasource.Name;
-      // The source argument depends on the datasource kind; Standard sources are reduced to a tick
-      // stream of the configured bar value unless bar time is requested.
+      // The source argument depends on the datasource kind; Bar sources are reduced to a tick
+      // stream of the configured bar value unless the whole bar (Bar) is requested.
       switch (indicator.Datasource.CalculateKind())
       {
         case CalculatedDatasourceKinds.Bar:

@@ -30,7 +30,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
         public void AddCustomParameter(ICustomParameter data)
         {
             mNotificator.OnInfo(new Zalsatix.StrategyWizard.Interfaces.PlatformAdapter.GeneratorEventArgs(string.Format(Resources.INF_CUSTOMPARAM_CODEGEN, data.Name)));
-            // Datetime, enumeration and object values get no platform parameter here; they still
+            // Date, Enum and Object values get no platform parameter here; they still
             // get a local and a setup line below, so the generated script reads a parameter this
             // builder never declared.
             if (data.ValueType != Zalsatix.StrategyWizard.Interfaces.PlatformAdapter.PlatformValueTypes.Date &&

@@ -30,14 +30,14 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
         {
             mNotificator.OnInfo(new GeneratorEventArgs(String.Format(Resources.INF_PROJECT_PROPS_CODEGEN)));
 
-            // A missing hint becomes an empty string so the emptiness checks below need no null
-            // test.
+            // A missing description becomes an empty string so the emptiness checks below need
+            // no null test.
             string sComment = (string)project.Properties.GetByID(ProjectProperties.Description).Value ?? String.Empty;
 
             mGenericDataSnippet.AddGenericData(project.Name, sComment);
 
-            // The main comment falls back to the project name when no hint is given, so the header
-            // is never left without a first line.
+            // The main comment falls back to the project name when no description is given, so
+            // the header is never left without a first line.
             if (!String.IsNullOrEmpty(sComment))
             {
                 mCommentarySnippet.AddCommentary(Placeholders.MainComment, sComment);
@@ -61,8 +61,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
                     String.Format(Resources.STR_CODEGEN_MAIN_COMMENT_COPYRIGHT, sCopyright));
             }
 
-            // Generic data is added a second time here with the same name and hint values as
-            // above.
+            // Generic data is added a second time here with the same name and description values
+            // as above.
             mGenericDataSnippet.AddGenericData(project.Name,
                 (string)project.Properties.GetByID(ProjectProperties.Description).Value ?? String.Empty);
 

@@ -246,7 +246,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
         }
 
         /// <summary>
-        /// Only INT and DOUBLE get min and max bounds. Every other type falls through to
+        /// Only Integer and Double get min and max bounds. Every other type falls through to
         /// AddParameter, and minValue and maxValue are dropped.
         /// </summary>
         public void AddParameterWithRestrictions(PlatformValueTypes type, string name, string readableName, string description, IPlatformValue defaultValue, IPlatformValue minValue, IPlatformValue maxValue)

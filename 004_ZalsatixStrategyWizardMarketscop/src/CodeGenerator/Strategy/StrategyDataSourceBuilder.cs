@@ -45,7 +45,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
       mLocalsSnippet.AddLocalWithValue( id, index );
 
       // The shared "PriceType" parameter and mPriceType local are emitted only once per builder,
-      // however many ask/bid-dependent sources exist.
+      // however many UserSelected sources exist.
       if( dsDef.PriceType == PriceTypes.UserSelected && !mPriceTypeParameterDefined )
       {
          mAddParamCodeSnippet.AddPriceTypeParameter( "PriceType", "Price type" );
@@ -57,8 +57,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
          mPriceTypeParameterDefined = true;
       }
 
-      // Dependent sources pass the runtime variable name; fixed ones pass a constant that is true
-      // only for BID, so ASK gives false.
+      // UserSelected sources pass the runtime variable name; fixed ones pass a constant that is
+      // true only for Bid, so Ask gives false.
       if( dsDef.PriceType == PriceTypes.UserSelected )
    { 
         mDSSnippet.AddDataSourceUpdateSubscription(

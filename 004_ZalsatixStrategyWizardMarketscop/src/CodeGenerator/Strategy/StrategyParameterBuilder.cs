@@ -27,8 +27,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                 ));
             var oParam = data;
 
-            // File, instrument and timeframe parameters get no parameter declaration here, yet
-            // they still get the local and its setup below.
+            // File parameters get no parameter declaration here, yet they still get the local
+            // and its setup below.
             if (oParam.ValueType != PlatformValueTypes.File)
             {
                 // Range limits are emitted only when both bounds exist; a single bound is dropped

@@ -142,7 +142,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
             mGroupName = obj.getTag("group");
             mID = Obj.getID();
             mName = Obj.getName();
-            // Any output type other than OUTPUT_PRICE is reported as Other.
+            // Any output type other than OUTPUT_PRICE is reported as Oscillator.
             mType = Obj.getType() == zalsatix.indicore.Indicator.OutputType.OUTPUT_PRICE ? PlatformIndicatorTypes.Indicator : PlatformIndicatorTypes.Oscillator;
             mDescription = Obj.getDescription();
             // Any required source other than SOURCE_TICK is treated as Bar; the output-stream

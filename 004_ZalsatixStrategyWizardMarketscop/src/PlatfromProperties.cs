@@ -12,7 +12,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         {
             mProps = new Dictionary<PlatformSpecificProperies, PlatformValue>();
             
-            // The script language is always reported as "lua".
+            // The strategy file extension is always reported as "lua".
             PlatformValue oScriptingLanguage = new PlatformValue(PlatformValueTypes.String);
             oScriptingLanguage.SetString("lua");
 

@@ -37,8 +37,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         #region Readable name
 
         /// <summary>
-        /// Turns a variable name into a spaced label, e.g. "stop_lossValue" gives "Stop Loss Value"
-        /// and "maxATRLevel" gives "max ATR Level".
+        /// Turns a variable name into a spaced label, e.g. "stop_lossValue" gives "stop Loss Value"
+        /// and "maxATRLevel" gives "max ATRLevel".
         /// </summary>
         public static string MakeReadableName(String varName)
         {

@@ -167,7 +167,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
 
                 string nodeExpr = GenerateForNode(node, project, streamUsages, notificator);
 
-                //object parameter, constant                
+                //constant                
                 if (node.SyntaxEntity.Type == SyntaxEntityTypes.Constant)
                 {
                     sb.Append(nodeExpr);
@@ -366,7 +366,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
 
         /// <summary>
         /// A data source with no argument gives the stream itself; one argument is a bar offset;
-        /// more arguments throw. A combined source is wrapped as "selectStream(&lt;source
+        /// more arguments throw. An Undeterminate source is wrapped as "selectStream(&lt;source
         /// name&gt;,&lt;function name&gt;)".
         /// </summary>
         private static string GenerateForDatasourceFunction(IASTFunctionNode func, IStrategyProject project, List<StreamUsage> streamUsages, ICodeBuildErrorNotificator notificator)

@@ -6,6 +6,6 @@ namespace Zalsatix.StrategyWizard.Interfaces
         /// <summary>
         /// The only option so far; SendEmailMessage actions use this address.
         /// </summary>
-        EmailAddress = 0 //email address to be used with SendEmail action, user defined.
+        EmailAddress = 0 //email address to be used with SendEmailMessage action, user defined.
     }
 }

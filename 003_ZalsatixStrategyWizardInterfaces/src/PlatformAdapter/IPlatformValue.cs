@@ -44,7 +44,7 @@ namespace Zalsatix.StrategyWizard.Interfaces.PlatformAdapter
         /// Gets DateTime value 
         /// </summary>
         /// <returns>DateTime</returns>
-        /// <exception cref="System.InvalidOperationException"> thrown when value type is NOT DateTime</exception>
+        /// <exception cref="System.InvalidOperationException"> thrown when value type is NOT Date</exception>
         DateTime GetDateTime();
 
         /// <summary>

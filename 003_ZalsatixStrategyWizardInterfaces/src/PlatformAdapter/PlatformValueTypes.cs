@@ -6,8 +6,8 @@ namespace Zalsatix.StrategyWizard.Interfaces.PlatformAdapter
     public enum PlatformValueTypes
     {
         /// <summary>
-        /// Explicit values keep stored types stable; Object, Stream and Period have no getter on
-        /// IPlatformValue.
+        /// Explicit values keep stored types stable; Object, Stream, Period, Long and Enum have no
+        /// getter on IPlatformValue.
         /// </summary>
         Boolean = 0,
         Color = 1,

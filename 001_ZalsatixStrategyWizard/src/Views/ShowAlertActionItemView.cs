@@ -262,7 +262,7 @@ namespace Zalsatix.StrategyWizard.Views
             try
             {
                 // Blank or whitespace-only text is flagged and not stored, so mDef keeps its last
-                // non-blank message and no change is announced.
+                // non-blank message; OnInvalidData is raised instead of OnItemDataChanged.
                 if (!string.IsNullOrEmpty(txtMessage.Text.Trim()))
                 {
                     mDef.Message = txtMessage.Text;

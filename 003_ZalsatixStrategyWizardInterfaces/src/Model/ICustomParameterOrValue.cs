@@ -5,7 +5,7 @@ using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 namespace Zalsatix.StrategyWizard.Interfaces.Model
 {
     /// <summary>
-    /// This interface can be used for the values, which one can type directly or using the reference to ICustomParam object.
+    /// This interface can be used for the values, which one can type directly or using the reference to ICustomParameter object.
     /// </summary>
     public interface ICustomParameterOrValue
     {
@@ -42,7 +42,7 @@ namespace Zalsatix.StrategyWizard.Interfaces.Model
         void SetupAsValue();
 
         /// <summary>
-        /// Switches type of the object to reference to ICustomParam
+        /// Switches type of the object to reference to ICustomParameter
         /// value will be NULL
         /// </summary>
         /// <param name="prm">reference to custom parameter</param>

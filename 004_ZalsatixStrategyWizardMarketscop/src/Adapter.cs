@@ -143,11 +143,12 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
 
         internal void RaiseOnConnectionParametersRequired(ConnectionParametersRequiredEventArgs evArgs)
         {
-      // Checked for null because raising with no subscribers would otherwise throw
-      // NullReferenceException.
-      if(OnConnectionParametersRequired_ != null)
+      // Copied to a local and checked for null because raising with no subscribers would
+      // otherwise throw NullReferenceException, even if the last one leaves after the check.
+      EventHandler<ConnectionParametersRequiredEventArgs> handler = OnConnectionParametersRequired_;
+      if(handler != null)
       {
-        OnConnectionParametersRequired_(this, evArgs);
+        handler(this, evArgs);
       }
     }
 

@@ -83,20 +83,22 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
 
             // If the key or the InstallPath value is absent, only the built-in indicators are
             // loaded and no error is raised.
-            RegistryKey k = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\CandleWorks\FXTS2");
-            if (k != null)
+            using (RegistryKey k = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\CandleWorks\FXTS2"))
             {
-                string s = (string)k.GetValue("InstallPath");
-                if (!String.IsNullOrEmpty(s))
+                if (k != null)
                 {
-                    // For an install path such as C:\App this gives C:\App\indicators\Standard; a
-                    // folder that does not exist is skipped.
-                    string stdIndicatorsPath = Path.Combine(Path.Combine(s, "indicators"), "Standard");
-                    if (Directory.Exists(stdIndicatorsPath))
-                        Adapter.Manager.loadIndicators(stdIndicatorsPath);
-                    string customIndicatorsPath = Path.Combine(Path.Combine(s, "indicators"), "Custom");
-                    if (Directory.Exists(customIndicatorsPath))
-                        Adapter.Manager.loadIndicators(customIndicatorsPath);
+                    string s = (string)k.GetValue("InstallPath");
+                    if (!String.IsNullOrEmpty(s))
+                    {
+                        // For an install path such as C:\App this gives C:\App\indicators\Standard; a
+                        // folder that does not exist is skipped.
+                        string stdIndicatorsPath = Path.Combine(Path.Combine(s, "indicators"), "Standard");
+                        if (Directory.Exists(stdIndicatorsPath))
+                            Adapter.Manager.loadIndicators(stdIndicatorsPath);
+                        string customIndicatorsPath = Path.Combine(Path.Combine(s, "indicators"), "Custom");
+                        if (Directory.Exists(customIndicatorsPath))
+                            Adapter.Manager.loadIndicators(customIndicatorsPath);
+                    }
                 }
             }
 

@@ -24,11 +24,12 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         /// </summary>
         public static string GetPlatfromInstallPath()
         {
-            RegistryKey subKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\CandleWorks\\FXTS2");
-
-            if (subKey != null)
+            using (RegistryKey subKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\CandleWorks\\FXTS2"))
             {
-                return (string)subKey.GetValue("InstallPath") ?? string.Empty;
+                if (subKey != null)
+                {
+                    return (string)subKey.GetValue("InstallPath") ?? string.Empty;
+                }
             }
 
             return string.Empty;
@@ -38,7 +39,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
 
         /// <summary>
         /// Turns a variable name into a spaced label, e.g. "stop_lossValue" gives "stop Loss Value"
-        /// and "maxATRLevel" gives "max ATRLevel".
+        /// and "maxATRLevel" gives "max ATR Level".
         /// </summary>
         public static string MakeReadableName(String varName)
         {
@@ -91,6 +92,14 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
                 }
                 else
                 {
+                    // A small letter after a run of capitals starts a word at the run's last
+                    // capital, so "ATRLevel" gives "ATR Level".
+                    if (lastLetterIsUpper && readableName.Length > 1 && readableName[readableName.Length - 2] != ' '
+                        && Char.ToUpper(readableName[readableName.Length - 2]) == readableName[readableName.Length - 2])
+                    {
+                        readableName.Insert(readableName.Length - 1, ' ');
+                    }
+
                     lastLetterIsSpace = false;
                     lastLetterIsUpper = false;
                 }

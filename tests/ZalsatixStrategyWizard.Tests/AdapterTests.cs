@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using NUnit.Framework;
 using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
@@ -115,6 +116,16 @@ namespace Zalsatix.StrategyWizard.Tests
             Assert.IsTrue(expression.Formula.TryParse("core.crossesOver(Fast, Bands.TL) .and. math.abs(2.5) > 1.0"));
             Assert.AreEqual(PlatformValueTypes.Boolean, expression.Formula.ResultType);
             Assert.IsFalse(expression.Formula.TryParse("core.crossesOver(Fast)"));
+        }
+
+        [TestCase("maxATRLevel", "max ATR Level")]
+        [TestCase("stop_lossValue", "stop Loss Value")]
+        [TestCase("Lots", "Lots")]
+        public void ParameterLabelIsSpacedFromItsName(string sName, string sLabel)
+        {
+            MethodInfo makeReadableName = mAdapter.GetType().Assembly.GetType("Zalsatix.StrategyWizard.MarketscopeAdapter.Utils")
+                .GetMethod("MakeReadableName", BindingFlags.Public | BindingFlags.Static);
+            Assert.AreEqual(sLabel, makeReadableName.Invoke(null, new object[] { sName }));
         }
 
         private void AddIndicator(IStrategyProject project, string sName, string sPlatformIndicatorID)

@@ -155,6 +155,19 @@ namespace Zalsatix.StrategyWizard.Tests
             Assert.That(us.Email, Is.EqualTo("me@example.com"));
             Assert.That(us.ShowWelcomeWindow, Is.False);
             Assert.That(MainController.Instance.UserOptions.GetByID(WizardOptions.EmailAddress).Value, Is.EqualTo("me@example.com"));
+
+            // A settings file that cannot be written is reported, not taken as saved.
+            File.Delete(msSettings);
+            Directory.CreateDirectory(msSettings);
+            try
+            {
+                List<string> seen = Answering(() => Menu("mnuOptions"), Dialog<OptionsDialog>(d => Click(d, "OK")), Box("OK"));
+                Assert.That(seen.Last(), Is.EqualTo(Resources.STR_ERROR));
+            }
+            finally
+            {
+                Directory.Delete(msSettings);
+            }
         }
 
         [Test]

@@ -58,7 +58,7 @@ namespace Zalsatix.StrategyWizard.Services
 			try
 			{
 				// File.Create truncates the file, so a failed write would leave it partial; the
-				// catch restores the backup.
+				// catch restores the backup and passes the failure on to the caller.
 				using (FileStream lS = File.Create(msFN))
 				{
 					lSerializer.Serialize(lS, settings);
@@ -71,6 +71,7 @@ namespace Zalsatix.StrategyWizard.Services
 				{
 					File.Copy(msFN_COPY, msFN, true);
 				}
+				throw;
 			}
         }
 

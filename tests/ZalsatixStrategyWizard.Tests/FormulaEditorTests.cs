@@ -125,5 +125,28 @@ namespace Zalsatix.StrategyWizard.Tests
             StringAssert.StartsWith("math.abs(", sci.CallTip.Text);
             dlg.Dispose();
         }
+
+        /// <summary>
+        /// The call tip names the function whose brackets hold the caret; with none, there is no tip.
+        /// </summary>
+        [TestCase("math.abs()", 9, "math.abs(")]
+        [TestCase("F(1", 2, "F(period)")]
+        [TestCase("1 + F(1", 6, "F(period)")]
+        [TestCase("(1+2", 0, null)]
+        [TestCase(" F(1)", 0, null)]
+        public void CallTips_NameTheFunctionAroundTheCaret(string sText, int iPos, string sTip)
+        {
+            IIndicatorDefinition f = mProject.Indicators.Create();
+            f.Name = "F";
+            f.Datasource = mBars;
+            f.PlatformIndicatorConfiguration = f.CreatePlatformIndicatorConfiguration(MainController.Instance.AvailablePlatforms.First().AvailableIndicators.GetByID("MVA"));
+            mProject.Indicators.Add(f);
+            CallTipsGenerator generator = new CallTipsGenerator(mProject.Expressions.Create().Formula, new CallTipsGenerator.FormulaWordExtractor());
+            System.Collections.Generic.List<TipInfo> tips = generator.GetCallTip(sText, iPos);
+            if (sTip == null)
+                Assert.IsTrue(tips == null || tips.Count == 0);
+            else
+                StringAssert.StartsWith(sTip, tips.Single().TipText);
+        }
     }
 }

@@ -336,9 +336,9 @@ namespace Zalsatix.StrategyWizard.Dialogs
 					{
 						if (iTextIndex != i)
 							break;
-						// When the caret is on a non-word character, the start is moved before it;
-						// the later check against iPos then decides whether any word was found.
-						iWordStartIndex = i - 1;
+						// When the caret is on a non-word character, the start is moved past it, so
+						// a word is found only if word characters come right before it.
+						iWordStartIndex = i + 1;
 					}
 				}
 
@@ -356,7 +356,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
 				}
 
 				//word found?
-				if (iWordStartIndex < iPos || iWordEndIndex > iPos)
+				if (iWordStartIndex <= iWordEndIndex && iWordStartIndex < sText.Length)
 				{
 					int iLength = iWordEndIndex - iWordStartIndex + 1;
 					// Clamps the length so Substring never runs past the end of the text.
@@ -377,7 +377,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
 			public FuncPartInfo GetFuncPartInfo(string sText, int iPos)
 			{
 				WordInfo oWordInfo = GetWordInfo(sText, iPos);
-				int iFuncStart = iPos;
+				int iFuncStart = -1;
 				if (sText.Length == 0) return null;
 
 				int iTextIndex = iPos;
@@ -394,7 +394,9 @@ namespace Zalsatix.StrategyWizard.Dialogs
 				{
 					char nextChar = sText[i];
 
-					if (')'.Equals(nextChar))
+					// A ')' right after the caret closes the call the caret is in, so it is not
+					// counted.
+					if (')'.Equals(nextChar) && i < iPos)
 						iBracesCounter++;
 					else
 					{
@@ -424,15 +426,12 @@ namespace Zalsatix.StrategyWizard.Dialogs
 							}
 						}
 					}
-					// Keeps tracking the leftmost character scanned; if no opening bracket is
-					// found the loop ends with iFuncStart at 0.
-					iFuncStart = i;
 				}
 				// Reaching the start of text means no enclosing bracket: the word under the caret
 				// is returned as a bare name with parameter index 0.
-				if (iFuncStart == 0)
+				if (iFuncStart < 0)
 					return new FuncPartInfo(oWordInfo, 0);
-				if (iFuncStart == 1) // one left bracket was detected, but nothing before
+				if (iFuncStart == 0) // one left bracket was detected, but nothing before
 					return null;
 
 				// get a function name

@@ -174,6 +174,16 @@ namespace Zalsatix.StrategyWizard.Tests
             IStrategyProject project = StrategyWizard.FXSWCore.StrategyWizard.CreateStrategyWizard().NewProject();
             List<string> log = new List<string>();
             bool veto = false;
+            // An activation point outside the project is renamed without telling the project.
+            project.OnActivationPointsChanged += (s, e) => log.Add("!point");
+            project.ActivationPoints.Create().Name = "entry";
+            // Setting a property to the value it holds is no change.
+            project.OnProjectPropertiesChanged += (s, e) => log.Add("!" + e.ChangedObject.ID);
+            project.Properties.GetByID(ProjectProperties.GenerateStrategy).Value = true;
+            project.Properties.GetByID(ProjectProperties.Author).Value = "Me";
+            project.Properties.GetByID(ProjectProperties.Author).Value = string.Concat("M", "e");
+            Assert.AreEqual(new[] { "!Author" }, log);
+            log.Clear();
             project.OnInstrumentsChanging += (s, e) => { log.Add("?" + e.ChangeKind); e.Cancel = veto; };
             project.OnInstrumentsChanged += (s, e) => log.Add("!" + e.ChangeKind);
 
@@ -209,10 +219,18 @@ namespace Zalsatix.StrategyWizard.Tests
             IActivationPointDefinition entry = (IActivationPointDefinition)project.ActivationPoints.GetByIndex(0);
             IOpenPositionAction reverse = (IOpenPositionAction)entry.Actions.GetByIndex(1);
 
-            // A removed custom parameter is no longer referenced by any order action.
+            // A removed custom parameter is no longer referenced by any order action or indicator
+            // parameter, not even by one switched to a fixed value, which keeps its value.
+            reverse.Stop.Value = 7;
             project.CustomParameters.Remove((ICustomParameter)project.CustomParameters.GetByName("lots"));
             Assert.IsNull(((IOpenPositionAction)entry.Actions.GetByIndex(0)).Limit.Entity);
             Assert.IsNull(reverse.Stop.Entity);
+            Assert.IsTrue(reverse.Stop.IsValue && reverse.Stop.Value == 7);
+            ICustomParameterOrValue period = ((IIndicatorDefinition)project.Indicators.GetByName("mva")).PlatformIndicatorConfiguration.GetByID("N");
+            period.SetupAsValue();
+            project.CustomParameters.Remove((ICustomParameter)project.CustomParameters.GetByName("level"));
+            Assert.IsNull(period.Entity);
+            Assert.IsTrue(period.IsValue);
 
             // The instrument takes its data sources and their indicators along.
             project.Instruments.Remove((IInstrumentDefinition)project.Instruments.GetByIndex(0));
@@ -224,6 +242,26 @@ namespace Zalsatix.StrategyWizard.Tests
             project = NewFilledProject(wizard);
             project.Timeframes.Remove((ITimeframeDefinition)project.Timeframes.GetByIndex(0));
             Assert.AreEqual(new[] { 0, 0, 1 }, new[] { project.DataSources.Count, project.Expressions.Count, project.Indicators.Count });
+        }
+
+        [Test]
+        public void CustomParameterKeepsItsDefaultWithinTheLimits()
+        {
+            IStrategyProject project = StrategyWizard.FXSWCore.StrategyWizard.CreateStrategyWizard().NewProject();
+            // A min limit raised above the default pulls the default up.
+            ICustomParameter low = project.CustomParameters.Create();
+            low.HasMinValueRestriction = true;
+            low.MinValue.SetDouble(5);
+            Assert.AreEqual(5, low.DefaultValue.GetDouble());
+            // A default above the max limit (zero until set) is refused.
+            ICustomParameter high = project.CustomParameters.Create();
+            high.HasMaxValueRestriction = true;
+            high.DefaultValue.SetDouble(3);
+            Assert.AreEqual(0, high.DefaultValue.GetDouble());
+            // An empty value stays empty when the type changes.
+            high.DefaultValue.Empty();
+            high.ValueType = PlatformValueTypes.Integer;
+            Assert.IsTrue(high.DefaultValue.IsEmpty);
         }
 
         [Test]

@@ -56,7 +56,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
 		private void ActivationPointDefinition_OnNameChanged(object sender, EventArgs e)
 		{
-			mParent.Project.ActivationPointsChanged(this, ProjectDataChangeKinds.NameChanging);
+			if (IsInProject())
+				mParent.Project.ActivationPointsChanged(this, ProjectDataChangeKinds.NameChanging);
 		}
 
 		private void ActivationPointDefinition_OnFormulaChanged(object sender, EventArgs e)

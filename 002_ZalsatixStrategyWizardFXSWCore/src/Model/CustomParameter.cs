@@ -187,8 +187,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         {
             get
             {
-                // Created lazily as zero. Clamping in value_OnDataChanged reads mDefaultValue
-                // directly, so it assumes this getter or ValueType has already run.
+                // Created lazily as zero; clamping in value_OnDataChanged also creates it here.
                 if (mDefaultValue == null)
                     mDefaultValue = AttachEventsToParameterValue(GetInitValue(mValueType));
                 return mDefaultValue;
@@ -246,7 +245,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         private IParameterValue ConvertValue(IParameterValue value, PlatformValueTypes newType)
         {
             IParameterValue ret = new ParameterValue(newType);
-            if (value != null && CanConvertValue(value, newType))
+            if (value != null && !value.IsEmpty && CanConvertValue(value, newType))
             {
                 switch (newType)
                 {
@@ -371,25 +370,25 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 {
                     // Raising the min pulls the default up to it: min 5 and default 3 gives
                     // default 5.
-                    if (acc.GetValue(mDefaultValue) < acc.GetValue(mMinValue))
-                        acc.SetValue(mDefaultValue, acc.GetValue(mMinValue));
+                    if (acc.GetValue(DefaultValue) < acc.GetValue(mMinValue))
+                        acc.SetValue(DefaultValue, acc.GetValue(mMinValue));
                 }
                 else if (value == mMaxValue && HasMaxValueRestriction)
                 {
                     // Lowering the max pulls the default down to it: max 10 and default 12 gives
                     // default 10.
-                    if (acc.GetValue(mDefaultValue) > acc.GetValue(mMaxValue))
-                        acc.SetValue(mDefaultValue, acc.GetValue(mMaxValue));
+                    if (acc.GetValue(DefaultValue) > acc.GetValue(mMaxValue))
+                        acc.SetValue(DefaultValue, acc.GetValue(mMaxValue));
                 }
                 else if (value == mDefaultValue)
                 {
                     // An edited default is never clamped; an out-of-range one is restored to its
                     // value before the edit. With max 10, changing 8 to 15 leaves 8.
-                    if (HasMaxValueRestriction && acc.GetValue(mDefaultValue) > acc.GetValue(mMaxValue))
+                    if (HasMaxValueRestriction && acc.GetValue(mDefaultValue) > acc.GetValue(MaxValue))
                     {
                         acc.SetValue(mDefaultValue, mPrevValue);
                     }
-                    else if (HasMinValueRestriction && acc.GetValue(mDefaultValue) < acc.GetValue(mMinValue))
+                    else if (HasMinValueRestriction && acc.GetValue(mDefaultValue) < acc.GetValue(MinValue))
                     {
                         acc.SetValue(mDefaultValue, mPrevValue);
                     }

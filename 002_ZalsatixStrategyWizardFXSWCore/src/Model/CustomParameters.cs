@@ -65,14 +65,29 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     if (action is OpenPositionActionBase)
                     {
                         OpenPositionActionBase ap = (OpenPositionActionBase)action;
-                        // Only references still in parameter mode are reset; a field showing a
-                        // fixed value keeps its dormant reference.
-                        if (!ap.Volume.IsValue && entity.Equals(ap.Volume.Entity))
+                        // A field showing a fixed value loses its dormant reference too; assigning
+                        // its value again returns it to value mode.
+                        if (entity.Equals(ap.Volume.Entity))
+                        {
+                            bool bIsValue = ap.Volume.IsValue;
                             ap.Volume.Entity = null;
-                        if (!ap.Limit.IsValue && entity.Equals(ap.Limit.Entity))
+                            if (bIsValue)
+                                ap.Volume.Value = ap.Volume.Value;
+                        }
+                        if (entity.Equals(ap.Limit.Entity))
+                        {
+                            bool bIsValue = ap.Limit.IsValue;
                             ap.Limit.Entity = null;
-                        if (!ap.Stop.IsValue && entity.Equals(ap.Stop.Entity))
+                            if (bIsValue)
+                                ap.Limit.Value = ap.Limit.Value;
+                        }
+                        if (entity.Equals(ap.Stop.Entity))
+                        {
+                            bool bIsValue = ap.Stop.IsValue;
                             ap.Stop.Entity = null;
+                            if (bIsValue)
+                                ap.Stop.Value = ap.Stop.Value;
+                        }
                     }
                 }
             }
@@ -88,9 +103,14 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     {
                         ICustomParameterOrValue value = indicator.PlatformIndicatorConfiguration.GetByID(parameter.ID);
                         // The value is assumed non-null for every parameter ID the indicator
-                        // lists.
-                        if (!value.IsValue && value.Entity == entity)
+                        // lists. A value in fixed mode loses its dormant reference and stays fixed.
+                        if (value.Entity == entity)
+                        {
+                            bool bIsValue = value.IsValue;
                             value.SetupAsCustomParameter(null);
+                            if (bIsValue)
+                                value.SetupAsValue();
+                        }
                     }
                 }
             }

@@ -123,9 +123,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
                 set
                 {
-                    // Reference comparison on object, so boxed bools or equal strings held in
-                    // different instances still count as a change and notify the project.
-                    if (mValue == value)
+                    // Compared by value, so an equal bool or string is no change and the project
+                    // is neither asked nor notified.
+                    if (object.Equals(mValue, value))
                         return;
 
                     // The project may veto the change; when it returns false the old value stays

@@ -223,7 +223,42 @@ namespace Zalsatix.StrategyWizard.Tests
             Assert.That(mView.WorkspacePlacement.HasChildView(), Is.False);
         }
 
+        [Test]
+        public void CommandsManager_UnboundOrDisposedComboFiresNoMore_MenuItemTakesStateAndText()
+        {
+            int fired = 0;
+            ViewCommandsManager<MainViewCommands> manager = new ViewCommandsManager<MainViewCommands>();
+            manager.AddCommand(MainViewCommands.New, (s, e) => fired++);
+            ToolStripComboBox combo = new ToolStripComboBox();
+            MenuItem item = new MenuItem("New");
+            manager.AssociateControlWithCommand(MainViewCommands.New, combo);
+            manager.AssociateControlWithCommand(MainViewCommands.New, item);
+
+            manager.SetupCommandState(MainViewCommands.New, ViewCommandStates.Disabled);
+            manager.SetupCommandText(MainViewCommands.New, "Renamed");
+            Assert.That(new object[] { item.Enabled, item.Text }, Is.EqualTo(new object[] { false, "Renamed" }));
+            Assert.That(Assert.Throws<ArgumentOutOfRangeException>(() => manager.SetupCommandState(MainViewCommands.New, (ViewCommandStates)99)).ParamName,
+                Is.EqualTo("state"));
+
+            PressEnterAndValidate(combo);
+            Assert.That(fired, Is.EqualTo(2));
+            manager.DeassociateControlWithCommand(MainViewCommands.New, combo);
+            PressEnterAndValidate(combo);
+            Assert.That(fired, Is.EqualTo(2), "unbound");
+
+            manager.AssociateControlWithCommand(MainViewCommands.New, combo);
+            manager.Dispose();
+            PressEnterAndValidate(combo);
+            Assert.That(fired, Is.EqualTo(2), "disposed");
+        }
+
         #region Helpers
+
+        private static void PressEnterAndValidate(ToolStripComboBox combo)
+        {
+            typeof(ToolStripControlHost).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { new KeyPressEventArgs('\r') });
+            typeof(ToolStripControlHost).GetMethod("OnValidated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { EventArgs.Empty });
+        }
 
         private string TempFile()
         {

@@ -15,16 +15,18 @@ namespace Zalsatix.StrategyWizard.Services
         public delegate void CommandEventHandler(object sender, CommandEventHandlerEventArgs<TViewCommandsEnum> evArgs);
 
         /// <summary>
-        /// Both dictionaries always share the same keys. AddCommand fills both and Dispose clears
-        /// both, so a key in one means a key in the other.
+        /// The dictionaries always share the same keys. AddCommand fills them and Dispose clears
+        /// them, so a key in one means a key in the others.
         /// </summary>
         Dictionary<TViewCommandsEnum, EventHandler> mCommandHandlers;
         Dictionary<TViewCommandsEnum, List<object>> mCommandControls;
+        Dictionary<TViewCommandsEnum, KeyPressEventHandler> mCommandKeyPressHandlers;
 
         public ViewCommandsManager()
         {
             mCommandControls = new Dictionary<TViewCommandsEnum, List<object>>();
             mCommandHandlers = new Dictionary<TViewCommandsEnum, EventHandler>();
+            mCommandKeyPressHandlers = new Dictionary<TViewCommandsEnum, KeyPressEventHandler>();
         }
 
         /// <summary>
@@ -37,15 +39,24 @@ namespace Zalsatix.StrategyWizard.Services
             if (mCommandHandlers.ContainsKey(command))
                 throw new InvalidOperationException("Reassigning the command handlers is not supported");
 
-            // One wrapper is made per command and stored, so each -= later removes the same
-            // delegate instance that += added.
+            // One wrapper and one Enter key handler are made per command and stored, so each -=
+            // later removes the same delegate instance that += added.
             EventHandler ev = (object sender, EventArgs args) =>
             {
                 handler.Invoke(sender, new CommandEventHandlerEventArgs<TViewCommandsEnum>(command));
             };
+            KeyPressEventHandler kph = new KeyPressEventHandler((object sender, KeyPressEventArgs evArgs) =>
+            {
+                // '\r' is the Enter key.
+                if (evArgs.KeyChar == '\r')
+                {
+                    ev.Invoke(sender, evArgs);
+                }
+            });
 
             mCommandHandlers.Add(command, ev);
             mCommandControls.Add(command, new List<Object>());
+            mCommandKeyPressHandlers.Add(command, kph);
         }
 
         /// <summary>
@@ -68,16 +79,7 @@ namespace Zalsatix.StrategyWizard.Services
                 // text is committed. A DropDownList combo only fires on selection change.
                 if (((ToolStripComboBox)ctrl).DropDownStyle != ComboBoxStyle.DropDownList)
                 {
-                    ToolStripComboBox _ctrl = (ToolStripComboBox)ctrl;
-                    KeyPressEventHandler kph = new KeyPressEventHandler((object sender, KeyPressEventArgs evArgs) =>
-                    {
-                        // '\r' is the Enter key.
-                        if (evArgs.KeyChar == '\r')
-                        {
-                            mCommandHandlers[command].Invoke(sender, new CommandEventHandlerEventArgs<TViewCommandsEnum>(command));
-                        }
-                    });
-                    _ctrl.KeyPress += kph;
+                    ((ToolStripComboBox)ctrl).KeyPress += mCommandKeyPressHandlers[command];
                     ((ToolStripComboBox)ctrl).Validated += mCommandHandlers[command];
                 }
             }
@@ -124,15 +126,7 @@ namespace Zalsatix.StrategyWizard.Services
                 ((ToolStripComboBox)ctrl).SelectedIndexChanged -= mCommandHandlers[command];
                 if (((ToolStripComboBox)ctrl).DropDownStyle != ComboBoxStyle.DropDownList)
                 {
-                    ToolStripComboBox _ctrl = (ToolStripComboBox)ctrl;
-                    KeyPressEventHandler kph = new KeyPressEventHandler((object sender, KeyPressEventArgs evArgs) =>
-                    {
-                        if (evArgs.KeyChar == '\r')
-                        {
-                            mCommandHandlers[command].Invoke(sender, EventArgs.Empty);
-                        }
-                    });
-                    _ctrl.KeyPress -= kph;
+                    ((ToolStripComboBox)ctrl).KeyPress -= mCommandKeyPressHandlers[command];
                     ((ToolStripComboBox)ctrl).Validated -= mCommandHandlers[command];
                 }
             }
@@ -205,7 +199,7 @@ namespace Zalsatix.StrategyWizard.Services
                             ((ToolStripButton)ctrl).Checked = true;
                         break;
                     default:
-                        throw new ArgumentOutOfRangeException("View command state '{0}' is not supported", state.ToString());
+                        throw new ArgumentOutOfRangeException("state", String.Format("View command state '{0}' is not supported", state));
                 }
             }
         }
@@ -236,6 +230,8 @@ namespace Zalsatix.StrategyWizard.Services
                     else if (ctrl is ToolStripComboBox)
                     {
                         ((ToolStripComboBox)ctrl).SelectedIndexChanged -= mCommandHandlers[cmd];
+                        ((ToolStripComboBox)ctrl).KeyPress -= mCommandKeyPressHandlers[cmd];
+                        ((ToolStripComboBox)ctrl).Validated -= mCommandHandlers[cmd];
                     }
                     else if (ctrl is ToolStripTextBox)
                     {
@@ -261,11 +257,12 @@ namespace Zalsatix.StrategyWizard.Services
             // delegates.
             mCommandControls.Clear();
             mCommandHandlers.Clear();
+            mCommandKeyPressHandlers.Clear();
         }
 
         /// <summary>
-        /// Control and ToolStripItem cover WinForms controls and tool strip items. A MenuItem is
-        /// neither, so a MenuItem bound to a command throws here once its state is set.
+        /// Control and ToolStripItem cover WinForms controls and tool strip items; a MenuItem, the
+        /// other type AssociateControlWithCommand accepts, is handled on its own.
         /// </summary>
         void SetupEnabled(object ctrl, bool enabled)
         {
@@ -273,6 +270,8 @@ namespace Zalsatix.StrategyWizard.Services
                 ((Control)ctrl).Enabled = enabled;
             else if (ctrl is ToolStripItem)
                 ((ToolStripItem)ctrl).Enabled = enabled;
+            else if (ctrl is MenuItem)
+                ((MenuItem)ctrl).Enabled = enabled;
             else
                 throw new NotSupportedException(String.Format("The type of control '{0}' is not supported. Please, implement it.", ctrl.GetType().Name));
         }
@@ -283,13 +282,14 @@ namespace Zalsatix.StrategyWizard.Services
                 ((Control)ctrl).Visible = visible;
             else if (ctrl is ToolStripItem)
                 ((ToolStripItem)ctrl).Visible = visible;
+            else if (ctrl is MenuItem)
+                ((MenuItem)ctrl).Visible = visible;
             else
                 throw new NotSupportedException(String.Format("The type of control '{0}' is not supported. Please, implement it.", ctrl.GetType().Name));
         }
 
         /// <summary>
-        /// Same type rules as SetupEnabled, so SetupCommandText on a command bound to a MenuItem
-        /// throws.
+        /// Same type rules as SetupEnabled.
         /// </summary>
         void SetupText(object ctrl, String sText)
         {
@@ -297,6 +297,8 @@ namespace Zalsatix.StrategyWizard.Services
                 ((Control)ctrl).Text = sText;
             else if (ctrl is ToolStripItem)
                 ((ToolStripItem)ctrl).Text = sText;
+            else if (ctrl is MenuItem)
+                ((MenuItem)ctrl).Text = sText;
             else
                 throw new NotSupportedException(String.Format("The type of control '{0}' is not supported. Please, implement it.", ctrl.GetType().Name));
         }

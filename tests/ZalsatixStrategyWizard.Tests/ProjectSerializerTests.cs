@@ -2,9 +2,11 @@ using System.IO;
 using System.Linq;
 using NUnit.Framework;
 using Zalsatix.StrategyWizard.FXSWCore.Exceptions;
+using Zalsatix.StrategyWizard.FXSWCore.Services;
 using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
+using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 
 namespace Zalsatix.StrategyWizard.Tests
 {
@@ -47,6 +49,64 @@ namespace Zalsatix.StrategyWizard.Tests
             loaded.OnExpressionsChanged += (s, e) => iRenames += e.ChangeKind == ProjectDataChangeKinds.NameChanging ? 1 : 0;
             loaded.Expressions.GetByIndex(0).Name = "isHigh";
             Assert.AreEqual(1, iRenames);
+
+            // A stored parameter that the indicator no longer has is skipped.
+            Assert.IsTrue(mWizard.SaveProject(saved, mFile));
+            File.WriteAllText(mFile, File.ReadAllText(mFile).Replace("<Parameter id=\"N\"", "<Parameter id=\"gone\" /><Parameter id=\"N\""));
+            Assert.AreEqual(Describe(saved), Describe(mWizard.LoadProject(mFile)));
+
+            // Without the target platform the indicators load with no configuration.
+            File.WriteAllText(mFile, File.ReadAllText(mFile).Replace("platform=\"" + saved.TargetPlatformID + "\"", "platform=\"none\""));
+            Assert.IsNull(((IIndicatorDefinition)mWizard.LoadProject(mFile).Indicators.GetByName("mva")).PlatformIndicatorConfiguration);
+        }
+
+        [Test]
+        public void IndicatorDigestShowsTheCurrentParameters()
+        {
+            IIndicatorDefinition mva = (IIndicatorDefinition)ProjectModelTests.NewFilledProject(mWizard).Indicators.GetByName("mva");
+            mva.PlatformIndicatorConfiguration.GetByID("clr").Value.SetColor(7);
+            Assert.AreEqual("MVA(src, level, 7)", mva.PlatformIndicatorConfiguration.CreateDigest("src"));
+        }
+
+        [TestCase("MVA", "none")]
+        [TestCase("GONE", null)]
+        public void IndicatorMissingOnThePlatformIsInvalid(string sIndicatorID, string sPlatformID)
+        {
+            IStrategyProject project = ProjectModelTests.NewFilledProject(mWizard);
+            IIndicatorDefinition mva = (IIndicatorDefinition)project.Indicators.GetByName("mva");
+            IPlatformIndicatorConfiguration conf = mva.CreatePlatformIndicatorConfiguration(new MissingIndicator(sIndicatorID));
+            if (sPlatformID != null)
+                project.TargetPlatformID = sPlatformID;
+
+            Assert.IsNull(conf.Indicator);
+            Assert.IsFalse(conf.Validate());
+            Assert.IsFalse(conf.ValidateFor(mva.Datasource));
+            Assert.AreEqual(sIndicatorID + "(src)", conf.CreateDigest("src"));
+            // Only a project whose platform is available is saved; the unknown indicator as none.
+            mva.PlatformIndicatorConfiguration = conf;
+            Assert.AreEqual(sPlatformID == null, mWizard.SaveProject(project, mFile));
+        }
+
+        [Test]
+        public void NameStaysTakenWhileAnEntityUsesIt()
+        {
+            IStrategyProject project = mWizard.NewProject();
+            ITimeframeDefinition tf = project.Timeframes.Create();
+            tf.Name = "shared";
+            IInstrumentDefinition ins = project.Instruments.Create();
+            ins.Name = "shared";
+            project.Timeframes.Add(tf);
+            project.Instruments.Add(ins);
+            // Attached a second time, as the project already is on creation.
+            NamesUniquenessService.Instance.AttachProject(project);
+
+            // A name stays taken while one of the entities that share it is left.
+            project.Timeframes.Remove(tf);
+            Assert.IsFalse(NamesUniquenessService.Instance.IsNameUnique(project, "shared"));
+            // A rename frees the old name.
+            ins.Name = "first";
+            ins.Name = "second";
+            Assert.IsTrue(NamesUniquenessService.Instance.IsNameUnique(project, "first"));
         }
 
         [Test]
@@ -103,6 +163,23 @@ namespace Zalsatix.StrategyWizard.Tests
                 }
             }
             return lines.ToArray();
+        }
+
+        /// <summary>
+        /// Stands for a platform indicator; the configuration reads only its ID.
+        /// </summary>
+        private class MissingIndicator : IPlatformIndicator
+        {
+            private string mID;
+            public MissingIndicator(string sID) { mID = sID; }
+            public string ID { get { return mID; } }
+            public string Name { get { return mID; } }
+            public string Description { get { return mID; } }
+            public RequiredSourceTypes RequiredSourceType { get { return RequiredSourceTypes.Bar; } }
+            public IPlatformIndicatorParameters Parameters { get { return null; } }
+            public PlatformIndicatorTypes IndicatorType { get { return PlatformIndicatorTypes.Indicator; } }
+            public IPlatformIndicatorOutputStreams OutputStreams { get { return null; } }
+            public string GroupName { get { return mID; } }
         }
 
         private static string Join(IModelEntity entity, params object[] fields)

@@ -78,8 +78,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         /// </summary>
         public string CreateDigest(string sDatasourceName)
         {
-            // The cache is built once and is never reset, so a later parameter change does not
-            // show in the digest.
+            // An indicator the target platform does not offer gives "ID(src)" with no parameters.
+            if (Indicator == null)
+                return String.Format("{0}({1})", mPlatformIndicatorID, sDatasourceName);
+            // The text is built anew on each call, so a later parameter change shows in the
+            // digest.
+            mDigestCache = null;
             if (mDigestCache == null)
             { 
                 // mDigestCache содержит индекс в виде NAME(P1, P2, ...)
@@ -127,13 +131,14 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         }
 
         /// <summary>
-        /// Returns false for a null source or one of kind None. A tick source is refused when the
+        /// Returns false for a null source, one of kind None, or an indicator the target platform
+        /// does not offer. A tick source is refused when the
         /// indicator needs bars and the value type is Tick. A bar or undeterminate source is
         /// refused when the indicator needs ticks and the value type is Bar.
         /// </summary>
         public bool ValidateFor(IDataSourceDefinition dataSource)
         {
-            if (dataSource == null)
+            if (dataSource == null || Indicator == null)
                 return false;
             CalculatedDatasourceKinds calcKind = dataSource.CalculateKind();
             if (calcKind == CalculatedDatasourceKinds.None)
@@ -153,12 +158,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
         /// <summary>
         /// Succeeds when every parameter is a value, or is a linked entity whose value type
-        /// converts to the parameter type. A missing link fails.
+        /// converts to the parameter type. A missing link fails, and so does an indicator the
+        /// target platform does not offer.
         /// </summary>
         public bool Validate()
         {
             ICustomParameterOrValue cpov;
-            if (this != null)
+            if (Indicator != null)
             {
                 foreach (IPlatformIndicatorParameter param in Indicator.Parameters)
                 {
@@ -204,8 +210,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         }
 
         /// <summary>
-        /// Does nothing while the target platform is not found, so Indicator stays null until it
-        /// is. Refilling wipes any values set before.
+        /// Does nothing while the target platform is not found or does not offer the indicator, so
+        /// Indicator stays null until it does. Refilling wipes any values set before.
         /// </summary>
         private void CheckLazyData()
         {
@@ -216,10 +222,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 {
                     IPlatformIndicator ind =
                         platform.AvailableIndicators.GetByID(mPlatformIndicatorID);
-                    // If the platform lacks this indicator ID, mIndCache stays null.
-                    // FillParameters then throws.
+                    // If the platform lacks this indicator ID, mIndCache stays null and the
+                    // tables stay empty.
                     mIndCache = ind;
-                    FillParameters();
+                    if (mIndCache != null)
+                        FillParameters();
                 }
             }
         }

@@ -57,52 +57,45 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
             // name within the project.
             List<string> names = new List<string>();
             mProjectNames.Add(project, names);
-            // A name already present is skipped, so the list holds each name once even if the
-            // project already has duplicates.
+            // Each entity adds its name, so a name two entities share stays taken until both
+            // give it up.
             foreach (var entity in project.Timeframes)
             {
-                if(!names.Contains(entity.Name))
-                    names.Add(entity.Name);
+                names.Add(entity.Name);
             }
             ((TimeframesDefinitions)project.Timeframes).EntityNameChanged += new EventHandler<EntityNameChangedEventArgs>(NamesUniquenessService_EntityNameChanged);
             foreach (var entity in project.Instruments)
             {
-                if (!names.Contains(entity.Name))
-                    names.Add(entity.Name);
+                names.Add(entity.Name);
             }
             ((InstrumentsDefinitions)project.Instruments).EntityNameChanged += new EventHandler<EntityNameChangedEventArgs>(NamesUniquenessService_EntityNameChanged);
             foreach (var entity in project.DataSources)
             {
-                if (!names.Contains(entity.Name))
-                    names.Add(entity.Name);
+                names.Add(entity.Name);
             }
             ((DataSourcesDefinitions)project.DataSources).EntityNameChanged += new EventHandler<EntityNameChangedEventArgs>(NamesUniquenessService_EntityNameChanged);
             foreach (var entity in project.CustomParameters)
             {
-                if (!names.Contains(entity.Name))
-                    names.Add(entity.Name);
+                names.Add(entity.Name);
             }
             ((CustomParameters)project.CustomParameters).EntityNameChanged += new EventHandler<EntityNameChangedEventArgs>(NamesUniquenessService_EntityNameChanged);
             foreach (var entity in project.Indicators)
             {
-                if (!names.Contains(entity.Name))
-                    names.Add(entity.Name);
+                names.Add(entity.Name);
             }
             ((IndicatorsDefinitions)project.Indicators).EntityNameChanged += new EventHandler<EntityNameChangedEventArgs>(NamesUniquenessService_EntityNameChanged);
             foreach (var entity in project.Expressions)
             {
-                if (!names.Contains(entity.Name))
-                    names.Add(entity.Name);
+                names.Add(entity.Name);
             }
             ((ExpressionsDefinitions)project.Expressions).EntityNameChanged += new EventHandler<EntityNameChangedEventArgs>(NamesUniquenessService_EntityNameChanged);
             foreach (var entity in project.ActivationPoints)
             {
-                if (!names.Contains(entity.Name))
-                    names.Add(entity.Name);
+                names.Add(entity.Name);
             }
             ((ActivationPointsDefinitions)project.ActivationPoints).EntityNameChanged += new EventHandler<EntityNameChangedEventArgs>(NamesUniquenessService_EntityNameChanged);
-            // Handlers are added on every attach and none are removed on detach, so attaching the
-            // same project twice makes each event reach this service twice.
+            // DetachProject above removes the handlers of an earlier attach, so each event reaches
+            // this service once.
             project.OnActivationPointsChanged += new EventHandler<Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.IActivationPointDefinition>>(project_OnActivationPointsChanged);
             project.OnCustomParametersChanged += new EventHandler<Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.ICustomParameter>>(project_OnCustomParametersChanged);
             project.OnDataSourcesChanged += new EventHandler<Interfaces.OnProjectDataChangedEventArgs<Interfaces.Model.IDataSourceDefinition>>(project_OnDataSourcesChanged);
@@ -118,10 +111,26 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="project">a project</param>
         public void DetachProject(Interfaces.Model.IStrategyProject project)
         {
-            // Detaching forgets the names, so IsNameUnique throws for that project until it is
-            // attached again.
+            // Detaching forgets the names and the handlers, so IsNameUnique throws for that
+            // project until it is attached again.
             if (mProjectNames.ContainsKey(project))
+            {
                 mProjectNames.Remove(project);
+                ((TimeframesDefinitions)project.Timeframes).EntityNameChanged -= NamesUniquenessService_EntityNameChanged;
+                ((InstrumentsDefinitions)project.Instruments).EntityNameChanged -= NamesUniquenessService_EntityNameChanged;
+                ((DataSourcesDefinitions)project.DataSources).EntityNameChanged -= NamesUniquenessService_EntityNameChanged;
+                ((CustomParameters)project.CustomParameters).EntityNameChanged -= NamesUniquenessService_EntityNameChanged;
+                ((IndicatorsDefinitions)project.Indicators).EntityNameChanged -= NamesUniquenessService_EntityNameChanged;
+                ((ExpressionsDefinitions)project.Expressions).EntityNameChanged -= NamesUniquenessService_EntityNameChanged;
+                ((ActivationPointsDefinitions)project.ActivationPoints).EntityNameChanged -= NamesUniquenessService_EntityNameChanged;
+                project.OnActivationPointsChanged -= project_OnActivationPointsChanged;
+                project.OnCustomParametersChanged -= project_OnCustomParametersChanged;
+                project.OnDataSourcesChanged -= project_OnDataSourcesChanged;
+                project.OnExpressionsChanged -= project_OnExpressionsChanged;
+                project.OnIndicatorsChanged -= project_OnIndicatorsChanged;
+                project.OnInstrumentsChanged -= project_OnInstrumentsChanged;
+                project.OnTimeframeChanged -= project_OnTimeframeChanged;
+            }
         }
 
         /// <summary>
@@ -201,7 +210,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
 
         /// <summary>
         /// Missing project or missing name is ignored, so a removal after detach or for an unknown
-        /// name does nothing.
+        /// name does nothing. One copy is removed, so a name another entity uses stays taken.
         /// </summary>
         private void RemoveName(Interfaces.Model.IStrategyProject project, string name)
         {
@@ -212,13 +221,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         }
 
         /// <summary>
-        /// Registers the name of an entity added to an attached project.
+        /// Registers the name of an entity added to an attached project, once for each entity.
         /// </summary>
         private void AddName(Interfaces.Model.IStrategyProject project, string name)
         {
             List<string> names;
             mProjectNames.TryGetValue(project, out names);
-            if ((names != null) && (!names.Contains(name)))
+            if (names != null)
                 names.Add(name);
         }
 
@@ -236,8 +245,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                         projectNames.Remove(e.OldName);
                 }
                 
-                // The new name is added without a duplicate check; if two entities share it,
-                // removing one frees the name while the other still uses it.
+                // The list holds one copy per entity, so the new name is added without a
+                // duplicate check.
                 if (!string.IsNullOrEmpty(e.NewName))
                     projectNames.Add(e.NewName);
             }

@@ -524,7 +524,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                     }
                     else if (reader.LocalName.Equals("platformId"))
                     {
-                        IPlatformIndicator platformIndicator = entity.Project.Wizard.AvailablePlatforms.GetByID(entity.Project.TargetPlatformID).AvailableIndicators.GetByID(reader.Value);
+                        // Without the target platform the indicator is loaded with no configuration.
+                        IPlatformAdapter platform = entity.Project.Wizard.AvailablePlatforms.GetByID(entity.Project.TargetPlatformID);
+                        IPlatformIndicator platformIndicator = platform == null ? null : platform.AvailableIndicators.GetByID(reader.Value);
                         if (platformIndicator != null)
                         {
                             indicator.PlatformIndicatorConfiguration = indicator.CreatePlatformIndicatorConfiguration(platformIndicator);
@@ -557,13 +559,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                                         if (newIndicator.PlatformIndicatorConfiguration != null)
                                         {
                                             value = newIndicator.PlatformIndicatorConfiguration.GetByID(reader.Value);
+                                            // A parameter the indicator no longer has gives null and is skipped.
                                             if (value != null)
                                             {
                                                 if (value.IsValue && defaultValue != null)
                                                     DeserializeParamValue(defaultValue, (ParameterValue)value.Value);
                                             }
-                                            else
-                                                value.SetupAsCustomParameter((ICustomParameter)(newIndicator.Parent.Project.CustomParameters.GetByID(reader.Value)));
 
                                             defaultContainer = (ParameterValue)newIndicator.PlatformIndicatorConfiguration.GetDefaultByID(reader.Value);
                                             if (defaultContainer != null && valueText != null)
@@ -1069,7 +1070,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
             writer.WriteAttributeString("name", indicator.Name);
             if (indicator.Datasource != null)
                 writer.WriteAttributeString("datasourceId", indicator.Datasource.ID);
-            if (indicator.PlatformIndicatorConfiguration != null)
+            // A configuration whose indicator the platform no longer offers is written as none,
+            // as loading would skip it.
+            if (indicator.PlatformIndicatorConfiguration != null && indicator.PlatformIndicatorConfiguration.Indicator != null)
             {
                 writer.WriteAttributeString("datasourceType", ((int)indicator.PlatformIndicatorConfiguration.DatasourceValueType).ToString());
                 writer.WriteAttributeString("platformId", indicator.PlatformIndicatorConfiguration.Indicator.ID);

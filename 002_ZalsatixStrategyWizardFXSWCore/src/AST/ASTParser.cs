@@ -92,6 +92,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 				// Cancellation also returns null, without raising the error event.
 				return null;
 			}
+			finally
+			{
+				// The contexts of this call, including those left by an error inside a function
+				// or brackets, are dropped so the next call starts from an empty stack.
+				mContextsStack.Clear();
+			}
 		}
 
 		/// <summary>

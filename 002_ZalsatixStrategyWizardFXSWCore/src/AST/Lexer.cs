@@ -527,15 +527,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 					iParethessCount--;
 					sb.Append(c);
 				}
-				else if (c == ',')
+				else if (c == ',' && iParethessCount == 0)
 				{
+					// a comma inside unclosed parentheses belongs to a nested call or group and is
+					// kept in the argument text by the branch below
 					string sData1 = sb.ToString();
 					int iDataLength = sData1.Length;
 					int iInternalShift = iGlobalSourceShift + sFuncName.Length + i - iDataLength;
-					// a comma inside unclosed parentheses is rejected instead of being treated as
-					// a nested separator
-					if (iParethessCount > 0)
-						throw new LexerException(String.Format(Resources.ERR_LEXER_CLOSING_PARENTHESS_EXPECTED, sData1, iInternalShift), iInternalShift, 1);
 
 					// each comma-separated argument becomes an Expression token with its own
 					// sub-tokens

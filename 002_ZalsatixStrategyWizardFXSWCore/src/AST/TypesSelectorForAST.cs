@@ -26,15 +26,18 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 
 		#region Type selecting methods
 		/// <summary>
-		/// Enumerates the root's readings and appends each one to a new tree, using the root's
-		/// source span. The selection is lazy, so a type mismatch surfaces here, during the
-		/// foreach, and not when the selector is built.
+		/// Appends the root's first reading to a new tree, using the root's source span; the
+		/// other readings are not built. The selection is lazy, so a type mismatch surfaces here,
+		/// during the foreach, and not when the selector is built.
 		/// </summary>
 		public IAbstractSyntaxTree SelectTypes()
 		{
 			AbstractSyntaxTree t = new AbstractSyntaxTree ();
 			foreach (IASTNode node in SelectNode(mSourceTree.First))
+			{
 				t.Append (node, mSourceTree.First.SourceStartPosition, mSourceTree.First.NodeSourceLength);
+				break;
+			}
 			return t;
 		}
 
@@ -360,14 +363,6 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 				lList.Add(new ASTVariableNode(
 					new SyntaxEntity(
 						astNode.SyntaxEntity.Name, astNode.SyntaxEntity.Type, PlatformValueTypes.Integer,
-						astNode.SyntaxEntity.Priority, ((SyntaxEntity)astNode.SyntaxEntity).AssociatedEntity),
-					astNode.Name));
-			}
-			if (astNode.SyntaxEntity.ResultType == PlatformValueTypes.Long)
-			{
-				lList.Add(new ASTVariableNode(
-					new SyntaxEntity(
-						astNode.SyntaxEntity.Name, astNode.SyntaxEntity.Type, PlatformValueTypes.Double,
 						astNode.SyntaxEntity.Priority, ((SyntaxEntity)astNode.SyntaxEntity).AssociatedEntity),
 					astNode.Name));
 			}

@@ -33,8 +33,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
 
         /// <summary>
         /// This runs once per fixture, so the dictionary and parser are shared by all tests. The
-        /// error flag and the captured error arguments therefore carry over from one test to the
-        /// next.
+        /// error flag is reset before each test by ResetErrorExpectation.
         /// </summary>
         [OneTimeSetUp]
         public void SetupTest()
@@ -106,6 +105,15 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
             // The handler is attached once for the fixture. Any parse error reaches it, and it
             // fails the current test unless an error was expected.
             mParser.ASTParsingError += new EventHandler<ASTParsingErrorEventArgs>(mParser_ASTParsingError);
+        }
+
+        /// <summary>
+        /// A parse error fails every test unless the test itself expects one.
+        /// </summary>
+        [SetUp]
+        public void ResetErrorExpectation()
+        {
+            mIsExceptionExpected = false;
         }
 
 
@@ -324,9 +332,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
         public void TestLogicAndMathAndFunc()
         {
             // This test has no tree assertion of its own. It fails only through the error handler,
-            // and only when the shared error flag is false at the time of the call. Precedence
-            // makes the comparisons bind before ".and.", and unary minus applies to func(2) before
-            // ">".
+            // which fails on any parse error here because the flag is reset before each test.
+            // Precedence makes the comparisons bind before ".and.", and unary minus applies to
+            // func(2) before ">".
             string expression = "10 > 3 .and. -func(2) > 3";
 
             IAbstractSyntaxTree actual = mParser.Parse(expression);
@@ -544,6 +552,10 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
 
             AssertASTLeaves(expected, actual);
             Console.WriteLine();
+
+            // The comma of an inner call's two arguments stays inside the outer call's argument.
+            IASTNodeWithLeaves outer = (IASTNodeWithLeaves)mParser.Parse("func(func(1,2))").First;
+            Assert.AreEqual(2, ((IASTNodeWithLeaves)outer.Leaves.First).Leaves.Count);
         }
         #endregion
 
@@ -565,15 +577,15 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
 
         /// <summary>
         /// The walk is driven by the expected nodes, and the actual tree is stepped alongside in
-        /// the same order. The check covers node name, entity name, entity type, result type, start
-        /// offset and length, and recurses into child lists.
+        /// the same order; a missing or extra actual node fails. The check covers node name, entity
+        /// name, entity type, result type, start offset and length, and recurses into child lists.
         /// </summary>
         private void AssertASTLeaves(IASTNodesContainer leaves1, IASTNodesContainer leaves2)
         {
             IEnumerator<IASTNode> enum2 = leaves2.GetEnumerator();
             foreach (IASTNode node1 in leaves1)
             {
-                enum2.MoveNext();
+                Assert.IsTrue(enum2.MoveNext(), "Fewer nodes than expected");
                 IASTNode node2 = enum2.Current;
 
                 Assert.AreEqual(node1.Name, node2.Name);
@@ -591,6 +603,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
                     AssertASTLeaves(((IASTNodeWithLeaves)node1).Leaves, ((IASTNodeWithLeaves)node2).Leaves);
                 }
             }
+            Assert.IsFalse(enum2.MoveNext(), "More nodes than expected");
         }
         /// <summary>
         /// This prints one line per node as "name as result type at offset", indented one tab per

@@ -216,12 +216,26 @@ namespace Zalsatix.StrategyWizard.Tests
         {
             INumericalOrLogicalFormula formula = NewFormula();
             Assert.IsTrue(formula.TryParse("Lots + LotsMax * Lots"));
+            INumericalOrLogicalFormula disposed = NewFormula();
+            Assert.IsTrue(disposed.TryParse("Lots + 1"));
+            ((FXSWCore.Model.Formula)disposed).Dispose();
 
             mProject.CustomParameters.GetByName("Lots").Name = "Size";
 
             Assert.AreEqual("Size + LotsMax * Size", formula.AsString());
             Assert.IsTrue(formula.IsValid);
             CollectionAssert.AreEqual(new[] { "LotsMax", "Size" }, DependencyNames(formula));
+            // A disposed formula no longer follows the dictionary.
+            Assert.AreEqual("Lots + 1", disposed.AsString());
+
+            // A timeframe whose generated name follows its platform timeframe reports both names.
+            IStrategyProject project = ProjectModelTests.NewFilledProject(mWizard);
+            ITimeframeDefinition timeframe = (ITimeframeDefinition)project.Timeframes.GetByIndex(0);
+            string sOldName = timeframe.Name;
+            List<string> changes = new List<string>();
+            ((FXSWCore.Model.Project)project).SyntaxDictionary.Changed += (sender, e) => changes.Add(e.OldName + ">" + e.NewName);
+            timeframe.PlatformTimeframeID = "H1";
+            CollectionAssert.Contains(changes, sOldName + ">Hour");
         }
 
         [Test]

@@ -166,8 +166,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
               }
 
             }
-            // Listeners receive the stored timeframe name as both the old and the new name.
-            OnChanged(mOldTimeframeName, mOldTimeframeName);
+            // Listeners receive the name stored by the Changing handler as the old name and the
+            // timeframe's current name as the new one.
+            OnChanged(mOldTimeframeName, e.ChangedObject.Name);
             break;
         }
       }

@@ -40,8 +40,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
             mParser = GetParser();
 
-            // The formula subscribes to the project's shared dictionary; Dispose does not detach
-            // this handler, so the dictionary keeps referring to the formula.
+            // The formula subscribes to the project's shared dictionary; Dispose detaches it.
             mProject.SyntaxDictionary.Changed += new EventHandler <DictionaryChangedEventaArgs>(SyntaxDictionary_Changed);
             mIsValid = false;
         }
@@ -58,6 +57,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             if (mParser != null)
             {
                 mParser.ASTParsingError -= Formula_ASTParsingError;
+            }
+
+            if (mProject != null)
+            {
+                mProject.SyntaxDictionary.Changed -= SyntaxDictionary_Changed;
             }
 
             mProject = null;

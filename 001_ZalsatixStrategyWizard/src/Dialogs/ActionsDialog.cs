@@ -65,16 +65,18 @@ namespace Zalsatix.StrategyWizard.Dialogs
         {
             if (e.ChangeType == ChangeTypes.AddNewRequired)
             {
-                SelectActionTypeDialog selectActionTypeDialog = new SelectActionTypeDialog();
-                if (selectActionTypeDialog.ShowDialog() == DialogResult.OK)
+                using (SelectActionTypeDialog selectActionTypeDialog = new SelectActionTypeDialog())
                 {
-                    // Created through the definition's collection so the action has the concrete
-                    // type for the chosen ActionTypes value. It never joins the definition itself:
-                    // the add pass of btnOK_Click adds a new action copied from it.
-                    IAction newAction = mDef.Actions.Create(selectActionTypeDialog.SelectedActionType);
-                    mDraftActions.Add(newAction);
-                    mView.AddItem(newAction);
-                    btnOK.Enabled = !mView.HasErrors();
+                    if (selectActionTypeDialog.ShowDialog() == DialogResult.OK)
+                    {
+                        // Created through the definition's collection so the action has the concrete
+                        // type for the chosen ActionTypes value. It never joins the definition itself:
+                        // the add pass of btnOK_Click adds a new action copied from it.
+                        IAction newAction = mDef.Actions.Create(selectActionTypeDialog.SelectedActionType);
+                        mDraftActions.Add(newAction);
+                        mView.AddItem(newAction);
+                        btnOK.Enabled = !mView.HasErrors();
+                    }
                 }
             }
             else if (e.ChangeType == ChangeTypes.RemoveRequired)

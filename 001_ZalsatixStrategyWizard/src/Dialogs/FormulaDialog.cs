@@ -549,26 +549,28 @@ namespace Zalsatix.StrategyWizard.Dialogs
                             // Sources other than Tick sources show the type selector with the bar
                             // values instead of the tick value.
                             skipBaseValue = dataSource.CalculateKind() != CalculatedDatasourceKinds.Tick;
-                            DataTypeSelectorDialog dlg = new DataTypeSelectorDialog(skipBaseValue);
-                            if (dlg.ShowDialog() == DialogResult.OK)
+                            using (DataTypeSelectorDialog dlg = new DataTypeSelectorDialog(skipBaseValue))
                             {
-                                var temp = string.Empty;
-                                if (dlg.IsBarSource)
+                                if (dlg.ShowDialog() == DialogResult.OK)
                                 {
-                                    // A bar-source pick appends the chosen bar-stream property to
-                                    // the name, as in "name.Property".
-                                    temp = string.Format(".{0}", CoreUtils.GetBarStreamPropertyName(dlg.ValueType));
-                                }
-                                var dsName = lvw.SelectedItems[0].Text + temp;
-                                // Selected usage inserts the name with the chosen period as a call,
-                                // as in "name( period )". Any other usage inserts the bare name.
-                                if (dlg.Usage == SelectedUsage.Selected)
-                                {
-                                    sciFormula.Selection.Text = string.Format("{0}( {1} )", dsName, dlg.Period);
-                                }
-                                else
-                                {
-                                    sciFormula.Selection.Text = string.Format("{0}", dsName);
+                                    var temp = string.Empty;
+                                    if (dlg.IsBarSource)
+                                    {
+                                        // A bar-source pick appends the chosen bar-stream property to
+                                        // the name, as in "name.Property".
+                                        temp = string.Format(".{0}", CoreUtils.GetBarStreamPropertyName(dlg.ValueType));
+                                    }
+                                    var dsName = lvw.SelectedItems[0].Text + temp;
+                                    // Selected usage inserts the name with the chosen period as a call,
+                                    // as in "name( period )". Any other usage inserts the bare name.
+                                    if (dlg.Usage == SelectedUsage.Selected)
+                                    {
+                                        sciFormula.Selection.Text = string.Format("{0}( {1} )", dsName, dlg.Period);
+                                    }
+                                    else
+                                    {
+                                        sciFormula.Selection.Text = string.Format("{0}", dsName);
+                                    }
                                 }
                             }
                         }
@@ -589,22 +591,24 @@ namespace Zalsatix.StrategyWizard.Dialogs
                                     outputNames.Add(indOs.Name);
                                 }
                             }
-                            IndicatorDataSelectorDialog dlg = new IndicatorDataSelectorDialog(skipDataSourcePeriod, outputNames.ToArray());
-                            if (dlg.ShowDialog() == DialogResult.OK)
+                            using (IndicatorDataSelectorDialog dlg = new IndicatorDataSelectorDialog(skipDataSourcePeriod, outputNames.ToArray()))
                             {
-                                var temp = string.Empty;
-                                if(!string.IsNullOrEmpty( dlg.OutputStreamName))
+                                if (dlg.ShowDialog() == DialogResult.OK)
                                 {
-                                    temp = string.Format(".{0}", dlg.OutputStreamName);
-                                }
-                                var indName = lvw.SelectedItems[0].Text + temp;
-                                if (dlg.Usage == SelectedUsage.Selected)
-                                {
-                                    sciFormula.Selection.Text = string.Format("{0}( {1} )", indName, dlg.Period);
-                                }
-                                else
-                                {
-                                    sciFormula.Selection.Text = string.Format("{0}", indName);
+                                    var temp = string.Empty;
+                                    if(!string.IsNullOrEmpty( dlg.OutputStreamName))
+                                    {
+                                        temp = string.Format(".{0}", dlg.OutputStreamName);
+                                    }
+                                    var indName = lvw.SelectedItems[0].Text + temp;
+                                    if (dlg.Usage == SelectedUsage.Selected)
+                                    {
+                                        sciFormula.Selection.Text = string.Format("{0}( {1} )", indName, dlg.Period);
+                                    }
+                                    else
+                                    {
+                                        sciFormula.Selection.Text = string.Format("{0}", indName);
+                                    }
                                 }
                             }
                         }
@@ -622,10 +626,12 @@ namespace Zalsatix.StrategyWizard.Dialogs
                                     funcs.Add(func);
                                 }
                             }
-                            FunctionSelectorDialog dlg = new FunctionSelectorDialog(funcs.ToArray(),mProject);
-                            if (dlg.ShowDialog() == DialogResult.OK)
+                            using (FunctionSelectorDialog dlg = new FunctionSelectorDialog(funcs.ToArray(),mProject))
                             {
-                                sciFormula.Selection.Text = dlg.Value;
+                                if (dlg.ShowDialog() == DialogResult.OK)
+                                {
+                                    sciFormula.Selection.Text = dlg.Value;
+                                }
                             }
                         }
                         else

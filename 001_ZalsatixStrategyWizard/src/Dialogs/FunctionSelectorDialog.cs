@@ -47,6 +47,8 @@ namespace Zalsatix.StrategyWizard.Dialogs
 			this.mFunctions = functions;
 			mProject = project;
 			mDlg = new SelectSourceStreamDialog( this.mProject );
+			// Disposed with the designer components when this dialog is disposed.
+			components.Add( mDlg );
 
 			InitIndicatorsAndDatasourcesDialog();
 			// This runs after mDlg is filled, because selecting the only function raises
@@ -97,7 +99,9 @@ namespace Zalsatix.StrategyWizard.Dialogs
 		/// </summary>
 		private void FillParameters()
 		{
-			tlpParameters.Controls.Clear();
+			// Disposing a control also removes it from the table.
+			while ( tlpParameters.Controls.Count > 0 )
+				tlpParameters.Controls[0].Dispose();
 
 			if ( cmbFunctionType.SelectedIndex == -1 )
 				return;

@@ -398,8 +398,9 @@ namespace Zalsatix.StrategyWizard.Dialogs
 
 		private void FillParameters()
 		{
-			// Fill indicator parameters
-			tlpParameters.Controls.Clear();
+			// Fill indicator parameters; disposing a control also removes it from the table.
+			while (tlpParameters.Controls.Count > 0)
+				tlpParameters.Controls[0].Dispose();
 
 			if (mConf == null) return;
 

@@ -135,8 +135,13 @@ namespace Zalsatix.StrategyWizard.Tests
             IExpressionDefinition above = (IExpressionDefinition)project.Expressions.GetByName("above");
             Assert.IsTrue(above.Formula.IsValid);
             Assert.AreEqual(PlatformValueTypes.Boolean, above.Formula.ResultType);
-            Assert.IsTrue(((IActivationPointDefinition)project.ActivationPoints.GetByName("entry")).Condition.IsValid);
+            IActivationPointDefinition entry = (IActivationPointDefinition)project.ActivationPoints.GetByName("entry");
+            Assert.IsTrue(entry.Condition.IsValid);
             Assert.IsTrue(project.Validate());
+            // A close-position action without its instrument makes the actions invalid.
+            Assert.IsTrue(entry.Actions.Validate());
+            ((IClosePositionAction)entry.Actions.GetByIndex(3)).Instrument = null;
+            Assert.IsFalse(entry.Actions.Validate());
         }
 
         [Test]

@@ -132,9 +132,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
         /// <summary>
         /// Returns false for a null source, one of kind None, or an indicator the target platform
-        /// does not offer. A tick source is refused when the
-        /// indicator needs bars and the value type is Tick. A bar or undeterminate source is
-        /// refused when the indicator needs ticks and the value type is Bar.
+        /// does not offer. A tick source is refused when the indicator needs bars and the value type
+        /// is Tick. A bar or undeterminate source is refused when the indicator needs ticks and the
+        /// value type is Bar.
         /// </summary>
         public bool ValidateFor(IDataSourceDefinition dataSource)
         {

@@ -224,6 +224,21 @@ namespace Zalsatix.StrategyWizard.Tests
         }
 
         [Test]
+        public void WizardEngine_FirstMoveNextReportsTheStepLeft()
+        {
+            IStrategyProject project = FXSWCore.StrategyWizard.CreateStrategyWizard().NewProject();
+            project.Name = "Moved";
+            project.TargetPlatformID = MainController.Instance.AvailablePlatforms.First().PlatformAdapterID;
+            ProjectController steps = new ProjectController(new ProjectView(), new ChildViewPlacement(new Panel()), project, WizardMode.StraightFlow);
+            WizardEngine engine = new WizardEngine(steps, WizardMode.StraightFlow);
+            WizardStateChangedEventArgs change = null;
+            engine.WizardStateChanged += (s, e) => change = e;
+
+            Assert.That(engine.MoveNext(), Is.True);
+            Assert.That(change.PreviousStep, Is.SameAs(steps.GetStepByID(steps.GetFirstStepID())));
+        }
+
+        [Test]
         public void CommandsManager_UnboundOrDisposedComboFiresNoMore_MenuItemTakesStateAndText()
         {
             int fired = 0;

@@ -132,7 +132,9 @@ namespace Zalsatix.StrategyWizard.Services
         public bool GotoStep(IWizardStep step)
         {
             // The old ID is read before the move, so the event reports both the new and the
-            // previous step.
+            // previous step. Before the current step is first read the old ID is still null and
+            // no previous step is reported; ProjectController.Activate counts on that to load the
+            // step it opens with.
             string sOldStepID = mCurrentStepID;
 
             if(CanGotoStep(step))
@@ -150,10 +152,10 @@ namespace Zalsatix.StrategyWizard.Services
 
         public bool MoveNext()
         {
-            string sOldStepID = mCurrentStepID;
-            
             if(CanMoveNext())
             {
+                // Read after CanMoveNext, which fixes the current step if it was not read yet.
+                string sOldStepID = mCurrentStepID;
                 string id = mProvider.GetNextStepID(mCurrentStepID);
                 IWizardStep nextStep = mProvider.GetStepByID(id);
                 CurrentStep = nextStep;
@@ -372,7 +374,7 @@ namespace Zalsatix.StrategyWizard.Services
             }
 
             string id = mProvider.GetNextStepID(sCurrentStepID);
-            return id.Equals(step.StepID) && CanMoveNext(sCurrentStepID);
+            return step.StepID.Equals(id) && CanMoveNext(sCurrentStepID);
         }
 
         public bool CanCancel(string sCurrentStepID)

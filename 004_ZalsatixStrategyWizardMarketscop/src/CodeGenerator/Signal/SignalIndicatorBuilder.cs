@@ -73,11 +73,11 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
             continue;
           }
         }
-        if (val.IsValue)
+        if (val == null || val.IsValue)
         {
           IPlatformValue toUse;
           // Optional parameters always use the parameter's own default, even when the model holds
-          // a value for them.
+          // a value for them or has no entry for them.
           if (prm.IsOptional)
             toUse = prm.Default;
           else
@@ -91,8 +91,9 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
               prmValues.Add(toUse.GetColor().ToString());
               break;
             case PlatformValueTypes.Date:
-              // Dates are passed as a quoted month-first string, e.g. 03/07/2024 14:05:00.
-              prmValues.Add(String.Format("\"{0}\"", toUse.GetDateTime().ToString("MM/dd/yyyy HH:mm:ss")));
+              // Dates are passed as a quoted month-first string, e.g. 03/07/2024 14:05:00, whatever
+              // the machine locale's separators.
+              prmValues.Add(String.Format("\"{0}\"", toUse.GetDateTime().ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture)));
               break;
             case PlatformValueTypes.Double:
               // Invariant culture keeps the decimal point a dot regardless of the machine locale,
@@ -100,7 +101,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
               prmValues.Add(toUse.GetDouble().ToString(CultureInfo.InvariantCulture));
               break;
             case PlatformValueTypes.File:
-              prmValues.Add(String.Format("\"{0}\"", toUse.GetFile()));
+              prmValues.Add(String.Format("\"{0}\"", (toUse.GetFile() ?? String.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"")));
               break;
             case PlatformValueTypes.Integer:
               prmValues.Add(toUse.GetInteger().ToString(CultureInfo.InvariantCulture));
@@ -113,7 +114,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
                 String.Format(Resources.WARN_CODEGEN_OBJECT_PARAMETER_IGNORED, prm.Name)));
               break;
             case PlatformValueTypes.String:
-              prmValues.Add(String.Format("\"{0}\"", toUse.GetString()));
+              prmValues.Add(String.Format("\"{0}\"", (toUse.GetString() ?? String.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"")));
               break;
             default:
               throw new NotSupportedException(Resources.ERR_CODEGEN_PARAMETER_TYPE_NOT_SUPPORTED);

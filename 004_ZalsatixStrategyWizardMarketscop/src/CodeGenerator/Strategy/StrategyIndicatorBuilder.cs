@@ -98,8 +98,9 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                     }
                 }
 
-                // An optional parameter with no custom value reaches here with customValue null.
-                if (customValue.IsValue)
+                // An optional parameter with no custom value reaches here with customValue null,
+                // and gets its declared default.
+                if (customValue == null || customValue.IsValue)
                 {
                     IPlatformValue value = null;
 
@@ -126,10 +127,9 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 
                         case PlatformValueTypes.Date:
                             // Dates are written in a fixed US month/day pattern as a quoted
-                            // string; the current culture still supplies the date and time
-                            // separators.
+                            // string, with "/" and ":" whatever the machine locale.
                             lParamters.Add(String.Format("\"{0}\"",
-                                value.GetDateTime().ToString("MM/dd/yyyy HH:mm:ss")));
+                                value.GetDateTime().ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture)));
                             break;
 
                         case PlatformValueTypes.Double:
@@ -139,7 +139,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                             break;
 
                         case PlatformValueTypes.File:
-                            lParamters.Add(String.Format("\"{0}\"", value.GetFile()));
+                            lParamters.Add(String.Format("\"{0}\"", (value.GetFile() ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"")));
                             break;
 
                         case PlatformValueTypes.Integer:
@@ -155,9 +155,9 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                             break;
 
                         case PlatformValueTypes.String:
-                            // String values are quoted as-is; embedded quotes or backslashes are
-                            // not escaped.
-                            lParamters.Add(String.Format("\"{0}\"", value.GetString()));
+                            // String values are quoted with embedded quotes and backslashes
+                            // escaped.
+                            lParamters.Add(String.Format("\"{0}\"", (value.GetString() ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"")));
                             break;
 
                         default:

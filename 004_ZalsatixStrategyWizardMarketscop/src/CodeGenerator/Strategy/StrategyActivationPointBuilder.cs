@@ -71,7 +71,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 
             bool bAddedAlert = false;
             List<string> lActions = new List<string>();
-            bool bSoundVarAdded = false;
+            List<string> lSoundVarsAdded = new List<string>();
 
             // Actions are emitted in execution order, not in the order the user listed them, so
             // closes run before reverses and reverses before new orders.
@@ -110,16 +110,15 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                         {
                             IPlaySoundAction soundAction = (IPlaySoundAction)action;
                             string soundVarName = GetSoundVarName(soundAction);
-                            // Only the first individual sound file in this activation point adds a
-                            // parameter, a local and its setup; a later individual sound still
-                            // gets sound code but adds no further declarations.
-                            if (!bSoundVarAdded)
+                            // Each individual sound file in this activation point adds its own
+                            // parameter, local and setup once, under its own variable name.
+                            if (!lSoundVarsAdded.Contains(soundVarName))
                             {
                                 // SelectedByUser sounds use the shared variable name and declare
                                 // nothing here.
                                 if (soundAction.SoundFileOption == SoundFileOptions.SelectedByUserForActivationPoint)
                                 {
-                                    bSoundVarAdded = true;
+                                    lSoundVarsAdded.Add(soundVarName);
                                     mAddParameterSnippet.AddSoundFile(soundVarName, activationPoint.Name);
                                     mAddLocalSnippet.AddLocal(soundVarName);
                                     mVarSetupSnippet.SetupVariableWithParameterValue(soundVarName, soundVarName);
@@ -220,7 +219,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
         {
             if (action.SoundFileOption == SoundFileOptions.SelectedByUser)
                 return GetCommonSoundVarName();
-            return string.Format(string.Format("{0}_{1}", GetCommonSoundVarName(), action.Name));
+            return string.Format("{0}_{1}", GetCommonSoundVarName(), action.Name);
         }
 
         private string GetSourceId(IDataSourceDefinition ds)

@@ -34,9 +34,9 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
         {
             mNotificator.OnInfo(new Zalsatix.StrategyWizard.Interfaces.PlatformAdapter.GeneratorEventArgs(string.Format(Resources.INF_INSTRUMENT_CODEGEN, instrument.Name)));
 
-            // The context instrument is matched by wizard ID and the user-selected one by platform
-            // ID; the first match wins.
-            if (instrument.ID.Equals(project.Instruments.CURRENT_CONTEXT_INSTRUMENT_ID))
+            // The context instrument and the user-selected one are both matched by platform ID; the
+            // first match wins.
+            if (instrument.PlatformInstrumentID.Equals(project.Instruments.CURRENT_CONTEXT_INSTRUMENT_ID))
             {
                 mAddLocalSnippet.AddLocal(instrument.Name);
                 // Unlike the signal builder, the strategy reads the instrument name from the

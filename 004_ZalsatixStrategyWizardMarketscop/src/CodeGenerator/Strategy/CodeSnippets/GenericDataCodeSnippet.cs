@@ -47,14 +47,14 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
         {
             try
             {
-                // Both name and description are written only when a description is given. With a
-                // null or empty description, neither line is added.
+                // The name is always written; the description only when one is given.
+                mDocument.AddCode(Placeholders.Init_PropertyDefinition, string.Format(msName, mObjectName, EscapeString(sName)));
                 if (!string.IsNullOrEmpty(sDescription))
                 {
                     // Line breaks in the description become spaces so the quoted Lua string stays
                     // on one line. "\r\n" becomes two spaces.
                     mDocument.AddCode(Placeholders.Init_PropertyDefinition, 
-                        string.Format("{0}\r\n    {1}", string.Format(msName, mObjectName, EscapeString(sName)), string.Format(msDescription, mObjectName, EscapeString(sDescription.Replace("\n"," ").Replace("\r", " ")))));
+                        string.Format(msDescription, mObjectName, EscapeString(sDescription.Replace("\n"," ").Replace("\r", " "))));
                 }
             }
             catch (Exception ex)

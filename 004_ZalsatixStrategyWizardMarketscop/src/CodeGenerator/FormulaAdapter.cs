@@ -194,9 +194,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
 
                     string periodExpr = string.Empty;
                     // Pairs this period with the earliest stream argument still waiting. With no
-                    // stream before it, Dequeue on the empty queue throws
-                    // InvalidOperationException before the empty check below is reached.
-                    string firstStreamExpr = streamUsagesQueue.Dequeue();
+                    // stream before it, the empty check below reports the unexpected period.
+                    string firstStreamExpr = streamUsagesQueue.Count > 0 ? streamUsagesQueue.Dequeue() : string.Empty;
 
                     if (string.IsNullOrEmpty(firstStreamExpr))
                     {

@@ -8,8 +8,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
     /// <summary>
     /// Emits parameter declarations into the Init_ParameterDefinition placeholder. Errors go to the
     /// notificator instead of being thrown, so generation goes on after a failed parameter. Names,
-    /// descriptions and defaults are put between double quotes without escaping, so they must not
-    /// contain a double quote or a line break.
+    /// descriptions and indicator defaults are put between double quotes without escaping, so they
+    /// must not contain a double quote or a line break; string and file defaults are escaped.
     /// </summary>
     internal class AddParameterCodeSnippet : ACodeSnippet
     {
@@ -45,7 +45,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
         private static string msString = "indicator.parameters:addString(\"{0}\", \"{1}\", \"{2}\", \"{3}\");";
         private static string msBoolean = "indicator.parameters:addBoolean(\"{0}\", \"{1}\", \"{2}\", {3});";
         private static string msColor = "indicator.parameters:addColor(\"{0}\", \"{1}\", \"{2}\", {3});";
-        private static string msFile = "indicator.parameters:addFile(\"{0}\", \"{1}\", \"{2}\", \"\");";
+        private static string msFile = "indicator.parameters:addFile(\"{0}\", \"{1}\", \"{2}\", \"{3}\");";
         private static string msAddFlag = "indicator.parameters:setFlag(\"{0}\", {1});";
 
         public AddParameterCodeSnippet(ICodeDocument document, ICodeBuildErrorNotificator notificator)
@@ -187,7 +187,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
         {
             try
             {
-                mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msFile, name, readableName, description));
+                mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msFile, name, readableName, description, ""));
             }
             catch (Exception e)
             {
@@ -215,7 +215,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msDouble, name, readableName, description, defaultValue != null ? defaultValue.GetDouble().ToString(CultureInfo.InvariantCulture) : "0"));
                         break;
                     case PlatformValueTypes.String:
-                        mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msString, name, readableName, description, defaultValue != null ? defaultValue.GetString() : ""));
+                        mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msString, name, readableName, description, defaultValue != null ? EscapeString(defaultValue.GetString()) : ""));
                         break;
                     case PlatformValueTypes.Boolean:
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msBoolean, name, readableName, description, defaultValue != null ? (defaultValue.GetBoolean() ? "true" : "false") : "false"));
@@ -229,7 +229,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
                         mNotificator.OnWarning(new GeneratorEventArgs(Resources.ERR_CODEGEN_PARAMETER_TYPE_NOT_SUPPORTED));
                         break;
                     case PlatformValueTypes.File:
-                        mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msFile, name, readableName, description, defaultValue != null ? (defaultValue.GetString()) : ""));
+                        mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msFile, name, readableName, description, defaultValue != null ? EscapeString(defaultValue.GetFile()) : ""));
                         break;
                     case PlatformValueTypes.Object:
                         mNotificator.OnWarning(new GeneratorEventArgs(Resources.ERR_CODEGEN_PARAMETER_TYPE_NOT_SUPPORTED));

@@ -34,6 +34,6 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
             }
         }
 
-        private static string msName = "instance:name(profile:id() .. \"(\" .. mSource:name()..\")\");";
+        private static string msName = "instance:name(profile:id() .. \"(\" .. mSource:name() .. \"(\" .. {0} .. \"))\");";
     }
 }

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using NUnit.Framework;
+using Zalsatix.StrategyWizard.FXSWCore.Model;
 using Zalsatix.StrategyWizard.Interfaces;
 using Zalsatix.StrategyWizard.Interfaces.Model;
 using Zalsatix.StrategyWizard.Interfaces.Model.Actions;
@@ -64,10 +67,76 @@ namespace Zalsatix.StrategyWizard.Tests
             StringAssert.Contains("parameters:addInteger(\"Lots\", \"Lots\", \"\", 1);", sScript);
             StringAssert.Contains("Fast = core.indicators:create(\"MVA\", EURUSD_H1.close, Fast_N, ", sScript);
             StringAssert.Contains("EURUSD_H1.close[getClosedPeriod(EURUSD_H1.close, EURUSD_H1.close:size() - 1 - 2)] > Fast.DATA[", sScript);
+            // The Bid source subscribes to bid prices (isBid true); the instance name shows the chosen timeframe.
+            StringAssert.Contains("EURUSD_H1 = ExtSubscribe(id_EURUSD_H1, EURUSD, H1, true, \"bar\");", sScript);
+            StringAssert.Contains("\"(\" .. TF ", sScript);
             StringAssert.DoesNotContain("{$", sScript);
             // One Info per entity: general data, 2 timeframes, 2 instruments, 2 data sources, a
             // parameter, an indicator, an expression and 2 activation points.
             Assert.AreEqual(12, mEvents.FindAll(s => s.StartsWith("I ")).Count, string.Join("\n", mEvents));
+            Assert.AreEqual(string.Empty, Luac(mTarget));
+        }
+
+        [TestCase(true, "NoDescription", "strategy:name(\"Cross \\\"A\\\"\");")]
+        [TestCase(false, "NoDescription", "indicator:name(\"Cross \\\"A\\\"\");")]
+        [TestCase(true, "ContextInstrument", "Chosen = instance.bid:instrument();")]
+        [TestCase(true, "TwoSounds", "SoundFile_Beep2 = instance.parameters.SoundFile_Beep2;")]
+        [TestCase(true, "NoColorEntry", "Fast = core.indicators:create(\"MVA\", EURUSD_H1.close, Fast_N, ")]
+        [TestCase(false, "NoColorEntry", "Fast = core.indicators:create(\"MVA\", EURUSD_H1.close, Fast_N, ")]
+        [TestCase(true, "StringValue", "EURUSD_H1.close, \"say \\\"hi\\\" \\\\\", ")]
+        [TestCase(false, "StringValue", "EURUSD_H1.close, \"say \\\"hi\\\" \\\\\", ")]
+        [TestCase(true, "DateValue", "EURUSD_H1.close, \"03/07/2024 14:05:00\", ")]
+        [TestCase(false, "DateValue", "EURUSD_H1.close, \"03/07/2024 14:05:00\", ")]
+        public void ProjectVariantIsWrittenAsValidLua(bool bStrategy, string sVariant, string sExpected)
+        {
+            IStrategyProject project = CreateProject(bStrategy);
+            IIndicatorDefinition fast = (IIndicatorDefinition)project.Indicators.GetByName("Fast");
+            ParameterValue value = new ParameterValue(sVariant == "DateValue" ? PlatformValueTypes.Date : PlatformValueTypes.String);
+            switch (sVariant)
+            {
+                case "NoDescription":
+                    project.Properties.GetByID(ProjectProperties.Description).Value = string.Empty;
+                    break;
+                case "ContextInstrument":
+                    ((IInstrumentDefinition)project.Instruments.GetByName("Chosen")).PlatformInstrumentID = project.Instruments.CURRENT_CONTEXT_INSTRUMENT_ID;
+                    break;
+                case "TwoSounds":
+                    IActivationPointDefinition point = (IActivationPointDefinition)project.ActivationPoints.GetByName("Notify");
+                    foreach (string sName in new[] { "Beep1", "Beep2" })
+                    {
+                        IPlaySoundAction sound = (IPlaySoundAction)point.Actions.Create(ActionTypes.PlaySoundSignal);
+                        sound.Name = sName;
+                        sound.SoundFileOption = SoundFileOptions.SelectedByUserForActivationPoint;
+                        Assert.IsTrue(point.Actions.Add(sound), sName);
+                    }
+                    break;
+                case "NoColorEntry":
+                    fast.PlatformIndicatorConfiguration = new ReplacedValuesConfiguration(fast.PlatformIndicatorConfiguration, "clr", null);
+                    break;
+                case "StringValue":
+                    value.SetString("say \"hi\" \\");
+                    fast.PlatformIndicatorConfiguration = new ReplacedValuesConfiguration(fast.PlatformIndicatorConfiguration, "N", new CustomParameterOrValue(value));
+                    break;
+                case "DateValue":
+                    value.SetDateTime(new DateTime(2024, 3, 7, 14, 5, 0));
+                    fast.PlatformIndicatorConfiguration = new ReplacedValuesConfiguration(fast.PlatformIndicatorConfiguration, "N", new CustomParameterOrValue(value));
+                    break;
+            }
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            // A locale with other date separators than "/".
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            CodeGenerationResults result;
+            try
+            {
+                result = mAdapter.SourceCodeGenerator.Generate(mTarget, project, mWizard.UserOptions);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.AreEqual(CodeGenerationResults.OK, result, string.Join("\n", mEvents));
+            StringAssert.Contains(sExpected, File.ReadAllText(mTarget));
             Assert.AreEqual(string.Empty, Luac(mTarget));
         }
 
@@ -191,6 +260,32 @@ namespace Zalsatix.StrategyWizard.Tests
                 Assert.IsTrue(point.Actions.Add(action), type.ToString());
             }
             Assert.IsTrue(project.ActivationPoints.Add(point), "add 9");
+        }
+
+        /// <summary>
+        /// An indicator's configuration with the entry of one parameter replaced; a null entry
+        /// stands for a parameter the configuration has no entry for.
+        /// </summary>
+        private class ReplacedValuesConfiguration : IPlatformIndicatorConfiguration
+        {
+            private IPlatformIndicatorConfiguration mConfiguration;
+            private string mParameterID;
+            private ICustomParameterOrValue mValue;
+
+            public ReplacedValuesConfiguration(IPlatformIndicatorConfiguration configuration, string sParameterID, ICustomParameterOrValue value)
+            {
+                mConfiguration = configuration;
+                mParameterID = sParameterID;
+                mValue = value;
+            }
+
+            public IPlatformIndicator Indicator { get { return mConfiguration.Indicator; } }
+            public DatasourceValueTypes DatasourceValueType { get { return mConfiguration.DatasourceValueType; } set { mConfiguration.DatasourceValueType = value; } }
+            public ICustomParameterOrValue GetByID(string sID) { return sID == mParameterID ? mValue : mConfiguration.GetByID(sID); }
+            public IParameterValue GetDefaultByID(string sID) { return mConfiguration.GetDefaultByID(sID); }
+            public string CreateDigest(string sDatasourceName) { return mConfiguration.CreateDigest(sDatasourceName); }
+            public bool ValidateFor(IDataSourceDefinition dataSource) { return mConfiguration.ValidateFor(dataSource); }
+            public bool Validate() { return mConfiguration.Validate(); }
         }
 
         /// <summary>

@@ -364,6 +364,12 @@ namespace Zalsatix.StrategyWizard.Tests
                 Assert.IsTrue(btnOK.Enabled);
                 Find<TextBox>(alert, "txtMessage").Text = " ";
                 Assert.IsFalse(btnOK.Enabled, "blank message");
+
+                // Removing the only row with errors enables OK again.
+                alert.ViewControl.Focus();
+                Find<TextBox>(alert, "txtMessage").Focus();
+                Find<Button>(dlg, "btnRemove").PerformClick();
+                Assert.IsTrue(btnOK.Enabled, "the invalid row is gone");
             }
         }
     }

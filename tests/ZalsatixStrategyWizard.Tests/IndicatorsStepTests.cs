@@ -197,6 +197,15 @@ namespace Zalsatix.StrategyWizard.Tests
             Assert.IsFalse(Find<Button>(dlg, "btnOK").Enabled);
             dlg.Dispose();
 
+            // A fitting indicator stored with a bar usage gets the tick usage it shows.
+            def.PlatformIndicatorConfiguration = def.CreatePlatformIndicatorConfiguration(MainController.Instance.AvailablePlatforms.First().AvailableIndicators.GetByID("MVA"));
+            def.PlatformIndicatorConfiguration.DatasourceValueType = DatasourceValueTypes.BarClosePrice;
+            dlg = new IndicatorDialog(def, mProject);
+            dlg.Show();
+            Click(dlg, "btnOK");
+            Assert.AreEqual(DatasourceValueTypes.Tick, dlg.PlatformIndicatorConfiguration.DatasourceValueType);
+            dlg.Dispose();
+
             // An integer parameter bound to a custom parameter that became a double is marked.
             def.Datasource = mBars;
             IPlatformIndicatorConfiguration conf = def.CreatePlatformIndicatorConfiguration(MainController.Instance.AvailablePlatforms.First().AvailableIndicators.GetByID("MVA"));

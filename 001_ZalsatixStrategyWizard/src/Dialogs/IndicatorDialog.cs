@@ -561,6 +561,8 @@ namespace Zalsatix.StrategyWizard.Dialogs
 					}
 
 					mSelDlg = new SelectIndicatorDialog(indicators);
+					// Disposed with the designer components when this dialog is disposed.
+					components.Add(mSelDlg);
 				}
 
                 // Preselects the current indicator so reopening the selection dialog starts from

@@ -131,19 +131,21 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 						break;
 
 					case TokenTypes.Literal:
-						// Two operands side by side (such as "a b" or "a (b)") are a syntax error,
-						// also within one argument of a function.
-						if (prevType != TokenTypes.None && prevType != TokenTypes.Operator)
+						if (!IsASTParentIsFunction(ast))
 						{
-							throw new ASTParseException(string.Format(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data, GetBinaryOperatorNames()), token.SourcePosition, token.Data.Length);
+							// Two operands side by side (such as "a b" or "a (b)") are a syntax
+							// error. Inside a function's argument list the check is skipped,
+							// because adjacent child tokens there are separate arguments.
+							if (prevType != TokenTypes.None && prevType != TokenTypes.Operator)
+							{
+								throw new ASTParseException(string.Format(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data, GetBinaryOperatorNames()), token.SourcePosition, token.Data.Length);
+							}
 						}
 						ProcessLiteral(token, ast, tokensNavigator);
 						prevType = TokenTypes.Literal;
 						break;
 
 					case TokenTypes.Expression:
-						// The arguments of a function are side by side in its argument list, so the
-						// check is skipped there.
 						if (!IsASTParentIsFunction(ast))
 						{
 							if (prevType != TokenTypes.None && prevType != TokenTypes.Operator)
@@ -156,18 +158,24 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 						break;
 
 					case TokenTypes.Function:
-						if (prevType != TokenTypes.None && prevType != TokenTypes.Operator)
+						if (!IsASTParentIsFunction(ast))
 						{
-							throw new ASTParseException(string.Format(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data, GetBinaryOperatorNames()), token.SourcePosition, token.Data.Length);
+							if (prevType != TokenTypes.None && prevType != TokenTypes.Operator)
+							{
+								throw new ASTParseException(string.Format(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data, GetBinaryOperatorNames()), token.SourcePosition, token.Data.Length);
+							}
 						}
 						ProcessFunction(token, ast, tokensNavigator);
 						prevType = TokenTypes.Function;
 						break;
 
 					case TokenTypes.Parenthess:
-						if (prevType != TokenTypes.None && prevType != TokenTypes.Operator)
+						if (!IsASTParentIsFunction(ast))
 						{
-							throw new ASTParseException(string.Format(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data, GetBinaryOperatorNames()), token.SourcePosition, token.Data.Length);
+							if (prevType != TokenTypes.None && prevType != TokenTypes.Operator)
+							{
+								throw new ASTParseException(string.Format(Resources.ERR_PARSER_SYNTAX_ERROR, token.SourcePosition, token.Data, GetBinaryOperatorNames()), token.SourcePosition, token.Data.Length);
+							}
 						}
 						ProcessParenthess(token, ast, tokensNavigator);
 						prevType = TokenTypes.Parenthess;

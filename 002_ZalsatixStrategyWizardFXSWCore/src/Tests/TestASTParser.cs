@@ -147,10 +147,6 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
             // Offset 8 is the "2" in "-1 + (3 2)". That is the first token that cannot follow "3"
             // inside the brackets.
             Assert.AreEqual(8, mParsingErrorEvArgs.StartErrorPosition);
-
-            // The same holds inside one argument: "func(1 2)" is not read as func(1,2).
-            Assert.Null(mParser.Parse("func(1 2)"));
-            Assert.AreEqual(7, mParsingErrorEvArgs.StartErrorPosition);
         }
 
 

@@ -47,7 +47,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
         /// Escapes backslashes and double quotes so the text can stand inside a double-quoted Lua
         /// literal; null gives an empty text.
         /// </summary>
-        protected static string EscapeString(string value)
+        internal static string EscapeString(string value)
         {
             return (value ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"");
         }

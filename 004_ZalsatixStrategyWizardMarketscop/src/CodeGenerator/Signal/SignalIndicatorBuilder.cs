@@ -101,7 +101,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
               prmValues.Add(toUse.GetDouble().ToString(CultureInfo.InvariantCulture));
               break;
             case PlatformValueTypes.File:
-              prmValues.Add(String.Format("\"{0}\"", (toUse.GetFile() ?? String.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"")));
+              prmValues.Add(String.Format("\"{0}\"", ACodeSnippet.EscapeString(toUse.GetFile())));
               break;
             case PlatformValueTypes.Integer:
               prmValues.Add(toUse.GetInteger().ToString(CultureInfo.InvariantCulture));
@@ -114,7 +114,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
                 String.Format(Resources.WARN_CODEGEN_OBJECT_PARAMETER_IGNORED, prm.Name)));
               break;
             case PlatformValueTypes.String:
-              prmValues.Add(String.Format("\"{0}\"", (toUse.GetString() ?? String.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"")));
+              prmValues.Add(String.Format("\"{0}\"", ACodeSnippet.EscapeString(toUse.GetString())));
               break;
             default:
               throw new NotSupportedException(Resources.ERR_CODEGEN_PARAMETER_TYPE_NOT_SUPPORTED);

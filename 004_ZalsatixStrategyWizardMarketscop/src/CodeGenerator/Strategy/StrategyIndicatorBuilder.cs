@@ -139,7 +139,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                             break;
 
                         case PlatformValueTypes.File:
-                            lParamters.Add(String.Format("\"{0}\"", (value.GetFile() ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"")));
+                            lParamters.Add(String.Format("\"{0}\"", ACodeSnippet.EscapeString(value.GetFile())));
                             break;
 
                         case PlatformValueTypes.Integer:
@@ -157,7 +157,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                         case PlatformValueTypes.String:
                             // String values are quoted with embedded quotes and backslashes
                             // escaped.
-                            lParamters.Add(String.Format("\"{0}\"", (value.GetString() ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"")));
+                            lParamters.Add(String.Format("\"{0}\"", ACodeSnippet.EscapeString(value.GetString())));
                             break;
 
                         default:

@@ -63,6 +63,7 @@ namespace Zalsatix.StrategyWizard.Tests
             Assert.AreEqual(CodeGenerationResults.OK, result, string.Join("\n", mEvents));
             string sScript = File.ReadAllText(mTarget);
             StringAssert.Contains(sNameLine, sScript);
+            Assert.AreEqual(1, sScript.Split(new[] { sNameLine }, StringSplitOptions.None).Length - 1, "name lines");
             StringAssert.Contains(sActionCall, sScript);
             StringAssert.Contains("parameters:addInteger(\"Lots\", \"Lots\", \"\", 1);", sScript);
             StringAssert.Contains("Fast = core.indicators:create(\"MVA\", EURUSD_H1.close, Fast_N, ", sScript);
@@ -80,6 +81,12 @@ namespace Zalsatix.StrategyWizard.Tests
         [TestCase(true, "NoDescription", "strategy:name(\"Cross \\\"A\\\"\");")]
         [TestCase(false, "NoDescription", "indicator:name(\"Cross \\\"A\\\"\");")]
         [TestCase(true, "ContextInstrument", "Chosen = instance.bid:instrument();")]
+        [TestCase(false, "ContextInstrument", "Chosen = mSource:instrument();")]
+        [TestCase(false, "ContextActions", "showSignal(true);")]
+        [TestCase(true, "StringParameter", "parameters:addString(\"Fast_F\", \"F\", \"\", \"say \\\"hi\\\" \\\\\");")]
+        [TestCase(false, "StringParameter", "parameters:addString(\"Fast_F\", \"F\", \"\", \"say \\\"hi\\\" \\\\\");")]
+        [TestCase(true, "FileParameter", "parameters:addFile(\"Fast_F\", \"F\", \"\", \"C:\\\\s \\\"a\\\".wav\");")]
+        [TestCase(false, "FileParameter", "parameters:addFile(\"Fast_F\", \"F\", \"\", \"C:\\\\s \\\"a\\\".wav\");")]
         [TestCase(true, "TwoSounds", "SoundFile_Beep2 = instance.parameters.SoundFile_Beep2;")]
         [TestCase(true, "NoColorEntry", "Fast = core.indicators:create(\"MVA\", EURUSD_H1.close, Fast_N, ")]
         [TestCase(false, "NoColorEntry", "Fast = core.indicators:create(\"MVA\", EURUSD_H1.close, Fast_N, ")]
@@ -99,6 +106,19 @@ namespace Zalsatix.StrategyWizard.Tests
                     break;
                 case "ContextInstrument":
                     ((IInstrumentDefinition)project.Instruments.GetByName("Chosen")).PlatformInstrumentID = project.Instruments.CURRENT_CONTEXT_INSTRUMENT_ID;
+                    break;
+                case "ContextActions":
+                    ((IInstrumentDefinition)project.Instruments.GetByName("EURUSD")).PlatformInstrumentID = project.Instruments.CURRENT_CONTEXT_INSTRUMENT_ID;
+                    break;
+                case "StringParameter":
+                case "FileParameter":
+                    ParameterValue defaultValue = new ParameterValue(sVariant == "FileParameter" ? PlatformValueTypes.File : PlatformValueTypes.String);
+                    if (sVariant == "FileParameter")
+                        defaultValue.SetFile("C:\\s \"a\".wav");
+                    else
+                        defaultValue.SetString("say \"hi\" \\");
+                    fast.PlatformIndicatorConfiguration = new ReplacedValuesConfiguration(fast.PlatformIndicatorConfiguration, "F", null,
+                        new ExtraParameterIndicator(fast.PlatformIndicatorConfiguration.Indicator, defaultValue));
                     break;
                 case "TwoSounds":
                     IActivationPointDefinition point = (IActivationPointDefinition)project.ActivationPoints.GetByName("Notify");
@@ -263,29 +283,68 @@ namespace Zalsatix.StrategyWizard.Tests
         }
 
         /// <summary>
-        /// An indicator's configuration with the entry of one parameter replaced; a null entry
-        /// stands for a parameter the configuration has no entry for.
+        /// An indicator's configuration with the entry of one parameter replaced, and the indicator
+        /// too when one is given; a null entry stands for a parameter the configuration has no
+        /// entry for.
         /// </summary>
         private class ReplacedValuesConfiguration : IPlatformIndicatorConfiguration
         {
             private IPlatformIndicatorConfiguration mConfiguration;
             private string mParameterID;
             private ICustomParameterOrValue mValue;
+            private IPlatformIndicator mIndicator;
 
-            public ReplacedValuesConfiguration(IPlatformIndicatorConfiguration configuration, string sParameterID, ICustomParameterOrValue value)
+            public ReplacedValuesConfiguration(IPlatformIndicatorConfiguration configuration, string sParameterID, ICustomParameterOrValue value, IPlatformIndicator indicator = null)
             {
                 mConfiguration = configuration;
                 mParameterID = sParameterID;
                 mValue = value;
+                mIndicator = indicator;
             }
 
-            public IPlatformIndicator Indicator { get { return mConfiguration.Indicator; } }
+            public IPlatformIndicator Indicator { get { return mIndicator ?? mConfiguration.Indicator; } }
             public DatasourceValueTypes DatasourceValueType { get { return mConfiguration.DatasourceValueType; } set { mConfiguration.DatasourceValueType = value; } }
             public ICustomParameterOrValue GetByID(string sID) { return sID == mParameterID ? mValue : mConfiguration.GetByID(sID); }
             public IParameterValue GetDefaultByID(string sID) { return mConfiguration.GetDefaultByID(sID); }
             public string CreateDigest(string sDatasourceName) { return mConfiguration.CreateDigest(sDatasourceName); }
             public bool ValidateFor(IDataSourceDefinition dataSource) { return mConfiguration.ValidateFor(dataSource); }
             public bool Validate() { return mConfiguration.Validate(); }
+        }
+
+        /// <summary>
+        /// An indicator with one more required parameter "F" of the default's type, which no
+        /// configuration entry sets, so the script declares it as a parameter with that default.
+        /// </summary>
+        private class ExtraParameterIndicator : IPlatformIndicator, IPlatformIndicatorParameters, IPlatformIndicatorParameter
+        {
+            private IPlatformIndicator mIndicator;
+            private IPlatformValue mDefault;
+
+            public ExtraParameterIndicator(IPlatformIndicator indicator, IPlatformValue defaultValue)
+            {
+                mIndicator = indicator;
+                mDefault = defaultValue;
+            }
+
+            public string ID { get { return mIndicator.ID; } }
+            public string Name { get { return mIndicator.Name; } }
+            public string Description { get { return mIndicator.Description; } }
+            public RequiredSourceTypes RequiredSourceType { get { return mIndicator.RequiredSourceType; } }
+            public IPlatformIndicatorParameters Parameters { get { return this; } }
+            public PlatformIndicatorTypes IndicatorType { get { return mIndicator.IndicatorType; } }
+            public IPlatformIndicatorOutputStreams OutputStreams { get { return mIndicator.OutputStreams; } }
+            public string GroupName { get { return mIndicator.GroupName; } }
+            public IPlatformIndicatorParameter GetByID(string sID) { return sID == "F" ? this : mIndicator.Parameters.GetByID(sID); }
+            public IEnumerator<IPlatformIndicatorParameter> GetEnumerator() { return new List<IPlatformIndicatorParameter>(mIndicator.Parameters) { this }.GetEnumerator(); }
+            System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
+            string IPlatformIndicatorParameter.ID { get { return "F"; } }
+            string IPlatformIndicatorParameter.Name { get { return "F"; } }
+            string IPlatformIndicatorParameter.Description { get { return string.Empty; } }
+            public IPlatformValue Default { get { return mDefault; } }
+            public IPlatformValue Min { get { return new ParameterValue(mDefault.Type); } }
+            public IPlatformValue Max { get { return new ParameterValue(mDefault.Type); } }
+            public PlatformValueTypes ValueType { get { return mDefault.Type; } }
+            public bool IsOptional { get { return false; } }
         }
 
         /// <summary>

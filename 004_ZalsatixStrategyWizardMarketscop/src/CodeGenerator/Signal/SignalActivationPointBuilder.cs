@@ -57,7 +57,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
                         ICreateOrderAction createOrder = (ICreateOrderAction)action;
                         // Only the chart's own instrument can show or close signals; any other
                         // instrument gets an alert text instead.
-                        if (createOrder.Instrument.ID == project.Instruments.CURRENT_CONTEXT_INSTRUMENT_ID)
+                        if (createOrder.Instrument.PlatformInstrumentID == project.Instruments.CURRENT_CONTEXT_INSTRUMENT_ID)
                         {
                             commands.Add(mAddActivationPointSnippet.GetCloseSignalActionCode(createOrder.OrderSide == OrderSides.Buy));
                         }
@@ -72,7 +72,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
                     case ActionTypes.CloseBuyOpenSell:
                     case ActionTypes.OpenPosition:
                         IOpenPositionAction openPos = (IOpenPositionAction)action;
-                        if (openPos.Instrument.ID == project.Instruments.CURRENT_CONTEXT_INSTRUMENT_ID)
+                        if (openPos.Instrument.PlatformInstrumentID == project.Instruments.CURRENT_CONTEXT_INSTRUMENT_ID)
                         {
                             // CloseSellOpenBuy and CloseBuyOpenSell first close the current signal
                             // for that side; OpenPosition keeps the existing signal and only shows

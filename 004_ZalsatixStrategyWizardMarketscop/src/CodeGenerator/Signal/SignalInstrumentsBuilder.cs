@@ -32,9 +32,9 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
         {
             mNotificator.OnInfo(new Zalsatix.StrategyWizard.Interfaces.PlatformAdapter.GeneratorEventArgs(string.Format(Resources.INF_INSTRUMENT_CODEGEN, instrument.Name)));
 
-            // The current-context check is made against the wizard ID, while the user-selected
-            // check is made against the platform ID; the first match wins.
-            if (instrument.ID.Equals(project.Instruments.CURRENT_CONTEXT_INSTRUMENT_ID))
+            // The context instrument and the user-selected one are both matched by platform ID; the
+            // first match wins.
+            if (instrument.PlatformInstrumentID.Equals(project.Instruments.CURRENT_CONTEXT_INSTRUMENT_ID))
             {
                 mAddLocalSnippet.AddLocal(instrument.Name);
                 // The context instrument is read from the indicator's own instrument name, since a

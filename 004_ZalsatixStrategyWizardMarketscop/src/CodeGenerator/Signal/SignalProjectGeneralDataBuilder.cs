@@ -61,11 +61,6 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
                     String.Format(Resources.STR_CODEGEN_MAIN_COMMENT_COPYRIGHT, sCopyright));
             }
 
-            // Generic data is added a second time here with the same name and description values
-            // as above.
-            mGenericDataSnippet.AddGenericData(project.Name,
-                (string)project.Properties.GetByID(ProjectProperties.Description).Value ?? String.Empty);
-
             // Only the timeframe chosen by the user names the instance; the first match wins and
             // ends the method.
             foreach (ITimeframeDefinition timeframe in project.Timeframes)

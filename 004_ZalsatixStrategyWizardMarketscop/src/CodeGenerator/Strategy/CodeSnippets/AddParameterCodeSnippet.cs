@@ -76,7 +76,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
         
         private static string msColor = "strategy.parameters:addColor(\"{0}\", \"{1}\", \"{2}\", {3});";
         
-        private static string msFile = "strategy.parameters:addFile(\"{0}\", \"{1}\", \"{2}\", \"\");";
+        private static string msFile = "strategy.parameters:addFile(\"{0}\", \"{1}\", \"{2}\", \"{3}\");";
 
         private static string msAddFlag = "strategy.parameters:setFlag(\"{0}\", {1});";
 
@@ -333,7 +333,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
         {
             try
             {
-                mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msFile, name, readableName, description));
+                mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msFile, name, readableName, description, ""));
             }
             catch (Exception e)
             {
@@ -360,7 +360,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msDouble, name, readableName, description, defaultValue != null ? defaultValue.GetDouble ().ToString (CultureInfo.InvariantCulture) : "0"));
                         break;
                     case PlatformValueTypes.String:
-                        mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msString, name, readableName, description, defaultValue != null ? defaultValue.GetString () : ""));
+                        mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msString, name, readableName, description, defaultValue != null ? EscapeString(defaultValue.GetString ()) : ""));
                         break;
                     case PlatformValueTypes.Boolean:
                         // A null default gives false, and otherwise the value's boolean is written
@@ -373,7 +373,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
                         mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msColor, name, readableName, description, defaultValue != null ? defaultValue.GetColor().ToString (CultureInfo.InvariantCulture) : "core.rgb(255, 255, 0)"));
                         break;
                     case PlatformValueTypes.File:
-                        mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msFile, name, readableName, description, defaultValue != null ? defaultValue.GetString() : ""));
+                        mDocument.AddCode(Placeholders.Init_ParameterDefinition, string.Format(msFile, name, readableName, description, defaultValue != null ? EscapeString(defaultValue.GetFile()) : ""));
                         break;
                     default:
                         // Unlisted types are reported as errors, not warnings, and emit nothing.

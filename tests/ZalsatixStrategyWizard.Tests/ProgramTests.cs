@@ -103,6 +103,11 @@ namespace Zalsatix.StrategyWizard.Tests
             Assert.That(Steps().SelectedStep, Is.EqualTo(0));
             Assert.That(new[] { "btnPrevious", "btnNext", "btnFinish", "btnCancel" }.Select(n => Find<Button>(pv, n).Enabled),
                 Is.EqualTo(new[] { false, false, false, true }));
+
+            // A second New closes the project window it replaces.
+            Menu("mnuNew");
+            Assert.That(Project(), Is.Not.SameAs(pv));
+            Assert.That(pv.Visible, Is.False);
         }
 
         [Test]
@@ -143,6 +148,16 @@ namespace Zalsatix.StrategyWizard.Tests
             Answering(() => Menu("mnuSaveAs"), FileName(file));
             IStrategyWizard wizard = FXSWCore.StrategyWizard.CreateStrategyWizard(CultureInfo.InvariantCulture);
             Assert.That(wizard.LoadProject(file).Name, Is.EqualTo("Saved"));
+
+            // Saving over an existing file leaves no temporary copy of it behind. (The overwrite
+            // question, which a user answers with Yes, is turned off.)
+            string marker = Guid.NewGuid().ToString("N");
+            File.WriteAllText(file, marker);
+            ((SaveFileDialog)typeof(MainController).GetField("mSaveDlg", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(MainController.Instance)).OverwritePrompt = false;
+            Answering(() => Menu("mnuSaveAs"), FileName(file));
+            Assert.That(wizard.LoadProject(file).Name, Is.EqualTo("Saved"));
+            Assert.That(Directory.GetFiles(Path.GetTempPath(), "tmp*.tmp").Where(f => File.Exists(f) && File.ReadAllText(f) == marker), Is.Empty);
         }
 
         [Test]

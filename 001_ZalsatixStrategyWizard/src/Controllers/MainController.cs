@@ -244,7 +244,8 @@ namespace Zalsatix.StrategyWizard.Controllers
       {
         string tfn = string.Empty;
         // When the target file already exists, a temporary copy is kept so a failed save can
-        // restore the previous contents before the exception is rethrown.
+        // restore the previous contents before the exception is rethrown; the copy is deleted
+        // in every case.
         bool orf = File.Exists(mSaveDlg.FileName);
         if (orf)
         {
@@ -264,12 +265,16 @@ namespace Zalsatix.StrategyWizard.Controllers
           if (orf)
           {
             File.Copy(tfn, mSaveDlg.FileName, true);
-            File.Delete(tfn);
           }
           // Rethrowing sends the failure on to the OnCommand handler, which hands it to
           // ErrorHandlingService; a save that returns false without throwing leaves the file as
           // the wizard left it.
           throw;
+        }
+        finally
+        {
+          if (orf)
+            File.Delete(tfn);
         }
       }
       return false;
@@ -297,8 +302,9 @@ namespace Zalsatix.StrategyWizard.Controllers
     private void ActivateProject(IStrategyProject project, WizardMode mode)
     {
       ProjectView pv = new ProjectView();
-      // The previous controller is overwritten without being disposed here; cleanup happens only
-      // through its Close event.
+      // The previous controller is closed as its Close event would close it.
+      if (mProjectController != null)
+        mProjectController_Close(mProjectController, EventArgs.Empty);
       mProjectController = new ProjectController(pv, mView.WorkspacePlacement, project, mode);
       mProjectController.Close += new EventHandler(mProjectController_Close);
       mProjectController.Activate();

@@ -53,9 +53,9 @@ namespace Zalsatix.StrategyWizard.Tests
 
         /// <summary>
         /// Answers the next yes/no message box with the given button; fails the test if none
-        /// comes.
+        /// comes, or if one comes when no question is expected.
         /// </summary>
-        private void AnswerNextDialog(bool yes, Action action)
+        private void AnswerNextDialog(bool yes, Action action, bool expected = true)
         {
             bool asked = false;
             Timer timer = new Timer();
@@ -76,7 +76,7 @@ namespace Zalsatix.StrategyWizard.Tests
             timer.Start();
             action();
             timer.Stop();
-            Assert.IsTrue(asked, "no question was asked");
+            Assert.AreEqual(expected, asked, expected ? "no question was asked" : "a question was asked");
         }
 
         private void Count(object sender, EventArgs e)
@@ -140,6 +140,11 @@ namespace Zalsatix.StrategyWizard.Tests
             AnswerNextDialog(false, () => cmbPlatform.SelectedIndex = -1);
             Assert.AreEqual(mAdapter.PlatformAdapterID, mProject.TargetPlatformID);
             Assert.AreEqual(mAdapter.PlatformAdapterID, view.PlatformID);
+
+            // A disposed step asks no more about the project it leaves behind.
+            step.Dispose();
+            AnswerNextDialog(false, () => mProject.TargetPlatformID = "", false);
+            Assert.AreEqual("", mProject.TargetPlatformID);
         }
 
         [Test]
@@ -200,6 +205,11 @@ namespace Zalsatix.StrategyWizard.Tests
             AddDataSource(AddInstrument(), def);
             AnswerNextDialog(false, () => Find<Button>(view, "btnRemove").PerformClick());
             Assert.AreEqual(1, mProject.Timeframes.Count);
+
+            // A disposed step asks no more about the project it leaves behind.
+            step.Dispose();
+            AnswerNextDialog(false, () => mProject.Timeframes.Remove(def), false);
+            Assert.AreEqual(0, mProject.Timeframes.Count);
         }
 
         [Test]

@@ -143,6 +143,7 @@ namespace Zalsatix.StrategyWizard.Controllers
 		{
 			this.Deactivate();
 			mPlacement = null;
+			mProject.OnTargetPlatformChanging -= new EventHandler<OnProjectDataChangingEventArgs<string>>(mProject_OnTargetPlatformChanging);
 		}
 
 		#endregion

@@ -77,9 +77,10 @@ namespace Zalsatix.StrategyWizard.Controllers {
 
     public void Dispose() {
       // Hides and detaches the view before dropping the placement, since Deactivate needs the
-      // placement.
+      // placement; the project may outlive this controller, so its handler is removed.
       Deactivate();
       mPlacement = null;
+      mProject.OnTimeframeChanging -= new System.EventHandler<OnProjectDataChangingEventArgs<ITimeframeDefinition>>(mProject_OnTimeframeChanging);
     }
 
     #endregion

@@ -130,7 +130,7 @@ namespace Zalsatix.StrategyWizard.Views
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.panel1);
-            this.MaximumSize = new System.Drawing.Size(500, 104);
+            this.MaximumSize = new System.Drawing.Size(500, 124);
             this.MinimumSize = new System.Drawing.Size(500, 124);
             this.Name = "ShowAlertActionItemView";
             ((System.ComponentModel.ISupportInitialize)(this.errProvider)).EndInit();

@@ -63,6 +63,7 @@ namespace Zalsatix.StrategyWizard.Views
                 int i = 0;
                 foreach (Button btn in mButtonsMap)
                 {
+                    Font fnt = btn.Font;
                     if (i == value)
                     {
                         btn.Font = new System.Drawing.Font(Font, FontStyle.Bold);
@@ -71,6 +72,9 @@ namespace Zalsatix.StrategyWizard.Views
                     {
                         btn.Font = Font;
                     }
+                    // Only the fonts made for the buttons are released, never the panel's own.
+                    if (fnt != Font)
+                        fnt.Dispose();
                     i++;
                 }
 
@@ -368,6 +372,8 @@ namespace Zalsatix.StrategyWizard.Views
             // Draws a one-pixel vertical line along the right edge as the panel's border.
             g.DrawLine(panelPen, new Point(ClientRectangle.Width - 1, ClientRectangle.Y + 1),
                 new Point(ClientRectangle.Width - 1, ClientRectangle.Height - 1));
+            g.Dispose();
+            panelPen.Dispose();
         }
 
         /// <summary>
@@ -380,6 +386,9 @@ namespace Zalsatix.StrategyWizard.Views
                 Font fnt = ((Button)sender).Font;
 
                 ((Button)sender).Font = new Font(fnt, fnt.Bold ? FontStyle.Bold : FontStyle.Regular);
+                // The panel's own font is shared by the buttons and stays; fonts made here go.
+                if (fnt != Font)
+                    fnt.Dispose();
             }
         }
 
@@ -393,6 +402,8 @@ namespace Zalsatix.StrategyWizard.Views
                 Font fnt = ((Button)sender).Font;
 
                 ((Button)sender).Font = new Font(fnt, fnt.Bold ? FontStyle.Bold | FontStyle.Underline : FontStyle.Regular | FontStyle.Underline);
+                if (fnt != Font)
+                    fnt.Dispose();
             }
         }
 

@@ -98,6 +98,7 @@ namespace Zalsatix.StrategyWizard.Views.RichTextBoxEx
             int pos = SelectionStart;
             Point caretPos = GetPositionFromCharIndex(pos);
             gr.DrawLine(markerPen, caretPos, Point.Add(caretPos, new Size(0, cursorHeight)));
+            markerPen.Dispose();
 
         }
     }

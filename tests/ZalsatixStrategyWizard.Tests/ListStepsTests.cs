@@ -140,6 +140,7 @@ namespace Zalsatix.StrategyWizard.Tests
             AnswerNextDialog(false, () => cmbPlatform.SelectedIndex = -1);
             Assert.AreEqual(mAdapter.PlatformAdapterID, mProject.TargetPlatformID);
             Assert.AreEqual(mAdapter.PlatformAdapterID, view.PlatformID);
+            AnswerNextDialog(false, () => Find<TextBox>(view, "txtName").Text = "Again", false);
 
             // A disposed step asks no more about the project it leaves behind.
             step.Dispose();

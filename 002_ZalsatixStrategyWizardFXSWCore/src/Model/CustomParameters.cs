@@ -65,29 +65,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                     if (action is OpenPositionActionBase)
                     {
                         OpenPositionActionBase ap = (OpenPositionActionBase)action;
-                        // A field showing a fixed value loses its dormant reference too; assigning
-                        // its value again returns it to value mode.
-                        if (entity.Equals(ap.Volume.Entity))
-                        {
-                            bool bIsValue = ap.Volume.IsValue;
-                            ap.Volume.Entity = null;
-                            if (bIsValue)
-                                ap.Volume.Value = ap.Volume.Value;
-                        }
-                        if (entity.Equals(ap.Limit.Entity))
-                        {
-                            bool bIsValue = ap.Limit.IsValue;
-                            ap.Limit.Entity = null;
-                            if (bIsValue)
-                                ap.Limit.Value = ap.Limit.Value;
-                        }
-                        if (entity.Equals(ap.Stop.Entity))
-                        {
-                            bool bIsValue = ap.Stop.IsValue;
-                            ap.Stop.Entity = null;
-                            if (bIsValue)
-                                ap.Stop.Value = ap.Stop.Value;
-                        }
+                        ClearReference(ap.Volume, entity);
+                        ClearReference(ap.Limit, entity);
+                        ClearReference(ap.Stop, entity);
                     }
                 }
             }
@@ -113,6 +93,21 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                         }
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Drops a field's reference to the removed parameter. A field showing a fixed value loses
+        /// its dormant reference too; assigning its value again returns it to value mode.
+        /// </summary>
+        private static void ClearReference<TValueType>(IEntityReferenceOrValue<ICustomParameter, TValueType> field, CustomParameter entity)
+        {
+            if (entity.Equals(field.Entity))
+            {
+                bool bIsValue = field.IsValue;
+                field.Entity = null;
+                if (bIsValue)
+                    field.Value = field.Value;
             }
         }
     }

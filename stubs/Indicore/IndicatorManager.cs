@@ -1,5 +1,5 @@
 // Stand-in for zalsatix.indicore, the trading platform's indicator engine SDK, which no package registry serves.
-// Written from the calls in 004 (MarketscopeAdapter): only the members it calls.
+// Written from the calls in the platform adapter (MarketscopeAdapter): only the members it calls.
 
 namespace zalsatix.indicore
 {
@@ -25,7 +25,7 @@ namespace zalsatix.indicore
         }
 
         /// <summary>
-        /// Would load the indicator scripts of a platform install folder. 004 calls it only when
+        /// Would load the indicator scripts of a platform install folder. The adapter calls it only when
         /// the platform's registry key names that folder, which no machine running this stand-in
         /// has (and the stand-in runs no indicator scripts), so it loads nothing.
         /// </summary>

@@ -1,5 +1,5 @@
 // Stand-in for zalsatix.indicore, the trading platform's indicator engine SDK, which no package registry serves.
-// Written from the calls in 004 (MarketscopeAdapter): only the members it calls.
+// Written from the calls in the platform adapter (MarketscopeAdapter): only the members it calls.
 
 namespace zalsatix.indicore
 {

@@ -1,5 +1,5 @@
 // Stand-in for the ScintillaNet source-editor control (outside code, not served by any registry).
-// Written from the callers in 001 FormulaDialog: a multi-line Windows Forms text box that keeps the
+// Written from the callers in the program's FormulaDialog: a multi-line Windows Forms text box that keeps the
 // selection, inserts text at the caret, raises CharAdded after a typed character and shows call tips.
 using System;
 using System.ComponentModel;

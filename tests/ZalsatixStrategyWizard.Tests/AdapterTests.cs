@@ -8,7 +8,7 @@ using Zalsatix.StrategyWizard.Interfaces.PlatformAdapter;
 namespace Zalsatix.StrategyWizard.Tests
 {
     /// <summary>
-    /// The Marketscope adapter (004) as the wizard loads it: 002's PlatformAdapters loads
+    /// The Marketscope adapter as the wizard loads it: the core library's PlatformAdapters loads
     /// MarketscopeAdapter.dll from its own folder, with the Indicore stand-in beside it.
     /// </summary>
     [TestFixture]

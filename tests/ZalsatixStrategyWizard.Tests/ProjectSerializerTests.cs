@@ -36,7 +36,7 @@ namespace Zalsatix.StrategyWizard.Tests
         public void SavedProjectLoadsBackTheSame()
         {
             IStrategyProject saved = ProjectModelTests.NewFilledProject(mWizard);
-            Assert.IsNotEmpty(saved.TargetPlatformID, "the test needs the platform adapter (004)");
+            Assert.IsNotEmpty(saved.TargetPlatformID, "the test needs the platform adapter");
             Assert.IsTrue(mWizard.SaveProject(saved, mFile));
             IStrategyProject loaded = mWizard.LoadProject(mFile);
 

@@ -17,9 +17,9 @@ namespace Zalsatix.StrategyWizard.Interfaces.Model
         /// <summary>
         /// Gets the entity by its identifier
         /// </summary>
-        /// <param name="iID">identifier</param>
+        /// <param name="sID">identifier</param>
         /// <returns>null if not found</returns>
-        IModelEntity GetByID(string iID);
+        IModelEntity GetByID(string sID);
 
         /// <summary>
         /// Gets the entity by its index

@@ -20,10 +20,10 @@ namespace Zalsatix.StrategyWizard.Interfaces
         private string mPIN;
 
         //Constructor.
-        //dataType - the type of connection parameters required
-        public ConnectionParametersRequiredEventArgs(ConnectionParatemersTypes dataType)
+        //requiredParametersType - the type of connection parameters required
+        public ConnectionParametersRequiredEventArgs(ConnectionParatemersTypes requiredParametersType)
         {
-            mRequiredParametersType = dataType;
+            mRequiredParametersType = requiredParametersType;
 
             // All answer fields start as null, so a field still null after the event was not
             // supplied by any handler.

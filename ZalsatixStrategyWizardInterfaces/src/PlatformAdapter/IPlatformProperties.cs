@@ -8,8 +8,8 @@ namespace Zalsatix.StrategyWizard.Interfaces.PlatformAdapter
         /// <summary>
         /// platform property value
         /// </summary>
-        /// <param name="propertyName">property ID</param>
+        /// <param name="propertyID">property ID</param>
         /// <returns>IPlatformValue or NULL if there is no such property</returns>
-        IPlatformValue GetByID(PlatformSpecificProperies propertyName);
+        IPlatformValue GetByID(PlatformSpecificProperies propertyID);
     }
 }

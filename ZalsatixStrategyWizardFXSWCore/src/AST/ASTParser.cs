@@ -230,7 +230,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 						else
 						{
 							ASTBinaryOperatorNode astBinaryOperatorNode =
-								new ASTBinaryOperatorNode((SyntaxEntity)entity, (string)entity.Name);
+								new ASTBinaryOperatorNode((SyntaxEntity)entity, entity.Name);
 
 							ASTContext context = mContextsStack.Peek();
 							IASTNodesContainer container = context.SeekASTContextContainer(entity.Priority);
@@ -263,7 +263,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 						ASTContext context = mContextsStack.Peek();
 						IASTNodesContainer container = context.GetASTContextContainer();
 						ASTUnaryOperatorNode astUnaryOperatorNode =
-							new ASTUnaryOperatorNode((SyntaxEntity)entity, (string)entity.Name);
+							new ASTUnaryOperatorNode((SyntaxEntity)entity, entity.Name);
 
 						container.Append(astUnaryOperatorNode, token.SourcePosition, token.Data.Length);
 						context.SetASTContextContainer(astUnaryOperatorNode, entity.Priority);
@@ -380,7 +380,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 					ASTContext context = mContextsStack.Peek();
 					IASTNodesContainer container = context.GetASTContextContainer();
 					ASTFunctionNode astFunctionNode = 
-						new ASTFunctionNode((SyntaxEntity)entity, (string)token.Data);
+						new ASTFunctionNode((SyntaxEntity)entity, token.Data);
 
 					container.Append(astFunctionNode, token.SourcePosition, token.Data.Length);
 
@@ -431,7 +431,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 			ASTContext context = mContextsStack.Peek();
 			IASTNodesContainer container = context.GetASTContextContainer();
 			ASTBracketsNode astParenthessNode = 
-				new ASTBracketsNode(new SyntaxEntity((string)token.Data,
+				new ASTBracketsNode(new SyntaxEntity(token.Data,
 				SyntaxEntityTypes.Brackets, PlatformValueTypes.Double, 100), "()");
 
 			container.Append(astParenthessNode, token.SourcePosition, token.Data.Length);

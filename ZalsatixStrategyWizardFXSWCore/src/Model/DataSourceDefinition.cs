@@ -126,7 +126,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             if (mInstrument == null || mTimeframe == null)
                 return CalculatedDatasourceKinds.None;
             if (mTimeframe.IsTickTimeframeSelectAllowed &&
-                ((TimeframesDefinitions)Parent.Project.Timeframes).SELECTED_BY_USER_TIMEFRAME_ID.Equals(mTimeframe.PlatformTimeframeID))
+                Parent.Project.Timeframes.SELECTED_BY_USER_TIMEFRAME_ID.Equals(mTimeframe.PlatformTimeframeID))
                 return CalculatedDatasourceKinds.Undeterminate;
             IPlatformAdapter platform = Parent.Project.Wizard.AvailablePlatforms.GetByID(Parent.Project.TargetPlatformID);
             if (platform != null && !String.IsNullOrEmpty(mTimeframe.PlatformTimeframeID))

@@ -90,7 +90,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             }
             foreach (IIndicatorDefinition indicator in lstToRemove)
             {
-                ((IndicatorsDefinitions)Project.Indicators).RemoveEntity(indicator);
+                Project.Indicators.RemoveEntity(indicator);
             }
         }
     }

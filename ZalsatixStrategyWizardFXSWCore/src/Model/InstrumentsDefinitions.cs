@@ -109,7 +109,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             // Удаляем датасорсы
             foreach (IDataSourceDefinition ds in lstToRemove)
             {
-                ((DataSourcesDefinitions)Project.DataSources).RemoveEntity(ds);
+                Project.DataSources.RemoveEntity(ds);
             }
         }
         #endregion

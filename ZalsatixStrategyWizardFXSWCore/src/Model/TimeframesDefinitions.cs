@@ -97,7 +97,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             }
             foreach (IDataSourceDefinition ds in lstToRemove)
             {
-                ((DataSourcesDefinitions)Project.DataSources).RemoveEntity(ds);
+                Project.DataSources.RemoveEntity(ds);
             }
 
             List<IExpressionDefinition> lstExpressions = new List<IExpressionDefinition>();

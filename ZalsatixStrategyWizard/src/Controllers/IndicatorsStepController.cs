@@ -266,11 +266,10 @@ namespace Zalsatix.StrategyWizard.Controllers
 
         bool HasActivationPointsWithIndicator(IIndicatorDefinition inDef)
         {
-            foreach (IActivationPointDefinition expDef in this.mProject.ActivationPoints)
+            foreach (IActivationPointDefinition apDef in this.mProject.ActivationPoints)
             {
-                // The loop variable named expDef holds an activation point definition. Only its
-                // Condition dependencies are searched.
-                if (expDef.Condition.Dependencies.GetByModelEntityID(inDef.ID) != null)
+                // Only the activation point's Condition dependencies are searched.
+                if (apDef.Condition.Dependencies.GetByModelEntityID(inDef.ID) != null)
                     return true;
             }
             return false;

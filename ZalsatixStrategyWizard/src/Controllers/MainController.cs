@@ -165,13 +165,13 @@ namespace Zalsatix.StrategyWizard.Controllers
     {
       // The new project starts when the welcome window is turned off, or when the user closes it
       // with OK.
-      bool pv = false;
+      bool startNewProject = false;
       UserSettings us = UserSettings.Load();
       WelcomeDialog wd = new WelcomeDialog();
       wd.ShowNextTime = us.ShowWelcomeWindow;
       if (!us.ShowWelcomeWindow || wd.ShowDialog() == DialogResult.OK)
       {
-        pv = true;
+        startNewProject = true;
       }
       try
       {
@@ -188,7 +188,7 @@ namespace Zalsatix.StrategyWizard.Controllers
         ErrorHandlingService.Instance.HandleError(ex);
       }
 
-      if (pv)
+      if (startNewProject)
       {
         NewProject();
       }
@@ -242,15 +242,15 @@ namespace Zalsatix.StrategyWizard.Controllers
       mSaveDlg.FileName = String.Format("{0}.{1}", mProjectController.Project.Name, mSaveDlg.DefaultExt);
       if (mSaveDlg.ShowDialog() == DialogResult.OK)
       {
-        string tfn = string.Empty;
+        string backupFileName = string.Empty;
         // When the target file already exists, a temporary copy is kept so a failed save can
         // restore the previous contents before the exception is rethrown; the copy is deleted
         // in every case.
-        bool orf = File.Exists(mSaveDlg.FileName);
-        if (orf)
+        bool targetExists = File.Exists(mSaveDlg.FileName);
+        if (targetExists)
         {
-          tfn = Path.GetTempFileName();
-          File.Copy(mSaveDlg.FileName, tfn, true);
+          backupFileName = Path.GetTempFileName();
+          File.Copy(mSaveDlg.FileName, backupFileName, true);
         }
         try
         {
@@ -262,9 +262,9 @@ namespace Zalsatix.StrategyWizard.Controllers
         }
         catch (Exception)
         {
-          if (orf)
+          if (targetExists)
           {
-            File.Copy(tfn, mSaveDlg.FileName, true);
+            File.Copy(backupFileName, mSaveDlg.FileName, true);
           }
           // Rethrowing sends the failure on to the OnCommand handler, which hands it to
           // ErrorHandlingService; a save that returns false without throwing leaves the file as
@@ -273,8 +273,8 @@ namespace Zalsatix.StrategyWizard.Controllers
         }
         finally
         {
-          if (orf)
-            File.Delete(tfn);
+          if (targetExists)
+            File.Delete(backupFileName);
         }
       }
       return false;

@@ -38,8 +38,7 @@ namespace Zalsatix.StrategyWizard.Controllers
             InitStepsProvider();
 
             //Creating step panel controller
-            StepPanelView pv = new StepPanelView();
-            mStepPanelController = new StepPanelController(pv, mView.StepsPanelPlacement);
+            mStepPanelController = new StepPanelController(new StepPanelView(), mView.StepsPanelPlacement);
             mStepPanelController.OnCommand += new EventHandler<ViewCommandEventArgs<StepPanelViewCommands>>(mStepPanelController_OnCommand);
             
             //Creating wizard controller
@@ -437,8 +436,7 @@ namespace Zalsatix.StrategyWizard.Controllers
 
         private void DoFinish()
         {
-            IPlatformAdapter pa = WizardUtils.GetPlatformAdapter(mProject);
-            ICodeGenerator gen =pa.SourceCodeGenerator;
+            ICodeGenerator gen = WizardUtils.GetPlatformAdapter(mProject).SourceCodeGenerator;
             // The log file is named after the target file, e.g. a target of Strategy.cs logs to
             // Strategy.cs.log; the reporting service is disposed when generation and dialogs
             // finish.

@@ -243,8 +243,7 @@ namespace Zalsatix.StrategyWizard.Services
                 return true;
             }
 
-            bool isOptional = step.IsOptional();
-            return isOptional && !step.HasData() || step.HasData() && step.IsValid();
+            return step.IsOptional() && !step.HasData() || step.HasData() && step.IsValid();
         }
 
 		internal void OnWizardStateChanged(object sender, WizardStateChangedEventArgs evArgs)
@@ -410,8 +409,7 @@ namespace Zalsatix.StrategyWizard.Services
                 return true;
             }
 
-            bool isOptional = step.IsOptional();
-            return isOptional && !step.HasData() || step.HasData() && step.IsValid();
+            return step.IsOptional() && !step.HasData() || step.HasData() && step.IsValid();
         }
     }
 
@@ -495,8 +493,7 @@ namespace Zalsatix.StrategyWizard.Services
                 return true;
             }
 
-            bool isOptional = step.IsOptional();
-            return isOptional && !step.HasData() || step.HasData() && step.IsValid();
+            return step.IsOptional() && !step.HasData() || step.HasData() && step.IsValid();
         }
 
         private IWizardStep CurrentStep(string sCurrentStepID)

@@ -220,11 +220,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 IPlatformAdapter platform = mProject.Wizard.AvailablePlatforms.GetByID(mProject.TargetPlatformID);
                 if (platform != null)
                 {
-                    IPlatformIndicator ind =
-                        platform.AvailableIndicators.GetByID(mPlatformIndicatorID);
                     // If the platform lacks this indicator ID, mIndCache stays null and the
                     // tables stay empty.
-                    mIndCache = ind;
+                    mIndCache = platform.AvailableIndicators.GetByID(mPlatformIndicatorID);
                     if (mIndCache != null)
                         FillParameters();
                 }

@@ -69,9 +69,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
         public void AddVariable(string sName, PlatformValueTypes type)
         {
             // Variables have no operands; only the name, result type and priority 5 are stored.
-            var tag = new SyntaxEntity(sName, SyntaxEntityTypes.Variable, type,
-                5);
-            base.Add(tag);
+            base.Add(new SyntaxEntity(sName, SyntaxEntityTypes.Variable, type,
+                5));
         }
         #endregion
     }

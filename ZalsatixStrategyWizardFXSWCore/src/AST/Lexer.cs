@@ -391,8 +391,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 			// a literal running to the end of the input has no delimiter and is flushed here
 			if (sb.Length > 0)
 			{
-				string sData1 = sb.ToString();
-				result.Add(new Token(TokenTypes.Literal, sData1, null, iGlobalSourceShift + sData.Length - sData1.Length));
+				string sLiteral = sb.ToString();
+				result.Add(new Token(TokenTypes.Literal, sLiteral, null, iGlobalSourceShift + sData.Length - sLiteral.Length));
 			}
 
 			return result;
@@ -414,17 +414,17 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 			// pattern "+" yields literal "abc" then operator "+"
 			if (expectations.ExactMatch.TokenMatchPattern.Length < sReadWithLastChar.Length)
 			{
-				string sData1 = sReadWithLastChar.Substring(0, sReadWithLastChar.Length - expectations.ExactMatch.TokenMatchPattern.Length);
-				result.Add(new Token(TokenTypes.Literal, sData1, null, iGlobalSourceShift + ii - sReadWithLastChar.Length + 1));
+				string sLiteral = sReadWithLastChar.Substring(0, sReadWithLastChar.Length - expectations.ExactMatch.TokenMatchPattern.Length);
+				result.Add(new Token(TokenTypes.Literal, sLiteral, null, iGlobalSourceShift + ii - sReadWithLastChar.Length + 1));
 				sRead = expectations.ExactMatch.TokenMatchPattern;
 			}
 
 			if (expectations.ExactMatch.Type == RunningExpectations.TokenizeType.Function)
 			{
-				string sData1 = sRead.Substring(0, sRead.Length - 1);
+				string sFuncName = sRead.Substring(0, sRead.Length - 1);
 				// the function name without "(" is passed; its arguments are scanned from the "("
 				// at ii and i jumps past the closing ")"
-				i += TokenizeFunction(result, sData1, sData.Substring(ii), iGlobalSourceShift + ii - sData1.Length) - 1;
+				i += TokenizeFunction(result, sFuncName, sData.Substring(ii), iGlobalSourceShift + ii - sFuncName.Length) - 1;
 			}
 			else if (expectations.ExactMatch.Type == RunningExpectations.TokenizeType.Operator)
 				result.Add(new Token(TokenTypes.Operator, sRead, null, iGlobalSourceShift + ii - sRead.Length + 1));
@@ -531,13 +531,13 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 				{
 					// a comma inside unclosed parentheses belongs to a nested call or group and is
 					// kept in the argument text by the branch below
-					string sData1 = sb.ToString();
-					int iDataLength = sData1.Length;
+					string sArgument = sb.ToString();
+					int iDataLength = sArgument.Length;
 					int iInternalShift = iGlobalSourceShift + sFuncName.Length + i - iDataLength;
 
 					// each comma-separated argument becomes an Expression token with its own
 					// sub-tokens
-					args.Add(new Token(TokenTypes.Expression, sData1, Tokenize(sData1, iInternalShift), iInternalShift));
+					args.Add(new Token(TokenTypes.Expression, sArgument, Tokenize(sArgument, iInternalShift), iInternalShift));
 					sb = new StringBuilder();
 
 				}

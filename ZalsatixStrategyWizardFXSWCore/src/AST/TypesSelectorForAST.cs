@@ -125,8 +125,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 							// Collects the result types of the current combination, in parameter
 							// order, for the template's operand list.
 							List<PlatformValueTypes> operandTypes = new List<PlatformValueTypes>();
-							foreach (IASTNode matrix in parameterMeter.Current)
-								operandTypes.Add(matrix.SyntaxEntity.ResultType);
+							foreach (IASTNode argument in parameterMeter.Current)
+								operandTypes.Add(argument.SyntaxEntity.ResultType);
 							ASTFunctionNode fn =
 								new ASTFunctionNode(
 									new SyntaxEntity(node.SyntaxEntity.Name, node.SyntaxEntity.Type, node.SyntaxEntity.ResultType,
@@ -136,10 +136,10 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 							// candidate is appended with its own parameter's source span. This
 							// relies on the combination having exactly one node per leaf.
 							IEnumerator<IASTNode> operands = fnode.Leaves.GetEnumerator();
-							foreach (IASTNode matrix in parameterMeter.Current)
+							foreach (IASTNode argument in parameterMeter.Current)
 							{
 								operands.MoveNext();
-								fn.Leaves.Append(matrix, operands.Current.SourceStartPosition, operands.Current.NodeSourceLength);
+								fn.Leaves.Append(argument, operands.Current.SourceStartPosition, operands.Current.NodeSourceLength);
 							}
 							foreach (IASTNode n in SelectFunctionNode(fn))
 							{

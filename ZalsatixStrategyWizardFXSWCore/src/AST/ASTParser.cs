@@ -444,15 +444,15 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
 		/// <summary>
 		///		Creates list of the syntax entitites for to use itval as the source of lexemes dictionary
 		/// </summary>
-		/// <param name="mSyntaxDictionary"></param>
+		/// <param name="syntaxDictionary"></param>
 		/// <returns></returns>
-		private List<string> CreateTokensDictionary(ISyntaxDictionary mSyntaxDictionary)
+		private List<string> CreateTokensDictionary(ISyntaxDictionary syntaxDictionary)
 		{
 			List<string> dictionary = new List<string>();
 			List<string> names = new List<string>();
 			// Only the first entity with a given name counts, so a name shared by a binary and a
 			// unary operator is added to the lexer list once.
-			foreach (ISyntaxEntity entity in mSyntaxDictionary)
+			foreach (ISyntaxEntity entity in syntaxDictionary)
 			{
 				if (!names.Contains(entity.Name))
 				{

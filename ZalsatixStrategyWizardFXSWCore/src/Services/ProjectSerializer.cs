@@ -398,8 +398,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="definitions">activationPoint definition</param>
         private void DeserializeActivationPoint(XmlReader reader, EntityDefinitions definitions)
         {
-            ActivationPointsDefinitions entity = (ActivationPointsDefinitions)definitions;
-            ActivationPointDefinition activationPoint = new ActivationPointDefinition(entity);
+            ActivationPointsDefinitions activationPoints = (ActivationPointsDefinitions)definitions;
+            ActivationPointDefinition activationPoint = new ActivationPointDefinition(activationPoints);
             ActivationPointDefinition newActivationPoint = null;
             if (reader.MoveToFirstAttribute())
             {
@@ -407,7 +407,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 {
                     if (reader.LocalName.Equals("id"))
                     {
-                        newActivationPoint = new ActivationPointDefinition(entity, reader.Value);
+                        newActivationPoint = new ActivationPointDefinition(activationPoints, reader.Value);
                         newActivationPoint.Name = activationPoint.Name;
                         newActivationPoint.EventPeriodTimeframe = activationPoint.EventPeriodTimeframe;
                         newActivationPoint.Condition.TryParse(activationPoint.Condition.AsString());
@@ -418,7 +418,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                     else if (reader.LocalName.Equals("eventTimeframe"))
                     {
                         if (!String.IsNullOrEmpty(reader.Value))
-                            activationPoint.EventPeriodTimeframe = (ITimeframeDefinition)entity.Project.Timeframes.GetByID(reader.Value);
+                            activationPoint.EventPeriodTimeframe = (ITimeframeDefinition)activationPoints.Project.Timeframes.GetByID(reader.Value);
                     }
                     else if (reader.LocalName.Equals("condition"))
                         activationPoint.Condition.TryParse(reader.Value);
@@ -448,7 +448,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                     }
                 }
             }
-            entity.Add(newActivationPoint);
+            activationPoints.Add(newActivationPoint);
         }
 
         /// <summary>
@@ -458,8 +458,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="definitions">expression definition</param>
         private void DeserializeExpression(XmlReader reader, EntityDefinitions definitions)
         {
-            ExpressionsDefinitions entity = (ExpressionsDefinitions)definitions;
-            ExpressionDefinition expression = new ExpressionDefinition(entity);
+            ExpressionsDefinitions expressions = (ExpressionsDefinitions)definitions;
+            ExpressionDefinition expression = new ExpressionDefinition(expressions);
             ExpressionDefinition newExpression = null;
             if (reader.MoveToFirstAttribute())
             {
@@ -467,7 +467,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 {
                     if (reader.LocalName.Equals("id"))
                     {
-                        newExpression = new ExpressionDefinition(entity, reader.Value);
+                        newExpression = new ExpressionDefinition(expressions, reader.Value);
                         newExpression.Name = expression.Name;
                         newExpression.CalculationTimeframe = expression.CalculationTimeframe;
                         newExpression.Formula.TryParse(expression.Formula.AsString());
@@ -478,14 +478,14 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                     else if (reader.LocalName.Equals("calculationTimeframeId"))
                     {
                         if (!String.IsNullOrEmpty(reader.Value))
-                            expression.CalculationTimeframe = (ITimeframeDefinition)entity.Project.Timeframes.GetByID(reader.Value);
+                            expression.CalculationTimeframe = (ITimeframeDefinition)expressions.Project.Timeframes.GetByID(reader.Value);
                     }
                     else if (reader.LocalName.Equals("formula"))
                         expression.Formula.TryParse(reader.Value);
                 }
                 while (reader.MoveToNextAttribute());
             }
-            entity.Add(newExpression);
+            expressions.Add(newExpression);
         }
 
         /// <summary>
@@ -495,8 +495,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="definitions">indicator definition</param>
         private void DeserializeIndicator(XmlReader reader, EntityDefinitions definitions)
         {
-            IndicatorsDefinitions entity = (IndicatorsDefinitions)definitions;
-            IndicatorDefinition indicator = new IndicatorDefinition(entity);
+            IndicatorsDefinitions indicators = (IndicatorsDefinitions)definitions;
+            IndicatorDefinition indicator = new IndicatorDefinition(indicators);
             IndicatorDefinition newIndicator = null;
             DatasourceValueTypes? datasourceValueType = null;
             if (reader.MoveToFirstAttribute())
@@ -505,7 +505,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 {
                     if (reader.LocalName.Equals("id"))
                     {
-                        newIndicator = new IndicatorDefinition(entity, reader.Value);
+                        newIndicator = new IndicatorDefinition(indicators, reader.Value);
                         newIndicator.Name = indicator.Name;
                         newIndicator.Datasource = indicator.Datasource;
                         newIndicator.PlatformIndicatorConfiguration = indicator.PlatformIndicatorConfiguration;
@@ -514,7 +514,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                     else if (reader.LocalName.Equals("name"))
                         indicator.Name = reader.Value;
                     else if (reader.LocalName.Equals("datasourceId"))
-                        indicator.Datasource = (IDataSourceDefinition)entity.Project.DataSources.GetByID(reader.Value);
+                        indicator.Datasource = (IDataSourceDefinition)indicators.Project.DataSources.GetByID(reader.Value);
                     else if (reader.LocalName.Equals("datasourceType"))
                     {
                         if (indicator.PlatformIndicatorConfiguration != null)
@@ -525,7 +525,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                     else if (reader.LocalName.Equals("platformId"))
                     {
                         // Without the target platform the indicator is loaded with no configuration.
-                        IPlatformAdapter platform = entity.Project.Wizard.AvailablePlatforms.GetByID(entity.Project.TargetPlatformID);
+                        IPlatformAdapter platform = indicators.Project.Wizard.AvailablePlatforms.GetByID(indicators.Project.TargetPlatformID);
                         IPlatformIndicator platformIndicator = platform == null ? null : platform.AvailableIndicators.GetByID(reader.Value);
                         if (platformIndicator != null)
                         {
@@ -593,7 +593,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                     }
                 }
             }
-            entity.Add(newIndicator);
+            indicators.Add(newIndicator);
         }
 
         /// <summary>
@@ -603,8 +603,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="definitions">custom parameter definition</param>
         private void DeserializeCustomParameter(XmlReader reader, EntityDefinitions definitions)
         {
-            CustomParameters entity = (CustomParameters)definitions;
-            CustomParameter customParameter = new CustomParameter(entity);
+            CustomParameters customParameters = (CustomParameters)definitions;
+            CustomParameter customParameter = new CustomParameter(customParameters);
             CustomParameter newCustomParameter = null;
 
             if (reader.MoveToFirstAttribute())
@@ -613,7 +613,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 {
                     if (reader.LocalName.Equals("id"))
                     {
-                        newCustomParameter = new CustomParameter(entity, reader.Value);
+                        newCustomParameter = new CustomParameter(customParameters, reader.Value);
                         newCustomParameter.Name = customParameter.Name;
                         newCustomParameter.ValueType = customParameter.ValueType;
 
@@ -665,7 +665,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 }
                 while (reader.MoveToNextAttribute());
             }
-            entity.Add(newCustomParameter);
+            customParameters.Add(newCustomParameter);
         }
 
         /// <summary>
@@ -675,8 +675,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="definitions">datasource definition</param>
         private void DeserializeDatasource(XmlReader reader, EntityDefinitions definitions)
         {
-            DataSourcesDefinitions entity = (DataSourcesDefinitions)definitions;
-            DataSourceDefinition datasource = new DataSourceDefinition(entity);
+            DataSourcesDefinitions datasources = (DataSourcesDefinitions)definitions;
+            DataSourceDefinition datasource = new DataSourceDefinition(datasources);
             DataSourceDefinition newDatasource = null;
             if (reader.MoveToFirstAttribute())
             {
@@ -684,7 +684,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 {
                     if (reader.LocalName.Equals("id"))
                     {
-                        newDatasource = new DataSourceDefinition(entity, reader.Value);
+                        newDatasource = new DataSourceDefinition(datasources, reader.Value);
                         newDatasource.Name = datasource.Name;
                         newDatasource.InstrumentDefinition = datasource.InstrumentDefinition;
                         newDatasource.TimeframeDefinition = datasource.TimeframeDefinition;
@@ -697,12 +697,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                     else if (reader.LocalName.Equals("instrumentId"))
                     {
                         if (!String.IsNullOrEmpty(reader.Value))
-                            datasource.InstrumentDefinition = (IInstrumentDefinition)entity.Project.Instruments.GetByID(reader.Value);
+                            datasource.InstrumentDefinition = (IInstrumentDefinition)datasources.Project.Instruments.GetByID(reader.Value);
                     }
                     else if (reader.LocalName.Equals("timeframeId"))
                     {
                         if (!String.IsNullOrEmpty(reader.Value))
-                            datasource.TimeframeDefinition = (ITimeframeDefinition)entity.Project.Timeframes.GetByID(reader.Value);
+                            datasource.TimeframeDefinition = (ITimeframeDefinition)datasources.Project.Timeframes.GetByID(reader.Value);
                     }
                     else if (reader.LocalName.Equals("priceType"))
                     {
@@ -717,7 +717,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 }
                 while (reader.MoveToNextAttribute());
             }
-            entity.Add(newDatasource);
+            datasources.Add(newDatasource);
         }
 
         /// <summary>
@@ -727,8 +727,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="definitions">instrument definition</param>
         private void DeserializeInstrument(XmlReader reader, EntityDefinitions definitions)
         {
-            InstrumentsDefinitions entity = (InstrumentsDefinitions)definitions;
-            InstrumentDefinition instrument = new InstrumentDefinition(entity);
+            InstrumentsDefinitions instruments = (InstrumentsDefinitions)definitions;
+            InstrumentDefinition instrument = new InstrumentDefinition(instruments);
             InstrumentDefinition newInstrument = null;
 
             if (reader.MoveToFirstAttribute())
@@ -737,10 +737,10 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 {
                     if (reader.LocalName.Equals("id"))
                     {
-                        if (entity.CURRENT_CONTEXT_INSTRUMENT_ID.Equals(reader.Value)) // defines the currentcontext
+                        if (instruments.CURRENT_CONTEXT_INSTRUMENT_ID.Equals(reader.Value)) // defines the currentcontext
                             return;
 
-                        newInstrument = new InstrumentDefinition(entity, reader.Value);
+                        newInstrument = new InstrumentDefinition(instruments, reader.Value);
                         newInstrument.Name = instrument.Name;
                         newInstrument.PlatformInstrumentID = instrument.PlatformInstrumentID;
                         instrument = newInstrument;
@@ -752,7 +752,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 }
                 while (reader.MoveToNextAttribute());
             }
-            entity.Add(newInstrument);
+            instruments.Add(newInstrument);
         }
 
         /// <summary>
@@ -762,8 +762,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
         /// <param name="definitions">timeframe definition</param>
         private void DeserializeTimeframe(XmlReader reader, EntityDefinitions definitions)
         {
-            TimeframesDefinitions entity = (TimeframesDefinitions)definitions;
-            TimeframeDefinition timeframe = new TimeframeDefinition(entity);
+            TimeframesDefinitions timeframes = (TimeframesDefinitions)definitions;
+            TimeframeDefinition timeframe = new TimeframeDefinition(timeframes);
             TimeframeDefinition newTimeframe = null;
             if (reader.MoveToFirstAttribute())
             {
@@ -771,10 +771,10 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 {
                     if (reader.LocalName.Equals("id"))
                     {
-                        if (entity.CURRENT_CONTEXT_TIMEFRAME_ID.Equals(reader.Value)) // defines the currentcontext
+                        if (timeframes.CURRENT_CONTEXT_TIMEFRAME_ID.Equals(reader.Value)) // defines the currentcontext
                             return;
 
-                        newTimeframe = new TimeframeDefinition(entity, reader.Value);
+                        newTimeframe = new TimeframeDefinition(timeframes, reader.Value);
                         newTimeframe.Name = timeframe.Name;
                         newTimeframe.PlatformTimeframeID = timeframe.PlatformTimeframeID;
                         newTimeframe.IsTickTimeframeSelectAllowed = timeframe.IsTickTimeframeSelectAllowed;
@@ -789,7 +789,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
                 }
                 while (reader.MoveToNextAttribute());
             }
-            entity.Add(newTimeframe);
+            timeframes.Add(newTimeframe);
         }
 
         /// <summary>

@@ -553,14 +553,14 @@ namespace Zalsatix.StrategyWizard.Dialogs
                             {
                                 if (dlg.ShowDialog() == DialogResult.OK)
                                 {
-                                    var temp = string.Empty;
+                                    var suffix = string.Empty;
                                     if (dlg.IsBarSource)
                                     {
                                         // A bar-source pick appends the chosen bar-stream property to
                                         // the name, as in "name.Property".
-                                        temp = string.Format(".{0}", CoreUtils.GetBarStreamPropertyName(dlg.ValueType));
+                                        suffix = string.Format(".{0}", CoreUtils.GetBarStreamPropertyName(dlg.ValueType));
                                     }
-                                    var dsName = lvw.SelectedItems[0].Text + temp;
+                                    var dsName = lvw.SelectedItems[0].Text + suffix;
                                     // Selected usage inserts the name with the chosen period as a call,
                                     // as in "name( period )". Any other usage inserts the bare name.
                                     if (dlg.Usage == SelectedUsage.Selected)
@@ -595,12 +595,12 @@ namespace Zalsatix.StrategyWizard.Dialogs
                             {
                                 if (dlg.ShowDialog() == DialogResult.OK)
                                 {
-                                    var temp = string.Empty;
+                                    var suffix = string.Empty;
                                     if(!string.IsNullOrEmpty( dlg.OutputStreamName))
                                     {
-                                        temp = string.Format(".{0}", dlg.OutputStreamName);
+                                        suffix = string.Format(".{0}", dlg.OutputStreamName);
                                     }
-                                    var indName = lvw.SelectedItems[0].Text + temp;
+                                    var indName = lvw.SelectedItems[0].Text + suffix;
                                     if (dlg.Usage == SelectedUsage.Selected)
                                     {
                                         sciFormula.Selection.Text = string.Format("{0}( {1} )", indName, dlg.Period);

@@ -250,7 +250,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
 			/// Word characters include '.' so that dotted names such as an indicator output stream
 			/// are taken as one word.
 			/// </summary>
-			private static string msABC = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789._";
+			private static string msWordChars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789._";
 
 			public FormulaWordExtractor()
 			{
@@ -263,7 +263,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
 			/// <returns>true if character belong a word</returns>
 			public bool IsWordChar(char c)
 			{
-				return msABC.IndexOf(c) > -1;
+				return msWordChars.IndexOf(c) > -1;
 			}
 
 			public WordInfo GetWordBeginInfo(string sText, int iPos)

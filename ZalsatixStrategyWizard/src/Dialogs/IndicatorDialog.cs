@@ -535,27 +535,27 @@ namespace Zalsatix.StrategyWizard.Dialogs
 				//Initializing dialog for selecting indicator
 				if (mSelDlg == null)
 				{
-					IPlatformAdapter a = WizardUtils.GetPlatformAdapter(mProject);
+					IPlatformAdapter adapter = WizardUtils.GetPlatformAdapter(mProject);
 					List<IPlatformIndicator> indicators = new List<IPlatformIndicator>();
 				
-					if (a != null)
+					if (adapter != null)
 					{
 						CalculatedDatasourceKinds kind = mDef.Datasource.CalculateKind();
 
 						if (kind != CalculatedDatasourceKinds.None)
 						{
-							foreach (IPlatformIndicator i in a.AvailableIndicators)
+							foreach (IPlatformIndicator indicator in adapter.AvailableIndicators)
 							{
 								// Indicators that require a Bar source are offered only for a Bar source.
 								if (kind == CalculatedDatasourceKinds.Tick || kind == CalculatedDatasourceKinds.Undeterminate)
 								{
-									if (i.RequiredSourceType == RequiredSourceTypes.Bar)
+									if (indicator.RequiredSourceType == RequiredSourceTypes.Bar)
 									{
 										continue;
 									}
 								}
 
-								indicators.Add(i);
+								indicators.Add(indicator);
 							}
 						}
 					}

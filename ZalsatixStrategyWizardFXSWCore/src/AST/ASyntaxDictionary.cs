@@ -137,20 +137,20 @@ namespace Zalsatix.StrategyWizard.FXSWCore.AST
             {
                 if (!entityType.Equals(en.Type)) continue;
 
-                bool cond = false;
+                bool operandsMatch = false;
                 if (expectedOperandsTypes.Length == en.Operands.Count)
                 {
-                    cond = true;
+                    operandsMatch = true;
                     for (int i = 0; i < en.Operands.Count; i++)
                     {
                         if (!expectedOperandsTypes[i].Equals(en.Operands[i]))
                         {
-                            cond = false;
+                            operandsMatch = false;
                             break;
                         }
                     }
                 }
-                if (!cond) continue;
+                if (!operandsMatch) continue;
 
                 yield return en;
             }

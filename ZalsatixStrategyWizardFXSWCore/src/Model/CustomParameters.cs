@@ -64,10 +64,10 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 {
                     if (action is OpenPositionActionBase)
                     {
-                        OpenPositionActionBase ap = (OpenPositionActionBase)action;
-                        ClearReference(ap.Volume, entity);
-                        ClearReference(ap.Limit, entity);
-                        ClearReference(ap.Stop, entity);
+                        OpenPositionActionBase openAction = (OpenPositionActionBase)action;
+                        ClearReference(openAction.Volume, entity);
+                        ClearReference(openAction.Limit, entity);
+                        ClearReference(openAction.Stop, entity);
                     }
                 }
             }

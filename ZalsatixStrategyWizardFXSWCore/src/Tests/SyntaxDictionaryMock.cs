@@ -54,12 +54,12 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Tests
         {
             // Functions and variables get a fixed priority of 5; parameter types are added in the
             // order given, which sets the operand order.
-            var tag = new SyntaxEntity(sName, SyntaxEntityTypes.Function, resultType, 5);
+            var entity = new SyntaxEntity(sName, SyntaxEntityTypes.Function, resultType, 5);
             foreach (var operand in parametersTypes)
             {
-                tag.Operands.Add(operand);
+                entity.Operands.Add(operand);
             }
-            base.Add(tag);
+            base.Add(entity);
         }
         /// <summary>
         /// Registers variable 

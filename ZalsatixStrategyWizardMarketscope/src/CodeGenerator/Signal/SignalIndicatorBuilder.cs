@@ -166,11 +166,11 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
         // Falls back to the parameter's own default when the configuration supplies none.
         if (valueToWrite == null)
           valueToWrite = prm.Default;
-        if (4 == flag)
+        if ((int)PARAMETER_FLAGS.FLAG_INDICATOR == flag)
           mAddParameterSnippet.AddIndicatorParameter(GetIndicatorParameterName(indDef, prm), prm.Name, prm.Description, valueToWrite.GetString());
-        else if (9 == flag)
+        else if ((int)PARAMETER_FLAGS.FLAG_ONLYINDICATORS == flag)
           mAddParameterSnippet.AddIndicatorsOnlyParameter(GetIndicatorParameterName(indDef, prm), prm.Name, prm.Description, valueToWrite.GetString());
-        else if (10 == flag)
+        else if ((int)PARAMETER_FLAGS.FLAG_ONLYOSCILL == flag)
           mAddParameterSnippet.AddOscilatorsOnlyParameter(GetIndicatorParameterName(indDef, prm), prm.Name, prm.Description, valueToWrite.GetString());
         else if (prm.ValueType == PlatformValueTypes.String)
           mAddParameterSnippet.AddStringWithFlagParameter(GetIndicatorParameterName(indDef, prm), prm.Name, prm.Description, valueToWrite.GetString(), flag);

@@ -243,21 +243,21 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                     byDefaultValue = prm.Default;
                 }
 
-                if (4 == flag)
+                if ((int)PARAMETER_FLAGS.FLAG_INDICATOR == flag)
                 {
                     mAddParameterSnippet.AddIndicatorParameter(GetIndicatorParameterName(indDef, prm),
                         prm.Name,
                         prm.Description, byDefaultValue.GetString());
                     return;
                 }
-                else if (9 == flag)
+                else if ((int)PARAMETER_FLAGS.FLAG_ONLYINDICATORS == flag)
                 {
                     mAddParameterSnippet.AddIndicatorsOnlyParameter(GetIndicatorParameterName(indDef, prm),
                         prm.Name,
                         prm.Description, byDefaultValue.GetString());
                     return;
                 }
-                else if (10 == flag)
+                else if ((int)PARAMETER_FLAGS.FLAG_ONLYOSCILL == flag)
                 {
                     mAddParameterSnippet.AddOscilatorsOnlyParameter(GetIndicatorParameterName(indDef, prm),
                         prm.Name,

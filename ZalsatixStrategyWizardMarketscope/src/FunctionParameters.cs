@@ -94,7 +94,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         /// </summary>
         public IEnumerator<IPlatformFunctionParameter> GetEnumerator()
         {
-            return (IEnumerator<IPlatformFunctionParameter>)mList.GetEnumerator();
+            return mList.GetEnumerator();
         }
 
         #endregion

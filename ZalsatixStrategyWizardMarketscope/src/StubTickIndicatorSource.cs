@@ -44,7 +44,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
          for( int i = 0; i < 100; ++i )
          {
             // Next(-10, 10) gives -10 to 9, so prices range from 3.130 to 3.149 in steps of 0.001.
-            double dPrice = 3.14 + (double)rd.Next(-10, 10) / 1000.0;
+            double dPrice = 3.14 + rd.Next(-10, 10) / 1000.0;
             mPrices.Add( i, dPrice );
          }
       }

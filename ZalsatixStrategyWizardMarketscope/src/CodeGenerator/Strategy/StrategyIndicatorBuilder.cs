@@ -79,13 +79,13 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
                             ((IndicatorParameter)prm).FLAG != 0)
                         {
                             InsertIndicatorParameter(indicator, prm,
-                                (IPlatformValue)(indicator.PlatformIndicatorConfiguration.GetDefaultByID(prm.ID)),
+                                indicator.PlatformIndicatorConfiguration.GetDefaultByID(prm.ID),
                                 ((IndicatorParameter)prm).FLAG);
                         }
                         else
                         {
                             InsertIndicatorParameter(indicator, prm,
-                                (IPlatformValue)(indicator.PlatformIndicatorConfiguration.GetDefaultByID(prm.ID)));
+                                indicator.PlatformIndicatorConfiguration.GetDefaultByID(prm.ID));
                         }
 
                         mSetupVariableSnippet.SetupVariableWithParameterValue(

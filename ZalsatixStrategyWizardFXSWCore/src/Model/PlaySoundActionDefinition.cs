@@ -25,11 +25,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
         public PlaySoundActionDefinition(EntityDefinitions parent): base(parent)
         {
-            OnNameChanging += new EventHandler<CancelableEventEventArgs>(CreateOrderActionDefinition_OnNameChanging);
-            OnNameChanged += new EventHandler(CreateOrderActionDefinition_OnNameChanged);
+            OnNameChanging += new EventHandler<CancelableEventEventArgs>(PlaySoundActionDefinition_OnNameChanging);
+            OnNameChanged += new EventHandler(PlaySoundActionDefinition_OnNameChanged);
         }
 
-        private void CreateOrderActionDefinition_OnNameChanged(object sender, EventArgs e)
+        private void PlaySoundActionDefinition_OnNameChanged(object sender, EventArgs e)
         {
             Parent.Project.ActivationPointsChanged
                 (
@@ -38,7 +38,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
                 );
         }
 
-        private void CreateOrderActionDefinition_OnNameChanging(object sender, CancelableEventEventArgs e)
+        private void PlaySoundActionDefinition_OnNameChanging(object sender, CancelableEventEventArgs e)
         {
             e.Cancel = !Parent.Project.ActivationPointsChanging
                 (

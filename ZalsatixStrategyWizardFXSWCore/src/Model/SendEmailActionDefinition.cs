@@ -26,11 +26,11 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
 
         public SendEmailActionDefinition(EntityDefinitions parent): base(parent)
         {
-            OnNameChanging += new EventHandler<CancelableEventEventArgs>(CreateOrderActionDefinition_OnNameChanging);
-            OnNameChanged += new EventHandler(CreateOrderActionDefinition_OnNameChanged);
+            OnNameChanging += new EventHandler<CancelableEventEventArgs>(SendEmailActionDefinition_OnNameChanging);
+            OnNameChanged += new EventHandler(SendEmailActionDefinition_OnNameChanged);
         }
 
-        private void CreateOrderActionDefinition_OnNameChanged(object sender, EventArgs e)
+        private void SendEmailActionDefinition_OnNameChanged(object sender, EventArgs e)
         {
             Parent.Project.ActivationPointsChanged
                 (
@@ -42,7 +42,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         /// <summary>
         /// A refusal from the project cancels the rename and keeps the old name.
         /// </summary>
-        private void CreateOrderActionDefinition_OnNameChanging(object sender, CancelableEventEventArgs e)
+        private void SendEmailActionDefinition_OnNameChanging(object sender, CancelableEventEventArgs e)
         {
             e.Cancel = !Parent.Project.ActivationPointsChanging
                 (

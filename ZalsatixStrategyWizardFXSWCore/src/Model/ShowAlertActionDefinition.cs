@@ -31,14 +31,14 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             mAllowUserToStop = false;
             mInstrument = null;
 
-            OnNameChanging += new EventHandler<CancelableEventEventArgs>(CreateOrderActionDefinition_OnNameChanging);
-            OnNameChanged += new EventHandler(CreateOrderActionDefinition_OnNameChanged);
+            OnNameChanging += new EventHandler<CancelableEventEventArgs>(ShowAlertActionDefinition_OnNameChanging);
+            OnNameChanged += new EventHandler(ShowAlertActionDefinition_OnNameChanged);
         }
 
         /// <summary>
         /// Runs after a rename the project has already accepted, so the change is reported to it.
         /// </summary>
-        private void CreateOrderActionDefinition_OnNameChanged(object sender, EventArgs e)
+        private void ShowAlertActionDefinition_OnNameChanged(object sender, EventArgs e)
         {
             Parent.Project.ActivationPointsChanged
                 (
@@ -51,7 +51,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         /// Cancels the rename when the project refuses it. The project is always consulted, because
         /// this type has no IsInProject check.
         /// </summary>
-        private void CreateOrderActionDefinition_OnNameChanging(object sender, CancelableEventEventArgs e)
+        private void ShowAlertActionDefinition_OnNameChanging(object sender, CancelableEventEventArgs e)
         {
             e.Cancel = !Parent.Project.ActivationPointsChanging
                 (

@@ -101,8 +101,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
         private string CleanUp(Placeholders place, string sTemplate)
         {
             string oldData = "{$" + place.ToString() + "$}";
-            string result = sTemplate.Replace(oldData, string.Empty);
-            return result;
+            return sTemplate.Replace(oldData, string.Empty);
         }
         #endregion
     }

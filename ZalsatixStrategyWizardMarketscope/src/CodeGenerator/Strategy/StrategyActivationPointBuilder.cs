@@ -48,11 +48,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
         {
             // The id is "id_" plus the source name, so two sources with the same name yield the
             // same id.
-            string sInstrumentCode = GetSourceId(ds);
-            string sInstrumentName = ds.Name;
-            string sTimeframeName = ds.TimeframeDefinition.Name;
-
-            mAddActivationPointSnippet.AddDSFilterBegin(sInstrumentCode, sInstrumentName, sTimeframeName);
+            mAddActivationPointSnippet.AddDSFilterBegin(GetSourceId(ds), ds.Name, ds.TimeframeDefinition.Name);
         }
 
         public void EndDatasourceFilter()

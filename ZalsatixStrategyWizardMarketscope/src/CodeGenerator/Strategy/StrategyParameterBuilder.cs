@@ -25,39 +25,37 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
             mNotificator.OnInfo(new GeneratorEventArgs(
                 string.Format(Properties.Resources.INF_CUSTOMPARAM_CODEGEN, data.Name)
                 ));
-            var oParam = data;
-
             // File parameters get no parameter declaration here, yet they still get the local
             // and its setup below.
-            if (oParam.ValueType != PlatformValueTypes.File)
+            if (data.ValueType != PlatformValueTypes.File)
             {
                 // Range limits are emitted only when both bounds exist; a single bound is dropped
                 // and the parameter is added without restrictions.
-                if (oParam.HasMinValueRestriction && oParam.HasMaxValueRestriction)
+                if (data.HasMinValueRestriction && data.HasMaxValueRestriction)
                 {
                     mAddParameterSnippet.AddParameterWithRestrictions(
-                        oParam.ValueType, 
-                        oParam.Name, 
-                        Utils.MakeReadableName(oParam.Name), 
+                        data.ValueType, 
+                        data.Name, 
+                        Utils.MakeReadableName(data.Name), 
                         string.Empty,
-                        oParam.DefaultValue,
-                        oParam.MinValue,
-                        oParam.MaxValue);
+                        data.DefaultValue,
+                        data.MinValue,
+                        data.MaxValue);
                 }
                 else
                 {
                     mAddParameterSnippet.AddParameter(
-                        oParam.ValueType,
-                        oParam.Name,
-                        Utils.MakeReadableName(oParam.Name),
+                        data.ValueType,
+                        data.Name,
+                        Utils.MakeReadableName(data.Name),
                         string.Empty,
-                        oParam.DefaultValue);
+                        data.DefaultValue);
                 }
             }
             // The parameter name also names the generated local variable and the setup that copies
             // the parameter value into it.
-            mLocalSnippet.AddLocal(oParam.Name);
-            mSetupVarSnippet.SetupVariableWithParameterValue(oParam.Name, oParam.Name);
+            mLocalSnippet.AddLocal(data.Name);
+            mSetupVarSnippet.SetupVariableWithParameterValue(data.Name, data.Name);
         }
     }
 }

@@ -276,8 +276,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
         /// </summary>
         public string GetIndicatorParameterVariableWrapper (string varName, string paramName, string dataSrcVarName)
         {
-            string s = string.Format(msIndicatorParamsWrapper, varName, paramName, dataSrcVarName);
-            return s;
+            return string.Format(msIndicatorParamsWrapper, varName, paramName, dataSrcVarName);
         }
 
         /// <summary>
@@ -286,8 +285,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
         /// </summary>
         public string GetIndicatorParameterValueWrapper(string passedIndicatorName, string dataSrcVarName)
         {
-            string s = string.Format(msIndicatorParamsWrapper2, passedIndicatorName, dataSrcVarName);
-            return s;
+            return string.Format(msIndicatorParamsWrapper2, passedIndicatorName, dataSrcVarName);
         }
 
         public void AddIndicatorsOnlyParameter(string name, string readableName, string description, string sDefault)

@@ -81,7 +81,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal
                     sDSIndexLocal,
                     dsDef.InstrumentDefinition.Name,
                     dsDef.TimeframeDefinition.Name,
-                    ((dsDef.PriceType == PriceTypes.Bid) ? true : false),
+                    dsDef.PriceType == PriceTypes.Bid,
                     dsDef.StreamType);
             }
         }

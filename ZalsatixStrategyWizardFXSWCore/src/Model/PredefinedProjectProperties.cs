@@ -42,9 +42,9 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         /// </summary>
         public IProjectProperty GetByID(ProjectProperties iID)
         {
-            foreach (IProjectProperty i in mProperties)
-                if (i.ID == iID)
-                    return i;
+            foreach (IProjectProperty property in mProperties)
+                if (property.ID == iID)
+                    return property;
 
             return null;
         }
@@ -85,8 +85,8 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
         /// </summary>
         public void Dispose()
         {
-            foreach (IProjectProperty i in mProperties)
-                ((PredefinedProjectProperty)i).Dispose();
+            foreach (IProjectProperty property in mProperties)
+                ((PredefinedProjectProperty)property).Dispose();
 
             mProject = null;
         }

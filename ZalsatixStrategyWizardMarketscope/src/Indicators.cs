@@ -83,19 +83,19 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
 
             // If the key or the InstallPath value is absent, only the built-in indicators are
             // loaded and no error is raised.
-            using (RegistryKey k = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\CandleWorks\FXTS2"))
+            using (RegistryKey platformKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\CandleWorks\FXTS2"))
             {
-                if (k != null)
+                if (platformKey != null)
                 {
-                    string s = (string)k.GetValue("InstallPath");
-                    if (!String.IsNullOrEmpty(s))
+                    string installPath = (string)platformKey.GetValue("InstallPath");
+                    if (!String.IsNullOrEmpty(installPath))
                     {
                         // For an install path such as C:\App this gives C:\App\indicators\Standard; a
                         // folder that does not exist is skipped.
-                        string stdIndicatorsPath = Path.Combine(Path.Combine(s, "indicators"), "Standard");
+                        string stdIndicatorsPath = Path.Combine(Path.Combine(installPath, "indicators"), "Standard");
                         if (Directory.Exists(stdIndicatorsPath))
                             Adapter.Manager.loadIndicators(stdIndicatorsPath);
-                        string customIndicatorsPath = Path.Combine(Path.Combine(s, "indicators"), "Custom");
+                        string customIndicatorsPath = Path.Combine(Path.Combine(installPath, "indicators"), "Custom");
                         if (Directory.Exists(customIndicatorsPath))
                             Adapter.Manager.loadIndicators(customIndicatorsPath);
                     }
@@ -131,25 +131,25 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         private string mGroupName;
 
         internal Indicators Parent { get { return mParent; } }
-        internal zalsatix.indicore.Indicator Obj { get { return mSrc; } }
+        internal zalsatix.indicore.Indicator CoreIndicator { get { return mSrc; } }
 
-        internal Indicator(Indicators parent, zalsatix.indicore.Indicator obj)
+        internal Indicator(Indicators parent, zalsatix.indicore.Indicator coreIndicator)
         {
             mParent = parent;
             mParameters = null;
             mOutputStreams = null;
-            mSrc = obj;
+            mSrc = coreIndicator;
             // The group comes from the "group" tag and is stored as returned, even if that is
             // null.
-            mGroupName = obj.getTag("group");
-            mID = Obj.getID();
-            mName = Obj.getName();
+            mGroupName = coreIndicator.getTag("group");
+            mID = CoreIndicator.getID();
+            mName = CoreIndicator.getName();
             // Any output type other than OUTPUT_PRICE is reported as Oscillator.
-            mType = Obj.getType() == zalsatix.indicore.Indicator.OutputType.OUTPUT_PRICE ? PlatformIndicatorTypes.Indicator : PlatformIndicatorTypes.Oscillator;
-            mDescription = Obj.getDescription();
+            mType = CoreIndicator.getType() == zalsatix.indicore.Indicator.OutputType.OUTPUT_PRICE ? PlatformIndicatorTypes.Indicator : PlatformIndicatorTypes.Oscillator;
+            mDescription = CoreIndicator.getDescription();
             // Any required source other than SOURCE_TICK is treated as Bar; the output-stream
             // loading below relies on this value.
-            mSourceType = Obj.getRequiredSource() == zalsatix.indicore.Indicator.RequiredSource.SOURCE_TICK ? RequiredSourceTypes.Tick : RequiredSourceTypes.Bar ;
+            mSourceType = CoreIndicator.getRequiredSource() == zalsatix.indicore.Indicator.RequiredSource.SOURCE_TICK ? RequiredSourceTypes.Tick : RequiredSourceTypes.Bar ;
             // Output streams are built eagerly here, so the indicator is instantiated once for
             // every entry while the list loads.
             LoadOutput();
@@ -255,7 +255,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         private void LoadParameters()
         {
             mParameters = new IndicatorParameters(this);
-            IndicatorParametersCollection col = Obj.getParameters();
+            IndicatorParametersCollection col = CoreIndicator.getParameters();
             // A repeated parameter ID makes IndicatorParameters.Add throw.
             for(int i=0; i<col.Count; i++)
             {
@@ -333,7 +333,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
     internal class IndicatorParameter : IPlatformIndicatorParameter
     {
         private IndicatorParameters mParent;
-        private zalsatix.indicore.IndicatorParameter mObj;
+        private zalsatix.indicore.IndicatorParameter mCoreParameter;
         private bool mIsOptional;
         private string mID;
         private string mName;
@@ -344,36 +344,36 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         private PlatformValueTypes mType;
 
         internal IndicatorParameters Parent { get { return mParent; } }
-        internal zalsatix.indicore.IndicatorParameter Obj { get { return mObj; } }
+        internal zalsatix.indicore.IndicatorParameter CoreParameter { get { return mCoreParameter; } }
         /// <summary>
         /// Matches anywhere in the parameter name with case ignored, so "LineStyle", "clrColor" or
         /// "Width1" all count as optional.
         /// </summary>
         static System.Text.RegularExpressions.Regex mReOptional = new System.Text.RegularExpressions.Regex(@"style|color|width", System.Text.RegularExpressions.RegexOptions.Compiled | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
-        public IndicatorParameter(IndicatorParameters parent, zalsatix.indicore.IndicatorParameter obj)
+        public IndicatorParameter(IndicatorParameters parent, zalsatix.indicore.IndicatorParameter coreParameter)
         {
             mParent = parent;
-            mObj = obj;
-            mType = ConvertToPlatformValueType(Obj.Value.getType());
-            mID = Obj.ID;
+            mCoreParameter = coreParameter;
+            mType = ConvertToPlatformValueType(CoreParameter.Value.getType());
+            mID = CoreParameter.ID;
             // When the source gives no minimum, an empty value of the parameter's type is used, so
             // Min is never null.
-            if (null != Obj.Min)
-                mMin = new PlatformValue(Obj.Min);
+            if (null != CoreParameter.Min)
+                mMin = new PlatformValue(CoreParameter.Min);
             else
-                mMin = new PlatformValue(ConvertToPlatformValueType(Obj.Value.getType()));
+                mMin = new PlatformValue(ConvertToPlatformValueType(CoreParameter.Value.getType()));
             // The maximum falls back the same way, and Max is never null.
-            if (null != Obj.Max)
-                mMax = new PlatformValue(Obj.Max);
+            if (null != CoreParameter.Max)
+                mMax = new PlatformValue(CoreParameter.Max);
             else
-                mMax = new PlatformValue(ConvertToPlatformValueType(obj.Value.getType()));
-            mName = Obj.Name;
-            mDescription = Obj.Description;
-            mDefault = new PlatformValue(Obj.Default);
+                mMax = new PlatformValue(ConvertToPlatformValueType(coreParameter.Value.getType()));
+            mName = CoreParameter.Name;
+            mDescription = CoreParameter.Description;
+            mDefault = new PlatformValue(CoreParameter.Default);
             // A parameter is optional when its name contains style, color or width, or when it is
             // a boolean.
-            if (0 != mReOptional.Matches(obj.Name).Count || PlatformValueTypes.Boolean == mType)
+            if (0 != mReOptional.Matches(coreParameter.Name).Count || PlatformValueTypes.Boolean == mType)
             mIsOptional = true;
             else
                 mIsOptional = false;
@@ -470,7 +470,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         {
             get
             {
-                return Obj.Flag;
+                return CoreParameter.Flag;
             }
             
         }
@@ -528,9 +528,9 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
             IndicatorInstance instance = null;
             string sID = string.Empty;
             if (mParent.RequiredSourceType == RequiredSourceTypes.Bar)
-                instance = mParent.Obj.getInstance(StubBarIndicatorSource.Instance, mParent.Obj.getParameters(), out sID);
+                instance = mParent.CoreIndicator.getInstance(StubBarIndicatorSource.Instance, mParent.CoreIndicator.getParameters(), out sID);
             else
-                instance = mParent.Obj.getInstance(StubTickIndicatorSource.Instance, mParent.Obj.getParameters(), out sID);
+                instance = mParent.CoreIndicator.getInstance(StubTickIndicatorSource.Instance, mParent.CoreIndicator.getParameters(), out sID);
 
             // Streams are kept in instance order and are also indexed by ID and by name; a
             // repeated ID or name throws on Add.

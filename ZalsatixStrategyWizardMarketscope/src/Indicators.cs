@@ -259,8 +259,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
             // A repeated parameter ID makes IndicatorParameters.Add throw.
             for(int i=0; i<col.Count; i++)
             {
-                zalsatix.indicore.IndicatorParameter obj = col[i];
-                mParameters.Add(new IndicatorParameter(mParameters, obj));
+                mParameters.Add(new IndicatorParameter(mParameters, col[i]));
             }
         }
 
@@ -536,8 +535,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
             // repeated ID or name throws on Add.
             for (int i = 0; i < instance.getStreams().Count; i++)
             {
-                zalsatix.indicore.IndicatorOutputStream out2 = instance.getStreams()[i];
-                IndicatorOutputStream item = new IndicatorOutputStream(this, out2);
+                IndicatorOutputStream item = new IndicatorOutputStream(this, instance.getStreams()[i]);
                 mStreams.Add(item);
                 mIdsMap.Add(item.ID, item);
                 mNamesMap.Add(item.Name, item);

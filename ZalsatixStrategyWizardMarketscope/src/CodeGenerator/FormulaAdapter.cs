@@ -122,13 +122,13 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
 
             // Usages are collected separately so that each one can be recorded together with its
             // "- 1" partner.
-            List<StreamUsage> streamUs = new List<StreamUsage>();
+            List<StreamUsage> crossUsages = new List<StreamUsage>();
 
-            string result = GenerateForOrdinaryFunction(func, project, streamUs, notificator);
+            string result = GenerateForOrdinaryFunction(func, project, crossUsages, notificator);
 
             if (streamUsages != null)
             {
-                foreach (StreamUsage su in streamUs)
+                foreach (StreamUsage su in crossUsages)
                 {
                     streamUsages.Add(su);
                     // The previous bar is expressed as "<period> - 1" appended to the period text.
@@ -151,7 +151,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
             bool first = true;
             InFuncStreamUsage inFuncStreamsUsages = new InFuncStreamUsage();
             Queue<string> streamUsagesQueue = new Queue<string>();
-            string maxPeriod = string.Empty;
+            string firstPeriod = string.Empty;
             string firstStream = string.Empty;
 
             foreach (IASTNode node in func.Leaves)
@@ -187,9 +187,9 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
                 //period
                 else if (node.SyntaxEntity.ResultType == PlatformValueTypes.Period)
                 {
-                    if (string.IsNullOrEmpty(maxPeriod))
+                    if (string.IsNullOrEmpty(firstPeriod))
                     {
-                        maxPeriod = nodeExpr;
+                        firstPeriod = nodeExpr;
                     }
 
                     string periodExpr = string.Empty;
@@ -231,25 +231,25 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
                 }
             }
 
-            // Runs only when at least one period argument was present. maxPeriod holds the first
-            // period seen, not the largest.
-            if (!(string.IsNullOrEmpty(maxPeriod)))
+            // Runs only when at least one period argument was present. firstPeriod holds the first
+            // period seen.
+            if (!(string.IsNullOrEmpty(firstPeriod)))
             {
                 while (streamUsagesQueue.Count > 0)
                 {
                     string periodExpr = string.Empty;
                     // The offset for each remaining stream is measured on the first stream
                     // argument, not on the stream itself.
-                    string closestPeriodExpr = firstStream;
+                    string referenceStream = firstStream;
                     string currentStream = streamUsagesQueue.Dequeue();
 
-                    if ("0".Equals(maxPeriod))
+                    if ("0".Equals(firstPeriod))
                     {
-                        periodExpr = string.Format("getClosedPeriod({0}, {0}:size() - 1)", closestPeriodExpr);
+                        periodExpr = string.Format("getClosedPeriod({0}, {0}:size() - 1)", referenceStream);
                     }
                     else
                     {
-                        periodExpr = string.Format("getClosedPeriod({0}, {0}:size() - 1 - {1})", closestPeriodExpr, maxPeriod);
+                        periodExpr = string.Format("getClosedPeriod({0}, {0}:size() - 1 - {1})", referenceStream, firstPeriod);
                     }
 
                     StreamUsage su;

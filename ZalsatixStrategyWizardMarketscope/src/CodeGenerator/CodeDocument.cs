@@ -57,16 +57,16 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
         public void AddCode(Placeholders place, string sSource)
         {
             // Placeholders have the form "{$Name$}" with the enum member name inside.
-            string oldData = "{$" + place.ToString() + "$}";
+            string placeholder = "{$" + place.ToString() + "$}";
             bool isGlob = (place == Placeholders.Local_FunctionDeclaration
                         || place == Placeholders.Local_VariableDefinition
                         || place == Placeholders.MainComment);
 
             // Code goes before the placeholder, which stays in place so later calls append after
             // earlier ones; non-global places get a four-space indent before the placeholder.
-            mData = mData.Replace(oldData, string.Format("{0}\r\n{2}{1}",
+            mData = mData.Replace(placeholder, string.Format("{0}\r\n{2}{1}",
                 sSource,
-                    oldData,
+                    placeholder,
                         (isGlob ? string.Empty : "    ")));
         }
 
@@ -100,8 +100,8 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator
         
         private string CleanUp(Placeholders place, string sTemplate)
         {
-            string oldData = "{$" + place.ToString() + "$}";
-            return sTemplate.Replace(oldData, string.Empty);
+            string placeholder = "{$" + place.ToString() + "$}";
+            return sTemplate.Replace(placeholder, string.Empty);
         }
         #endregion
     }

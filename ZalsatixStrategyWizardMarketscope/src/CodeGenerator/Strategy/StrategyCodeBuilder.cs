@@ -194,16 +194,16 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 			// actions that fire on them.
 			foreach (IActivationPointDefinition ap in project.ActivationPoints)
 			{
-				IDataSourceDefinition optimal = apBuilder.GetSource(ap, project);
-				if (apList.ContainsKey(optimal))
+				IDataSourceDefinition source = apBuilder.GetSource(ap, project);
+				if (apList.ContainsKey(source))
 				{
-					apList[optimal].Add(ap);
+					apList[source].Add(ap);
 				}
 				else
 				{
 					List<IActivationPointDefinition> list = new List<IActivationPointDefinition>();
 					list.Add(ap);
-					apList.Add(optimal, list);
+					apList.Add(source, list);
 				}
 			}
 

@@ -93,23 +93,23 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Signal.CodeSn
             {
                 StringBuilder streamUsageCheckCode = new StringBuilder();
                 List<string> registered = new List<string>();
-                string tmp;
+                string check;
                 // A null array throws here and is reported below. An empty array yields no check.
                 foreach (StreamUsage usage in streamsUsage)
                 {
                     // For example, usages (S,10), (S,10) and (T,5) give "canCalculate( S , 10)
                     // and canCalculate( T , 5) ".
-                    tmp = string.Format("canCalculate( {0} , {1}) ", usage.StreamName, usage.PeriodExpr);
+                    check = string.Format("canCalculate( {0} , {1}) ", usage.StreamName, usage.PeriodExpr);
                     // Duplicates are found by the formatted text. The same stream with a
                     // differently written period expression is checked twice.
-                    if (!registered.Contains(tmp))
+                    if (!registered.Contains(check))
                     {
                         if (streamUsageCheckCode.Length > 0)
                         {
                             streamUsageCheckCode.Append(" and ");
                         }
-                        streamUsageCheckCode.Append(tmp);
-                        registered.Add(tmp);
+                        streamUsageCheckCode.Append(check);
+                        registered.Add(check);
                     }
                 }
                 // With no stream usage, the assignment is written without a guard.

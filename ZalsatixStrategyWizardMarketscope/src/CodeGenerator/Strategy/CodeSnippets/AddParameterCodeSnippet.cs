@@ -66,7 +66,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
         /// </summary>
         private static string msIndicatorParamsWrapper = "core.indicators:create({0},{2}, instance.parameters:getCustomParameters(\"{1}\"))";
 
-        private static string msIndicatorParamsWrapper2 = "core.indicators:create(\"{0}\",{1})";
+        private static string msIndicatorParamsValueWrapper = "core.indicators:create(\"{0}\",{1})";
 
         private static string msStringWithFlag = "strategy.parameters:addString(\"{0}\", \"{1}\", \"{2}\", \"{3}\");\r\n    strategy.parameters:setFlag(\"{0}\", {4});";
 
@@ -285,7 +285,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy.Code
         /// </summary>
         public string GetIndicatorParameterValueWrapper(string passedIndicatorName, string dataSrcVarName)
         {
-            return string.Format(msIndicatorParamsWrapper2, passedIndicatorName, dataSrcVarName);
+            return string.Format(msIndicatorParamsValueWrapper, passedIndicatorName, dataSrcVarName);
         }
 
         public void AddIndicatorsOnlyParameter(string name, string readableName, string description, string sDefault)

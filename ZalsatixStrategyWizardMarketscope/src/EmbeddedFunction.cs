@@ -32,11 +32,11 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
             foreach (KeyValuePair<string, PlatformValueTypes> item in parameters)
             {                
                 string sArgName = item.Key;
-                PlatformValueTypes sArgType = item.Value;
+                PlatformValueTypes argType = item.Value;
 
                 // Each parameter's name doubles as its display name and it gets an empty
                 // description.
-                mParameters.Add(new FunctionParameter(sArgName, sArgName, string.Empty, sArgType));
+                mParameters.Add(new FunctionParameter(sArgName, sArgName, string.Empty, argType));
             }
         }
 

@@ -31,38 +31,38 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         /// Copies a constant of the indicator SDK into a non-empty value of the matching type;
         /// unknown constant types throw NotSupportedException.
         /// </summary>
-        public PlatformValue(IndicatorParameterConstant obj)
+        public PlatformValue(IndicatorParameterConstant constant)
         {
             mIsEmpty = false;
-            switch (obj.getType())
+            switch (constant.getType())
             {
                 case IndicatorParameterConstant.Type.BOOLEAN:
                     mType = PlatformValueTypes.Boolean;
-                    mBoolean = obj.getBoolean();
+                    mBoolean = constant.getBoolean();
                     break;
                 case IndicatorParameterConstant.Type.COLOR:
                     mType = PlatformValueTypes.Color;
-                    mColor = obj.getColor();
+                    mColor = constant.getColor();
                     break;
                 case IndicatorParameterConstant.Type.DATETIME:
                     mType = PlatformValueTypes.Date;
-                    mDate = obj.getDate();
+                    mDate = constant.getDate();
                     break;
                 case IndicatorParameterConstant.Type.DOUBLE:
                     mType = PlatformValueTypes.Double;
-                    mDouble = obj.getDouble();
+                    mDouble = constant.getDouble();
                     break;
                 case IndicatorParameterConstant.Type.FILE:
                     mType = PlatformValueTypes.File;
-                    mFileName = obj.getFile();
+                    mFileName = constant.getFile();
                     break;
                 case IndicatorParameterConstant.Type.INTEGER:
                     mType = PlatformValueTypes.Integer;
-                    mInteger = obj.getInteger();
+                    mInteger = constant.getInteger();
                     break;
                 case IndicatorParameterConstant.Type.STRING:
                     mType = PlatformValueTypes.String;
-                    mString = obj.getString();
+                    mString = constant.getString();
                     break;
                 default:
                     throw new NotSupportedException();

@@ -45,16 +45,16 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
             {
                 // Next(-10, 10) excludes the upper bound, so open and close fall in 3.130 to
                 // 3.149.
-                double o = 3.14 + rnd.Next(-10, 10) / 1000.0;
-                double c = 3.14 + rnd.Next(-10, 10) / 1000.0;
+                double openPrice = 3.14 + rnd.Next(-10, 10) / 1000.0;
+                double closePrice = 3.14 + rnd.Next(-10, 10) / 1000.0;
                 // Next(10, 10) always returns 10, so high and low always sit 0.01 outside the
                 // open/close range.
-                double d = rnd.Next(10, 10) / 1000.0;
+                double wick = rnd.Next(10, 10) / 1000.0;
 
-                mOpenPrices.Add(i, o);
-                mClosePrices.Add(i, c);
-                mHighPrices.Add(i, Math.Max(o, c) + d);
-                mLowPrices.Add(i, Math.Min(o, c) - d);
+                mOpenPrices.Add(i, openPrice);
+                mClosePrices.Add(i, closePrice);
+                mHighPrices.Add(i, Math.Max(openPrice, closePrice) + wick);
+                mLowPrices.Add(i, Math.Min(openPrice, closePrice) - wick);
             }
         }
 

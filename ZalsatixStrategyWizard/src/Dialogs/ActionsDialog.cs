@@ -113,19 +113,19 @@ namespace Zalsatix.StrategyWizard.Dialogs
         private void btnOK_Click(object sender, EventArgs e)
         {
             List<IAction> deleteActions = new List<IAction>();
-            bool needToAdd;
+            bool copyFound;
             // Each original is matched to the copy made from it. The names are not compared:
             // the model keeps names unique, so a copy cannot carry its original's name.
             foreach ( IAction origAction in mDef.Actions)
             {
                 // Set when the original's copy is found. An original left without a match
                 // goes to deleteActions.
-                needToAdd = false;
+                copyFound = false;
                 foreach (IAction draftAction in mDraftActions)
                 {
                     if (mOriginals.ContainsKey(draftAction) && mOriginals[draftAction] == origAction)
                     {
-                        needToAdd = true;
+                        copyFound = true;
                         if (DoesActionsDiffer(origAction, draftAction))
                             CopyAction(draftAction, origAction);
                         // Consumed drafts are removed so that only new ones remain for the add
@@ -135,7 +135,7 @@ namespace Zalsatix.StrategyWizard.Dialogs
                         break;
                     }
                 }
-                if (!needToAdd)
+                if (!copyFound)
                     deleteActions.Add(origAction);
             }
 

@@ -22,7 +22,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 		public string Build(IStrategyProject project, ICodeDocument document, ICodeBuildErrorNotificator notificator)
 		{
 			AddParameterCodeSnippet parameterSnippet = new AddParameterCodeSnippet(document, notificator);
-			AddVariableSetupCodeSnippet functionCodeSnippet = new AddVariableSetupCodeSnippet(document, notificator);
+			AddVariableSetupCodeSnippet variableSetupSnippet = new AddVariableSetupCodeSnippet(document, notificator);
 			AddLocalsDefinitionCodeSnippet localDefinitionSnippet = new AddLocalsDefinitionCodeSnippet(document, notificator);
 
 			bool isCreateOrderActionPresent = false;
@@ -162,18 +162,18 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 				if (isShowAlertActionPresent)
 				{
 					parameterSnippet.AddShowAlert();
-					functionCodeSnippet.SetupVariableWithParameterValue("mShowAlert", "SHOWALERT");
+					variableSetupSnippet.SetupVariableWithParameterValue("mShowAlert", "SHOWALERT");
 				}
 				if (isSendEmailActionPresent)
 				{
 					parameterSnippet.AddSendEmail();
-					functionCodeSnippet.SetupVariableWithParameterValue("mSendEmail", "SENDEMAIL");
-					functionCodeSnippet.SetupVariableWithParameterValue("mEmail", "EMAIL");
+					variableSetupSnippet.SetupVariableWithParameterValue("mSendEmail", "SENDEMAIL");
+					variableSetupSnippet.SetupVariableWithParameterValue("mEmail", "EMAIL");
 				}
 				if (isPlaySoundActionPresent)
 				{
 					parameterSnippet.AddPlaySound();
-					functionCodeSnippet.SetupVariableWithParameterValue("mPlaySound", "PLAY");
+					variableSetupSnippet.SetupVariableWithParameterValue("mPlaySound", "PLAY");
 				}
 				// This check sits inside the notification block. That is sound because a
 				// sound-file action also sets isPlaySoundActionPresent.
@@ -185,7 +185,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter.CodeGenerator.Strategy
 					// emitted, so every sound-file action can refer to it.
 					string localname = apBuilder.GetCommonSoundVarName();
 					localDefinitionSnippet.AddLocal(localname);
-					functionCodeSnippet.SetupVariableWithParameterValue(localname, "SoundFile");
+					variableSetupSnippet.SetupVariableWithParameterValue(localname, "SoundFile");
 				}
 			}
 

@@ -162,36 +162,36 @@ namespace Zalsatix.StrategyWizard.Dialogs
             List<string> formulaKeywords = new List<string>();
             StringBuilder keywordBuilder = new StringBuilder();
             StringBuilder logicKeywordBuilder = new StringBuilder();
-            foreach (var nameDict in mFormula.GetDictionary())
-                if (nameDict.AssociatedEntity != null)
+            foreach (var entity in mFormula.GetDictionary())
+                if (entity.AssociatedEntity != null)
                 {
-                    if (nameDict.AssociatedEntity is IIndicatorDefinition || nameDict.AssociatedEntity is IDataSourceDefinition)
+                    if (entity.AssociatedEntity is IIndicatorDefinition || entity.AssociatedEntity is IDataSourceDefinition)
                     {
                         // formulaKeywords is shared by every branch, so a name seen once in any
                         // role is never added again.
-                        if (!formulaKeywords.Contains(nameDict.Name))
+                        if (!formulaKeywords.Contains(entity.Name))
                         {
-                            keywordBuilder.AppendFormat("{0} ", nameDict.Name);
-                            logicKeywordBuilder.AppendFormat("{0} ", nameDict.Name);
-                            formulaKeywords.Add(nameDict.Name);
+                            keywordBuilder.AppendFormat("{0} ", entity.Name);
+                            logicKeywordBuilder.AppendFormat("{0} ", entity.Name);
+                            formulaKeywords.Add(entity.Name);
                         }
                     }
-                    else if (nameDict.AssociatedEntity is IPlatformFunction)
+                    else if (entity.AssociatedEntity is IPlatformFunction)
                     {
-                        if (!formulaKeywords.Contains(nameDict.Name))
+                        if (!formulaKeywords.Contains(entity.Name))
                         {
-                            keywordBuilder.AppendFormat("{0} ", nameDict.Name);
-                            logicKeywordBuilder.AppendFormat("{0} ", nameDict.Name);
-                            formulaKeywords.Add(nameDict.Name);
+                            keywordBuilder.AppendFormat("{0} ", entity.Name);
+                            logicKeywordBuilder.AppendFormat("{0} ", entity.Name);
+                            formulaKeywords.Add(entity.Name);
                         }
                     }
                 }
-                else if (nameDict.Type == SyntaxEntityTypes.UnaryOperator || nameDict.Type == SyntaxEntityTypes.BinaryOperator)
+                else if (entity.Type == SyntaxEntityTypes.UnaryOperator || entity.Type == SyntaxEntityTypes.BinaryOperator)
                 {
-                    if (!formulaKeywords.Contains(nameDict.Name))
+                    if (!formulaKeywords.Contains(entity.Name))
                     {
-                        keywordBuilder.AppendFormat("{0} ", nameDict.Name);
-                        formulaKeywords.Add(nameDict.Name);
+                        keywordBuilder.AppendFormat("{0} ", entity.Name);
+                        formulaKeywords.Add(entity.Name);
                     }
                 }
             // Keyword set 0 gets entity, function and operator names for highlighting. The list is
@@ -1036,38 +1036,38 @@ namespace Zalsatix.StrategyWizard.Dialogs
                 {
                     if (sciFormula.CallTip.OverloadList != null)
                     {
-                        int oldInd = sciFormula.CallTip.OverloadList.CurrentIndex;
+                        int overloadIndex = sciFormula.CallTip.OverloadList.CurrentIndex;
                         if (e.KeyCode == Keys.Down)
                         {
                             // Overload navigation wraps around. With 3 overloads, Down at index 2
                             // goes to 0, and Up at index 0 goes to 2.
                             if (sciFormula.CallTip.OverloadList.CurrentIndex == sciFormula.CallTip.OverloadList.Count - 1)
-                                oldInd = 0;
+                                overloadIndex = 0;
                             else
-                                oldInd++;
+                                overloadIndex++;
                             // Marking the key handled keeps Up and Down from moving the caret
                             // while the overload list is being cycled.
                             e.Handled = true;
                             if(mTips!=null)
                             {
-                                sciFormula.CallTip.ShowOverload((uint)oldInd);
+                                sciFormula.CallTip.ShowOverload((uint)overloadIndex);
                                 // The index into mTips matches the overload index because
                                 // ProcessTip builds the overload list from mTips in the same
                                 // order.
-                                HighlightTip(mTips[oldInd],true);
+                                HighlightTip(mTips[overloadIndex],true);
                             }
                         }
                         else if (e.KeyCode == Keys.Up)
                         {
                             if (sciFormula.CallTip.OverloadList.CurrentIndex == 0)
-                                oldInd = sciFormula.CallTip.OverloadList.Count - 1;
+                                overloadIndex = sciFormula.CallTip.OverloadList.Count - 1;
                             else
-                                oldInd--;
+                                overloadIndex--;
                             e.Handled = true;
                             if (mTips != null)
                             {
-                                sciFormula.CallTip.ShowOverload((uint)oldInd);
-                                HighlightTip(mTips[oldInd],true);
+                                sciFormula.CallTip.ShowOverload((uint)overloadIndex);
+                                HighlightTip(mTips[overloadIndex],true);
                             }
                         }
                         else if (IsNavigationKey(e.KeyCode))

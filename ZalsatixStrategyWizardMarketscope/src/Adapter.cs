@@ -128,16 +128,16 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
 
         #region IPlatformAdapter Members
 
-        private EventHandler<ConnectionParametersRequiredEventArgs> OnConnectionParametersRequired_;
+        private EventHandler<ConnectionParametersRequiredEventArgs> mOnConnectionParametersRequired;
 
         public event EventHandler<ConnectionParametersRequiredEventArgs> OnConnectionParametersRequired
         {
             // Synchronized add and remove lock the adapter instance so concurrent subscribers do
             // not lose each other's handlers.
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-            add { OnConnectionParametersRequired_ += value; }
+            add { mOnConnectionParametersRequired += value; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-            remove { OnConnectionParametersRequired_ -= value; }
+            remove { mOnConnectionParametersRequired -= value; }
         }
         #endregion
 
@@ -145,7 +145,7 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
         {
       // Copied to a local and checked for null because raising with no subscribers would
       // otherwise throw NullReferenceException, even if the last one leaves after the check.
-      EventHandler<ConnectionParametersRequiredEventArgs> handler = OnConnectionParametersRequired_;
+      EventHandler<ConnectionParametersRequiredEventArgs> handler = mOnConnectionParametersRequired;
       if(handler != null)
       {
         handler(this, evArgs);

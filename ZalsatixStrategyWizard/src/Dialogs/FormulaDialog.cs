@@ -269,10 +269,9 @@ namespace Zalsatix.StrategyWizard.Dialogs
             foreach (IDataSourceDefinition item in mProject.DataSources)
             {
                 ListViewItem lvItem = new ListViewItem(item.Name);
-                var dataSource = item;
                 // Data sources other than Tick sources are looked up through the names generated
                 // for their bar streams. Tick sources are looked up by their own name.
-                if (dataSource.CalculateKind() != CalculatedDatasourceKinds.Tick)
+                if (item.CalculateKind() != CalculatedDatasourceKinds.Tick)
                 {
                     lvItem.Tag = GetTermsListForBarStream(item.Name, SyntaxEntityTypes.Function);
                 }

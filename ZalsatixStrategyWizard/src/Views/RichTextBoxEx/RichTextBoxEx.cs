@@ -95,8 +95,7 @@ namespace Zalsatix.StrategyWizard.Views.RichTextBoxEx
             // * 96) / 72 = 13 px.
             int cursorHeight = ((int) ((Font.SizeInPoints + 2)*gr.DpiX))/72;
 
-            int pos = SelectionStart;
-            Point caretPos = GetPositionFromCharIndex(pos);
+            Point caretPos = GetPositionFromCharIndex(SelectionStart);
             gr.DrawLine(markerPen, caretPos, Point.Add(caretPos, new Size(0, cursorHeight)));
             markerPen.Dispose();
 

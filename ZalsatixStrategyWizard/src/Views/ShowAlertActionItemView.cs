@@ -198,12 +198,12 @@ namespace Zalsatix.StrategyWizard.Views
         private void FillInstruments()
         {
             cmbInstrument.Items.Clear();
-            foreach (IDataSourceDefinition rule in mProject.DataSources)
+            foreach (IDataSourceDefinition dataSource in mProject.DataSources)
             {
                 // The same instrument can back several data sources; Contains drops repeats by
                 // equality, and sources without an instrument are skipped.
-                if (rule.InstrumentDefinition != null && !cmbInstrument.Items.Contains(rule.InstrumentDefinition)) 
-                    cmbInstrument.Items.Add(rule.InstrumentDefinition);
+                if (dataSource.InstrumentDefinition != null && !cmbInstrument.Items.Contains(dataSource.InstrumentDefinition)) 
+                    cmbInstrument.Items.Add(dataSource.InstrumentDefinition);
             }
             // The combo box looks up these property names on each instrument item.
             cmbInstrument.DisplayMember = "Name";

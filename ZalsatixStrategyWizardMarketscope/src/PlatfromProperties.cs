@@ -36,11 +36,11 @@ namespace Zalsatix.StrategyWizard.MarketscopeAdapter
 
         #region IPlatformProperties Members
 
-        public IPlatformValue GetByID(PlatformSpecificProperies propertyName)
+        public IPlatformValue GetByID(PlatformSpecificProperies propertyID)
         {
             // Throws KeyNotFoundException for any property other than the two set in the
             // constructor.
-            return mProps[propertyName];
+            return mProps[propertyID];
         }
 
         #endregion

@@ -61,7 +61,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore
         #endregion
 
 
-        #region IStrategy methods
+        #region IStrategyWizard methods
 
         /// <summary>
         /// Loads project from external file

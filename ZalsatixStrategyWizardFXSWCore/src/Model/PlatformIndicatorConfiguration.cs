@@ -182,7 +182,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Model
             return false;
         }
 
-        #region IDispose
+        #region IDisposable
         public void Dispose()
         {
             mProject = null;

@@ -38,7 +38,7 @@ namespace Zalsatix.StrategyWizard.FXSWCore.Services
             }
         }
         #endregion
-        #region IFormulasInstantiator methods
+        #region IFormulasConstructor methods
         /// <summary>
         /// Creates numeric or logical formula for specified project
         /// </summary>

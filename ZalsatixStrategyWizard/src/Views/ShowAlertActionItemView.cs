@@ -45,7 +45,7 @@ namespace Zalsatix.StrategyWizard.Views
         {
         }
 
-        #region IEditDView Members
+        #region IEditableListItemView Members
 
         public bool IsReadOnly
         {
